@@ -1,0 +1,90 @@
+using System;
+using System.Windows.Forms;
+using Excel = Microsoft.Office.Interop.Excel;
+using Npgsql;
+using IFS2008_Controls;
+using IFS2008_Util;
+using System.Runtime.InteropServices;
+
+
+namespace VTHH
+{
+    public class frmCNCT_VTHH_Parent : frmCNCT
+    {
+        private System.ComponentModel.IContainer components;
+
+        public frmCNCT_VTHH_Parent()
+        {
+            InitializeComponent();
+        }
+
+        /// <summary>
+        /// Builds the form's type from the namespace registered for strFormName plus the name
+        /// itself and calls its parameterless constructor.
+        /// </summary>
+        public static void OpenFormByName(string strFormName, Form fmain)
+        {
+            try
+            {
+                Form frm = (Form)Type.GetType(frmParent.m_htAllForms[strFormName].ToString() + "." + strFormName).GetConstructor(new Type[] { }).Invoke(null);
+                // The form is shown as an MDI child only when checkForm returns false.
+                if (!CSupportMethod.checkForm(frm, fmain))
+                {
+                    frm.MdiParent = fmain;
+                    frm.Show();
+                }
+            }
+            catch (Exception)
+            {
+                alert.showDialog("Có lỗi xảy ra, không thể mở form này", alertStyle.Error);
+            }
+        }
+
+        /// <summary>
+        /// Same as the overload above, but passes strParam to checkForm and stores it in Tag before
+        /// Show so the form can read it while loading.
+        /// </summary>
+        public static void OpenFormByName(string strFormName, string strParam, Form fmain)
+        {
+            try
+            {
+                Form frm = (Form)Type.GetType(frmParent.m_htAllForms[strFormName].ToString() + "." + strFormName).GetConstructor(new Type[] { }).Invoke(null);
+                if (!CSupportMethod.checkForm(frm, fmain, strParam))
+                {
+                    frm.MdiParent = fmain;
+                    frm.Tag = strParam;
+                    frm.Show();
+                }
+            }
+            catch (Exception)
+            {
+                alert.showDialog("Có lỗi xảy ra, không thể mở form này", alertStyle.Error);
+            }
+        }
+
+        [DllImport("user32.dll")]
+        public static extern void keybd_event(byte bVk, byte bScan, uint dwFlags, UIntPtr dwExtraInfo);
+
+        protected override void Dispose(bool disposing)
+        {
+            if (disposing && (components != null))
+            {
+                components.Dispose();
+            }
+            base.Dispose(disposing);
+        }
+
+        private void InitializeComponent()
+        {
+            this.SuspendLayout();
+            // 
+            // frmCNCT_VTHH_Parent
+            // 
+            this.AutoScaleDimensions = new System.Drawing.SizeF(6F, 13F);
+            this.ClientSize = new System.Drawing.Size(787, 439);
+            this.Name = "frmCNCT_VTHH_Parent";
+            this.Text = "frmCNCT_VTHH_Parent";
+            this.ResumeLayout(false);
+        }
+    }
+}

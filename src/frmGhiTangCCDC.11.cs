@@ -1,0 +1,28 @@
+using System.Windows.Forms;
+using System.Resources;
+using SolmeMex.DAO.DataTransfer;
+using SolmeMex.DAO.UIManagement;
+using SolmeMex.DAO.Common;
+using IFS2008.Controls;
+using IFS2008.Util;
+using IFS2008.DAO.BO.DANHMUC;
+using IFS2008.DAO.BO.VTHH;
+using IFS2008.DAO.BO;
+using ExcelManager = IFS2008.Util.ExcelManipulation.Excel;
+using Excel = Microsoft.Office.Interop.Excel;
+
+namespace VTHH {
+    public partial class frmGhiTangCCDC : frmCNCT_VTHH_Parent {
+
+        /// <summary>
+        /// Upper bound for the goods amount, 99,999,999,999,999 (fourteen nines), kept as a decimal
+        /// so the limit compares exactly.
+        /// </summary>
+        private static readonly decimal TIEN_HANG_MAX = 99999999999999m;
+        /// <summary>
+        /// One value per toolbar action.
+        /// </summary>
+        private enum ToolbarClick { Add, Save, Cancel, Delete, Copy, Edit, Default, Search, Print };
+
+    }
+}

@@ -1,0 +1,25 @@
+#region Đưa các Namespace
+
+using System.Windows.Forms;
+
+#endregion
+
+
+namespace VTHH
+{
+    public partial class frmXuatKhac : frmCNCT_VTHH_Parent
+    {
+        /// <summary>
+        /// Upper limit on the goods amount; the cast turns the integer literal into a decimal.
+        /// </summary>
+        private static readonly decimal TIEN_HANG_MAX = (decimal)99999999999999;
+        
+        /// <summary>
+        /// Names the toolbar actions the form handles.
+        /// </summary>
+        private enum ToolbarClick
+        {
+            Add, Save, Cancel, Delete, Copy, Edit, Default, Search, Print
+        }
+    }
+}
