@@ -1,8 +1,4 @@
 using System;
-using IFS2.Equipment.Common.Settings;
-using IFS2.Equipment.DataAccess;
-using IFS2.Equipment.Common.Provider;
-using IFS2.Equipment.Common.Util;
 
 namespace VTHH
 {
@@ -17,8 +13,9 @@ namespace VTHH
             System.Windows.Forms.Application.EnableVisualStyles();
             // Must run before any window is created, or it throws; so it comes before Run.
             System.Windows.Forms.Application.SetCompatibleTextRenderingDefault(false);
+            frmMain.LoadSession();
             // The application exits when this form closes.
-            System.Windows.Forms.Application.Run(new frmCNCT_VTHH_Parent());
+            System.Windows.Forms.Application.Run(new frmMain());
         }
     }
 }
