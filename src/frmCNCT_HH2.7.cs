@@ -5,13 +5,9 @@ using System.ComponentModel;
 using System.Windows.Forms;
 
 using System.Runtime.InteropServices;
-using IFS.ConDB;
-using IFS.SystemObject;
-using IFS.SystemManagerment;
 using IFS.Data;
 using IFS2008_Controls;
 using DANHMUC;
-using NHAPXUAT;
 
 namespace VTHH
 {

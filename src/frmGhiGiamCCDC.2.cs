@@ -7,7 +7,6 @@ using IFS2008_DataAccess;
 using IFS.Util;
 using IFS;
 using IFS2008_Util;
-using IFS.Procedure;
 using Npgsql;
 
 namespace VTHH

@@ -3,17 +3,12 @@ using System.Collections.Generic;
 using System.Windows.Forms;
 using Npgsql;
 using IFS;
-using IFS.Controls;
 using IFS2008_Controls;
 using IFS2008_DataAccess;
 using IFS2008_Util;
 using IFS.Util;
 using IFS.Data;
 using NpgsqlTypes;
-using IFSCannjp;
-using DanhMuc_VTHH;
-using VTHH.GiaBinhQuan.Validate;
-using IFS2008_Controls.DataType;
 
 namespace VTHH
 {

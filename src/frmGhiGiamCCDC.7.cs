@@ -1,10 +1,8 @@
-using DanhmucDAL;
 using IFS;
 using IFS.Util;
 using IFS2008_Controls;
 using IFS2008_DataAccess;
 using IFS2008_Util;
-using IFSControls;
 using NpgsqlTypes;
 using System;
 using System.Collections;

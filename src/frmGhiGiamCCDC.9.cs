@@ -11,8 +11,6 @@ using IFS;
 using System.Collections;
 using Npgsql;
 using IFS2008_DataAccess;
-using IFS.SystemInformation;
-using DANHMUC.frmDM;
 
 namespace VTHH
 {

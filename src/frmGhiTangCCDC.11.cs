@@ -1,13 +1,5 @@
 using System.Windows.Forms;
 using System.Resources;
-using SolmeMex.DAO.DataTransfer;
-using SolmeMex.DAO.UIManagement;
-using SolmeMex.DAO.Common;
-using IFS2008.Controls;
-using IFS2008.Util;
-using IFS2008.DAO.BO.DANHMUC;
-using IFS2008.DAO.BO.VTHH;
-using IFS2008.DAO.BO;
 using ExcelManager = IFS2008.Util.ExcelManipulation.Excel;
 using Excel = Microsoft.Office.Interop.Excel;
 

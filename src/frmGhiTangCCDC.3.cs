@@ -5,14 +5,9 @@ using System.Drawing;
 using System.Linq;
 using System.Windows.Forms;
 using IFS;
-using IFS.Common;
-using IFS.ControlsCustom;
-using IFS.Control;
 using IFS.Data;
 using System.Data.SqlClient;
-using IFS.ADO;
 using System.Data.OleDb;
-using ExcelIFS;
 using IFS2008_Controls;
 namespace VTHH
 {

@@ -1,9 +1,7 @@
 using System;
-using IFS.Controller;
 using System.Linq;
 using System.Windows.Forms;
 using System.Data;
-using IFS.Model.MAINDB;
 using IFS.DataAccess;
 using Npgsql;
 using Excel = Microsoft.Office.Interop.Excel;

@@ -6,7 +6,6 @@ using System.Data;
 using System.Collections.Generic;
 using IFS;
 using IFS.Util;
-using IFS.MisDBUtil;
 
 namespace VTHH
 {

@@ -5,8 +5,6 @@ using System.Windows.Forms;
 using System.Collections.Generic;
 using IFS.Data.Report;
 
-using IFS.Database;
-using IFS2008_Parent;
 using IFS;
 
 namespace VTHH

@@ -6,7 +6,6 @@ using System.Drawing;
 using IFS2008_Controls;
 using DANHMUC;
 using IFS.Data;
-using IFS.Data.SqlClient;
 using Npgsql;
 using IFS2008_DataAccess;
 using System.Collections;

@@ -1,8 +1,4 @@
 using System.Windows.Forms;
-using TORDANIA.Controls;
-using TORDANIA.DataAccess;
-using TORDANIA.Util;
-using VTHH.ReportData;
 using CrystalDecisions.CrystalReports.Engine;
 using Excel = Microsoft.Office.Interop.Excel;
 

@@ -8,9 +8,8 @@ using IFS.Data;
 
 using IFS;
 using IFS2008_Controls;
-using IFS.Report;
 using Npgsql;
-using Excel;
+using Excel = Microsoft.Office.Interop.Excel;
 
 namespace VTHH
 {

@@ -9,7 +9,6 @@ using IFS;
 using CrystalDecisions.Shared;
 using IFS.Data;
 using IFS.Util;
-using IFS.Resource;
 using System.Collections.Generic;
 using IFS2008_Controls;
 

@@ -4,7 +4,6 @@ using System.Collections.Generic;
 using System.Data;
 using System.Drawing;
 using System.Windows.Forms;
-using DataAccessLayer;
 using IFS;
 using IFS2008_Controls;
 using IFS2008_Util;

@@ -6,14 +6,10 @@ using CrystalDecisions.CrystalReports.Engine;
 using CrystalDecisions.Shared;
 using ExportOptions = CrystalDecisions.Shared.ExportOptions;
 using IFS;
-using IFS.Misc;
 using Npgsql;
 
 using IFS.DataAccess;
-using IFS.CellEvents;
-using IFS.ComboBoxItems;
 
-using CDTL;
 using VTHH.Properties;
 
 namespace VTHH

@@ -1,7 +1,6 @@
 using System.Windows.Forms;
 using IFS2008_Controls;
 using IFS;
-using IFS.BusinessLayer;
 
 namespace VTHH
 {

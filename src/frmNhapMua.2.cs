@@ -12,7 +12,6 @@ using IFS;
 using IFS.Data;
 using CrystalDecisions.Windows.Forms;
 using IFS.Util;
-using IFS2008_Controls.FormCaption;
 using CrystalDecisions.Shared;
 using Npgsql;
 

@@ -4,8 +4,6 @@ using System.Collections.Generic;
 using System.Windows.Forms;
 using IFS;
 using IFS.Util;
-using IFS.Menu;
-using IFS2008_Data;
 using IFS2008_Controls;
 using DANHMUC;
  

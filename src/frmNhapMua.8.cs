@@ -7,7 +7,6 @@ using System.Windows.Forms;
 using System.Collections;
 using IFS;
 using IFS.Util;
-using IFS.IfsResources;
 using IFS2008_Controls;
 using IFS2008_DataAccess;
 

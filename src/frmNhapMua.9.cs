@@ -11,7 +11,6 @@ using IFS.Util;
 using IFS2008_Controls;
 using IFS2008_Controls.Delegates;
 using IFS2008_DataAccess;
-using DanhMuc;
 using CrystalDecisions.CrystalReports.Engine;
 using CrystalDecisions.Shared;
 namespace VTHH

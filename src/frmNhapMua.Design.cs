@@ -8,22 +8,10 @@ using VTHH;
 using IFS.Data;
 
 using System.Linq;
-using DM_HHOA.Entities;
-using IFS_DataContext;
-using VTHH.Exceptions;
 using Npgsql;
 using Microsoft.VisualBasic;
-using VTHH.Dal.NhapXuat;
 using IFS.Data;
 using IFS;
-using IFS.Extensions;
-using IFS.DanhMuc.ThueXuatNhapKhau.Entities;
-using IFS.Data.TinhGia;
-using IFS.Data.VTHH;
-using IFS.VTHH.TongHop;
-using IFS.BL.KeToan;
-using IFS.BL.DTPhapNhan;
-using IFS.BL.VTHH;
 using IFS2008_Controls;
 namespace VTHH
 {

@@ -1,16 +1,14 @@
 using System;
 using System.Data;
 using System.Windows.Forms;
-using IFS.BusinessLayer;
 using IFS.Data.Report;
-using IFS.ReportType;
 using IFS2008_Controls;
 using IFS;
 using System.Collections;
 using System.Threading;
 using System.Globalization;
 using System.IO;
-using Excel;
+using Excel = Microsoft.Office.Interop.Excel;
 
 namespace VTHH
 {

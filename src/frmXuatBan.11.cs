@@ -1,8 +1,4 @@
 using System.Windows.Forms;
-using IFS2.Equipment.UIControls;
-using IFS2.Equipment.DataAccess;
-using IFS2.Equipment.Common;
-using DanhMuc;
 
 namespace VTHH
 {

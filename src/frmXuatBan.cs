@@ -4,20 +4,12 @@ using System.Data;
 using System.Windows.Forms;
 using System.ComponentModel;
 
-using IFS.Filter;
 using IFS;
 using Npgsql;
 using NpgsqlTypes;
 using CrystalDecisions.CrystalReports.Engine;
 
-using IFS.IFSTable;
-using IFS.TableController;
 using IFS.Util;
-using IFS.ManagementController;
-using IFS.ExportToFile;
-using IFS.Constants;
-using IFS.Transaction;
-using IFS.LookupTextBox;
 
 using IFS2008_Controls;
 using IFS2008_Util;

@@ -7,8 +7,6 @@ using IFS;
 using System.Diagnostics;
 using IFS2008_Util;
 using System.Collections.Generic;
-using IFS.Database;
-using IFS.Modal;
 using IFS.Util;
 using Npgsql;
 using IFS.Data;

@@ -5,11 +5,9 @@ using System.Drawing;
 using System.Linq;
 using System.Windows.Forms;
 using IFS;
-using IFS.Connect;
 using IFS.Data;
 using IFS2008_Controls;
 using System.Data.SqlClient;
-using IFS2008_Controls.NetInterfaces;
 using IFS2008_Util;
 
 namespace VTHH

@@ -9,7 +9,6 @@ using IFS.Util;
 using IFS.DataAccess;
 using IFS.Data;
 using IFS2008_Controls;
-using IFS2008_Controls.Reports;
 namespace VTHH
 {
     public partial class frmXuatChuyenKho : frmCNCT_VTHH_Parent

@@ -5,7 +5,6 @@ using System.Data;
 using System.Drawing;
 using System.Windows.Forms;
 using IFS.Data;
-using IFS.Interface;
 using IFS.Data.Report;
 using IFS.Util;
 using IFS2008_Controls;

@@ -1,13 +1,9 @@
 using System.Windows.Forms;
-using IFS2008.DataAccess;
-using IFS2008;
 using CrystalDecisions.Windows.Forms;
-using CPL2008;
 using System.Runtime.ConstrainedExecution;
 using Npgsql;
 using NpgsqlTypes;
 
-using CPL2008.Toolbar;
 using DANHMUC;
 
 namespace VTHH

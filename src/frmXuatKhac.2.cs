@@ -3,15 +3,10 @@ using System.Collections.Generic;
 using System.Windows.Forms;
 using System.Data;
 using Npgsql;
-using DataAccess;
 using IFS2008_Controls;
 using IFS.Util;
-using IFS_Util;
 using IFS2008_Util;
-using VTHH.VTHH;
 using IFS;
-using IFS.WinUtil.WindowUtil;
-using VTHH.VTHH.Report;
 
 namespace VTHH
 {

@@ -1,10 +1,5 @@
 using IFS;
-using IFS.BaoCao;
-using IFS.ChucNang;
-using IFS.ChucNang.DanhMuc;
-using IFS.DATA;
 using IFS.DataAccess;
-using IFS.DataAccess.ChucNang.HeThong;
 using IFS.Util;
 using IFS2008_Controls;
 using Npgsql;

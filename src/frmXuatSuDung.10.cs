@@ -5,14 +5,12 @@ using System.ComponentModel;
 using System.Data;
 using System.Windows.Forms;
 using IFS2008_Controls;
-using IFS2008_DataAccess.Services;
 using Npgsql;
 using System.Data.Common;
 using IFS;
 using IFS.Data;
 using IFS.Util;
 using IFS.Data.Report;
-using IFS.Cls;
 
 namespace VTHH
 {

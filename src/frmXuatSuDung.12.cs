@@ -1,11 +1,5 @@
 using System.Windows.Forms;
-using IFS2.Equipment.DataAccess;
-using IFS2.Equipment.UserControls;
 using Excel = Microsoft.Office.Interop.Excel;
-using IFS2.Equipment.Common.Provider;
-using IFS2.Equipment.Common.Resources;
-using IFS2.Equipment.Common.Settings;
-using IFS2.Equipment.Common.Util;
 using Microsoft.VisualBasic;
 using CrystalDecisions.CrystalReports.Engine;
 using CrystalDecisions.Windows.Forms;

@@ -4,13 +4,10 @@ using System.Linq;
 using System.Windows.Forms;
 using IFS;
 using IFS.Data;
-using DataAccess;
-using DataAccess.Structs;
 
 using IFS2008_Controls;
 using DANHMUC;
 using System.Drawing.Printing;
-using IFS.Report.BC;
 
 
 namespace VTHH

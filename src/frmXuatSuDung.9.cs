@@ -4,14 +4,11 @@ using System.Collections.Generic;
 using System.Data;
 using System.Drawing;
 using System.Windows.Forms;
-using DataAccess;
 using IFS;
 using IFS.Data;
 using IFS.Util;
 using IFS2008_Controls;
 using IFS2008_DataAccess;
-using VTHH.BaoCao;
-using VTHH.Control;
 
 namespace VTHH
 {
