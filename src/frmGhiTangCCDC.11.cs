@@ -1,6 +1,5 @@
 using System.Windows.Forms;
 using System.Resources;
-using ExcelManager = IFS2008.Util.ExcelManipulation.Excel;
 using Excel = Microsoft.Office.Interop.Excel;
 
 namespace VTHH {

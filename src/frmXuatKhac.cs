@@ -25,7 +25,6 @@ namespace VTHH
 
         bool SUDUNG_DUYET_CTU;
 
-        enum ToolbarClick { Default, Add, Edit, Cancel, Delete, Copy }
         ToolbarClick action;
         
 

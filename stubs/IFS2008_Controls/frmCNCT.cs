@@ -9,6 +9,12 @@ namespace IFS2008_Controls
         protected CGetData m_getData;
         protected CUpdateData m_updateData;
 
+        /// <summary>True while the form is the active child of its MDI window.</summary>
+        protected bool isActive
+        {
+            get { return MdiParent != null && MdiParent.ActiveMdiChild == this; }
+        }
+
         public frmCNCT()
         {
             m_getData = new CGetData(m_strCon);

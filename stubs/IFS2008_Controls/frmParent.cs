@@ -24,5 +24,8 @@ namespace IFS2008_Controls
 
         /// <summary>The control a lookup window was opened from.</summary>
         public object objOpen;
+
+        public bool AllowReSizeForm { get; set; }
+        public bool IsShowPreview { get; set; }
     }
 }
