@@ -2,16 +2,20 @@
 // the digit counts the forms set on them. The forms name one kind under several spellings.
 namespace IFS2008_Controls
 {
+    /// <summary>Kinds of number box. Whole-number kinds come first; kinds from 100 on show decimals
+    /// (2 unless set otherwise), kinds from 200 on show 4.</summary>
     public enum TypeTextBox
     {
-        ALL, Amount, CHAR, CURRENCY, CURRENCY_DEFAULT, Comma, Currency, DECIMAL_18_2, DECIMAL_18_4, Decimal,
-        DecimalNo0, DecimalTextBox, DonGia, Double, Money, NGOAI_TE, NUMBER, NgoaiTe, NgoaiTeTySo, Ngoaite,
-        NormalTextBox, Number, PHAN_NGUYEN, SO_NGUYEN, SoLuongQuyDoi, SoNguyen, SoTien, So_Lon, TEN_DECIMAL,
-        THAP_PHAN, TIEN, TIEN_2SO_LE, TIEN_THAPPHAN_2SOLE, TIEN_THAPPHAN_4SOLE, TIEN_VIET, TINH_TOAN, TMONEY,
+        ALL, Amount, CHAR, CURRENCY, CURRENCY_DEFAULT, Comma, Currency, Money, NUMBER, NormalTextBox,
+        Number, PHAN_NGUYEN, SO_NGUYEN, SoNguyen, SoTien, So_Lon, TIEN, TIEN_VIET, TMONEY,
         TONG_SO_TIEN_COMMA, TONG_SO_TIEN_COMMA_PARA, TONG_SO_TIEN_STAR_ORCOM, TextBoxNumber, ThanhTien,
-        TienBao_ThangBao, TienNgoaiTe, TienTe, TyGia, Usd, Vnd, VndAll, _NONE_AMOUT_MASK_USER_FORMAT,
-        _NgoaiTe_CT, _ONLY_DECIMAL, _ONLY_NUM, _SoLuong1, _SoLuong2, _ThanhTien, _TinhTong, _VND_AMOUNT_MASK,
-        _VND_AMOUNT_OR_FLOAT_MASK, decimalNo0_Positive, ecSIMPLE
+        TienBao_ThangBao, Vnd, VndAll, _NONE_AMOUT_MASK_USER_FORMAT, _ONLY_NUM, _ThanhTien, _TinhTong,
+        _VND_AMOUNT_MASK, ecSIMPLE,
+        DECIMAL_18_2 = 100, Decimal, DecimalNo0, DecimalTextBox, DonGia, Double, NGOAI_TE, NgoaiTe,
+        NgoaiTeTySo, Ngoaite, SoLuongQuyDoi, TEN_DECIMAL, THAP_PHAN, TIEN_2SO_LE, TIEN_THAPPHAN_2SOLE,
+        TINH_TOAN, TienNgoaiTe, TienTe, TyGia, Usd, _NgoaiTe_CT, _ONLY_DECIMAL, _SoLuong1, _SoLuong2,
+        _VND_AMOUNT_OR_FLOAT_MASK, decimalNo0_Positive,
+        DECIMAL_18_4 = 200, TIEN_THAPPHAN_4SOLE
     }
 
     /// <summary>Digits after the decimal point.</summary>
