@@ -45,7 +45,7 @@ namespace IFS2008_Controls
             txt.LostFocus += (s, e) =>
             {
                 if (lostFocusDelegate != null) lostFocusDelegate(this);
-                BeginInvoke(new MethodInvoker(() => { if (!lsv.Focused) lsv.Visible = false; }));
+                if (IsHandleCreated) BeginInvoke(new MethodInvoker(() => { if (!lsv.IsDisposed && !lsv.Focused) lsv.Visible = false; }));
             };
             txt.DoubleClick += (s, e) => OpenForm();
             lsv.Click += (s, e) => Pick();
