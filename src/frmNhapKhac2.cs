@@ -14,6 +14,7 @@ using CrystalDecisions.Windows.Forms;
 using IFS;
 using IFS.Data;
 using IFS2008_Controls;
+using Delegates = IFS2008_Controls.Delegates;
 
 namespace VTHH
 {

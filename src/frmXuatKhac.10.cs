@@ -7,6 +7,7 @@ using IFS;
 using IFS.Data.Report;
 using IFS2008_DataAccess;
 using IFS2008_Controls;
+using Delegates = IFS2008_Controls.Delegates;
 using System.Data.OleDb;
 using IFS.Util;
 namespace VTHH

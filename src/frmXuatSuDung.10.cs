@@ -5,6 +5,7 @@ using System.ComponentModel;
 using System.Data;
 using System.Windows.Forms;
 using IFS2008_Controls;
+using Delegates = IFS2008_Controls.Delegates;
 using Npgsql;
 using System.Data.Common;
 using IFS;

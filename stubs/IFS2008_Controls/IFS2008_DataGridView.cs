@@ -248,20 +248,16 @@ namespace IFS2008_Controls
     /// <summary>The number settings of a column of number cells (digits before and after the
     /// decimal point, sign) and the text of its cell last left; the grid lets into the cell's
     /// editor only what these settings accept.</summary>
-    public class DataGridViewTextBoxNumberEditingControl : TextBox
+    public class DataGridViewTextBoxNumberEditingControl : NumberTextBox
     {
-        public bool _IsDecimal { get; set; }
-        public ApterDecimal _NumOfAfterDigitDecimal { get; set; } = ApterDecimal.HAI;
-        public int MaxLengthDecimalTypeTexBoxNumber { get; set; }
-        public OverDecimal _MaxLength { get; set; } = OverDecimal.Max;
         public bool AllowSoAm { get; set; } = true;
-        public TypeTextBox TypeTextBoxNumBer { get; set; }
         public bool IsShowMessage { get; set; }
         public bool _isSerpare { get; set; } = true;
 
-        public decimal Value
+        public DataGridViewTextBoxNumberEditingControl()
         {
-            get { return Parse(Text); }
+            _NumOfAfterDigitDecimal = ApterDecimal.HAI;
+            _MaxLength = OverDecimal.Max;
         }
 
         internal int Decimals
@@ -296,7 +292,7 @@ namespace IFS2008_Controls
             if (frmParent.m_strSepaNumber != "") text = text.Replace(frmParent.m_strSepaNumber, "");
             string[] parts = text.Split(new[] { frmParent.m_strDecimal }, StringSplitOptions.None);
             return parts.Length <= (Decimals > 0 ? 2 : 1) && parts.All(p => p.All(char.IsDigit))
-                && parts[0].Length <= (int)_MaxLength && (parts.Length < 2 || parts[1].Length <= Decimals);
+                && (_MaxLength == 0 || parts[0].Length <= (int)_MaxLength) && (parts.Length < 2 || parts[1].Length <= Decimals);
         }
     }
 }
