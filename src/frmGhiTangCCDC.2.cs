@@ -5,7 +5,7 @@ using System.Windows.Forms;
 using VTHH;
 using IFS.Util;
 using IFS.Data;
-
+using IFS;
 using IFS2008_Controls;
 using IFS2008_DataAccess;
 using IFS2008_Util;

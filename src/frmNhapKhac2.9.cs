@@ -154,7 +154,7 @@ namespace VTHH
         /// </summary>
         private void TinhTong()
         {
-            decimal[] arr = Util.UtilVTHH.TinhTong(dgrChiTiet,
+            decimal[] arr = IFS.Util.UtilVTHH.TinhTong(dgrChiTiet,
                 "TIEN_HANG", "TIEN_THUE", "CPHI_KHAC", "TIEN_CK", "TIENTHUENK", "TIEN_TTTDB");
             txtTongTienHang.TextBoxNumber.Value = arr[0];
             txtTongThue.TextBoxNumber.Value = arr[1];
@@ -608,7 +608,7 @@ namespace VTHH
                 dic.Add("TIENTHUENK", ConvertIFS.ToDecimal(dgrr.Cells["TIENTHUENK"].Value.ToString().removeSepaNumber()) );
                 dic.Add("TIEN_TTTDB", ConvertIFS.ToDecimal(dgrr.Cells["TIEN_TTTDB"].Value.ToString().removeSepaNumber()));
 
-                tienThue = Util.UtilVTHH.TinhBieuThuc(congThuc, dic);
+                tienThue = IFS.Util.UtilVTHH.TinhBieuThuc(congThuc, dic);
                 dgrr.Cells["TIEN_THUE"].Value = tinhtongCellReadOnly(tienThue);
 
                 // When VAT_TTIEP is set, the goods value is treated as VAT-inclusive and the tax

@@ -75,7 +75,7 @@ namespace VTHH
                 // specific identification.
                 if (_ChungPPT)
                 {
-                    if (_PPTinh == (int)PPTINH.GIA_DICH_DANH)
+                    if (_PPTinh == (int)EPPTINH_GIA.Gia_dich_danh)
                     {
                         this.dgrChiTiet.Columns["DGIA_VON"].ReadOnly = true;
                         this.dgrChiTiet.Columns["GIA_VON"].ReadOnly = true;
@@ -101,7 +101,7 @@ namespace VTHH
             DataTable dtTable_DVT = new DataTable(); dtTable_DVT.Columns.Add("MA_DVT"); dtTable_DVT.Columns.Add("QUYDOI", typeof(decimal));
             AddCboToDataGridView(this.dgrChiTiet, "MA_DVT", ref _cboDVT, dtTable_DVT);
             DataTable dtTable = new DataTable(); dtTable.Columns.Add("DON_GIA1", typeof(decimal)); dtTable.Columns.Add("SL_TON", typeof(decimal));
-            if (_PPTinh == (int)PPTINH.GIA_DICH_DANH)
+            if (_PPTinh == (int)EPPTINH_GIA.Gia_dich_danh)
             {
                 // The specific-identification price dropdown exists only under that method; other
                 // code checks it for null.
@@ -355,7 +355,7 @@ namespace VTHH
                 // item, issuing warehouse, reporting year and voucher date.
                 if (NHAP_XUAT != 'N')
                 {
-                    if (PPTinh == (int)PPTINH.GIA_DICH_DANH && _cboGiaDichDanh != null)
+                    if (PPTinh == (int)EPPTINH_GIA.Gia_dich_danh && _cboGiaDichDanh != null)
                     {
                         // Without a valid issuing warehouse no price list can be fetched, so the
                         // dropdown is emptied and the unit cost reset to 0.
@@ -389,7 +389,7 @@ namespace VTHH
                 {
                     if (_ChungPPT)
                     {
-                        if (_PPTinh == (int)PPTINH.GIA_DICH_DANH)
+                        if (_PPTinh == (int)EPPTINH_GIA.Gia_dich_danh)
                         {
                             this.dgrChiTiet.Columns["DGIA_VON"].ReadOnly = false;
                         }
@@ -405,7 +405,7 @@ namespace VTHH
 
                     // Ticking chkSUAGIAVON or using specific identification overrides the
                     // read-only state set just above.
-                    if (chkSUAGIAVON.Checked || _PPTinh == (int)PPTINH.GIA_DICH_DANH)
+                    if (chkSUAGIAVON.Checked || _PPTinh == (int)EPPTINH_GIA.Gia_dich_danh)
                     {
                         this.dgrChiTiet.Columns["DGIA_VON"].ReadOnly = false;
                         this.dgrChiTiet.Columns["GIA_VON"].ReadOnly = false;
@@ -664,7 +664,7 @@ namespace VTHH
                     // identification; otherwise they are always shown for issues.
                     if (_ChungPPT)
                     {
-                        if (_PPTinh == (int)PPTINH.GIA_DICH_DANH)
+                        if (_PPTinh == (int)EPPTINH_GIA.Gia_dich_danh)
                         {
                             this.dgrChiTiet.Columns["DGIA_VON"].Visible = true;
                             this.dgrChiTiet.Columns["GIA_VON"].Visible = true;

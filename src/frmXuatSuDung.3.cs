@@ -144,7 +144,7 @@ namespace VTHH
             {
                 if (_ChungPPT)
                 {
-                    if (_PPTinh == (int)PPTINH.GIA_DICH_DANH)
+                    if (_PPTinh == (int)EPPTINH_GIA.Gia_dich_danh)
                     {
                         dgrChiTiet.Columns["DGIA_VON"].ReadOnly = true;
                         dgrChiTiet.Columns["GIA_VON"].ReadOnly = true;
@@ -184,7 +184,7 @@ namespace VTHH
             dtGiaDichDanh.Columns.Add("SL_TON", typeof(decimal));
             // The specific-identification price picker is attached only under that costing method.
             // Otherwise DGIA_VON stays a number cell.
-            if(_PPTinh == (int)PPTINH.GIA_DICH_DANH)
+            if(_PPTinh == (int)EPPTINH_GIA.Gia_dich_danh)
                 AddCboToDataGridView(dgrChiTiet, "DGIA_VON", ref _cboGiaDichDanh, dtGiaDichDanh);
 
             AddCboToDataGridView(dgrChiTiet, "MA_KMCP", getDataIFS.GetDM_KMCP());
