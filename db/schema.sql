@@ -465,3 +465,105 @@ CREATE TABLE "DMVT1" (
     "TEN_VTU" varchar(250),
     "TEN_DVT" varchar(250)
 );
+
+-- The program calls both functions with named arguments "$1", "$2", "$3", hence the parameter names.
+-- Closing stock of year $1 (opening balances + receipts - issues, per warehouse and item; a transfer
+-- issues from MA_KHO and receives into MA_KHO2), written as the opening balances of year $1 + 1.
+CREATE FUNCTION f_chuyentonkhosangnamsau_chitiet("$1" numeric, "$2" varchar, "$3" varchar) RETURNS integer AS $$
+    DELETE FROM "TON_HHOA" WHERE "NAM" = $1 + 1 AND "MA_DONVI" = $2;
+    INSERT INTO "TON_HHOA" ("NAM", "MA_DONVI", "MA_KHO", "MA_VTU", "SO_LUONG", "SO_TIEN")
+    SELECT $1 + 1, $2, t."MA_KHO", t."MA_VTU", SUM(t."SO_LUONG"), SUM(t."SO_TIEN")
+    FROM (
+        SELECT "MA_KHO", "MA_VTU", "SO_LUONG", "SO_TIEN" FROM "TON_HHOA" WHERE "NAM" = $1 AND "MA_DONVI" = $2
+        UNION ALL
+        SELECT c."MA_KHO", h."MA_VTU",
+               CASE WHEN c."NHAP_XUAT" = 'N' THEN h."SO_LUONG1" ELSE -h."SO_LUONG1" END,
+               CASE WHEN c."NHAP_XUAT" = 'N' THEN h."TIEN_VON" ELSE -h."GIA_VON" END
+        FROM "HDON_NX" h JOIN "CTU_NXHH" c ON h."FR_KEY" = c."PR_KEY"
+        WHERE EXTRACT(YEAR FROM c."NGAY_CTU") = $1 AND c."MA_DONVI" = $2
+        UNION ALL
+        SELECT c."MA_KHO2", h."MA_VTU", h."SO_LUONG1", h."GIA_VON"
+        FROM "HDON_NX" h JOIN "CTU_NXHH" c ON h."FR_KEY" = c."PR_KEY"
+        WHERE EXTRACT(YEAR FROM c."NGAY_CTU") = $1 AND c."MA_DONVI" = $2
+          AND c."NHAP_XUAT" = 'X' AND COALESCE(c."MA_KHO2", '') <> ''
+    ) t
+    GROUP BY t."MA_KHO", t."MA_VTU"
+    HAVING SUM(t."SO_LUONG") <> 0 OR SUM(t."SO_TIEN") <> 0;
+    SELECT 1;
+$$ LANGUAGE sql;
+
+-- Cost of the issue lines of month $1 of year $2 for the items ticked in DMVT1 whose costing method
+-- is $3: 3 first in first out, 4 last in first out. Receipts and issues are taken in date order from
+-- the opening balance of the year; each issue takes its quantity from the oldest (3) or the newest
+-- (4) receipt still in stock of its warehouse.
+CREATE FUNCTION f_gvonvthh_tinhgia(numeric, numeric, numeric) RETURNS integer AS $$
+DECLARE
+    r record;
+    v_key text := '';
+    v_sl numeric[];
+    v_gia numeric[];
+    v_can numeric;
+    v_lay numeric;
+    v_tien numeric;
+    i int;
+BEGIN
+    FOR r IN
+        SELECT m.* FROM (
+            SELECT t."MA_KHO", t."MA_VTU", NULL::timestamptz AS "NGAY", 0 AS "THU_TU", 0 AS "CT_KEY", 0 AS "HD_KEY",
+                   'N' AS "NHAP_XUAT", t."SO_LUONG", t."SO_TIEN"
+            FROM "TON_HHOA" t WHERE t."NAM" = $2
+            UNION ALL
+            SELECT c."MA_KHO", h."MA_VTU", c."NGAY_CTU", CASE WHEN c."NHAP_XUAT" = 'N' THEN 1 ELSE 2 END, c."PR_KEY", h."PR_KEY",
+                   c."NHAP_XUAT", h."SO_LUONG1", h."TIEN_VON"
+            FROM "HDON_NX" h JOIN "CTU_NXHH" c ON h."FR_KEY" = c."PR_KEY"
+            WHERE EXTRACT(YEAR FROM c."NGAY_CTU") = $2 AND EXTRACT(MONTH FROM c."NGAY_CTU") <= $1
+            UNION ALL
+            SELECT c."MA_KHO2", h."MA_VTU", c."NGAY_CTU", 1, c."PR_KEY", h."PR_KEY", 'N', h."SO_LUONG1", h."GIA_VON"
+            FROM "HDON_NX" h JOIN "CTU_NXHH" c ON h."FR_KEY" = c."PR_KEY"
+            WHERE EXTRACT(YEAR FROM c."NGAY_CTU") = $2 AND EXTRACT(MONTH FROM c."NGAY_CTU") <= $1
+              AND c."NHAP_XUAT" = 'X' AND COALESCE(c."MA_KHO2", '') <> ''
+        ) m
+        JOIN "DMVT1" d ON d."MA_VTU" = m."MA_VTU" AND d."CHON_VTU"
+        JOIN "DM_HHOA" v ON v."MA_VTU" = m."MA_VTU" AND v."PPTINH_GIA" = $3
+        ORDER BY m."MA_KHO", m."MA_VTU", m."NGAY" NULLS FIRST, m."THU_TU", m."CT_KEY", m."HD_KEY"
+    LOOP
+        IF v_key <> r."MA_KHO" || '|' || r."MA_VTU" THEN
+            v_key := r."MA_KHO" || '|' || r."MA_VTU";
+            v_sl := '{}';
+            v_gia := '{}';
+        END IF;
+        IF r."NHAP_XUAT" = 'N' THEN
+            IF COALESCE(r."SO_LUONG", 0) > 0 THEN
+                v_sl := v_sl || r."SO_LUONG";
+                v_gia := v_gia || (COALESCE(r."SO_TIEN", 0) / r."SO_LUONG");
+            END IF;
+        ELSE
+            v_can := COALESCE(r."SO_LUONG", 0);
+            v_tien := 0;
+            WHILE v_can > 0 AND COALESCE(array_length(v_sl, 1), 0) > 0 LOOP
+                i := CASE WHEN $3 = 3 THEN 1 ELSE array_length(v_sl, 1) END;
+                v_lay := LEAST(v_can, v_sl[i]);
+                v_tien := v_tien + v_lay * v_gia[i];
+                v_can := v_can - v_lay;
+                IF v_lay = v_sl[i] THEN
+                    v_sl := v_sl[1:i - 1] || v_sl[i + 1:array_length(v_sl, 1)];
+                    v_gia := v_gia[1:i - 1] || v_gia[i + 1:array_length(v_gia, 1)];
+                ELSE
+                    v_sl[i] := v_sl[i] - v_lay;
+                END IF;
+            END LOOP;
+            IF EXTRACT(MONTH FROM r."NGAY") = $1 AND r."SO_LUONG" <> 0 THEN
+                UPDATE "HDON_NX" SET "DGIA_VON" = ROUND(v_tien / r."SO_LUONG", 4), "GIA_VON" = ROUND(v_tien, 2),
+                    "TIEN_VON" = ROUND(v_tien, 2) WHERE "PR_KEY" = r."HD_KEY";
+                UPDATE "SLGOC" s SET "SO_TIEN" = ROUND(v_tien, 2) FROM "HDON_NX" h WHERE h."PR_KEY" = r."HD_KEY"
+                    AND s."HDNX_ID" = h."PR_KEY" AND s."TK_NO" = h."TKNO_TVON" AND s."TK_CO" = h."TKCO_TVON";
+            END IF;
+        END IF;
+    END LOOP;
+    RETURN 1;
+END;
+$$ LANGUAGE plpgsql;
+
+CREATE FUNCTION f_gvonvthhntxt_nsxtchobanghdon_nx("$1" numeric, "$2" numeric, "$3" numeric) RETURNS integer AS $$
+    SELECT f_gvonvthh_tinhgia($1, $2, $3);
+$$ LANGUAGE sql;

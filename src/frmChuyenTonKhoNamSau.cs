@@ -157,7 +157,7 @@ namespace VTHH
                             "$3"
                         }, new object[]
                         {
-                            txtfromnam.Text.Trim(),
+                            Convert.ToDecimal(txtfromnam.Text.Trim()),
                             madvtt,
                             user
                         }, new NpgsqlTypes.NpgsqlDbType[]
@@ -196,7 +196,7 @@ namespace VTHH
                         "$3"
                     }, new object[]
                     {
-                        txtfromnam.Text.Trim(),
+                        Convert.ToDecimal(txtfromnam.Text.Trim()),
                         madvtt,
                         user
                     }, new NpgsqlTypes.NpgsqlDbType[]

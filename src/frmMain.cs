@@ -16,7 +16,9 @@ namespace VTHH
         /// <summary>Form name and menu text of each form the menu opens.</summary>
         public static readonly string[,] m_arrMenu = new string[,]
         {
-            { "frmCNCT_VTHH_Parent", "Cập nhật chứng từ vật tư hàng hóa" },
+            { "frmCNCT_VTHH_SCTC", "Số chứng từ cuối cùng" },
+            { "frmChuyenTonKhoNamSau", "Chuyển tồn kho sang năm sau" },
+            { "frmTINHGVNSXT", "Tính giá vốn nhập sau xuất trước" },
         };
 
         private MenuStrip menuStrip;

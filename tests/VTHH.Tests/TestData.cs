@@ -1,0 +1,82 @@
+using System;
+using Npgsql;
+using IFS2008_Controls;
+
+namespace VTHH.Tests
+{
+    /// <summary>SQL for the tests (parameters @p0, @p1 ...), the catalog rows the voucher forms
+    /// need, and the clean-up of what the forms wrote.</summary>
+    public static class TestData
+    {
+        private static NpgsqlCommand Command(NpgsqlConnection conn, string sql, object[] args)
+        {
+            NpgsqlCommand cmd = new NpgsqlCommand(sql, conn);
+            for (int i = 0; i < args.Length; i++)
+                cmd.Parameters.AddWithValue("p" + i, args[i] ?? DBNull.Value);
+            return cmd;
+        }
+
+        public static int Exec(string sql, params object[] args)
+        {
+            using (NpgsqlConnection conn = new NpgsqlConnection(frmParent.m_strCon))
+            {
+                conn.Open();
+                return Command(conn, sql, args).ExecuteNonQuery();
+            }
+        }
+
+        public static object Scalar(string sql, params object[] args)
+        {
+            using (NpgsqlConnection conn = new NpgsqlConnection(frmParent.m_strCon))
+            {
+                conn.Open();
+                return Command(conn, sql, args).ExecuteScalar();
+            }
+        }
+
+        /// <summary>
+        /// Warehouses K01 and K02; units CAI and HOP (a HOP of VT01 holds 10 CAI); goods VT01 and
+        /// VT02 (costing method 2); partner KH01; accounts; tax T10 (10 % of the goods amount);
+        /// and one movement type per group (NM, NK, XB, XC, XK, XS, GT, GG, named like the group
+        /// with "01") whose formulas post TIEN_VON or GIA_VON, TIEN_HANG and TIEN_THUE.
+        /// </summary>
+        public static void Catalog()
+        {
+            TestSession.Main.ToString();
+            Exec("DELETE FROM \"DM_KHO\" WHERE \"MA_KHO\" IN ('K01','K02');" +
+                "INSERT INTO \"DM_KHO\" VALUES ('K01','Kho một','Số 1 Hà Nội'),('K02','Kho hai','Số 2 Hà Nội');" +
+                "DELETE FROM \"DM_DVT\" WHERE \"MA_DVT\" IN ('CAI','HOP');" +
+                "INSERT INTO \"DM_DVT\" VALUES ('CAI','Cái'),('HOP','Hộp');" +
+                "DELETE FROM \"DM_HHOA\" WHERE \"MA_VTU\" IN ('VT01','VT02');" +
+                "INSERT INTO \"DM_HHOA\" (\"MA_VTU\",\"TEN_VTU\",\"MA_DVT\",\"PPTINH_GIA\",\"TKGIAVON\",\"TKDTHU\") VALUES " +
+                "('VT01','Vật tư một','CAI',2,'1561','5111'),('VT02','Vật tư hai','CAI',2,'1561','5111');" +
+                "DELETE FROM \"DM_HHOA_DVT\" WHERE \"MA_VTU\" IN ('VT01','VT02');" +
+                "INSERT INTO \"DM_HHOA_DVT\" VALUES ('VT01','HOP',10);" +
+                "DELETE FROM \"DM_DTPN\" WHERE \"MA_DTPN\" = 'KH01';" +
+                "INSERT INTO \"DM_DTPN\" (\"MA_DTPN\",\"TEN_DTPN\",\"DIA_CHI\",\"MASO_VAT\") VALUES ('KH01','Công ty Một','Số 5 Hà Nội','0101');" +
+                "DELETE FROM \"DM_TK\" WHERE \"MA_TK\" IN ('1561','1331','331','632','131','5111','33311');" +
+                "INSERT INTO \"DM_TK\" VALUES ('1561','Hàng hóa'),('1331','Thuế GTGT được khấu trừ'),('331','Phải trả người bán'),"
+                + "('632','Giá vốn hàng bán'),('131','Phải thu khách hàng'),('5111','Doanh thu'),('33311','Thuế GTGT đầu ra');" +
+                "DELETE FROM \"DM_THUE\" WHERE \"MA_THUE\" = 'T10';" +
+                "INSERT INTO \"DM_THUE\" VALUES ('T10','Thuế 10%',10,false,'TIEN_HANG*THUE_XUAT/100');" +
+                "DELETE FROM \"DM_PTNX\" WHERE \"MA_PTNX\" LIKE '__01';");
+            foreach (string nhom in new string[] { "NM", "NK", "XB", "XC", "XK", "XS", "GT", "GG" })
+            {
+                bool nhap = nhom == "NM" || nhom == "NK" || nhom == "GT";
+                Exec("INSERT INTO \"DM_PTNX\" (\"MA_PTNX\",\"TEN_PTNX\",\"MA_NPTNX\",\"NHAP_XUAT\",\"CONGTHUC1\",\"TK_NO1\",\"TK_CO1\"," +
+                    "\"CONGTHUC2\",\"TK_NO2\",\"TK_CO2\",\"CONGTHUC3\",\"TK_NO3\",\"TK_CO3\") VALUES (@p0,@p1,@p2,@p3,@p4,@p5,@p6,'TIEN_HANG',@p7,@p8,'TIEN_THUE',@p9,@p10)",
+                    nhom + "01", "Loại " + nhom, nhom, nhap ? "N" : "X",
+                    nhap ? "TIEN_VON" : "GIA_VON", nhap ? "1561" : "632", nhap ? "331" : "1561",
+                    nhap ? "1561" : "131", nhap ? "331" : "5111", nhap ? "1331" : "131", nhap ? "331" : "33311");
+            }
+        }
+
+        /// <summary>Deletes every voucher with its lines and entries, the log, the period locks
+        /// and the year's number counters.</summary>
+        public static void XoaChungTu()
+        {
+            Exec("DELETE FROM \"SLGOC\"; DELETE FROM \"HDON_NX\"; DELETE FROM \"CTU_NXHH\"; DELETE FROM \"LOG_HT\";" +
+                "DELETE FROM \"KHOASO\"; DELETE FROM \"DM_SOCTU\"; DELETE FROM \"TON_HHOA\"; DELETE FROM \"DMVT1\";");
+        }
+    }
+}
