@@ -15,25 +15,12 @@ namespace VTHH.Tests
                 "VALUES (@p0,@p0,'VT01',@p1,@p1,@p2,@p3)", key, soLuong, nhapXuat == "N" ? tien : 0, nhapXuat == "N" ? 0 : tien);
         }
 
-        private static Form Mo(string tenForm)
-        {
-            frmCNCT_VTHH_Parent.OpenFormByName(tenForm, TestSession.Main);
-            foreach (Form f in TestSession.Main.MdiChildren)
-                if (f.Name == tenForm) return f;
-            return null;
-        }
-
-        private static void Click(Form frm, string ten)
-        {
-            ((Button)frm.Controls.Find(ten, true)[0]).PerformClick();
-        }
-
         [Fact]
         public void ChuyenTonKhoSangNamSau_ThenAgainAfterAsking()
         {
             TestData.Catalog();
             TestData.XoaChungTu();
-            Form frm = Mo("frmChuyenTonKhoNamSau");
+            Form frm = TestData.Mo("frmChuyenTonKhoNamSau");
             try
             {
                 TestData.Exec("INSERT INTO \"TON_HHOA\" VALUES (2026,'1','K01','VT01',10,1000)");
@@ -42,7 +29,7 @@ namespace VTHH.Tests
                 ChungTu(3, "2026-05-01", "X", "K01", "K02", 2, 220);
                 Assert.Equal("2027", frm.Controls.Find("txttonam", true)[0].Text);
 
-                Click(frm, "btnOk");
+                TestData.Nhan(frm, "btnOk");
                 Assert.Equal("Đã thực hiện xong", alert.LastMessage);
                 Assert.Equal(10m, TestData.Scalar("SELECT \"SO_LUONG\" FROM \"TON_HHOA\" WHERE \"NAM\"=2027 AND \"MA_KHO\"='K01'"));
                 Assert.Equal(1050m, TestData.Scalar("SELECT \"SO_TIEN\" FROM \"TON_HHOA\" WHERE \"NAM\"=2027 AND \"MA_KHO\"='K01'"));
@@ -50,12 +37,12 @@ namespace VTHH.Tests
 
                 ChungTu(4, "2026-06-01", "N", "K01", null, 4, 500);
                 alert.Answer = DialogResult.No;
-                Click(frm, "btnOk");
+                TestData.Nhan(frm, "btnOk");
                 Assert.StartsWith("Đã chuyển tồn kho sang năm  2027", alert.LastMessage);
                 Assert.Equal(10m, TestData.Scalar("SELECT \"SO_LUONG\" FROM \"TON_HHOA\" WHERE \"NAM\"=2027 AND \"MA_KHO\"='K01'"));
 
                 alert.Answer = DialogResult.Yes;
-                Click(frm, "btnOk");
+                TestData.Nhan(frm, "btnOk");
                 Assert.Equal(14m, TestData.Scalar("SELECT \"SO_LUONG\" FROM \"TON_HHOA\" WHERE \"NAM\"=2027 AND \"MA_KHO\"='K01'"));
                 Assert.Equal(2L, TestData.Scalar("SELECT COUNT(*) FROM \"TON_HHOA\" WHERE \"NAM\"=2027"));
             }
@@ -75,18 +62,18 @@ namespace VTHH.Tests
             ChungTu(1, "2026-03-01", "N", "K01", null, 10, 1000);
             ChungTu(2, "2026-03-05", "N", "K01", null, 10, 1200);
             ChungTu(3, "2026-03-10", "X", "K01", null, 12, 0);
-            Form frm = Mo("frmTINHGVNSXT");
+            Form frm = TestData.Mo("frmTINHGVNSXT");
             try
             {
                 ((NumericUpDown)frm.Controls.Find("txtThang", true)[0]).Value = 3;
 
-                Click(frm, "btnNoneCheckAll");
-                Click(frm, "btnOk");
+                TestData.Nhan(frm, "btnNoneCheckAll");
+                TestData.Nhan(frm, "btnOk");
                 Assert.Equal("Tính giá vốn không thành công.", alert.LastMessage);
                 Assert.Equal(0m, TestData.Scalar("SELECT \"GIA_VON\" FROM \"HDON_NX\" WHERE \"PR_KEY\" = 3"));
 
-                Click(frm, "btnCheckAll");
-                Click(frm, "btnOk");
+                TestData.Nhan(frm, "btnCheckAll");
+                TestData.Nhan(frm, "btnOk");
                 Assert.Equal("Chương trình đã thực hiện song", alert.LastMessage);
                 Assert.Equal(1400m, TestData.Scalar("SELECT \"GIA_VON\" FROM \"HDON_NX\" WHERE \"PR_KEY\" = 3"));
                 Assert.Equal(116.6667m, TestData.Scalar("SELECT \"DGIA_VON\" FROM \"HDON_NX\" WHERE \"PR_KEY\" = 3"));

@@ -1,4 +1,5 @@
 using System;
+using System.Windows.Forms;
 using Npgsql;
 using IFS2008_Controls;
 
@@ -68,6 +69,42 @@ namespace VTHH.Tests
                     nhom + "01", "Loại " + nhom, nhom, nhap ? "N" : "X",
                     nhap ? "TIEN_VON" : "GIA_VON", nhap ? "1561" : "632", nhap ? "331" : "1561",
                     nhap ? "1561" : "131", nhap ? "331" : "5111", nhap ? "1331" : "131", nhap ? "331" : "33311");
+            }
+        }
+
+        /// <summary>Opens a form by name from the main window, as its menu does, and returns it.</summary>
+        public static Form Mo(string tenForm)
+        {
+            frmCNCT_VTHH_Parent.OpenFormByName(tenForm, TestSession.Main);
+            foreach (Form f in TestSession.Main.MdiChildren)
+                if (f.Name == tenForm) return f;
+            return null;
+        }
+
+        /// <summary>Clicks the button or the tool strip button of that name.</summary>
+        public static void Nhan(Form frm, string ten)
+        {
+            Control[] ctl = frm.Controls.Find(ten, true);
+            if (ctl.Length > 0 && ctl[0] is Button)
+            {
+                ((Button)ctl[0]).PerformClick();
+                return;
+            }
+            foreach (ToolStrip ts in FindAll<ToolStrip>(frm))
+                if (ts.Items.ContainsKey(ten))
+                {
+                    ts.Items[ten].PerformClick();
+                    return;
+                }
+            throw new ArgumentException("No button " + ten);
+        }
+
+        private static System.Collections.Generic.IEnumerable<T> FindAll<T>(Control parent) where T : Control
+        {
+            foreach (Control c in parent.Controls)
+            {
+                if (c is T) yield return (T)c;
+                foreach (T t in FindAll<T>(c)) yield return t;
             }
         }
 
