@@ -28,6 +28,7 @@ namespace VTHH
             this.IsMdiContainer = true;
             this.Name = "frmMain";
             this.Text = "Vật tư hàng hóa - " + frmParent.m_strUser;
+            this.Size = new System.Drawing.Size(1100, 760);
             this.WindowState = FormWindowState.Maximized;
             menuStrip = new MenuStrip();
             ToolStripMenuItem miVTHH = new ToolStripMenuItem("Vật tư hàng hóa");
