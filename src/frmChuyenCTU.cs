@@ -1691,6 +1691,7 @@ namespace VTHH
 			this.dgrTop.SelectionMode = System.Windows.Forms.DataGridViewSelectionMode.FullRowSelect;
 			this.dgrTop.Size = new System.Drawing.Size(736, 134);
 			this.dgrTop.TabIndex = 3;
+			this.dgrTop.ColumnHeaderMouseClick += new System.Windows.Forms.DataGridViewCellMouseEventHandler(this.dgrTop_ColumnHeaderMouseClick);
 			// 
 			// dgrBottom
 			// 

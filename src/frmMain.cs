@@ -17,6 +17,7 @@ namespace VTHH
         public static readonly string[,] m_arrMenu = new string[,]
         {
             { "frmCNCT_VTHH_Parent", "Cập nhật chứng từ vật tư hàng hóa" },
+            { "frmChuyenCTU", "Chuyển chứng từ sang kế toán" },
         };
 
         private MenuStrip menuStrip;
