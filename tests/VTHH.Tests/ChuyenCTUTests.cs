@@ -24,7 +24,8 @@ namespace VTHH.Tests
             s = Convert.ToInt32(Query("SELECT COALESCE(MAX(\"PR_KEY\"), 0) + 1 FROM \"SLGOC\"").Rows[0][0]);
             listId = string.Concat(Query("SELECT \"TABLES\", \"LASTID\" FROM \"LIST_ID\"").Rows.Cast<DataRow>().Select(r =>
                 string.Format("UPDATE \"LIST_ID\" SET \"LASTID\" = {1} WHERE \"TABLES\" = '{0}';", r[0], r[1])));
-            Sql("INSERT INTO \"DM_TK\" VALUES ('1111', 'Tiền mặt'), ('1121', 'Tiền gửi'), ('1561', 'Hàng hóa'), ('5111', 'Doanh thu');" +
+            Sql("DELETE FROM \"DM_TK\" WHERE \"MA_TK\" IN ('1111', '1121', '1561', '5111');" +
+                "INSERT INTO \"DM_TK\" VALUES ('1111', 'Tiền mặt'), ('1121', 'Tiền gửi'), ('1561', 'Hàng hóa'), ('5111', 'Doanh thu');" +
                 "INSERT INTO \"DM_CTUKT\" (\"MA_CTU\", \"TEN_CTU\", \"LAST_CTU\", \"GHICHU\", \"NO_CO\") VALUES ('TM1', 'Phiếu thu', 'PT0009', 'KTCB', 'N'), " +
                 "('TM2', 'Phiếu chi', 'PC0000', 'KTCB', 'C'), ('NH1', 'Báo có', 'BC0000', 'KTCB', 'N');" +
                 string.Format("INSERT INTO \"SLGOC\" (\"PR_KEY\", \"CTNX_ID\", \"MA_CTU\", \"NGAY_CTU\", \"TK_NO\", \"TK_CO\", \"SO_TIEN\", \"DIEN_GIAI\") VALUES " +
@@ -159,7 +160,7 @@ namespace VTHH.Tests
                 Form search = Application.OpenForms.OfType<frmSearch2>().FirstOrDefault();
                 if (search == null) return;
                 timer.Stop();
-                search.Controls.Find("txtTimKiem", true)[0].Text = "Hàng";
+                search.Controls.Find("txtTimKiem", true)[0].Text = "Hàng hóa";
                 DataGridView grid = (DataGridView)search.Controls.Find("dgrSearch", true)[0];
                 grid.CurrentCell = grid.Rows[0].Cells[0];
                 ((Button)search.Controls.Find("btnChon", true)[0]).PerformClick();
