@@ -171,7 +171,7 @@ namespace VTHH
                     return;
                 }
 
-                if (strName.Contains("MA_DTPN"))
+                if (strName.Contains("MaDTPN"))
                 {
 
 

@@ -167,7 +167,7 @@ namespace VTHH
             try
             {
 
-                Excel.ApplicationClass App = new ApplicationClass();
+                Excel.ApplicationClass App = new Excel.ApplicationClass();
                 if (App == null)
                 {
                     alert.showDialog(msgNotFoundExcelApp, alertStyle.Warning);
