@@ -167,7 +167,7 @@ namespace VTHH
 				return;
 			}
 
-			if (alert.showDialog(MESSAGE_CONFIRM_DELETE, alertStyle.alertStyle_OkCancel) == DialogResult.No)
+			if (alert.showDialog(MESSAGE_CONFIRM_DELETE, alertStyle.alertStyle_OkCancel) != DialogResult.OK)
 			{
 				return;
 			}

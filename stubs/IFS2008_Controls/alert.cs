@@ -10,7 +10,7 @@ namespace IFS2008_Controls
         Information, information, alertStyle_Information,
         Warning, warning, WARNING, warring, exclamation,
         Error, error, ERROR, Critical, alertStyle_Error,
-        Question, question, QUESTION, Alert_Question, YesNo, yesno, Yes_No, No_Yes, alertYESNO, CONFIRM_YES_NO,
+        Question, question, QUESTION, Question1, Alert_Question, YesNo, yesno, Yes_No, No_Yes, alertYESNO, CONFIRM_YES_NO,
         Confirm, confirm, YesNoWarning,
         YesNoCancel, Question_Yes_No_Cancel, OkCancelNo,
         Cancel, confirmOkCancel, alertStyle_OkCancel

@@ -242,7 +242,8 @@ namespace IFS.Data
         /// <summary>
         /// Prices the lines of one issue voucher at cost: DGIA_VON, GIA_VON and TIEN_VON of its
         /// lines in HDON_NX and SO_TIEN of their cost entries in SLGOC (the TKNO_TVON/TKCO_TVON
-        /// pair). Each item is costed by its method (DM_HHOA.PPTINH_GIA, or PPTINHGV_VTHH for all
+        /// pair; a line without that pair takes the accounts of its movement type's GIA_VON posting,
+        /// and a line without its cost entry gets one). Each item is costed by its method (DM_HHOA.PPTINH_GIA, or PPTINHGV_VTHH for all
         /// items when DEFAULT_PPT is set): 2 moving average, 3 first in first out, 4 last in first
         /// out, over the movements of the year before the voucher (ordered by date and key). Items
         /// of other methods keep their prices. Throws when the voucher is missing or a write fails.
@@ -296,6 +297,11 @@ namespace IFS.Data
                         prices[ConvertIFS.ToInt32(m["HDNX"])] = new decimal[] { quantity > 0 ? Math.Round(cost / quantity, 4) : 0, Math.Round(cost, 2) };
                 }
             }
+            string[] tk = { null, null };
+            DataTable ptnx = Query("SELECT * FROM \"DM_PTNX\" WHERE \"MA_PTNX\" = @p0", Convert.ToString(head.Rows[0]["MA_PTNX"]));
+            for (int i = 1; i <= 6 && ptnx.Rows.Count > 0 && tk[0] == null; i++)
+                if (Convert.ToString(ptnx.Rows[0]["CONGTHUC" + i]).Trim().ToUpper() == "GIA_VON")
+                    tk = new string[] { Convert.ToString(ptnx.Rows[0]["TK_NO" + i]), Convert.ToString(ptnx.Rows[0]["TK_CO" + i]) };
             using (NpgsqlConnection conn = new NpgsqlConnection(frmParent.m_strCon))
             {
                 conn.Open();
@@ -304,10 +310,19 @@ namespace IFS.Data
                     foreach (KeyValuePair<int, decimal[]> line in prices)
                     {
                         using (NpgsqlCommand cmd = Command(
-                            "UPDATE \"HDON_NX\" SET \"DGIA_VON\" = @p1, \"GIA_VON\" = @p2, \"TIEN_VON\" = @p2 WHERE \"PR_KEY\" = @p0; " +
+                            "UPDATE \"HDON_NX\" SET \"DGIA_VON\" = @p1, \"GIA_VON\" = @p2, \"TIEN_VON\" = @p2, " +
+                            "\"TKNO_TVON\" = COALESCE(NULLIF(\"TKNO_TVON\", ''), @p3), \"TKCO_TVON\" = COALESCE(NULLIF(\"TKCO_TVON\", ''), @p4) WHERE \"PR_KEY\" = @p0; " +
                             "UPDATE \"SLGOC\" s SET \"SO_TIEN\" = @p2 FROM \"HDON_NX\" h WHERE h.\"PR_KEY\" = @p0 " +
-                            "AND s.\"HDNX_ID\" = h.\"PR_KEY\" AND s.\"TK_NO\" = h.\"TKNO_TVON\" AND s.\"TK_CO\" = h.\"TKCO_TVON\"",
-                            conn, new object[] { line.Key, line.Value[0], line.Value[1] }))
+                            "AND s.\"HDNX_ID\" = h.\"PR_KEY\" AND s.\"TK_NO\" = h.\"TKNO_TVON\" AND s.\"TK_CO\" = h.\"TKCO_TVON\"; " +
+                            "INSERT INTO \"SLGOC\" (\"PR_KEY\", \"CTNX_ID\", \"HDNX_ID\", \"MA_CTU\", \"SO_CTU\", \"NGAY_CTU\", \"NGAY_HT\", \"DIEN_GIAI\", \"NO_CO\", " +
+                            "\"SO_TIEN\", \"TK_NO\", \"TK_CO\", \"NHAP_XUAT\", \"MA_PTNX\", \"MA_KHO\", \"MA_VTU\", \"MA_DVT\", \"SO_LUONG\", \"USER_NAME\", \"MA_DONVI\") " +
+                            "SELECT (SELECT COALESCE(MAX(\"PR_KEY\"), 0) + 1 FROM \"SLGOC\"), c.\"PR_KEY\", h.\"PR_KEY\", c.\"MA_CTU\", c.\"SO_CTU\", c.\"NGAY_CTU\", " +
+                            "c.\"NGAY_VAOSO\", c.\"DIEN_GIAI\", (SELECT \"NO_CO\" FROM \"DM_CTUKT\" WHERE \"MA_CTU\" = c.\"MA_CTU\"), @p2, h.\"TKNO_TVON\", h.\"TKCO_TVON\", " +
+                            "c.\"NHAP_XUAT\", c.\"MA_PTNX\", c.\"MA_KHO\", h.\"MA_VTU\", h.\"MA_DVT\", h.\"SO_LUONG\", c.\"USER_NAME\", c.\"MA_DONVI\" " +
+                            "FROM \"HDON_NX\" h JOIN \"CTU_NXHH\" c ON c.\"PR_KEY\" = h.\"FR_KEY\" WHERE h.\"PR_KEY\" = @p0 AND @p2 <> 0 " +
+                            "AND h.\"TKNO_TVON\" <> '' AND h.\"TKCO_TVON\" <> '' AND NOT EXISTS (SELECT 1 FROM \"SLGOC\" s " +
+                            "WHERE s.\"HDNX_ID\" = h.\"PR_KEY\" AND s.\"TK_NO\" = h.\"TKNO_TVON\" AND s.\"TK_CO\" = h.\"TKCO_TVON\")",
+                            conn, new object[] { line.Key, line.Value[0], line.Value[1], tk[0], tk[1] }))
                         {
                             cmd.Transaction = tran;
                             cmd.ExecuteNonQuery();
