@@ -20,6 +20,7 @@ namespace VTHH
             { "frmChuyenTonKhoNamSau", "Chuyển tồn kho sang năm sau" },
             { "frmTINHGVNSXT", "Tính giá vốn nhập sau xuất trước" },
             { "frmChuyenCTU", "Chuyển chứng từ sang kế toán" },
+            { "frmXuatBan", "Phiếu xuất bán" },
         };
 
         private MenuStrip menuStrip;

@@ -39,7 +39,7 @@ namespace VTHH.Tests
         /// Warehouses K01 and K02; units CAI and HOP (a HOP of VT01 holds 10 CAI); goods VT01 and
         /// VT02 (costing method 2); partner KH01; accounts; tax T10 (10 % of the goods amount);
         /// and one movement type per group (NM, NK, XB, XC, XK, XS, GT, GG, named like the group
-        /// with "01") whose formulas post TIEN_VON or GIA_VON, TIEN_HANG and TIEN_THUE.
+        /// with "01"): a receipt posts TIEN_VON and TIEN_THUE, an issue GIA_VON, TIEN_BAN and TIEN_THUE.
         /// </summary>
         public static void Catalog()
         {
@@ -59,16 +59,17 @@ namespace VTHH.Tests
                 "INSERT INTO \"DM_TK\" VALUES ('1561','Hàng hóa'),('1331','Thuế GTGT được khấu trừ'),('331','Phải trả người bán'),"
                 + "('632','Giá vốn hàng bán'),('131','Phải thu khách hàng'),('5111','Doanh thu'),('33311','Thuế GTGT đầu ra');" +
                 "DELETE FROM \"DM_THUE\" WHERE \"MA_THUE\" = 'T10';" +
-                "INSERT INTO \"DM_THUE\" VALUES ('T10','Thuế 10%',10,false,'TIEN_HANG*THUE_XUAT/100');" +
+                "INSERT INTO \"DM_THUE\" VALUES ('T10','Thuế 10%',10,false,'TIEN_HANG*10/100');" +
                 "DELETE FROM \"DM_PTNX\" WHERE \"MA_PTNX\" LIKE '__01';");
             foreach (string nhom in new string[] { "NM", "NK", "XB", "XC", "XK", "XS", "GT", "GG" })
             {
                 bool nhap = nhom == "NM" || nhom == "NK" || nhom == "GT";
                 Exec("INSERT INTO \"DM_PTNX\" (\"MA_PTNX\",\"TEN_PTNX\",\"MA_NPTNX\",\"NHAP_XUAT\",\"CONGTHUC1\",\"TK_NO1\",\"TK_CO1\"," +
-                    "\"CONGTHUC2\",\"TK_NO2\",\"TK_CO2\",\"CONGTHUC3\",\"TK_NO3\",\"TK_CO3\") VALUES (@p0,@p1,@p2,@p3,@p4,@p5,@p6,'TIEN_HANG',@p7,@p8,'TIEN_THUE',@p9,@p10)",
+                    "\"CONGTHUC2\",\"TK_NO2\",\"TK_CO2\",\"CONGTHUC3\",\"TK_NO3\",\"TK_CO3\") VALUES (@p0,@p1,@p2,@p3,@p4,@p5,@p6,@p7,@p8,@p9,@p10,@p11,@p12)",
                     nhom + "01", "Loại " + nhom, nhom, nhap ? "N" : "X",
                     nhap ? "TIEN_VON" : "GIA_VON", nhap ? "1561" : "632", nhap ? "331" : "1561",
-                    nhap ? "1561" : "131", nhap ? "331" : "5111", nhap ? "1331" : "131", nhap ? "331" : "33311");
+                    nhap ? "TIEN_THUE" : "TIEN_BAN", nhap ? "1331" : "131", nhap ? "331" : "5111",
+                    nhap ? null : "TIEN_THUE", nhap ? null : "131", nhap ? null : "33311");
             }
         }
 
