@@ -62,8 +62,19 @@ namespace VTHH
             }
         }
 
-        [DllImport("user32.dll")]
-        public static extern void keybd_event(byte bVk, byte bScan, uint dwFlags, UIntPtr dwExtraInfo);
+        [DllImport("user32.dll", EntryPoint = "keybd_event")]
+        private static extern void user32_keybd_event(byte bVk, byte bScan, uint dwFlags, UIntPtr dwExtraInfo);
+
+        /// <summary>
+        /// Presses (dwFlags 0) or releases (0x2) a key as the keyboard would; where the system has no
+        /// such call (Mono outside Windows) the key is left out.
+        /// </summary>
+        public static void keybd_event(byte bVk, byte bScan, uint dwFlags, UIntPtr dwExtraInfo)
+        {
+            try { user32_keybd_event(bVk, bScan, dwFlags, dwExtraInfo); }
+            catch (EntryPointNotFoundException) { }
+            catch (DllNotFoundException) { }
+        }
 
         protected override void Dispose(bool disposing)
         {

@@ -556,7 +556,7 @@ namespace VTHH
         {
             // A prompt appears only while a voucher is being created, copied or edited. In any
             // other mode the form closes without asking.
-            if (action == ToolbarClick.Edit || action == ToolbarClick.New || action == ToolbarClick.Copy)
+            if (action == ToolbarClick.Edit || action == ToolbarClick.Add || action == ToolbarClick.Copy)
             {
                 DialogResult result = IFS2008_Controls.alert.showDialog("Bạn có lưu không?", alertStyle.Question_Yes_No_Cancel);
                 if (result == DialogResult.Yes)
