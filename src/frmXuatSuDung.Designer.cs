@@ -147,8 +147,8 @@ namespace VTHH
             this.ifS2008_SplitContainer1.Panel2.Controls.Add(this.cbbKho);
             this.ifS2008_SplitContainer1.Panel2.Controls.Add(this.lblKho);
             this.ifS2008_SplitContainer1.Panel2.Controls.Add(this.toolbar);
-            this.ifS2008_SplitContainer1.Size = new System.Drawing.Size(1131, 666);
-            this.ifS2008_SplitContainer1.SplitterDistance = 199;
+            this.ifS2008_SplitContainer1.Size = new System.Drawing.Size(1172, 666);
+            this.ifS2008_SplitContainer1.SplitterDistance = 240;
             this.ifS2008_SplitContainer1.TabIndex = 0;
             // 
             // btnGoTo
@@ -156,7 +156,7 @@ namespace VTHH
             this.btnGoTo.Anchor = ((System.Windows.Forms.AnchorStyles)((System.Windows.Forms.AnchorStyles.Top | System.Windows.Forms.AnchorStyles.Left | System.Windows.Forms.AnchorStyles.Right)));
             this.btnGoTo.Location = new System.Drawing.Point(0, 3);
             this.btnGoTo.Name = "btnGoTo";
-            this.btnGoTo.Size = new System.Drawing.Size(199, 22);
+            this.btnGoTo.Size = new System.Drawing.Size(240, 22);
             this.btnGoTo.TabIndex = 0;
             // 
             // dgrLeft
@@ -172,7 +172,7 @@ namespace VTHH
             this.dgrLeft.ReadOnly = true;
             this.dgrLeft.RowHeadersVisible = false;
             this.dgrLeft.SelectionMode = System.Windows.Forms.DataGridViewSelectionMode.FullRowSelect;
-            this.dgrLeft.Size = new System.Drawing.Size(199, 606);
+            this.dgrLeft.Size = new System.Drawing.Size(240, 606);
             this.dgrLeft.TabIndex = 1;
             this.dgrLeft.RowEnter += new System.Windows.Forms.DataGridViewCellEventHandler(this.dgrLeft_RowEnter);
             // 
@@ -191,14 +191,14 @@ namespace VTHH
             this.txtUSERS__USER_NAME.Location = new System.Drawing.Point(31, 644);
             this.txtUSERS__USER_NAME.Name = "txtUSERS__USER_NAME";
             this.txtUSERS__USER_NAME.ReadOnly = true;
-            this.txtUSERS__USER_NAME.Size = new System.Drawing.Size(61, 20);
+            this.txtUSERS__USER_NAME.Size = new System.Drawing.Size(55, 20);
             this.txtUSERS__USER_NAME.TabIndex = 2;
             // 
             // lblLAST_CTU
             // 
             this.lblLAST_CTU.Anchor = ((System.Windows.Forms.AnchorStyles)((System.Windows.Forms.AnchorStyles.Bottom | System.Windows.Forms.AnchorStyles.Left)));
             this.lblLAST_CTU.AutoSize = true;
-            this.lblLAST_CTU.Location = new System.Drawing.Point(93, 647);
+            this.lblLAST_CTU.Location = new System.Drawing.Point(87, 647);
             this.lblLAST_CTU.Name = "lblLAST_CTU";
             this.lblLAST_CTU.Text = "SCTC";
             // 
@@ -206,10 +206,10 @@ namespace VTHH
             // 
             this.txtLAST_CTU.Anchor = ((System.Windows.Forms.AnchorStyles)((System.Windows.Forms.AnchorStyles.Bottom | System.Windows.Forms.AnchorStyles.Left)));
             this.txtLAST_CTU.ForeColor = System.Drawing.Color.Red;
-            this.txtLAST_CTU.Location = new System.Drawing.Point(128, 644);
+            this.txtLAST_CTU.Location = new System.Drawing.Point(122, 644);
             this.txtLAST_CTU.Name = "txtLAST_CTU";
             this.txtLAST_CTU.ReadOnly = true;
-            this.txtLAST_CTU.Size = new System.Drawing.Size(66, 20);
+            this.txtLAST_CTU.Size = new System.Drawing.Size(75, 20);
             this.txtLAST_CTU.TabIndex = 3;
             this.txtLAST_CTU.TextAlign = System.Windows.Forms.HorizontalAlignment.Center;
             this.txtLAST_CTU.MouseDoubleClick += new System.Windows.Forms.MouseEventHandler(this.txtLAST_CTU_MouseDoubleClick);
@@ -873,7 +873,7 @@ namespace VTHH
             // 
             this.AutoScaleDimensions = new System.Drawing.SizeF(6F, 13F);
             this.AutoScaleMode = System.Windows.Forms.AutoScaleMode.Font;
-            this.ClientSize = new System.Drawing.Size(1131, 666);
+            this.ClientSize = new System.Drawing.Size(1172, 666);
             this.Controls.Add(this.ifS2008_SplitContainer1);
             this.MinimumSize = new System.Drawing.Size(950, 550);
             this.Name = "frmXuatSuDung";
