@@ -87,7 +87,7 @@ namespace VTHH.Tests
             TestData.XoaChungTu();
         }
 
-        /// <summary>Add: header, two lines, Save.</summary>
+        /// <summary>Add, then the header and the lines (item, quantity and, when given, cost price by hand).</summary>
         static void ThemPhieu(Form f, params object[] dong)
         {
             TestData.Nhan(f, "tbbtnAdd");
@@ -248,6 +248,11 @@ namespace VTHH.Tests
                 TimKiem(f);
                 TestData.Nhan(f, "tbbtnAdd");
                 Assert.Equal(0, Luoi(f).Rows.Count);
+                alert.Answer = DialogResult.Cancel;
+                f.Close();
+                Assert.Equal("Bạn có lưu không?", alert.LastMessage);
+                Assert.False(f.IsDisposed);
+                alert.Answer = DialogResult.OK;
                 TestData.Nhan(f, "tbbtnCancel");
                 Assert.Equal("XS0001", C<TextBox>(f, "txtSoPhieuXuat").Text);
                 TestData.Nhan(f, "tbbtnEdit");
