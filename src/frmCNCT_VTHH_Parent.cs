@@ -65,15 +65,11 @@ namespace VTHH
         [DllImport("user32.dll", EntryPoint = "keybd_event")]
         private static extern void user32_keybd_event(byte bVk, byte bScan, uint dwFlags, UIntPtr dwExtraInfo);
 
-        /// <summary>
-        /// Presses (dwFlags 0) or releases (0x2) a key as the keyboard would; where the system has no
-        /// such call (Mono outside Windows) the key is left out.
-        /// </summary>
+        /// <summary>Sends a key press through user32; where there is no user32 (Mono on Linux) nothing is sent.</summary>
         public static void keybd_event(byte bVk, byte bScan, uint dwFlags, UIntPtr dwExtraInfo)
         {
             try { user32_keybd_event(bVk, bScan, dwFlags, dwExtraInfo); }
-            catch (EntryPointNotFoundException) { }
-            catch (DllNotFoundException) { }
+            catch (TypeLoadException) { }
         }
 
         protected override void Dispose(bool disposing)
