@@ -877,7 +877,7 @@ namespace VTHH
             this.Controls.Add(this.ifS2008_SplitContainer1);
             this.MinimumSize = new System.Drawing.Size(950, 550);
             this.Name = "frmXuatSuDung";
-            this.Text = "Xuất sử dụng";
+            this.Text = "Phiếu xuất sử dụng";
             this.Load += new System.EventHandler(this.frmXuatSuDung_Load);
             this.FormClosing += new System.Windows.Forms.FormClosingEventHandler(this.frmCNCT_HH2_FormClosing);
             this.ifS2008_SplitContainer1.Panel1.ResumeLayout(false);
