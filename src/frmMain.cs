@@ -21,6 +21,7 @@ namespace VTHH
             { "frmTINHGVNSXT", "Tính giá vốn nhập sau xuất trước" },
             { "frmChuyenCTU", "Chuyển chứng từ sang kế toán" },
             { "frmXuatBan", "Phiếu xuất bán" },
+            { "frmXuatSuDung", "Phiếu xuất sử dụng" },
         };
 
         private MenuStrip menuStrip;
