@@ -368,6 +368,7 @@ namespace VTHH
             this.cbbLoaiCT.TabIndex = 0;
             this.cbbLoaiCT.Visible = false;
             this.cbbLoaiCT.widthTextbox = 100;
+            this.cbbLoaiCT.selectedIndexChange += new IFS2008_Controls.Delegates.changeIndexHandle(this.cbbLoaiCT_selectedIndexChange);
             // 
             // toolbar
             // 

@@ -17,7 +17,7 @@ namespace VTHH
     {
         private void dgrChiTiet_Bind(object prKey)
         {
-            DataTable data = base.GetHDON_NX(prKey);
+            DataTable data = this.GetHDON_NX(prKey);
             ArrayList arrColumnTinhTong = new ArrayList();
 
             // Columns named here are passed to dataBinding along with the data. A column left off

@@ -485,10 +485,10 @@ namespace VTHH
         /// </summary>
         private void frmCNCT_HH2_FormClosing(object sender, FormClosingEventArgs e)
         {
-            // The save prompt appears only in Edit, Default or Copy mode. Any other action closes
+            // The save prompt appears only in Edit, Add or Copy mode. Any other action closes
             // the form without asking.
             if (action == ToolbarClick.Edit
-                || action == ToolbarClick.Default
+                || action == ToolbarClick.Add
                 || action == ToolbarClick.Copy)
             {
                 DialogResult result;
