@@ -1385,7 +1385,7 @@ namespace VTHH
             this.cbbMaNTE.EnterTab = false;
             this.cbbMaNTE.FontListviewChild = null;
             this.cbbMaNTE.FontListviewParent = null;
-            this.cbbMaNTE.FormName = null;
+            this.cbbMaNTE.FormName = "frmDM_NTE";
             this.cbbMaNTE.Index = -1;
             this.cbbMaNTE.InvisibleLine = true;
             this.cbbMaNTE.isOpenForm = true;
@@ -1610,7 +1610,7 @@ namespace VTHH
             this.cbbPTNX.FontListviewChild = null;
             this.cbbPTNX.FontListviewParent = null;
             this.cbbPTNX.fontOfLabel = new System.Drawing.Font("Microsoft Sans Serif", 8.25F);
-            this.cbbPTNX.FormName = null;
+            this.cbbPTNX.FormName = "frmDM_PTNX";
             this.cbbPTNX.Index = -1;
             this.cbbPTNX.InvisibleLine = true;
             this.cbbPTNX.isLine = false;
@@ -1662,7 +1662,7 @@ namespace VTHH
             this.cbbKho.FontListviewChild = null;
             this.cbbKho.FontListviewParent = null;
             this.cbbKho.fontOfLabel = new System.Drawing.Font("Microsoft Sans Serif", 8.25F);
-            this.cbbKho.FormName = null;
+            this.cbbKho.FormName = "frmDM_KHO";
             this.cbbKho.Index = -1;
             this.cbbKho.InvisibleLine = true;
             this.cbbKho.isLine = false;
@@ -1714,7 +1714,7 @@ namespace VTHH
             this.cbbDTPhapNhan.FontListviewChild = null;
             this.cbbDTPhapNhan.FontListviewParent = null;
             this.cbbDTPhapNhan.fontOfLabel = new System.Drawing.Font("Microsoft Sans Serif", 8.25F);
-            this.cbbDTPhapNhan.FormName = null;
+            this.cbbDTPhapNhan.FormName = "frmDM_DTPN";
             this.cbbDTPhapNhan.Index = -1;
             this.cbbDTPhapNhan.InvisibleLine = true;
             this.cbbDTPhapNhan.isLine = false;
