@@ -122,7 +122,8 @@ namespace VTHH.Tests
         [Fact]
         public void Mo_TuMenu_DanhSachTrong_ChiDoc_SoCuoiCung()
         {
-            Mo().Close();
+            TestData.Catalog();
+            TestData.XoaChungTu();
             ToolStripItem mi = ((ToolStripMenuItem)TestSession.Main.MainMenuStrip.Items[0]).DropDownItems["mifrmNhapKhac2"];
             Assert.Equal("Phiếu nhập kho khác", mi.Text);
             mi.PerformClick();
