@@ -175,7 +175,7 @@ namespace VTHH.Tests
         }
 
         [Fact]
-        public void TimKiem_LocCTU_ListsTheFormsVouchers_ChoosingOneShowsIt()
+        public void TimKiem_LocCTU_LietKePhieuVT1_ChonMotPhieuHienPhieuDo()
         {
             Form frm = Mo();
             try
