@@ -22,6 +22,7 @@ namespace VTHH
             { "frmChuyenCTU", "Chuyển chứng từ sang kế toán" },
             { "frmXuatBan", "Phiếu xuất bán" },
             { "frmXuatSuDung", "Phiếu xuất sử dụng" },
+            { "frmNhapKhac2", "Phiếu nhập kho khác" },
         };
 
         private MenuStrip menuStrip;

@@ -137,7 +137,8 @@ namespace IFS2008_Controls
         }
 
         /// <summary>Removing a row of a grid bound to a table removes its data row as well, as the
-        /// grid does on Windows (Mono's grid would only drop the row from the view).</summary>
+        /// grid does on Windows (Mono's grid would only drop the row from the view); an edit of that
+        /// row ends first, into that row.</summary>
         class RowCollection : DataGridViewRowCollection
         {
             public RowCollection(DataGridView grid) : base(grid) { }
@@ -145,6 +146,8 @@ namespace IFS2008_Controls
             public override void Remove(DataGridViewRow dataGridViewRow)
             {
                 DataRowView item = dataGridViewRow.DataBoundItem as DataRowView;
+                if (DataGridView.CurrentCell != null && DataGridView.CurrentCell.RowIndex == dataGridViewRow.Index)
+                    DataGridView.CurrentCell = null;
                 if (item != null)
                     item.Row.Table.Rows.Remove(item.Row);
                 else
