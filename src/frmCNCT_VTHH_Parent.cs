@@ -62,8 +62,12 @@ namespace VTHH
             }
         }
 
-        [DllImport("user32.dll")]
-        public static extern void keybd_event(byte bVk, byte bScan, uint dwFlags, UIntPtr dwExtraInfo);
+        /// <summary>Presses the key (virtual key code, e.g. 0x09 Tab, 39 Right) in the focused control;
+        /// the key-up call (flag 0x2) has nothing more to send.</summary>
+        public static void keybd_event(byte bVk, byte bScan, uint dwFlags, UIntPtr dwExtraInfo)
+        {
+            if ((dwFlags & 0x2) == 0) SendKeys.SendWait("{" + ((Keys)bVk).ToString().ToUpper() + "}");
+        }
 
         protected override void Dispose(bool disposing)
         {

@@ -429,7 +429,7 @@ namespace VTHH
 
             // The report expects these columns as decimals, so they are converted on the copy and
             // the grid table keeps its own types.
-            dataRPT.ConvertToDecimal(ref _Data, "THANH_TIEN", "TIEN_HANG", "TIEN_VON", "TIEN_BAN", "SO_LUONG", "DON_GIA1");
+            dataRPT.ConvertToDecimal(ref _Data, new string[] { "THANH_TIEN", "TIEN_HANG", "TIEN_VON", "TIEN_BAN", "SO_LUONG", "DON_GIA1" });
 
             _tableResult = getDataIFS.GetDTPhapNhan(cbbDTPhapNhan.Text);
             if (_tableResult.Rows.Count > 0)
@@ -757,7 +757,7 @@ namespace VTHH
             dataGrid.addComboboxListview(dataGrid.Columns[colName].Index, cbo);
         }
 
-        private void AddDecimalValueToHashtable(Hashtable htb, string key, object value, object defaultValue)
+        private void AddDecimalValueToHashtable(Hashtable htb, string key, object value, decimal defaultValue = 0)
         {
             // Null or DBNull stores the given default. Anything else has its digit separators
             // removed and is stored as a decimal. A key that is already present makes

@@ -542,13 +542,13 @@ namespace VTHH
         }
 
         /// <summary>
-        /// Runs only in the Edit, Default or Copy states; in any other state the form closes
+        /// Runs only in the Edit, Add or Copy states; in any other state the form closes
         /// without asking. Validation runs before saving, so invalid data cancels the close and
         /// keeps the form open for correction instead of being lost.
         /// </summary>
         private void frmCNCT_HH2_FormClosing(object sender, FormClosingEventArgs e)
         {
-            if (action == ToolbarClick.Edit || action == ToolbarClick.Default || action == ToolbarClick.Copy)
+            if (action == ToolbarClick.Edit || action == ToolbarClick.Add || action == ToolbarClick.Copy)
             {
                 DialogResult result = alert.showDialog("Bạn có lưu không?", alertStyle.Question);
                 if (result == DialogResult.Yes)

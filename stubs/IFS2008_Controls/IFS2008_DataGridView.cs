@@ -57,6 +57,27 @@ namespace IFS2008_Controls
         readonly Dictionary<string, Control> combos = new Dictionary<string, Control>();
         DataGridViewCell comboCell;
 
+        /// <summary>Removing a row of a bound grid deletes its data row (Rows.RemoveAt goes through Remove).</summary>
+        class BoundRows : DataGridViewRowCollection
+        {
+            bool deleting;
+
+            public BoundRows(DataGridView grid) : base(grid) { }
+
+            public override void Remove(DataGridViewRow row)
+            {
+                DataRowView item = deleting ? null : row.DataBoundItem as DataRowView;
+                if (item == null) { base.Remove(row); return; }
+                deleting = true;
+                try { item.Delete(); } finally { deleting = false; }
+            }
+        }
+
+        protected override DataGridViewRowCollection CreateRowsInstance()
+        {
+            return new BoundRows(this);
+        }
+
         /// <summary>Binds the table: each column missing from the grid is added (a number cell for
         /// the columns in numberCols), and the captions come from frmParent.m_htHeaderDgr_vi.</summary>
         public void dataBinding(DataTable dt, ArrayList numberCols)
