@@ -565,14 +565,14 @@ namespace VTHH
             // ifS2008_Label3
             // 
             this.ifS2008_Label3.AutoSize = true;
-            this.ifS2008_Label3.Location = new System.Drawing.Point(267, 176);
+            this.ifS2008_Label3.Location = new System.Drawing.Point(300, 176);
             this.ifS2008_Label3.Name = "ifS2008_Label3";
             this.ifS2008_Label3.Text = "Mã NTệ";
             // 
             // cbbMaNTE
             // 
             this.cbbMaNTE.FormName = "frmDM_NTE";
-            this.cbbMaNTE.Location = new System.Drawing.Point(319, 172);
+            this.cbbMaNTE.Location = new System.Drawing.Point(350, 172);
             this.cbbMaNTE.Name = "cbbMaNTE";
             this.cbbMaNTE.Size = new System.Drawing.Size(69, 22);
             this.cbbMaNTE.TabIndex = 12;
@@ -581,13 +581,13 @@ namespace VTHH
             // ifS2008_Label10
             // 
             this.ifS2008_Label10.AutoSize = true;
-            this.ifS2008_Label10.Location = new System.Drawing.Point(395, 176);
+            this.ifS2008_Label10.Location = new System.Drawing.Point(425, 176);
             this.ifS2008_Label10.Name = "ifS2008_Label10";
             this.ifS2008_Label10.Text = "Tỷ giá TT";
             // 
             // txtTyGiaTT
             // 
-            this.txtTyGiaTT.Location = new System.Drawing.Point(454, 176);
+            this.txtTyGiaTT.Location = new System.Drawing.Point(485, 176);
             this.txtTyGiaTT.Name = "txtTyGiaTT";
             this.txtTyGiaTT.Size = new System.Drawing.Size(110, 18);
             this.txtTyGiaTT.TabIndex = 13;
@@ -597,7 +597,7 @@ namespace VTHH
             // ifS2008_Label12
             // 
             this.ifS2008_Label12.AutoSize = true;
-            this.ifS2008_Label12.Location = new System.Drawing.Point(570, 176);
+            this.ifS2008_Label12.Location = new System.Drawing.Point(600, 176);
             this.ifS2008_Label12.Name = "ifS2008_Label12";
             // 
             // btnAdd
@@ -898,8 +898,6 @@ namespace VTHH
             // 
             // frmNhapMua
             // 
-            this.AutoScaleDimensions = new System.Drawing.SizeF(6F, 13F);
-            this.AutoScaleMode = System.Windows.Forms.AutoScaleMode.Font;
             this.ClientSize = new System.Drawing.Size(1131, 666);
             this.Controls.Add(this.ifS2008_SplitContainer1);
             this.MinimumSize = new System.Drawing.Size(950, 550);
