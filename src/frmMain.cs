@@ -23,6 +23,7 @@ namespace VTHH
             { "frmXuatBan", "Phiếu xuất bán" },
             { "frmXuatSuDung", "Phiếu xuất sử dụng" },
             { "frmNhapKhac2", "Phiếu nhập kho khác" },
+            { "frmNhapMua", "Nhập mua hàng hóa" },
         };
 
         private MenuStrip menuStrip;
