@@ -119,7 +119,7 @@ namespace VTHH
             {
                 if (_ChungPPT)
                 {
-                    if (_PPTinh == (int)theEnum.PPTinh.BQ_LienHoan_HetKy)
+                    if (_PPTinh == (int)EPPTINH_GIA.Binh_quan_di_dong)
                     {
                         dgrChiTiet.Columns["DGIA_VON"].Visible = true;
                         dgrChiTiet.Columns["GIA_VON"].Visible = true;
