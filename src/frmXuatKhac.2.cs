@@ -195,7 +195,7 @@ namespace VTHH
                 transaction.Commit();
                 connection.Close();
                 //begin lưu LOG
-                CSupportMethod.insertToLOG(this.Text, EventsForLog.Edit, LoaiCTU, txtSoPhieuXuat.Text, txtNgayNhapXuat.GetValue2(), IFS.ConvertIFS.ToDouble(txtTongTienHang.TextBoxNumber.Value));
+                CSupportMethod.insertToLOG(this.Text, EventsForLog.Delete, LoaiCTU, txtSoPhieuXuat.Text, txtNgayNhapXuat.GetValue2(), IFS.ConvertIFS.ToDouble(txtTongTienHang.TextBoxNumber.Value));
                 //end lưu LOG
 
                 UtilVTHH.DeleteDataGridViewRow(dgrLeft);

@@ -131,6 +131,27 @@ namespace IFS2008_Controls
             return col >= 0 && (Columns[col].CellTemplate is DataGridViewTextboxNumberCell || NumberColumnsName.Contains(Columns[col].Name));
         }
 
+        protected override DataGridViewRowCollection CreateRowsInstance()
+        {
+            return new RowCollection(this);
+        }
+
+        /// <summary>Removing a row of a grid bound to a table removes its data row as well, as the
+        /// grid does on Windows (Mono's grid would only drop the row from the view).</summary>
+        class RowCollection : DataGridViewRowCollection
+        {
+            public RowCollection(DataGridView grid) : base(grid) { }
+
+            public override void Remove(DataGridViewRow dataGridViewRow)
+            {
+                DataRowView item = dataGridViewRow.DataBoundItem as DataRowView;
+                if (item != null)
+                    item.Row.Table.Rows.Remove(item.Row);
+                else
+                    base.Remove(dataGridViewRow);
+            }
+        }
+
         protected override void OnColumnAdded(DataGridViewColumnEventArgs e)
         {
             SetHeader(e.Column);
