@@ -24,6 +24,7 @@ namespace VTHH
             { "frmXuatSuDung", "Phiếu xuất sử dụng" },
             { "frmNhapKhac2", "Phiếu nhập kho khác" },
             { "frmNhapMua", "Nhập mua hàng hóa" },
+            { "frmXuatKhac", "Phiếu xuất khác" },
         };
 
         private MenuStrip menuStrip;

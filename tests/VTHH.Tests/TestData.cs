@@ -39,7 +39,7 @@ namespace VTHH.Tests
         /// Warehouses K01 and K02; units CAI and HOP (a HOP of VT01 holds 10 CAI); goods VT01 and
         /// VT02 (costing method 2); partner KH01; accounts; tax T10 (10 % of the goods amount);
         /// and one movement type per group (NM, NK, XB, XC, XK, XS, GT, GG, named like the group
-        /// with "01"): a receipt posts TIEN_VON and TIEN_THUE, an issue GIA_VON, TIEN_BAN and TIEN_THUE.
+        /// with "01"): a receipt posts TIEN_VON and TIEN_THUE, an issue GIA_VON and TIEN_THUE, a sale TIEN_BAN too.
         /// </summary>
         public static void Catalog()
         {
@@ -63,12 +63,12 @@ namespace VTHH.Tests
                 "DELETE FROM \"DM_PTNX\" WHERE \"MA_PTNX\" LIKE '__01';");
             foreach (string nhom in new string[] { "NM", "NK", "XB", "XC", "XK", "XS", "GT", "GG" })
             {
-                bool nhap = nhom == "NM" || nhom == "NK" || nhom == "GT";
+                bool nhap = nhom == "NM" || nhom == "NK" || nhom == "GT", ban = nhom == "XB";
                 Exec("INSERT INTO \"DM_PTNX\" (\"MA_PTNX\",\"TEN_PTNX\",\"MA_NPTNX\",\"NHAP_XUAT\",\"CONGTHUC1\",\"TK_NO1\",\"TK_CO1\"," +
                     "\"CONGTHUC2\",\"TK_NO2\",\"TK_CO2\",\"CONGTHUC3\",\"TK_NO3\",\"TK_CO3\") VALUES (@p0,@p1,@p2,@p3,@p4,@p5,@p6,@p7,@p8,@p9,@p10,@p11,@p12)",
                     nhom + "01", "Loại " + nhom, nhom, nhap ? "N" : "X",
                     nhap ? "TIEN_VON" : "GIA_VON", nhap ? "1561" : "632", nhap ? "331" : "1561",
-                    nhap ? "TIEN_THUE" : "TIEN_BAN", nhap ? "1331" : "131", nhap ? "331" : "5111",
+                    nhap ? "TIEN_THUE" : ban ? "TIEN_BAN" : null, nhap ? "1331" : "131", nhap ? "331" : "5111",
                     nhap ? null : "TIEN_THUE", nhap ? null : "131", nhap ? null : "33311");
             }
         }
