@@ -296,11 +296,9 @@ namespace VTHH
                 if (ex.Message == "ERROR: 22003: numeric field overflow")
                 {
                     alert.showDialog("Số quá lớn. Làm ơn nhập lại.", alertStyle.ERROR);
-                    // Returns before the cleanup below, so the connection is left in whatever
-                    // state SaveData left it.
-                    return;
                 }
-                ExceptionHandler.Process(ex);
+                else
+                    ExceptionHandler.Process(ex);
             }
             // Cleanup happens only on failure. The transaction is disposed after its connection is
             // closed, which ends any uncommitted work.

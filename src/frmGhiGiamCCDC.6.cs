@@ -25,6 +25,7 @@ namespace VTHH
 
             UtilVTHH.AddValueToHashtable(htbValue, "MA_CTU", LoaiCTU, "", NpgsqlDbType.Varchar);
             UtilVTHH.AddValueToHashtable(htbValue, "DIEN_GIAI", txtDienGiai.Text, "", NpgsqlDbType.Varchar);
+            UtilVTHH.AddValueToHashtable(htbValue, "MA_KHO", cbbKho.Text, "", NpgsqlDbType.Varchar);
             UtilVTHH.AddValueToHashtable(htbValue, "MASO_VAT", _MASO_VAT, "", NpgsqlDbType.Varchar);
             // Code fields are added only when the code exists in its catalogue. For a new voucher
             // an unknown code leaves the column out, while the keyed overload below writes null so
@@ -96,6 +97,7 @@ namespace VTHH
 
             UtilVTHH.AddValueToHashtable(htbValue, "MA_CTU", LoaiCTU, "", NpgsqlDbType.Varchar);
             UtilVTHH.AddValueToHashtable(htbValue, "DIEN_GIAI", txtDienGiai.Text, "", NpgsqlDbType.Varchar);
+            UtilVTHH.AddValueToHashtable(htbValue, "MA_KHO", cbbKho.Text, "", NpgsqlDbType.Varchar);
             UtilVTHH.AddValueToHashtable(htbValue, "MASO_VAT", _MASO_VAT, "", NpgsqlDbType.Varchar);
             if (getDataIFS.IsExits("DM_DTPN", "MA_DTPN", cbbDTPhapNhan.Text))
             {

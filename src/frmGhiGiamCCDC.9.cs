@@ -348,11 +348,11 @@ namespace VTHH
             dtDataGrid = srcDt.Copy();
 
             // The report needs these columns as numbers. The grid holds them as formatted text.
-            dataRPT.ConvertToDecimal(ref dtDataGrid, "THANH_TIEN", "TIEN_HANG", "TIEN_VON",
-                "TIEN_BAN", "SO_LUONG", "DON_GIA1");
+            dataRPT.ConvertToDecimal(ref dtDataGrid, new string[] { "THANH_TIEN", "TIEN_HANG", "TIEN_VON",
+                "TIEN_BAN", "SO_LUONG", "DON_GIA1" });
             if (dtDataGrid.Rows.Count % 17 > 0)
             {
-                var numOrderRows = 0;
+                var numOrderRows = 17 - dtDataGrid.Rows.Count % 17;
 
                 for (int i = 0; i < numOrderRows; i++)
                 {

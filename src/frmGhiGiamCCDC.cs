@@ -450,18 +450,18 @@ namespace VTHH
 
         private void miFilter_Click(object sender, EventArgs e)
         {
-            Form frmLocCTU = null;
+            Form frmLoc = null;
             // An open filter window is reused by its form Name instead of opening a second one. In
             // both paths it is asked to filter for this form and voucher type VT8.
             foreach (Form frm in this.MdiParent.MdiChildren)//check form 
             {
                 if (frm.Name.Equals("frmLocCTU"))
                 {
-                    frmLocCTU = frm;
+                    frmLoc = frm;
                     frm.Activate();
                 }
             }
-            if (frmLocCTU == null)
+            if (frmLoc == null)
             {
                 frmLocCTU frmlocctu = new frmLocCTU();
                 frmlocctu.MdiParent = this.MdiParent;
@@ -472,7 +472,7 @@ namespace VTHH
             }
             else
             {
-                (frmLocCTU as frmLocCTU).btnFilterFromForm("frmGhiGiamCCDC", "VT8"); ;
+                (frmLoc as frmLocCTU).btnFilterFromForm("frmGhiGiamCCDC", "VT8"); ;
             }
         }
 

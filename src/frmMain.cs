@@ -17,6 +17,7 @@ namespace VTHH
         public static readonly string[,] m_arrMenu = new string[,]
         {
             { "frmCNCT_VTHH_SCTC", "Số chứng từ cuối cùng" },
+            { "frmGhiGiamCCDC", "Ghi giảm công cụ dụng cụ" },
             { "frmChuyenTonKhoNamSau", "Chuyển tồn kho sang năm sau" },
             { "frmTINHGVNSXT", "Tính giá vốn nhập sau xuất trước" },
             { "frmChuyenCTU", "Chuyển chứng từ sang kế toán" },
