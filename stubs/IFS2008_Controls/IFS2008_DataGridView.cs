@@ -137,7 +137,8 @@ namespace IFS2008_Controls
         }
 
         /// <summary>Removing a row of a grid bound to a table removes its data row as well, as the
-        /// grid does on Windows (Mono's grid would only drop the row from the view).</summary>
+        /// grid does on Windows (Mono's grid would only drop the row from the view); an edit of that
+        /// row ends first, into that row.</summary>
         class RowCollection : DataGridViewRowCollection
         {
             public RowCollection(DataGridView grid) : base(grid) { }
@@ -145,21 +146,12 @@ namespace IFS2008_Controls
             public override void Remove(DataGridViewRow dataGridViewRow)
             {
                 DataRowView item = dataGridViewRow.DataBoundItem as DataRowView;
-                if (item == null)
-                {
+                if (DataGridView.CurrentCell != null && DataGridView.CurrentCell.RowIndex == dataGridViewRow.Index)
+                    DataGridView.CurrentCell = null;
+                if (item != null)
+                    item.Row.Table.Rows.Remove(item.Row);
+                else
                     base.Remove(dataGridViewRow);
-                    return;
-                }
-                // The current cell is put back on the same line, or the one that takes the removed
-                // line's place, after the removal (Mono would enter the row being removed).
-                DataGridView grid = dataGridViewRow.DataGridView;
-                DataGridViewCell cell = grid.CurrentCell;
-                int row = cell == null ? -1 : cell.RowIndex > dataGridViewRow.Index ? cell.RowIndex - 1 : cell.RowIndex;
-                int col = cell == null ? -1 : cell.ColumnIndex;
-                grid.CurrentCell = null;
-                item.Row.Table.Rows.Remove(item.Row);
-                if (row >= 0 && Count > 0)
-                    grid.CurrentCell = grid.Rows[Math.Min(row, Count - 1)].Cells[col];
             }
         }
 

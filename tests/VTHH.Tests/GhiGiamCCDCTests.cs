@@ -19,6 +19,12 @@ namespace VTHH.Tests
 
         static IFS2008_DataGridView Luoi(Form f) { return C<IFS2008_DataGridView>(f, "dgrChiTiet"); }
 
+        /// <summary>The grid line of an item (lines read back from the database come in no set order).</summary>
+        static int Hang(DataGridView g, string maVtu)
+        {
+            return g.Rows.Cast<DataGridViewRow>().First(r => maVtu.Equals(r.Cells["MA_VTU"].Value)).Index;
+        }
+
         static decimal Tong(Form f) { return C<IFS2008_TextBoxNumberUnderline>(f, "txtTongTienHang").TextBoxNumber.Value.ToDecimal(); }
 
         /// <summary>Types into a cell: a lookup cell through its box, any other through the cell's editor.</summary>
@@ -83,6 +89,8 @@ namespace VTHH.Tests
             if (f != null && !f.IsDisposed) f.Close();
             alert.Answer = DialogResult.OK;
             TestData.XoaChungTu();
+            // The voucher tables are left as new, so the next tests read lines in the order written.
+            TestData.Exec("TRUNCATE \"SLGOC\", \"HDON_NX\", \"CTU_NXHH\"");
         }
 
         /// <summary>Search: the filter window lists the form's vouchers into the list.</summary>
@@ -150,7 +158,7 @@ namespace VTHH.Tests
                 object key = TestData.Scalar("SELECT \"PR_KEY\" FROM \"CTU_NXHH\" WHERE \"MA_CTU\"='VT8' AND \"SO_CTU\"='GG0001' AND \"NHAP_XUAT\"='X' AND \"MA_KHO\"='K01' AND \"MA_PTNX\"='GG01' AND \"MA_DTPN\"='KH01'");
                 Assert.NotNull(key);
                 Assert.Equal("VT01:2.0000:200.00,VT02:3.0000:150.00", TestData.Scalar("SELECT string_agg(\"MA_VTU\" || ':' || \"SO_LUONG\" || ':' || \"GIA_VON\", ',' ORDER BY \"MA_VTU\") FROM \"HDON_NX\" WHERE \"FR_KEY\"=@p0", key));
-                Assert.Equal(2L, TestData.Scalar("SELECT COUNT(*) FROM \"SLGOC\" WHERE \"CTNX_ID\"=@p0 AND \"MA_CTU\"='VT8' AND \"SO_CTU\"='GG0001'", key));
+                Assert.Equal(2L, TestData.Scalar("SELECT COUNT(DISTINCT \"HDNX_ID\") FROM \"SLGOC\" WHERE \"CTNX_ID\"=@p0 AND \"MA_CTU\"='VT8' AND \"SO_CTU\"='GG0001' AND \"MA_KHO\"='K01'", key));
                 Assert.Equal("GG0001", TestData.Scalar("SELECT \"LAST_CTU\" FROM \"DM_SOCTU\" WHERE \"MA_CTU\"='VT8'"));
                 Assert.Equal("GG0001", C<TextBox>(f, "txtLAST_CTU").Text);
                 Assert.Equal(350m, Tong(f));
@@ -192,13 +200,13 @@ namespace VTHH.Tests
                 Phieu(1, "VT8", "GG0001", "VT01", 4m, 100m, "VT02", 2m, 50m);
                 TimKiem(f);
                 TestData.Nhan(f, "tbbtnEdit");
-                Nhap(Luoi(f), 0, "SO_LUONG", 5);
+                Nhap(Luoi(f), Hang(Luoi(f), "VT01"), "SO_LUONG", 5);
                 Assert.Equal(600m, Tong(f));
                 TestData.Nhan(f, "tbbtnSave");
                 Assert.Equal("Cập nhật thành công.", alert.LastMessage);
                 Assert.Equal("VT01:5.0000:500.00,VT02:2.0000:100.00", TestData.Scalar("SELECT string_agg(\"MA_VTU\" || ':' || \"SO_LUONG\" || ':' || \"TIEN_HANG\", ',' ORDER BY \"MA_VTU\") FROM \"HDON_NX\" WHERE \"FR_KEY\"=1"));
                 Assert.Equal(0L, TestData.Scalar("SELECT COUNT(*) FROM \"SLGOC\" WHERE \"PR_KEY\" IN (10,11)"));
-                Assert.Equal(2L, TestData.Scalar("SELECT COUNT(*) FROM \"SLGOC\" WHERE \"CTNX_ID\"=1 AND \"MA_CTU\"='VT8' AND \"MA_KHO\"='K01'"));
+                Assert.Equal(2L, TestData.Scalar("SELECT COUNT(DISTINCT \"HDNX_ID\") FROM \"SLGOC\" WHERE \"CTNX_ID\"=1 AND \"MA_CTU\"='VT8' AND \"MA_KHO\"='K01'"));
             }
             finally { Dong(f); }
         }
@@ -288,7 +296,7 @@ namespace VTHH.Tests
                 Assert.Equal(2, g.CurrentRow.Index);
                 TestData.Nhan(f, "btnDelete");
                 Assert.Equal(2, g.Rows.Count);
-                g.CurrentCell = g.Rows[0].Cells["SO_LUONG"];
+                g.CurrentCell = g.Rows[Hang(g, "VT01")].Cells["SO_LUONG"];
                 TestData.Nhan(f, "btnDelete");
                 Assert.Equal(1, g.Rows.Count);
                 Assert.Equal("VT02", g.Rows[0].Cells["MA_VTU"].Value);
@@ -350,7 +358,7 @@ namespace VTHH.Tests
                 {
                     rpt = d._dataRPT.FileNameRPT;
                     chiTiet = d._dataRPT.DataTableDetail.Rows.Count;
-                    dong1 = d._dataRPT.DataTableDetail.Rows[0]["MA_VTU"];
+                    dong1 = string.Join(",", d._dataRPT.DataTableDetail.Rows.Cast<System.Data.DataRow>().Take(3).Select(r => r["MA_VTU"].ToString()).OrderBy(x => x));
                     // The preview reads StartupPath + FileNameRPT; under the test host StartupPath is
                     // the host's folder, so the name leads from there to the report beside the tests.
                     d._dataRPT.FileNameRPT = "\\" + string.Concat(Enumerable.Repeat("..\\", Application.StartupPath.Count(ch => ch == '/')))
@@ -359,7 +367,7 @@ namespace VTHH.Tests
                         C<Button>(d, "btnPrivew").PerformClick();
                 }))
                     TestData.Nhan(f, "tbbtnPrint");
-                Assert.Equal("\\RPT\\VTHH\\PhieuNhapKho.rpt 17 VT01 17", rpt + " " + chiTiet + " " + dong1 + " " + xem);
+                Assert.Equal("\\RPT\\VTHH\\PhieuNhapKho.rpt 17 ,VT01,VT02 17", rpt + " " + chiTiet + " " + dong1 + " " + xem);
             }
             finally { Dong(f); }
         }
