@@ -16,16 +16,16 @@ namespace VTHH
         /// <summary>Form name and menu text of each form the menu opens.</summary>
         public static readonly string[,] m_arrMenu = new string[,]
         {
-            { "frmCNCT_VTHH_SCTC", "Số chứng từ cuối cùng" },
-            { "frmGhiGiamCCDC", "Ghi giảm công cụ dụng cụ" },
-            { "frmChuyenTonKhoNamSau", "Chuyển tồn kho sang năm sau" },
-            { "frmTINHGVNSXT", "Tính giá vốn nhập sau xuất trước" },
-            { "frmChuyenCTU", "Chuyển chứng từ sang kế toán" },
-            { "frmXuatBan", "Phiếu xuất bán" },
-            { "frmXuatSuDung", "Phiếu xuất sử dụng" },
             { "frmNhapKhac2", "Phiếu nhập kho khác" },
             { "frmNhapMua", "Nhập mua hàng hóa" },
+            { "frmXuatBan", "Phiếu xuất bán" },
             { "frmXuatKhac", "Phiếu xuất khác" },
+            { "frmXuatSuDung", "Phiếu xuất sử dụng" },
+            { "frmGhiGiamCCDC", "Ghi giảm công cụ dụng cụ" },
+            { "frmChuyenCTU", "Chuyển chứng từ sang kế toán" },
+            { "frmCNCT_VTHH_SCTC", "Số chứng từ cuối cùng" },
+            { "frmChuyenTonKhoNamSau", "Chuyển tồn kho sang năm sau" },
+            { "frmTINHGVNSXT", "Tính giá vốn nhập sau xuất trước" },
         };
 
         private MenuStrip menuStrip;
