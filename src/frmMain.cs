@@ -19,6 +19,7 @@ namespace VTHH
             { "frmCNCT_VTHH_SCTC", "Số chứng từ cuối cùng" },
             { "frmChuyenTonKhoNamSau", "Chuyển tồn kho sang năm sau" },
             { "frmTINHGVNSXT", "Tính giá vốn nhập sau xuất trước" },
+            { "frmXuatChuyenKho", "Phiếu xuất chuyển kho" },
         };
 
         private MenuStrip menuStrip;

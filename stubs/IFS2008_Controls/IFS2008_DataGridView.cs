@@ -131,6 +131,30 @@ namespace IFS2008_Controls
             return col >= 0 && (Columns[col].CellTemplate is DataGridViewTextboxNumberCell || NumberColumnsName.Contains(Columns[col].Name));
         }
 
+        protected override DataGridViewRowCollection CreateRowsInstance()
+        {
+            return new RowCollection(this);
+        }
+
+        /// <summary>Removing a row of a grid bound to a table removes its data row as well, as the
+        /// grid does on Windows (Mono's grid would only drop the row from the view); an edit of that
+        /// row ends first, into that row.</summary>
+        class RowCollection : DataGridViewRowCollection
+        {
+            public RowCollection(DataGridView grid) : base(grid) { }
+
+            public override void Remove(DataGridViewRow dataGridViewRow)
+            {
+                DataRowView item = dataGridViewRow.DataBoundItem as DataRowView;
+                if (DataGridView.CurrentCell != null && DataGridView.CurrentCell.RowIndex == dataGridViewRow.Index)
+                    DataGridView.CurrentCell = null;
+                if (item != null)
+                    item.Row.Table.Rows.Remove(item.Row);
+                else
+                    base.Remove(dataGridViewRow);
+            }
+        }
+
         protected override void OnColumnAdded(DataGridViewColumnEventArgs e)
         {
             SetHeader(e.Column);
@@ -189,6 +213,45 @@ namespace IFS2008_Controls
             }
             HideCombo();
             base.OnCellLeave(e);
+        }
+
+        /// <summary>As on Windows, binding a table again keeps the settings of the columns it still
+        /// has (shown or hidden, caption, width, format); Mono's grid would make them anew.</summary>
+        public new object DataSource
+        {
+            get { return base.DataSource; }
+            set
+            {
+                var kept = Columns.Cast<DataGridViewColumn>().Select(c => new { c.Name, c.Visible, c.HeaderText, c.Width, c.DefaultCellStyle }).ToList();
+                base.DataSource = value;
+                foreach (var k in kept.Where(k => Columns.Contains(k.Name)))
+                {
+                    DataGridViewColumn col = Columns[k.Name];
+                    col.HeaderText = k.HeaderText;
+                    col.Width = k.Width;
+                    col.DefaultCellStyle = k.DefaultCellStyle;
+                    col.Visible = k.Visible;
+                }
+            }
+        }
+
+        bool validating;
+
+        protected override void OnCellValidating(DataGridViewCellValidatingEventArgs e)
+        {
+            validating = true;
+            try { base.OnCellValidating(e); }
+            finally { validating = false; }
+        }
+
+        /// <summary>Called from a CellValidating handler, EndEdit only puts the text typed into the
+        /// cell's Value, without validating the cell again (as the .NET grid does).</summary>
+        public new bool EndEdit()
+        {
+            if (!validating) return base.EndEdit();
+            if (IsCurrentCellInEditMode)
+                CurrentCell.Value = CurrentCell.ParseFormattedValue(CurrentCell.EditedFormattedValue, CurrentCell.InheritedStyle, null, null);
+            return true;
         }
 
         protected override void OnEditingControlShowing(DataGridViewEditingControlShowingEventArgs e)
