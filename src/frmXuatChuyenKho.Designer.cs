@@ -110,7 +110,7 @@ namespace VTHH
             this.ifS2008_SplitContainer1.Panel2.Controls.Add(this.lblCongGiaVon);
             this.ifS2008_SplitContainer1.Panel2.Controls.Add(this.txtCongGiaVon);
             this.ifS2008_SplitContainer1.Panel2.Controls.Add(this.lblHelp);
-            this.ifS2008_SplitContainer1.Size = new Size(1131, 666);
+            this.ifS2008_SplitContainer1.Size = new Size(1040, 640);
             this.ifS2008_SplitContainer1.SplitterDistance = 199;
             this.ifS2008_SplitContainer1.TabIndex = 0;
             // 
@@ -136,7 +136,7 @@ namespace VTHH
             this.dgrLeft.ReadOnly = true;
             this.dgrLeft.RowHeadersVisible = false;
             this.dgrLeft.SelectionMode = DataGridViewSelectionMode.FullRowSelect;
-            this.dgrLeft.Size = new Size(199, 606);
+            this.dgrLeft.Size = new Size(199, 580);
             this.dgrLeft.TabIndex = 1;
             this.dgrLeft.RowEnter += new DataGridViewCellEventHandler(this.dgrLeft_RowEnter);
             // 
@@ -144,7 +144,7 @@ namespace VTHH
             // 
             this.lblUSERS__USER_NAME.Anchor = AnchorStyles.Bottom | AnchorStyles.Left;
             this.lblUSERS__USER_NAME.AutoSize = true;
-            this.lblUSERS__USER_NAME.Location = new Point(2, 647);
+            this.lblUSERS__USER_NAME.Location = new Point(2, 621);
             this.lblUSERS__USER_NAME.Name = "lblUSERS__USER_NAME";
             this.lblUSERS__USER_NAME.Text = "NSD";
             // 
@@ -153,7 +153,7 @@ namespace VTHH
             this.txtUSERS__USER_NAME.Anchor = AnchorStyles.Bottom | AnchorStyles.Left;
             this.txtUSERS__USER_NAME.BackColor = Color.FromArgb(216, 228, 248);
             this.txtUSERS__USER_NAME.ForeColor = Color.Red;
-            this.txtUSERS__USER_NAME.Location = new Point(31, 644);
+            this.txtUSERS__USER_NAME.Location = new Point(31, 618);
             this.txtUSERS__USER_NAME.Name = "txtUSERS__USER_NAME";
             this.txtUSERS__USER_NAME.ReadOnly = true;
             this.txtUSERS__USER_NAME.Size = new Size(61, 20);
@@ -163,7 +163,7 @@ namespace VTHH
             // 
             this.lblLAST_CTU.Anchor = AnchorStyles.Bottom | AnchorStyles.Left;
             this.lblLAST_CTU.AutoSize = true;
-            this.lblLAST_CTU.Location = new Point(93, 647);
+            this.lblLAST_CTU.Location = new Point(93, 621);
             this.lblLAST_CTU.Name = "lblLAST_CTU";
             this.lblLAST_CTU.Text = "SCTC";
             // 
@@ -172,7 +172,7 @@ namespace VTHH
             this.txtLAST_CTU.Anchor = AnchorStyles.Bottom | AnchorStyles.Left;
             this.txtLAST_CTU.BackColor = Color.FromArgb(216, 228, 248);
             this.txtLAST_CTU.ForeColor = Color.Red;
-            this.txtLAST_CTU.Location = new Point(128, 644);
+            this.txtLAST_CTU.Location = new Point(128, 618);
             this.txtLAST_CTU.Name = "txtLAST_CTU";
             this.txtLAST_CTU.ReadOnly = true;
             this.txtLAST_CTU.Size = new Size(66, 20);
@@ -185,7 +185,7 @@ namespace VTHH
             this.toolbar.AutoSize = false;
             this.toolbar.Font = new Font("Verdana", 8F);
             this.toolbar.Name = "toolbar";
-            this.toolbar.Size = new Size(928, 36);
+            this.toolbar.Size = new Size(837, 36);
             this.toolbar.TabIndex = 20;
             this.toolbar.tsbCancelEnable = false;
             this.toolbar.tsbSaveEnable = false;
@@ -278,7 +278,7 @@ namespace VTHH
             this.txtDienGiai.Location = new Point(105, 148);
             this.txtDienGiai.MaxLength = 200;
             this.txtDienGiai.Name = "txtDienGiai";
-            this.txtDienGiai.Size = new Size(818, 20);
+            this.txtDienGiai.Size = new Size(727, 20);
             this.txtDienGiai.TabIndex = 4;
             // 
             // cbbLoaiCT
@@ -296,7 +296,7 @@ namespace VTHH
             this.pnlSoPhieu.BackColor = SystemColors.GradientInactiveCaption;
             this.pnlSoPhieu.Controls.Add(this.lblSoPhieu);
             this.pnlSoPhieu.Controls.Add(this.txtSoPhieuXuat);
-            this.pnlSoPhieu.Location = new Point(573, 42);
+            this.pnlSoPhieu.Location = new Point(482, 42);
             this.pnlSoPhieu.Name = "pnlSoPhieu";
             this.pnlSoPhieu.Size = new Size(61, 42);
             this.pnlSoPhieu.TabIndex = 5;
@@ -322,7 +322,7 @@ namespace VTHH
             this.pnlNgayNhapXuat.BackColor = SystemColors.GradientInactiveCaption;
             this.pnlNgayNhapXuat.Controls.Add(this.lblNgayNhapXuat);
             this.pnlNgayNhapXuat.Controls.Add(this.txtNgayNhapXuat);
-            this.pnlNgayNhapXuat.Location = new Point(636, 42);
+            this.pnlNgayNhapXuat.Location = new Point(545, 42);
             this.pnlNgayNhapXuat.Name = "pnlNgayNhapXuat";
             this.pnlNgayNhapXuat.Size = new Size(70, 42);
             this.pnlNgayNhapXuat.TabIndex = 6;
@@ -348,7 +348,7 @@ namespace VTHH
             this.pnlNgayHT.BackColor = SystemColors.GradientInactiveCaption;
             this.pnlNgayHT.Controls.Add(this.ifS2008_Label21);
             this.pnlNgayHT.Controls.Add(this.txtNgayHT);
-            this.pnlNgayHT.Location = new Point(708, 42);
+            this.pnlNgayHT.Location = new Point(617, 42);
             this.pnlNgayHT.Name = "pnlNgayHT";
             this.pnlNgayHT.Size = new Size(70, 42);
             this.pnlNgayHT.TabIndex = 7;
@@ -375,7 +375,7 @@ namespace VTHH
             this.pnlCTGS.Controls.Add(this.ifS2008_Label19);
             this.pnlCTGS.Controls.Add(this.txtSoCTGS);
             this.pnlCTGS.Controls.Add(this.txtNgayCTGS);
-            this.pnlCTGS.Location = new Point(780, 42);
+            this.pnlCTGS.Location = new Point(689, 42);
             this.pnlCTGS.Name = "pnlCTGS";
             this.pnlCTGS.Size = new Size(143, 42);
             this.pnlCTGS.TabIndex = 8;
@@ -419,7 +419,7 @@ namespace VTHH
             // btnAdd
             // 
             this.btnAdd.Anchor = AnchorStyles.Top | AnchorStyles.Right;
-            this.btnAdd.Location = new Point(775, 173);
+            this.btnAdd.Location = new Point(684, 173);
             this.btnAdd.Name = "btnAdd";
             this.btnAdd.Size = new Size(75, 23);
             this.btnAdd.TabIndex = 10;
@@ -429,7 +429,7 @@ namespace VTHH
             // btnDelete
             // 
             this.btnDelete.Anchor = AnchorStyles.Top | AnchorStyles.Right;
-            this.btnDelete.Location = new Point(856, 173);
+            this.btnDelete.Location = new Point(765, 173);
             this.btnDelete.Name = "btnDelete";
             this.btnDelete.Size = new Size(67, 23);
             this.btnDelete.TabIndex = 11;
@@ -449,7 +449,7 @@ namespace VTHH
             this.dgrChiTiet.Name = "dgrChiTiet";
             this.dgrChiTiet.RowHeadersVisible = false;
             this.dgrChiTiet.SelectionMode = DataGridViewSelectionMode.CellSelect;
-            this.dgrChiTiet.Size = new Size(922, 350);
+            this.dgrChiTiet.Size = new Size(831, 324);
             this.dgrChiTiet.TabIndex = 12;
             this.dgrChiTiet.AddNewRowIFS += new IFS2008_DataGridView.AddNewRowDelegate(this.dgrChiTiet_AddNewRowIFS);
             this.dgrChiTiet.CellBeginEdit += new DataGridViewCellCancelEventHandler(this.dgrChiTiet_CellBeginEdit);
@@ -466,7 +466,7 @@ namespace VTHH
             // 
             this.ifS2008_Label1.Anchor = AnchorStyles.Bottom | AnchorStyles.Left;
             this.ifS2008_Label1.AutoSize = true;
-            this.ifS2008_Label1.Location = new Point(8, 562);
+            this.ifS2008_Label1.Location = new Point(8, 536);
             this.ifS2008_Label1.Name = "ifS2008_Label1";
             this.ifS2008_Label1.Text = "Mã vật tư:";
             // 
@@ -474,14 +474,14 @@ namespace VTHH
             // 
             this.lblMaHang.Anchor = AnchorStyles.Bottom | AnchorStyles.Left;
             this.lblMaHang.AutoSize = true;
-            this.lblMaHang.Location = new Point(86, 562);
+            this.lblMaHang.Location = new Point(86, 536);
             this.lblMaHang.Name = "lblMaHang";
             // 
             // ifS2008_Label3
             // 
             this.ifS2008_Label3.Anchor = AnchorStyles.Bottom | AnchorStyles.Left;
             this.ifS2008_Label3.AutoSize = true;
-            this.ifS2008_Label3.Location = new Point(8, 582);
+            this.ifS2008_Label3.Location = new Point(8, 556);
             this.ifS2008_Label3.Name = "ifS2008_Label3";
             this.ifS2008_Label3.Text = "Tên vật tư:";
             // 
@@ -489,14 +489,14 @@ namespace VTHH
             // 
             this.lblTenVTU.Anchor = AnchorStyles.Bottom | AnchorStyles.Left;
             this.lblTenVTU.AutoSize = true;
-            this.lblTenVTU.Location = new Point(86, 582);
+            this.lblTenVTU.Location = new Point(86, 556);
             this.lblTenVTU.Name = "lblTenVTU";
             // 
             // ifS2008_Label6
             // 
             this.ifS2008_Label6.Anchor = AnchorStyles.Bottom | AnchorStyles.Left;
             this.ifS2008_Label6.AutoSize = true;
-            this.ifS2008_Label6.Location = new Point(8, 602);
+            this.ifS2008_Label6.Location = new Point(8, 576);
             this.ifS2008_Label6.Name = "ifS2008_Label6";
             this.ifS2008_Label6.Text = "Tồn số lượng:";
             // 
@@ -504,13 +504,20 @@ namespace VTHH
             // 
             this.lblTonSoLuong.Anchor = AnchorStyles.Bottom | AnchorStyles.Left;
             this.lblTonSoLuong.AutoSize = true;
-            this.lblTonSoLuong.Location = new Point(86, 602);
+            this.lblTonSoLuong.Location = new Point(86, 576);
             this.lblTonSoLuong.Name = "lblTonSoLuong";
+            // 
+            // lblDonViTinhGoc
+            // 
+            this.lblDonViTinhGoc.Anchor = AnchorStyles.Bottom | AnchorStyles.Left;
+            this.lblDonViTinhGoc.AutoSize = true;
+            this.lblDonViTinhGoc.Location = new Point(160, 576);
+            this.lblDonViTinhGoc.Name = "lblDonViTinhGoc";
             // 
             // lblSoLuongTon
             // 
             this.lblSoLuongTon.AutoSize = true;
-            this.lblSoLuongTon.Location = new Point(300, 602);
+            this.lblSoLuongTon.Location = new Point(300, 576);
             this.lblSoLuongTon.Name = "lblSoLuongTon";
             this.lblSoLuongTon.Visible = false;
             // 
@@ -518,14 +525,14 @@ namespace VTHH
             // 
             this.lblCongGiaVon.Anchor = AnchorStyles.Bottom | AnchorStyles.Right;
             this.lblCongGiaVon.AutoSize = true;
-            this.lblCongGiaVon.Location = new Point(700, 562);
+            this.lblCongGiaVon.Location = new Point(609, 536);
             this.lblCongGiaVon.Name = "lblCongGiaVon";
             this.lblCongGiaVon.Text = "Cộng giá vốn";
             // 
             // txtCongGiaVon
             // 
             this.txtCongGiaVon.Anchor = AnchorStyles.Bottom | AnchorStyles.Right;
-            this.txtCongGiaVon.Location = new Point(790, 558);
+            this.txtCongGiaVon.Location = new Point(699, 532);
             this.txtCongGiaVon.Name = "txtCongGiaVon";
             this.txtCongGiaVon.ReadOnly = true;
             this.txtCongGiaVon.Size = new Size(133, 20);
@@ -536,16 +543,16 @@ namespace VTHH
             this.lblHelp.Anchor = AnchorStyles.Bottom | AnchorStyles.Left;
             this.lblHelp.AutoSize = true;
             this.lblHelp.ForeColor = Color.Blue;
-            this.lblHelp.Location = new Point(8, 644);
+            this.lblHelp.Location = new Point(8, 618);
             this.lblHelp.Name = "lblHelp";
             // 
             // frmXuatChuyenKho
             // 
             this.AutoScaleDimensions = new SizeF(6F, 13F);
             this.AutoScaleMode = AutoScaleMode.Font;
-            this.ClientSize = new Size(1131, 666);
+            this.ClientSize = new Size(1040, 640);
             this.Controls.Add(this.ifS2008_SplitContainer1);
-            this.MinimumSize = new Size(950, 550);
+            this.MinimumSize = new Size(900, 520);
             this.Name = "frmXuatChuyenKho";
             this.Text = "Phiếu xuất chuyển kho";
             this.FormClosing += new FormClosingEventHandler(this.frmCNCT_HH2_FormClosing);
