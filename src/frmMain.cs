@@ -19,6 +19,7 @@ namespace VTHH
             { "frmNhapKhac2", "Phiếu nhập kho khác" },
             { "frmNhapMua", "Nhập mua hàng hóa" },
             { "frmXuatBan", "Phiếu xuất bán" },
+            { "frmXuatChuyenKho", "Phiếu xuất chuyển kho" },
             { "frmXuatKhac", "Phiếu xuất khác" },
             { "frmXuatSuDung", "Phiếu xuất sử dụng" },
             { "frmGhiGiamCCDC", "Ghi giảm công cụ dụng cụ" },
