@@ -656,10 +656,6 @@ namespace VTHH
                     _NhapXuat = 'X';
                     break;
             }
-            // This runs after the switch, so both cost columns end up visible for every voucher
-            // type.
-            this.dgrChiTiet.Columns["DGIA_VON"].Visible = true;
-            this.dgrChiTiet.Columns["GIA_VON"].Visible = true;
         }
 
         private void chkXuatNhapKhau_CheckedChanged(object sender, EventArgs e)

@@ -52,7 +52,7 @@ namespace VTHH
 
         private void txtSoCTGS_MouseDoubleClick(object sender, MouseEventArgs e)
         {
-            base.OpenFrmDM(sender, this.txtSoCTGS.FormName);
+            this.OpenFrmDM(sender, this.txtSoCTGS.FormName);
         }
 
         private void txtSoCTGS_KeyDown(object sender, KeyEventArgs e)

@@ -475,9 +475,9 @@ namespace VTHH
 
         private void frmCNCT_HH2_FormClosing(object sender, FormClosingEventArgs e)
         {
-            // Closing asks to save only in Edit, Copy and Default. In Add the form closes without
-            // asking.
-            if (action == ToolbarClick.Edit || action == ToolbarClick.Default || action == ToolbarClick.Copy)
+            // Closing asks to save only in Edit, Copy and Add. While browsing the form closes
+            // without asking.
+            if (action == ToolbarClick.Edit || action == ToolbarClick.Add || action == ToolbarClick.Copy)
             {
                 DialogResult d = alert.showDialog("Bạn có lưu không?", alertStyle.YesNoCancel);
                 if (d == DialogResult.Yes)

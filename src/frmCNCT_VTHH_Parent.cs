@@ -62,6 +62,9 @@ namespace VTHH
             }
         }
 
+        /// <summary>keybd_event flag: the key is released.</summary>
+        public const uint KEYEVENTF_KEYUP = 0x2;
+
         [DllImport("user32.dll", EntryPoint = "keybd_event")]
         private static extern void user32_keybd_event(byte bVk, byte bScan, uint dwFlags, UIntPtr dwExtraInfo);
 

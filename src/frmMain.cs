@@ -21,6 +21,7 @@ namespace VTHH
             { "frmTINHGVNSXT", "Tính giá vốn nhập sau xuất trước" },
             { "frmChuyenCTU", "Chuyển chứng từ sang kế toán" },
             { "frmXuatBan", "Phiếu xuất bán" },
+            { "frmCNCT_HH2", "Cập nhật chứng từ hàng hóa" },
         };
 
         private MenuStrip menuStrip;

@@ -137,7 +137,9 @@ namespace IFS2008_Controls
         }
 
         /// <summary>Removing a row of a grid bound to a table removes its data row as well, as the
-        /// grid does on Windows (Mono's grid would only drop the row from the view).</summary>
+        /// grid does on Windows (Mono's grid would only drop the row from the view). The current row
+        /// gives up the current cell first: Mono's grid would otherwise enter a row whose data row is
+        /// already gone.</summary>
         class RowCollection : DataGridViewRowCollection
         {
             public RowCollection(DataGridView grid) : base(grid) { }
@@ -145,6 +147,8 @@ namespace IFS2008_Controls
             public override void Remove(DataGridViewRow dataGridViewRow)
             {
                 DataRowView item = dataGridViewRow.DataBoundItem as DataRowView;
+                if (item != null && DataGridView.CurrentCell != null && DataGridView.CurrentCell.RowIndex == dataGridViewRow.Index)
+                    DataGridView.CurrentCell = null;
                 if (item != null)
                     item.Row.Table.Rows.Remove(item.Row);
                 else

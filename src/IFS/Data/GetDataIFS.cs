@@ -204,7 +204,8 @@ namespace IFS.Data
         /// Movements of an item in a warehouse during a year, in order: the opening balance of
         /// TON_HHOA, then every voucher line with its base quantity SL (positive in, negative out)
         /// and, for receipts, its value TIEN. A transfer issues from MA_KHO and receives into
-        /// MA_KHO2 at its cost GIA_VON. Parameters: @p0 item, @p1 warehouse, @p2 year, @p3 unit.
+        /// MA_KHO2 at its cost GIA_VON. A voucher saved without a unit counts for the session's unit.
+        /// Parameters: @p0 item, @p1 warehouse, @p2 year, @p3 unit.
         /// </summary>
         private const string MovementsSql =
             "SELECT 0 AS \"THU_TU\", NULL::timestamptz AS \"NGAY\", 0 AS \"CTNX\", 0 AS \"HDNX\", " +
@@ -215,7 +216,7 @@ namespace IFS.Data
             "CASE WHEN c.\"MA_KHO2\" = @p1 THEN h.\"GIA_VON\" WHEN c.\"NHAP_XUAT\" = 'N' THEN h.\"TIEN_VON\" ELSE 0 END, " +
             "h.\"DGIA_VON\" FROM \"HDON_NX\" h JOIN \"CTU_NXHH\" c ON c.\"PR_KEY\" = h.\"FR_KEY\" " +
             "WHERE h.\"MA_VTU\" = @p0 AND (c.\"MA_KHO\" = @p1 OR c.\"MA_KHO2\" = @p1) " +
-            "AND EXTRACT(YEAR FROM c.\"NGAY_CTU\") = @p2 AND COALESCE(c.\"MA_DONVI\", '') = @p3";
+            "AND EXTRACT(YEAR FROM c.\"NGAY_CTU\") = @p2 AND COALESCE(c.\"MA_DONVI\", @p3) = @p3";
 
         /// <summary>Quantity on hand in base units: opening balance of the year plus receipts minus issues.</summary>
         public decimal GetTON_HHOA_SoLuong(object maVtu, object maKho, int nam)
