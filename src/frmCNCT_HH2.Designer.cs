@@ -250,6 +250,7 @@ namespace VTHH
             this.toolbar.tsbExitText = "T&hoát";
             this.toolbar.tsbCancelEnable = false;
             this.toolbar.tsbSaveEnable = false;
+            this.toolbar.tbDDbtn1.Text = "Tiện ích";
             this.toolbar.tbbtnAdd_Click += new System.EventHandler(this.toolbar_tbbtnAdd_Click);
             this.toolbar.tbbtnEdit_Click += new System.EventHandler(this.toolbar_tbbtnEdit_Click);
             this.toolbar.tbbtnCopy_Click += new System.EventHandler(this.toolbar_tbbtnCopy_Click);
@@ -265,7 +266,7 @@ namespace VTHH
             // 
             this.pnlKho.Location = new System.Drawing.Point(0, 38);
             this.pnlKho.Name = "pnlKho";
-            this.pnlKho.Size = new System.Drawing.Size(570, 138);
+            this.pnlKho.Size = new System.Drawing.Size(480, 138);
             this.pnlKho.TabIndex = 0;
             this.pnlKho.Controls.Add(this.ifS2008_Label1);
             this.pnlKho.Controls.Add(this.cbbLoaiCT);
@@ -298,6 +299,7 @@ namespace VTHH
             this.lblKho.AutoSize = true;
             this.lblKho.Location = new System.Drawing.Point(10, 36);
             this.lblKho.Name = "lblKho";
+            this.lblKho.Text = "Kho";
             // 
             // cbbKho
             // 
@@ -352,13 +354,12 @@ namespace VTHH
             this.txtDienGiai.Location = new System.Drawing.Point(105, 117);
             this.txtDienGiai.MaxLength = 200;
             this.txtDienGiai.Name = "txtDienGiai";
-            this.txtDienGiai.Size = new System.Drawing.Size(460, 20);
+            this.txtDienGiai.Size = new System.Drawing.Size(370, 20);
             this.txtDienGiai.TabIndex = 4;
             // 
             // ifS2008_Panel12
             // 
-            this.ifS2008_Panel12.Anchor = ((System.Windows.Forms.AnchorStyles)(System.Windows.Forms.AnchorStyles.Top | System.Windows.Forms.AnchorStyles.Right));
-            this.ifS2008_Panel12.Location = new System.Drawing.Point(573, 39);
+            this.ifS2008_Panel12.Location = new System.Drawing.Point(490, 39);
             this.ifS2008_Panel12.Name = "ifS2008_Panel12";
             this.ifS2008_Panel12.Size = new System.Drawing.Size(61, 42);
             this.ifS2008_Panel12.TabIndex = 1;
@@ -371,6 +372,7 @@ namespace VTHH
             this.lblSoPhieu.AutoSize = true;
             this.lblSoPhieu.Location = new System.Drawing.Point(1, 5);
             this.lblSoPhieu.Name = "lblSoPhieu";
+            this.lblSoPhieu.Text = "Số phiếu";
             // 
             // txtSoPhieuXuat
             // 
@@ -382,8 +384,7 @@ namespace VTHH
             // 
             // ifS2008_Panel13
             // 
-            this.ifS2008_Panel13.Anchor = ((System.Windows.Forms.AnchorStyles)(System.Windows.Forms.AnchorStyles.Top | System.Windows.Forms.AnchorStyles.Right));
-            this.ifS2008_Panel13.Location = new System.Drawing.Point(636, 39);
+            this.ifS2008_Panel13.Location = new System.Drawing.Point(553, 39);
             this.ifS2008_Panel13.Name = "ifS2008_Panel13";
             this.ifS2008_Panel13.Size = new System.Drawing.Size(66, 42);
             this.ifS2008_Panel13.TabIndex = 2;
@@ -396,6 +397,7 @@ namespace VTHH
             this.lblNgayNhapXuat.AutoSize = true;
             this.lblNgayNhapXuat.Location = new System.Drawing.Point(1, 5);
             this.lblNgayNhapXuat.Name = "lblNgayNhapXuat";
+            this.lblNgayNhapXuat.Text = "Ngày NX";
             // 
             // txtNgayNhapXuat
             // 
@@ -407,8 +409,7 @@ namespace VTHH
             // 
             // ifS2008_Panel9
             // 
-            this.ifS2008_Panel9.Anchor = ((System.Windows.Forms.AnchorStyles)(System.Windows.Forms.AnchorStyles.Top | System.Windows.Forms.AnchorStyles.Right));
-            this.ifS2008_Panel9.Location = new System.Drawing.Point(704, 39);
+            this.ifS2008_Panel9.Location = new System.Drawing.Point(621, 39);
             this.ifS2008_Panel9.Name = "ifS2008_Panel9";
             this.ifS2008_Panel9.Size = new System.Drawing.Size(66, 42);
             this.ifS2008_Panel9.TabIndex = 3;
@@ -433,8 +434,7 @@ namespace VTHH
             // 
             // pnlCTGS
             // 
-            this.pnlCTGS.Anchor = ((System.Windows.Forms.AnchorStyles)(System.Windows.Forms.AnchorStyles.Top | System.Windows.Forms.AnchorStyles.Right));
-            this.pnlCTGS.Location = new System.Drawing.Point(772, 39);
+            this.pnlCTGS.Location = new System.Drawing.Point(689, 39);
             this.pnlCTGS.Name = "pnlCTGS";
             this.pnlCTGS.Size = new System.Drawing.Size(156, 42);
             this.pnlCTGS.TabIndex = 4;
@@ -478,7 +478,7 @@ namespace VTHH
             // chkTTHoaDon
             // 
             this.chkTTHoaDon.AutoSize = true;
-            this.chkTTHoaDon.Location = new System.Drawing.Point(614, 88);
+            this.chkTTHoaDon.Location = new System.Drawing.Point(490, 88);
             this.chkTTHoaDon.Name = "chkTTHoaDon";
             this.chkTTHoaDon.TabIndex = 5;
             this.chkTTHoaDon.Text = "Hiện thông tin hóa đơn";
@@ -487,8 +487,7 @@ namespace VTHH
             // 
             // pnlTTHoaDon
             // 
-            this.pnlTTHoaDon.Anchor = ((System.Windows.Forms.AnchorStyles)(System.Windows.Forms.AnchorStyles.Top | System.Windows.Forms.AnchorStyles.Right));
-            this.pnlTTHoaDon.Location = new System.Drawing.Point(688, 88);
+            this.pnlTTHoaDon.Location = new System.Drawing.Point(490, 88);
             this.pnlTTHoaDon.Name = "pnlTTHoaDon";
             this.pnlTTHoaDon.Size = new System.Drawing.Size(240, 45);
             this.pnlTTHoaDon.TabIndex = 6;
@@ -569,8 +568,7 @@ namespace VTHH
             // 
             // ifS2008_GroupBox1
             // 
-            this.ifS2008_GroupBox1.Anchor = ((System.Windows.Forms.AnchorStyles)(System.Windows.Forms.AnchorStyles.Top | System.Windows.Forms.AnchorStyles.Right));
-            this.ifS2008_GroupBox1.Location = new System.Drawing.Point(554, 134);
+            this.ifS2008_GroupBox1.Location = new System.Drawing.Point(490, 134);
             this.ifS2008_GroupBox1.Name = "ifS2008_GroupBox1";
             this.ifS2008_GroupBox1.Size = new System.Drawing.Size(374, 40);
             this.ifS2008_GroupBox1.TabIndex = 7;
@@ -649,14 +647,14 @@ namespace VTHH
             // ifS2008_Label3
             // 
             this.ifS2008_Label3.AutoSize = true;
-            this.ifS2008_Label3.Location = new System.Drawing.Point(267, 183);
+            this.ifS2008_Label3.Location = new System.Drawing.Point(285, 183);
             this.ifS2008_Label3.Name = "ifS2008_Label3";
             this.ifS2008_Label3.Text = "Mã NTệ";
             // 
             // cbbMaNTE
             // 
             this.cbbMaNTE.FormName = "frmDM_NTE";
-            this.cbbMaNTE.Location = new System.Drawing.Point(319, 179);
+            this.cbbMaNTE.Location = new System.Drawing.Point(340, 179);
             this.cbbMaNTE.Name = "cbbMaNTE";
             this.cbbMaNTE.Size = new System.Drawing.Size(69, 22);
             this.cbbMaNTE.TabIndex = 10;
@@ -665,13 +663,13 @@ namespace VTHH
             // ifS2008_Label10
             // 
             this.ifS2008_Label10.AutoSize = true;
-            this.ifS2008_Label10.Location = new System.Drawing.Point(395, 183);
+            this.ifS2008_Label10.Location = new System.Drawing.Point(418, 183);
             this.ifS2008_Label10.Name = "ifS2008_Label10";
             this.ifS2008_Label10.Text = "Tỷ giá TT";
             // 
             // txtTyGiaTT
             // 
-            this.txtTyGiaTT.Location = new System.Drawing.Point(454, 181);
+            this.txtTyGiaTT.Location = new System.Drawing.Point(478, 181);
             this.txtTyGiaTT.Name = "txtTyGiaTT";
             this.txtTyGiaTT.Size = new System.Drawing.Size(110, 18);
             this.txtTyGiaTT.TabIndex = 11;
@@ -681,14 +679,14 @@ namespace VTHH
             // ifS2008_Label4
             // 
             this.ifS2008_Label4.AutoSize = true;
-            this.ifS2008_Label4.Location = new System.Drawing.Point(570, 183);
+            this.ifS2008_Label4.Location = new System.Drawing.Point(600, 183);
             this.ifS2008_Label4.Name = "ifS2008_Label4";
             this.ifS2008_Label4.Text = "Tỷ giá HT";
             this.ifS2008_Label4.Visible = false;
             // 
             // txtTyGiaHT
             // 
-            this.txtTyGiaHT.Location = new System.Drawing.Point(630, 181);
+            this.txtTyGiaHT.Location = new System.Drawing.Point(660, 181);
             this.txtTyGiaHT.Name = "txtTyGiaHT";
             this.txtTyGiaHT.Size = new System.Drawing.Size(110, 18);
             this.txtTyGiaHT.TabIndex = 12;
@@ -912,11 +910,8 @@ namespace VTHH
             // 
             // frmCNCT_HH2
             // 
-            this.AutoScaleDimensions = new System.Drawing.SizeF(6F, 13F);
-            this.AutoScaleMode = System.Windows.Forms.AutoScaleMode.Font;
-            this.ClientSize = new System.Drawing.Size(1131, 666);
+            this.ClientSize = new System.Drawing.Size(1060, 640);
             this.Controls.Add(this.ifS2008_SplitContainer1);
-            this.MinimumSize = new System.Drawing.Size(950, 550);
             this.Name = "frmCNCT_HH2";
             this.Text = "Cập nhật chứng từ hàng hóa";
             this.FormClosing += new System.Windows.Forms.FormClosingEventHandler(this.frmCNCT_HH2_FormClosing);

@@ -339,6 +339,9 @@ namespace VTHH.Tests
         [Fact]
         public void TraCuu_F3_F9_SoCuoiCungNhapTay()
         {
+            TestData.Catalog();
+            TestData.Exec("UPDATE \"BIEN_HT\" SET \"GIA_TRI\" = 'Chứng từ ghi sổ' WHERE \"MA_BIEN\" = 'DEFA_HINHTHUC_SOKT';" +
+                "INSERT INTO \"DM_CTGS\" VALUES ('GS01', '2026-01-05', 'Chứng từ ghi sổ một')");
             Form frm = Mo();
             try
             {
@@ -355,6 +358,15 @@ namespace VTHH.Tests
                 ChonDong(Tim<DataGridView>(dm, "dgrDanhMuc"), "MA_DTPN", "KH01");
                 TestData.Nhan(dm, "btnChon");
                 Assert.Equal("KH01", dtpn.Text);
+
+                Control ctgs = Tim<Control>(frm, "txtSoCTGS");
+                Assert.True(ctgs.Visible);
+                typeof(Control).GetMethod("OnMouseDoubleClick", BindingFlags.NonPublic | BindingFlags.Instance)
+                    .Invoke(ctgs, new object[] { new MouseEventArgs(MouseButtons.Left, 2, 5, 5, 0) });
+                dm = Application.OpenForms.Cast<Form>().First(f => f.Name == "frmDM_CTGS");
+                ChonDong(Tim<DataGridView>(dm, "dgrDanhMuc"), "SO_CTGS", "GS01");
+                TestData.Nhan(dm, "btnChon");
+                Assert.Equal("GS01|05/01/2026", ctgs.Text + "|" + Chu(frm, "txtNgayCTGS"));
                 TestData.Nhan(frm, "tbbtnCancel");
 
                 KhiMo("frmCNCT_VTHH_SCTC", f =>
@@ -372,7 +384,11 @@ namespace VTHH.Tests
                 TestData.Nhan(frm, "tbbtnAdd");
                 Assert.Equal("XB0008", Chu(frm, "txtSoPhieuXuat"));
             }
-            finally { Dong(frm); }
+            finally
+            {
+                Dong(frm);
+                TestData.Exec("UPDATE \"BIEN_HT\" SET \"GIA_TRI\" = 'Nhật ký chung' WHERE \"MA_BIEN\" = 'DEFA_HINHTHUC_SOKT'; DELETE FROM \"DM_CTGS\" WHERE \"SO_CTGS\" = 'GS01'");
+            }
         }
 
         [Fact]
