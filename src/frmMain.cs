@@ -23,6 +23,7 @@ namespace VTHH
             { "frmXuatKhac", "Phiếu xuất khác" },
             { "frmXuatSuDung", "Phiếu xuất sử dụng" },
             { "frmGhiGiamCCDC", "Ghi giảm công cụ dụng cụ" },
+            { "frmCNCT_HH2", "Cập nhật chứng từ hàng hóa" },
             { "frmChuyenCTU", "Chuyển chứng từ sang kế toán" },
             { "frmCNCT_VTHH_SCTC", "Số chứng từ cuối cùng" },
             { "frmChuyenTonKhoNamSau", "Chuyển tồn kho sang năm sau" },
