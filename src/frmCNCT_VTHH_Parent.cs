@@ -62,8 +62,15 @@ namespace VTHH
             }
         }
 
-        [DllImport("user32.dll")]
-        public static extern void keybd_event(byte bVk, byte bScan, uint dwFlags, UIntPtr dwExtraInfo);
+        [DllImport("user32.dll", EntryPoint = "keybd_event")]
+        private static extern void user32_keybd_event(byte bVk, byte bScan, uint dwFlags, UIntPtr dwExtraInfo);
+
+        /// <summary>Sends a key press through user32; where there is no user32 (Mono on Linux) nothing is sent.</summary>
+        public static void keybd_event(byte bVk, byte bScan, uint dwFlags, UIntPtr dwExtraInfo)
+        {
+            try { user32_keybd_event(bVk, bScan, dwFlags, dwExtraInfo); }
+            catch (TypeLoadException) { }
+        }
 
         protected override void Dispose(bool disposing)
         {

@@ -506,7 +506,7 @@ namespace VTHH
             dataGrid.addComboboxListview(dataGrid.Columns[colName].Index, cbo);
         }
 
-        private void AddDecimalValueToHashtable(System.Collections.Hashtable htb, string key, Object value, Object defaultValue)
+        private void AddDecimalValueToHashtable(System.Collections.Hashtable htb, string key, Object value, decimal defaultValue = 0)
         {
             if (value == null || value == DBNull.Value)
             {

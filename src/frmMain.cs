@@ -20,6 +20,7 @@ namespace VTHH
             { "frmChuyenTonKhoNamSau", "Chuyển tồn kho sang năm sau" },
             { "frmTINHGVNSXT", "Tính giá vốn nhập sau xuất trước" },
             { "frmChuyenCTU", "Chuyển chứng từ sang kế toán" },
+            { "frmGhiTangCCDC", "Ghi tăng công cụ dụng cụ" },
         };
 
         private MenuStrip menuStrip;

@@ -121,7 +121,8 @@ namespace IFS2008_Controls
         {
             if (comboCell == null) return;
             Control cbo = combos[Columns[comboCell.ColumnIndex].Name];
-            if (cbo.Visible && Convert.ToString(comboCell.Value) != cbo.Text) comboCell.Value = cbo.Text;
+            // A row whose data is gone (its table cleared) takes no value back.
+            if (cbo.Visible && (DataSource == null || comboCell.OwningRow.DataBoundItem != null) && Convert.ToString(comboCell.Value) != cbo.Text) comboCell.Value = cbo.Text;
             cbo.Visible = false;
             comboCell = null;
         }

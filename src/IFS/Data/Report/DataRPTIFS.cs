@@ -143,9 +143,10 @@ namespace IFS.Data.Report
 
                 foreach (DataRow row in _dtDetail.Rows)
                 {
-                    // decimal.Parse throws on DBNull, empty or non-numeric text, and on text that
-                    // does not fit the current culture's number format. Such an exception is not
-                    // caught here and leaves the columns added.
+                    // A blank row that pads the page stays blank. decimal.Parse throws on empty or
+                    // non-numeric text, and on text that does not fit the current culture's number
+                    // format. Such an exception is not caught here and leaves the columns added.
+                    if (row["SO_LUONG"] == DBNull.Value) continue;
                     row["SO_LUONG_VT"] = decimal.Parse(row["SO_LUONG"].ToString());
                     // SO_TIEN_VT copies the unit price column DON_GIA1 as it stands and does not
                     // multiply it by the quantity.
