@@ -22,6 +22,7 @@ namespace VTHH
             { "frmXuatChuyenKho", "Phiếu xuất chuyển kho" },
             { "frmXuatKhac", "Phiếu xuất khác" },
             { "frmXuatSuDung", "Phiếu xuất sử dụng" },
+            { "frmGhiTangCCDC", "Ghi tăng công cụ dụng cụ" },
             { "frmGhiGiamCCDC", "Ghi giảm công cụ dụng cụ" },
             { "frmCNCT_HH2", "Cập nhật chứng từ hàng hóa" },
             { "frmChuyenCTU", "Chuyển chứng từ sang kế toán" },
