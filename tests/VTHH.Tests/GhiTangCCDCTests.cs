@@ -53,14 +53,12 @@ namespace VTHH.Tests
             Application.Idle += h;
         }
 
-        /// <summary>Catalog with GT01 as an issue posting its cost (GIA_VON 632/1561), the settings
-        /// and rows given, then the form opened from the main window.</summary>
+        /// <summary>Catalog, the settings and rows given, then the form opened from the main window.</summary>
         static Form Mo(string pptinh, string apGia, params string[] sql)
         {
             TestData.Catalog();
             TestData.XoaChungTu();
-            TestData.Exec("UPDATE \"DM_PTNX\" SET \"NHAP_XUAT\"='X',\"CONGTHUC1\"='GIA_VON',\"TK_NO1\"='632',\"TK_CO1\"='1561' WHERE \"MA_PTNX\"='GT01';" +
-                "UPDATE \"BIEN_HT\" SET \"GIA_TRI\"=CASE \"MA_BIEN\" WHEN 'PPTINHGV_VTHH' THEN @p0 ELSE @p1 END WHERE \"MA_BIEN\" IN ('PPTINHGV_VTHH','APGIAPXTD')", pptinh, apGia);
+            TestData.Exec("UPDATE \"BIEN_HT\" SET \"GIA_TRI\"=CASE \"MA_BIEN\" WHEN 'PPTINHGV_VTHH' THEN @p0 ELSE @p1 END WHERE \"MA_BIEN\" IN ('PPTINHGV_VTHH','APGIAPXTD')", pptinh, apGia);
             foreach (string s in sql) TestData.Exec(s);
             return TestData.Mo("frmGhiTangCCDC");
         }

@@ -63,7 +63,7 @@ namespace VTHH.Tests
                 "DELETE FROM \"DM_PTNX\" WHERE \"MA_PTNX\" LIKE '__01';");
             foreach (string nhom in new string[] { "NM", "NK", "XB", "XC", "XK", "XS", "GT", "GG" })
             {
-                bool nhap = nhom == "NM" || nhom == "NK" || nhom == "GT", ban = nhom == "XB";
+                bool nhap = nhom == "NM" || nhom == "NK", ban = nhom == "XB";
                 Exec("INSERT INTO \"DM_PTNX\" (\"MA_PTNX\",\"TEN_PTNX\",\"MA_NPTNX\",\"NHAP_XUAT\",\"CONGTHUC1\",\"TK_NO1\",\"TK_CO1\"," +
                     "\"CONGTHUC2\",\"TK_NO2\",\"TK_CO2\",\"CONGTHUC3\",\"TK_NO3\",\"TK_CO3\") VALUES (@p0,@p1,@p2,@p3,@p4,@p5,@p6,@p7,@p8,@p9,@p10,@p11,@p12)",
                     nhom + "01", "Loại " + nhom, nhom, nhap ? "N" : "X",
