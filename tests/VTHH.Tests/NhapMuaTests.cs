@@ -56,9 +56,7 @@ namespace VTHH.Tests
         {
             TestData.Catalog();
             TestData.XoaChungTu();
-            // The forms' tax formulas know the line amounts only (TIEN_HANG, TIEN_CK ...), not THUE_XUAT.
-            TestData.Exec("UPDATE \"DM_THUE\" SET \"CONGTHUC\" = 'TIEN_HANG*10/100' WHERE \"MA_THUE\" = 'T10';" +
-                "DELETE FROM \"DM_LHHDV\"; INSERT INTO \"DM_LHHDV\" VALUES ('HH','Hàng hóa');" +
+            TestData.Exec("DELETE FROM \"DM_LHHDV\"; INSERT INTO \"DM_LHHDV\" VALUES ('HH','Hàng hóa');" +
                 "DELETE FROM \"DM_TTE\"; INSERT INTO \"DM_TTE\" VALUES ('USD','Đô la Mỹ',25000)");
             return TestData.Mo("frmNhapMua");
         }

@@ -16,8 +16,7 @@ namespace VTHH.Tests
         {
             TestData.Catalog();
             TestData.XoaChungTu();
-            TestData.Exec("UPDATE \"DM_THUE\" SET \"CONGTHUC\" = 'TIEN_HANG*10/100' WHERE \"MA_THUE\" = 'T10';" +
-                "UPDATE \"DM_PTNX\" SET \"CONGTHUC2\" = 'TIEN_BAN', \"CONGTHUC4\" = 'TIEN_CK', \"TK_NO4\" = '5111', \"TK_CO4\" = '131' WHERE \"MA_PTNX\" = 'XB01';" +
+            TestData.Exec("UPDATE \"DM_PTNX\" SET \"CONGTHUC4\" = 'TIEN_CK', \"TK_NO4\" = '5111', \"TK_CO4\" = '131' WHERE \"MA_PTNX\" = 'XB01';" +
                 "UPDATE \"BIEN_HT\" SET \"GIA_TRI\" = @p0 WHERE \"MA_BIEN\" = 'PPTINHGV_VTHH'; UPDATE \"BIEN_HT\" SET \"GIA_TRI\" = @p1 WHERE \"MA_BIEN\" = 'APGIAPXTD'", ppTinh, apGiaKhiLuu);
             NhapKho(1, "2026-01-05", 10, 1000);
             NhapKho(2, "2026-01-10", 10, 1300);

@@ -77,12 +77,11 @@ namespace VTHH.Tests
 
         private static readonly string[] VT01 = { "VT01", "2", "100" }, VT02 = { "VT02", "3", "50" };
 
-        /// <summary>The catalog with T10's formula over the amounts the forms supply, and no voucher.</summary>
+        /// <summary>The catalog and no voucher.</summary>
         private static void DanhMuc()
         {
             TestData.Catalog();
             TestData.XoaChungTu();
-            TestData.Exec("UPDATE \"DM_THUE\" SET \"CONGTHUC\" = 'TIEN_HANG*10/100' WHERE \"MA_THUE\" = 'T10'");
         }
 
         private static Form Mo()
