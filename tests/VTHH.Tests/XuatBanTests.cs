@@ -10,8 +10,7 @@ namespace VTHH.Tests
     /// <summary>The sales issue form (VT3): each job through the form opened from the main window.</summary>
     public class XuatBanTests
     {
-        /// <summary>The test catalog, with the tax formula over the amounts the forms hand over, sales
-        /// posted on TIEN_BAN and discounts on TIEN_CK; receipts of VT01 into K01 (10 at 100, 10 at 130).</summary>
+        /// <summary>The test catalog, with discounts posted on TIEN_CK; receipts of VT01 into K01 (10 at 100, 10 at 130).</summary>
         private static Form Mo(string ppTinh = "2", string apGiaKhiLuu = "False")
         {
             TestData.Catalog();
