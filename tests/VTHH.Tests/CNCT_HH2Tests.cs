@@ -4,6 +4,7 @@ using System.Reflection;
 using System.Windows.Forms;
 using IFS2008_Controls;
 using Xunit;
+using static VTHH.Tests.TestData;
 
 namespace VTHH.Tests
 {
@@ -29,10 +30,6 @@ namespace VTHH.Tests
             TestData.Exec("UPDATE \"DM_CTUKT\" SET \"LAST_CTU\" = v.l FROM (VALUES ('VT1','NK0000'),('VT2','NM0000'),('VT3','XB0000'),('VT4','XC0000'),('VT5','XK0000')) v(m, l) WHERE \"MA_CTU\" = v.m");
         }
 
-        private static T Tim<T>(Form frm, string ten) where T : Control
-        {
-            return (T)frm.Controls.Find(ten, true)[0];
-        }
 
         private static string Chu(Form frm, string ten) { return Tim<Control>(frm, ten).Text; }
 
@@ -88,20 +85,6 @@ namespace VTHH.Tests
             TestData.Nhan(frm, "tbbtnSave");
         }
 
-        /// <summary>Acts on the dialog of that type as soon as it shows (modal dialogs block the test).</summary>
-        private static void KhiMo(string loai, Action<Form> lam)
-        {
-            Timer t = new Timer { Interval = 100 };
-            t.Tick += delegate
-            {
-                Form f = Application.OpenForms.Cast<Form>().FirstOrDefault(x => x.GetType().Name == loai && x.Visible);
-                if (f == null) return;
-                t.Stop();
-                lam(f);
-                t.Dispose();
-            };
-            t.Start();
-        }
 
         private static void ChonDong(DataGridView dgr, string cot, string ma)
         {

@@ -4,6 +4,7 @@ using System.Reflection;
 using System.Windows.Forms;
 using IFS2008_Controls;
 using Xunit;
+using static VTHH.Tests.TestData;
 
 namespace VTHH.Tests
 {
@@ -12,12 +13,8 @@ namespace VTHH.Tests
     {
         static readonly DateTime Ngay = new DateTime(2026, 3, 10);
 
-        static T C<T>(Control f, string ten) where T : Control
-        {
-            return (T)f.Controls.Find(ten, true)[0];
-        }
 
-        static IFS2008_DataGridView Luoi(Form f) { return C<IFS2008_DataGridView>(f, "dgrChiTiet"); }
+        static IFS2008_DataGridView Luoi(Form f) { return Tim<IFS2008_DataGridView>(f, "dgrChiTiet"); }
 
         /// <summary>The grid line of an item (lines read back from the database come in no set order).</summary>
         static int Hang(DataGridView g, string maVtu)
@@ -25,7 +22,7 @@ namespace VTHH.Tests
             return g.Rows.Cast<DataGridViewRow>().First(r => maVtu.Equals(r.Cells["MA_VTU"].Value)).Index;
         }
 
-        static decimal Tong(Form f) { return C<IFS2008_TextBoxNumberUnderline>(f, "txtTongTienHang").TextBoxNumber.Value.ToDecimal(); }
+        static decimal Tong(Form f) { return Tim<IFS2008_TextBoxNumberUnderline>(f, "txtTongTienHang").TextBoxNumber.Value.ToDecimal(); }
 
         /// <summary>Types into a cell: a lookup cell through its box, any other through the cell's editor.</summary>
         static void Nhap(DataGridView g, int dong, string cot, object giaTri)
@@ -97,18 +94,18 @@ namespace VTHH.Tests
         static DataGridView TimKiem(Form f)
         {
             TestData.Nhan(f, "tbbtnSearch");
-            return C<DataGridView>(f, "dgrLeft");
+            return Tim<DataGridView>(f, "dgrLeft");
         }
 
         /// <summary>Add: warehouse, movement type, partner, dates and the lines (item, quantity, price).</summary>
         static void Them(Form f, params object[] dong)
         {
             TestData.Nhan(f, "tbbtnAdd");
-            C<Control>(f, "cbbKho").Text = "K01";
-            C<Control>(f, "cbbPTNX").Text = "GG01";
-            C<Control>(f, "cbbDTPhapNhan").Text = "KH01";
-            C<IFS2008_DateTextBox>(f, "txtNgayNhapXuat").Date_DatabaseType = Ngay;
-            C<IFS2008_DateTextBox>(f, "txtNgayHT").Date_DatabaseType = Ngay;
+            Tim<Control>(f, "cbbKho").Text = "K01";
+            Tim<Control>(f, "cbbPTNX").Text = "GG01";
+            Tim<Control>(f, "cbbDTPhapNhan").Text = "KH01";
+            Tim<IFS2008_DateTextBox>(f, "txtNgayNhapXuat").Date_DatabaseType = Ngay;
+            Tim<IFS2008_DateTextBox>(f, "txtNgayHT").Date_DatabaseType = Ngay;
             IFS2008_DataGridView g = Luoi(f);
             for (int i = 0; i < dong.Length; i += 3)
             {
@@ -126,16 +123,16 @@ namespace VTHH.Tests
             Form f = Mo();
             try
             {
-                Assert.Equal(0, C<DataGridView>(f, "dgrLeft").Rows.Count);
+                Assert.Equal(0, Tim<DataGridView>(f, "dgrLeft").Rows.Count);
                 Assert.Equal(0, Luoi(f).Rows.Count);
                 Assert.True(Luoi(f).ReadOnly);
-                Assert.True(C<TextBox>(f, "txtSoPhieuXuat").ReadOnly);
-                Assert.False(C<Control>(f, "cbbKho").Enabled);
-                Assert.Equal("GG0000", C<TextBox>(f, "txtLAST_CTU").Text);
-                Assert.Equal("admin", C<TextBox>(f, "txtUSERS__USER_NAME").Text);
-                Assert.Equal("Ngày giảm", C<Label>(f, "lblNgayNhapXuat").Text);
-                Assert.Equal("Số ghi giảm", C<Label>(f, "lblSoPhieu").Text);
-                Assert.False(C<ToolStrip>(f, "toolbar").Items["tbbtnRefresh"].Available);
+                Assert.True(Tim<TextBox>(f, "txtSoPhieuXuat").ReadOnly);
+                Assert.False(Tim<Control>(f, "cbbKho").Enabled);
+                Assert.Equal("GG0000", Tim<TextBox>(f, "txtLAST_CTU").Text);
+                Assert.Equal("admin", Tim<TextBox>(f, "txtUSERS__USER_NAME").Text);
+                Assert.Equal("Ngày giảm", Tim<Label>(f, "lblNgayNhapXuat").Text);
+                Assert.Equal("Số ghi giảm", Tim<Label>(f, "lblSoPhieu").Text);
+                Assert.False(Tim<ToolStrip>(f, "toolbar").Items["tbbtnRefresh"].Available);
             }
             finally { Dong(f); }
         }
@@ -147,12 +144,12 @@ namespace VTHH.Tests
             try
             {
                 Them(f, "VT01", 2m, 100m, "VT02", 3m, 50m);
-                Assert.Equal("Ghi giam CCDC - Kho một", C<TextBox>(f, "txtDienGiai").Text);
+                Assert.Equal("Ghi giam CCDC - Kho một", Tim<TextBox>(f, "txtDienGiai").Text);
                 Assert.Equal(350m, Tong(f));
                 IFS2008_DataGridView g = Luoi(f);
                 g.CurrentCell = g.Rows[0].Cells["SO_LUONG"];
-                Assert.Equal("VT01", C<Label>(f, "lblMaHang").Text);
-                Assert.Equal("50", C<Label>(f, "lblTonSoLuong").Text);
+                Assert.Equal("VT01", Tim<Label>(f, "lblMaHang").Text);
+                Assert.Equal("50", Tim<Label>(f, "lblTonSoLuong").Text);
                 TestData.Nhan(f, "tbbtnSave");
                 Assert.Equal("Thêm mới thành công.", alert.LastMessage);
                 object key = TestData.Scalar("SELECT \"PR_KEY\" FROM \"CTU_NXHH\" WHERE \"MA_CTU\"='VT8' AND \"SO_CTU\"='GG0001' AND \"NHAP_XUAT\"='X' AND \"MA_KHO\"='K01' AND \"MA_PTNX\"='GG01' AND \"MA_DTPN\"='KH01'");
@@ -160,9 +157,9 @@ namespace VTHH.Tests
                 Assert.Equal("VT01:2.0000:200.00,VT02:3.0000:150.00", TestData.Scalar("SELECT string_agg(\"MA_VTU\" || ':' || \"SO_LUONG\" || ':' || \"GIA_VON\", ',' ORDER BY \"MA_VTU\") FROM \"HDON_NX\" WHERE \"FR_KEY\"=@p0", key));
                 Assert.Equal(2L, TestData.Scalar("SELECT COUNT(DISTINCT \"HDNX_ID\") FROM \"SLGOC\" WHERE \"CTNX_ID\"=@p0 AND \"MA_CTU\"='VT8' AND \"SO_CTU\"='GG0001' AND \"MA_KHO\"='K01'", key));
                 Assert.Equal("GG0001", TestData.Scalar("SELECT \"LAST_CTU\" FROM \"DM_SOCTU\" WHERE \"MA_CTU\"='VT8'"));
-                Assert.Equal("GG0001", C<TextBox>(f, "txtLAST_CTU").Text);
+                Assert.Equal("GG0001", Tim<TextBox>(f, "txtLAST_CTU").Text);
                 Assert.Equal(350m, Tong(f));
-                DataGridView left = C<DataGridView>(f, "dgrLeft");
+                DataGridView left = Tim<DataGridView>(f, "dgrLeft");
                 Assert.Equal(1, left.Rows.Count);
                 Assert.Equal("GG0001", left.Rows[0].Cells["SO_CTU"].Value);
             }
@@ -180,10 +177,10 @@ namespace VTHH.Tests
                 Phieu(3, "VT7", "GT0001", "VT01", 1m, 10m);
                 DataGridView left = TimKiem(f);
                 Assert.Equal(2, left.Rows.Count);
-                Assert.Equal("GG0001", C<TextBox>(f, "txtSoPhieuXuat").Text);
+                Assert.Equal("GG0001", Tim<TextBox>(f, "txtSoPhieuXuat").Text);
                 left.CurrentCell = left.Rows[1].Cells["SO_CTU"];
-                Assert.Equal("GG0002", C<TextBox>(f, "txtSoPhieuXuat").Text);
-                Assert.Equal("K01", C<Control>(f, "cbbKho").Text);
+                Assert.Equal("GG0002", Tim<TextBox>(f, "txtSoPhieuXuat").Text);
+                Assert.Equal("K01", Tim<Control>(f, "cbbKho").Text);
                 Assert.Equal(1, Luoi(f).Rows.Count);
                 Assert.Equal("VT02", Luoi(f).Rows[0].Cells["MA_VTU"].Value);
                 Assert.Equal(50m, Tong(f));
@@ -220,13 +217,13 @@ namespace VTHH.Tests
                 Phieu(1, "VT8", "GG0002", "VT01", 4m, 100m, "VT02", 2m, 50m);
                 TimKiem(f);
                 TestData.Nhan(f, "tbbtnCopy");
-                Assert.Equal("GG0003", C<TextBox>(f, "txtSoPhieuXuat").Text);
+                Assert.Equal("GG0003", Tim<TextBox>(f, "txtSoPhieuXuat").Text);
                 TestData.Nhan(f, "tbbtnSave");
                 Assert.Equal("Thêm mới thành công.", alert.LastMessage);
                 object key = TestData.Scalar("SELECT \"PR_KEY\" FROM \"CTU_NXHH\" WHERE \"SO_CTU\"='GG0003' AND \"MA_KHO\"='K01'");
                 Assert.Equal("VT01:4.0000,VT02:2.0000", TestData.Scalar("SELECT string_agg(\"MA_VTU\" || ':' || \"SO_LUONG\", ',' ORDER BY \"MA_VTU\") FROM \"HDON_NX\" WHERE \"FR_KEY\"=@p0", key));
                 Assert.Equal("GG0003", TestData.Scalar("SELECT \"LAST_CTU\" FROM \"DM_SOCTU\" WHERE \"MA_CTU\"='VT8'"));
-                Assert.Equal(2, C<DataGridView>(f, "dgrLeft").Rows.Count);
+                Assert.Equal(2, Tim<DataGridView>(f, "dgrLeft").Rows.Count);
             }
             finally { Dong(f); }
         }
@@ -247,9 +244,9 @@ namespace VTHH.Tests
                 Assert.Equal(0L, TestData.Scalar("SELECT COUNT(*) FROM \"SLGOC\" WHERE \"CTNX_ID\"=2"));
                 Assert.Equal(1L, TestData.Scalar("SELECT COUNT(*) FROM \"CTU_NXHH\""));
                 Assert.Equal("GG0001", TestData.Scalar("SELECT \"LAST_CTU\" FROM \"DM_SOCTU\" WHERE \"MA_CTU\"='VT8'"));
-                Assert.Equal("GG0001", C<TextBox>(f, "txtLAST_CTU").Text);
+                Assert.Equal("GG0001", Tim<TextBox>(f, "txtLAST_CTU").Text);
                 Assert.Equal(1, left.Rows.Count);
-                Assert.Equal("GG0001", C<TextBox>(f, "txtSoPhieuXuat").Text);
+                Assert.Equal("GG0001", Tim<TextBox>(f, "txtSoPhieuXuat").Text);
             }
             finally { Dong(f); }
         }
@@ -264,10 +261,10 @@ namespace VTHH.Tests
                 TimKiem(f);
                 TestData.Nhan(f, "tbbtnAdd");
                 Assert.Equal(0, Luoi(f).Rows.Count);
-                C<Control>(f, "cbbKho").Text = "K02";
+                Tim<Control>(f, "cbbKho").Text = "K02";
                 TestData.Nhan(f, "tbbtnCancel");
-                Assert.Equal("GG0001", C<TextBox>(f, "txtSoPhieuXuat").Text);
-                Assert.Equal("K01", C<Control>(f, "cbbKho").Text);
+                Assert.Equal("GG0001", Tim<TextBox>(f, "txtSoPhieuXuat").Text);
+                Assert.Equal("K01", Tim<Control>(f, "cbbKho").Text);
                 TestData.Nhan(f, "tbbtnEdit");
                 Nhap(Luoi(f), 0, "SO_LUONG", 9);
                 TestData.Nhan(f, "tbbtnCancel");
@@ -317,27 +314,27 @@ namespace VTHH.Tests
             {
                 using (KhiMo<frmCNCT_VTHH_SCTC>(d =>
                 {
-                    DataGridView dgr = C<DataGridView>(d, "dgrDM_CTUKT");
+                    DataGridView dgr = Tim<DataGridView>(d, "dgrDM_CTUKT");
                     dgr.Rows.Cast<DataGridViewRow>().First(r => "VT8".Equals(r.Cells["MA_CTU"].Value)).Cells["LAST_CTU"].Value = "GG0007";
-                    C<Button>(d, "btnSave").PerformClick();
+                    Tim<Button>(d, "btnSave").PerformClick();
                 }))
                     typeof(Control).GetMethod("OnMouseDoubleClick", BindingFlags.NonPublic | BindingFlags.Instance)
-                        .Invoke(C<TextBox>(f, "txtLAST_CTU"), new object[] { new MouseEventArgs(MouseButtons.Left, 2, 5, 5, 0) });
-                Assert.Equal("GG0007", C<TextBox>(f, "txtLAST_CTU").Text);
+                        .Invoke(Tim<TextBox>(f, "txtLAST_CTU"), new object[] { new MouseEventArgs(MouseButtons.Left, 2, 5, 5, 0) });
+                Assert.Equal("GG0007", Tim<TextBox>(f, "txtLAST_CTU").Text);
                 TestData.Nhan(f, "tbbtnAdd");
-                Assert.Equal("GG0008", C<TextBox>(f, "txtSoPhieuXuat").Text);
+                Assert.Equal("GG0008", Tim<TextBox>(f, "txtSoPhieuXuat").Text);
 
-                Control dtpn = C<Control>(f, "cbbDTPhapNhan");
-                using (KhiMo<frmSearch2>(s => { C<TextBox>(s, "txtTimKiem").Text = "KH01"; C<Button>(s, "btnChon").PerformClick(); }))
+                Control dtpn = Tim<Control>(f, "cbbDTPhapNhan");
+                using (KhiMo<frmSearch2>(s => { Tim<TextBox>(s, "txtTimKiem").Text = "KH01"; Tim<Button>(s, "btnChon").PerformClick(); }))
                     Phim(dtpn, Keys.F3);
                 Assert.Equal("KH01", dtpn.Text);
 
-                Control kho = C<Control>(f, "cbbKho");
+                Control kho = Tim<Control>(f, "cbbKho");
                 Phim(kho, Keys.F9);
                 Form dm = TestSession.Main.MdiChildren.First(x => x.Name == "frmDM_KHO");
-                DataGridView dgrDm = C<DataGridView>(dm, "dgrDanhMuc");
+                DataGridView dgrDm = Tim<DataGridView>(dm, "dgrDanhMuc");
                 dgrDm.CurrentCell = dgrDm.Rows.Cast<DataGridViewRow>().First(r => "K02".Equals(r.Cells["MA_KHO"].Value)).Cells["MA_KHO"];
-                C<Button>(dm, "btnChon").PerformClick();
+                Tim<Button>(dm, "btnChon").PerformClick();
                 Assert.Equal("K02", kho.Text);
             }
             finally { Dong(f); }
@@ -363,8 +360,8 @@ namespace VTHH.Tests
                     // the host's folder, so the name leads from there to the report beside the tests.
                     d._dataRPT.FileNameRPT = "\\" + string.Concat(Enumerable.Repeat("..\\", Application.StartupPath.Count(ch => ch == '/')))
                         + AppDomain.CurrentDomain.BaseDirectory.TrimEnd('/') + rpt;
-                    using (KhiMo<frmPrintPreviewVTHH>(p => xem = C<DataGridView>(p, "dgrData").Rows.Count))
-                        C<Button>(d, "btnPrivew").PerformClick();
+                    using (KhiMo<frmPrintPreviewVTHH>(p => xem = Tim<DataGridView>(p, "dgrData").Rows.Count))
+                        Tim<Button>(d, "btnPrivew").PerformClick();
                 }))
                     TestData.Nhan(f, "tbbtnPrint");
                 Assert.Equal("\\RPT\\VTHH\\PhieuNhapKho.rpt 17 ,VT01,VT02 17", rpt + " " + chiTiet + " " + dong1 + " " + xem);
@@ -403,18 +400,18 @@ namespace VTHH.Tests
             try
             {
                 Them(f, "VT01", 1m, 10m);
-                C<Control>(f, "cbbKho").Text = "";
+                Tim<Control>(f, "cbbKho").Text = "";
                 TestData.Nhan(f, "tbbtnSave");
                 Assert.Equal("Bạn hãy chọn kho.", alert.LastMessage);
-                C<Control>(f, "cbbKho").Text = "K99";
+                Tim<Control>(f, "cbbKho").Text = "K99";
                 TestData.Nhan(f, "tbbtnSave");
                 Assert.Equal("Bạn hãy chọn kho.", alert.LastMessage);
-                C<Control>(f, "cbbKho").Text = "K01";
-                C<Control>(f, "cbbDTPhapNhan").Text = "KH99";
+                Tim<Control>(f, "cbbKho").Text = "K01";
+                Tim<Control>(f, "cbbDTPhapNhan").Text = "KH99";
                 TestData.Nhan(f, "tbbtnSave");
                 Assert.Equal("Mã Đối tượng pháp nhân không đúng.", alert.LastMessage);
-                C<Control>(f, "cbbDTPhapNhan").Text = "KH01";
-                C<Control>(f, "cbbPTNX").Text = "XX99";
+                Tim<Control>(f, "cbbDTPhapNhan").Text = "KH01";
+                Tim<Control>(f, "cbbPTNX").Text = "XX99";
                 TestData.Nhan(f, "tbbtnSave");
                 Assert.Equal("Mã Phương thức nhập xuất không đúng.", alert.LastMessage);
                 Assert.Equal(0L, TestData.Scalar("SELECT COUNT(*) FROM \"CTU_NXHH\""));
@@ -430,7 +427,7 @@ namespace VTHH.Tests
             {
                 Phieu(1, "VT8", "GG0001", "VT01", 1m, 100m);
                 Them(f, "VT02", 1m, 10m);
-                Assert.Equal("GG0001", C<TextBox>(f, "txtSoPhieuXuat").Text);
+                Assert.Equal("GG0001", Tim<TextBox>(f, "txtSoPhieuXuat").Text);
                 alert.Answer = DialogResult.No;
                 TestData.Nhan(f, "tbbtnSave");
                 Assert.Equal("Số phiếu này có rồi. Bạn có muốn lưu tiếp không?", alert.LastMessage);

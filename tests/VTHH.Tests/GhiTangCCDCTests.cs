@@ -4,6 +4,7 @@ using System.Reflection;
 using System.Windows.Forms;
 using IFS2008_Controls;
 using Xunit;
+using static VTHH.Tests.TestData;
 
 namespace VTHH.Tests
 {
@@ -13,13 +14,12 @@ namespace VTHH.Tests
     {
         static readonly DateTime Ngay = new DateTime(2026, 3, 10);
 
-        static T C<T>(Control f, string ten) where T : Control { return (T)f.Controls.Find(ten, true)[0]; }
 
-        static IFS2008_DataGridView Luoi(Form f) { return C<IFS2008_DataGridView>(f, "dgrChiTiet"); }
+        static IFS2008_DataGridView Luoi(Form f) { return Tim<IFS2008_DataGridView>(f, "dgrChiTiet"); }
 
-        static DataGridView Trai(Form f) { return C<DataGridView>(f, "dgrLeft"); }
+        static DataGridView Trai(Form f) { return Tim<DataGridView>(f, "dgrLeft"); }
 
-        static string Text(Form f, string ten) { return C<Control>(f, ten).Text; }
+        static string Text(Form f, string ten) { return Tim<Control>(f, ten).Text; }
 
         static object Sql(string sql, params object[] p) { return TestData.Scalar(sql, p); }
 
@@ -100,11 +100,11 @@ namespace VTHH.Tests
         static void Them(Form f, params object[] dong)
         {
             TestData.Nhan(f, "tbbtnAdd");
-            C<Control>(f, "cbbKho").Text = "K01";
-            C<Control>(f, "cbbPTNX").Text = "GT01";
-            C<Control>(f, "cbbDTPhapNhan").Text = "KH01";
-            C<IFS2008_DateTextBox>(f, "txtNgayNhapXuat").Date_DatabaseType = Ngay;
-            C<IFS2008_DateTextBox>(f, "txtNgayHT").Date_DatabaseType = Ngay;
+            Tim<Control>(f, "cbbKho").Text = "K01";
+            Tim<Control>(f, "cbbPTNX").Text = "GT01";
+            Tim<Control>(f, "cbbDTPhapNhan").Text = "KH01";
+            Tim<IFS2008_DateTextBox>(f, "txtNgayNhapXuat").Date_DatabaseType = Ngay;
+            Tim<IFS2008_DateTextBox>(f, "txtNgayHT").Date_DatabaseType = Ngay;
             IFS2008_DataGridView g = Luoi(f);
             for (int i = 0; i < dong.Length; i += 2)
             {
@@ -123,11 +123,11 @@ namespace VTHH.Tests
                 Assert.Equal(0, Trai(f).Rows.Count);
                 Assert.Equal(0, Luoi(f).Rows.Count);
                 Assert.True(Luoi(f).ReadOnly);
-                Assert.True(C<TextBox>(f, "txtSoPhieuXuat").ReadOnly);
-                Assert.False(C<Control>(f, "cbbKho").Enabled);
+                Assert.True(Tim<TextBox>(f, "txtSoPhieuXuat").ReadOnly);
+                Assert.False(Tim<Control>(f, "cbbKho").Enabled);
                 Assert.Equal("GT0000", Text(f, "txtLAST_CTU"));
                 Assert.Equal("Kho xuất|Ngày tăng|Số ghi tăng", Text(f, "lblKho") + "|" + Text(f, "lblNgayNhapXuat") + "|" + Text(f, "lblSoPhieu"));
-                Assert.False(C<ToolStrip>(f, "toolbar").Items["tbbtnRefresh"].Available);
+                Assert.False(Tim<ToolStrip>(f, "toolbar").Items["tbbtnRefresh"].Available);
             }
             finally { Dong(); }
         }
@@ -304,29 +304,29 @@ namespace VTHH.Tests
                 g.CurrentCell = g.Rows[0].Cells["MA_VTU"];
                 KhiMo<frmSearch2>(s =>
                 {
-                    DataGridView d = C<DataGridView>(s, "dgrSearch");
+                    DataGridView d = Tim<DataGridView>(s, "dgrSearch");
                     d.CurrentCell = d.Rows[1].Cells[0];
-                    C<Button>(s, "btnChon").PerformClick();
+                    Tim<Button>(s, "btnChon").PerformClick();
                 });
                 Goi(g.Controls.OfType<IFS2008_cbbListview>().First(c => c.Visible), "OnKeyDown", new KeyEventArgs(Keys.F3));
                 Assert.Equal("VT02|Vật tư hai", g.Rows[0].Cells["MA_VTU"].Value + "|" + g.Rows[0].Cells["TEN_VTU"].Value);
 
-                Goi(C<Control>(f, "cbbKho"), "OnKeyDown", new KeyEventArgs(Keys.F9));
+                Goi(Tim<Control>(f, "cbbKho"), "OnKeyDown", new KeyEventArgs(Keys.F9));
                 Form dm = TestSession.Main.MdiChildren.First(x => x.Name == "frmDM_KHO");
-                DataGridView dd = C<DataGridView>(dm, "dgrDanhMuc");
+                DataGridView dd = Tim<DataGridView>(dm, "dgrDanhMuc");
                 dd.CurrentCell = dd.Rows.Cast<DataGridViewRow>().First(r => "K02".Equals(r.Cells["MA_KHO"].Value)).Cells["MA_KHO"];
-                C<Button>(dm, "btnChon").PerformClick();
+                Tim<Button>(dm, "btnChon").PerformClick();
                 Assert.Equal("K02", Text(f, "cbbKho"));
 
                 KhiMo<frmCNCT_VTHH_SCTC>(s =>
                 {
-                    DataGridView d = C<DataGridView>(s, "dgrDM_CTUKT");
+                    DataGridView d = Tim<DataGridView>(s, "dgrDM_CTUKT");
                     d.Rows.Cast<DataGridViewRow>().First(r => "VT7".Equals(r.Cells["MA_CTU"].Value)).Cells["LAST_CTU"].Value = "GT0005";
-                    C<Button>(s, "btnSave").PerformClick();
+                    Tim<Button>(s, "btnSave").PerformClick();
                     s.Close();
                 });
                 TestData.Nhan(f, "tbbtnCancel");
-                Goi(C<Control>(f, "txtLAST_CTU"), "OnMouseDoubleClick", new MouseEventArgs(MouseButtons.Left, 2, 5, 5, 0));
+                Goi(Tim<Control>(f, "txtLAST_CTU"), "OnMouseDoubleClick", new MouseEventArgs(MouseButtons.Left, 2, 5, 5, 0));
                 Assert.Equal("GT0005", Text(f, "txtLAST_CTU"));
                 TestData.Nhan(f, "tbbtnAdd");
                 Assert.Equal("GT0006", Text(f, "txtSoPhieuXuat"));
@@ -352,12 +352,12 @@ namespace VTHH.Tests
                         + AppDomain.CurrentDomain.BaseDirectory.TrimEnd('/') + x._dataRPT.FileNameRPT;
                     KhiMo<frmPrintPreviewVTHH>(p =>
                     {
-                        DataGridView d = C<DataGridView>(p, "dgrData");
+                        DataGridView d = Tim<DataGridView>(p, "dgrData");
                         dongXem = d.Rows.Count;
                         vtu = d.Rows[0].Cells["MA_VTU"].Value;
                         p.Close();
                     });
-                    C<Button>(x, "btnPrivew").PerformClick();
+                    Tim<Button>(x, "btnPrivew").PerformClick();
                 });
                 TestData.Nhan(f, "tbbtnPrint");
                 Assert.Equal(17, dongIn);
@@ -377,7 +377,7 @@ namespace VTHH.Tests
                     "INSERT INTO \"HDON_NX\" (\"PR_KEY\",\"FR_KEY\",\"MA_VTU\",\"SO_LUONG\",\"SO_LUONG1\",\"TIEN_VON\") VALUES (50,5,'VT01',10,10,1200)");
                 Phieu(1, "VT7", "GT0001", "VT01", 15, 0);
                 TimKiem(f);
-                ToolStripItem apGia = C<ToolStrip>(f, "toolbar").Items["tbbtnRefresh"];
+                ToolStripItem apGia = Tim<ToolStrip>(f, "toolbar").Items["tbbtnRefresh"];
                 Assert.True(apGia.Available);
                 Assert.Equal("Áp giá", apGia.Text);
                 TestData.Nhan(f, "tbbtnRefresh");
@@ -421,11 +421,11 @@ namespace VTHH.Tests
             try
             {
                 Them(f, "VT01", 1);
-                C<Control>(f, "cbbKho").Text = "";
+                Tim<Control>(f, "cbbKho").Text = "";
                 TestData.Nhan(f, "tbbtnSave");
                 Assert.Equal("Bạn hãy chọn kho.", alert.LastMessage);
-                C<Control>(f, "cbbKho").Text = "K01";
-                C<Control>(f, "cbbPTNX").Text = "GT99";
+                Tim<Control>(f, "cbbKho").Text = "K01";
+                Tim<Control>(f, "cbbPTNX").Text = "GT99";
                 TestData.Nhan(f, "tbbtnSave");
                 Assert.Equal("Mã Phương thức nhập xuất không đúng.", alert.LastMessage);
                 Assert.Equal(0L, Sql("SELECT COUNT(*) FROM \"CTU_NXHH\""));

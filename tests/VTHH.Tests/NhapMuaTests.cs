@@ -3,21 +3,18 @@ using System.Reflection;
 using System.Windows.Forms;
 using IFS2008_Controls;
 using Xunit;
+using static VTHH.Tests.TestData;
 
 namespace VTHH.Tests
 {
     /// <summary>The jobs of the purchase receipt form (frmNhapMua, VT2).</summary>
     public class NhapMuaTests
     {
-        private static T C<T>(Form frm, string ten) where T : Control
-        {
-            return (T)frm.Controls.Find(ten, true)[0];
-        }
 
         /// <summary>Types into a cell as a user does: a number cell in its editor, a code in the lookup box over the cell.</summary>
         private static void O(Form frm, int row, string col, string text)
         {
-            IFS2008_DataGridView dgr = C<IFS2008_DataGridView>(frm, "dgrChiTiet");
+            IFS2008_DataGridView dgr = Tim<IFS2008_DataGridView>(frm, "dgrChiTiet");
             dgr.CurrentCell = dgr.Rows[row].Cells[col];
             if (dgr.BeginEdit(true) && dgr.EditingControl != null)
             {
@@ -32,7 +29,7 @@ namespace VTHH.Tests
         private static void Dong(Form frm, string maVtu, string soLuong, string donGia)
         {
             TestData.Nhan(frm, "btnAdd");
-            int row = C<DataGridView>(frm, "dgrChiTiet").Rows.Count - 1;
+            int row = Tim<DataGridView>(frm, "dgrChiTiet").Rows.Count - 1;
             O(frm, row, "MA_VTU", maVtu);
             O(frm, row, "MA_THUE", "T10");
             O(frm, row, "MA_LHHDV", "HH");
@@ -44,9 +41,9 @@ namespace VTHH.Tests
         private static void ThemPhieu(Form frm)
         {
             TestData.Nhan(frm, "tbbtnAdd");
-            C<Control>(frm, "cbbKho").Text = "K01";
-            C<Control>(frm, "cbbDTPhapNhan").Text = "KH01";
-            C<Control>(frm, "cbbPTNX").Text = "NM01";
+            Tim<Control>(frm, "cbbKho").Text = "K01";
+            Tim<Control>(frm, "cbbDTPhapNhan").Text = "KH01";
+            Tim<Control>(frm, "cbbPTNX").Text = "NM01";
             Dong(frm, "VT01", "2", "100");
             Dong(frm, "VT02", "3", "50");
             TestData.Nhan(frm, "tbbtnSave");
@@ -110,10 +107,10 @@ namespace VTHH.Tests
             Form frm = Mo();
             try
             {
-                Assert.Equal(0, C<DataGridView>(frm, "dgrLeft").Rows.Count);
-                Assert.False(C<Control>(frm, "cbbKho").Enabled);
-                Assert.True(C<TextBox>(frm, "txtSoPhieuXuat").ReadOnly);
-                Assert.Equal("NM0000", C<TextBox>(frm, "txtLAST_CTU").Text);
+                Assert.Equal(0, Tim<DataGridView>(frm, "dgrLeft").Rows.Count);
+                Assert.False(Tim<Control>(frm, "cbbKho").Enabled);
+                Assert.True(Tim<TextBox>(frm, "txtSoPhieuXuat").ReadOnly);
+                Assert.Equal("NM0000", Tim<TextBox>(frm, "txtLAST_CTU").Text);
             }
             finally { DongForm(frm); }
         }
@@ -133,13 +130,13 @@ namespace VTHH.Tests
                 Assert.Equal(350m, S("SELECT SUM(\"SO_TIEN\") FROM \"SLGOC\" WHERE \"TK_NO\"='1561' AND \"TK_CO\"='331'"));
                 Assert.Equal(35m, S("SELECT SUM(\"SO_TIEN\") FROM \"SLGOC\" WHERE \"TK_NO\"='1331' AND \"TK_CO\"='331'"));
                 Assert.Equal("NM0001", S("SELECT \"LAST_CTU\" FROM \"DM_SOCTU\" WHERE \"MA_CTU\"='VT2'"));
-                Assert.Equal("385", C<IFS2008_TextBoxNumberUnderline>(frm, "txtTongCong").TextBoxNumber.Text);
-                DataGridView left = C<DataGridView>(frm, "dgrLeft");
+                Assert.Equal("385", Tim<IFS2008_TextBoxNumberUnderline>(frm, "txtTongCong").TextBoxNumber.Text);
+                DataGridView left = Tim<DataGridView>(frm, "dgrLeft");
                 Assert.Equal(1, left.Rows.Count);
                 Assert.Equal("NM0001", left.Rows[0].Cells["SO_CTU"].Value);
-                DataGridView dgr = C<DataGridView>(frm, "dgrChiTiet");
+                DataGridView dgr = Tim<DataGridView>(frm, "dgrChiTiet");
                 dgr.CurrentCell = dgr.Rows[0].Cells["SO_LUONG"];
-                Assert.Equal("2", C<Label>(frm, "lblTonSoLuong").Text);
+                Assert.Equal("2", Tim<Label>(frm, "lblTonSoLuong").Text);
             }
             finally { DongForm(frm); }
         }
@@ -150,18 +147,18 @@ namespace VTHH.Tests
             try
             {
                 TestData.Nhan(frm, "tbbtnAdd");
-                C<Control>(frm, "cbbKho").Text = "K01";
-                C<Control>(frm, "cbbPTNX").Text = "NM01";
-                C<CheckBox>(frm, "chkNgoaiTe").Checked = true;
-                C<Control>(frm, "cbbMaNTE").Text = "USD";
-                Assert.Equal("25,000", C<IFS2008_TextBoxNumberUnderline>(frm, "txtTyGiaTT").TextBoxNumber.Text);
+                Tim<Control>(frm, "cbbKho").Text = "K01";
+                Tim<Control>(frm, "cbbPTNX").Text = "NM01";
+                Tim<CheckBox>(frm, "chkNgoaiTe").Checked = true;
+                Tim<Control>(frm, "cbbMaNTE").Text = "USD";
+                Assert.Equal("25,000", Tim<IFS2008_TextBoxNumberUnderline>(frm, "txtTyGiaTT").TextBoxNumber.Text);
                 Dong(frm, "VT01", "2", "10");
-                C<CheckBox>(frm, "chkTTHoaDon").Checked = true;
-                Assert.True(C<Panel>(frm, "pnlTTHoaDon").Visible);
-                C<TextBox>(frm, "txtSoHoaDon").Text = "HD001";
-                C<TextBox>(frm, "txtNgayHoaDon").Text = "05/12/2026";
-                C<TextBox>(frm, "txtSoSerieVAT").Text = "AA/26";
-                Assert.Equal("500,000", C<IFS2008_TextBoxNumberUnderline>(frm, "txtTongTienHang").TextBoxNumber.Text);
+                Tim<CheckBox>(frm, "chkTTHoaDon").Checked = true;
+                Assert.True(Tim<Panel>(frm, "pnlTTHoaDon").Visible);
+                Tim<TextBox>(frm, "txtSoHoaDon").Text = "HD001";
+                Tim<TextBox>(frm, "txtNgayHoaDon").Text = "05/12/2026";
+                Tim<TextBox>(frm, "txtSoSerieVAT").Text = "AA/26";
+                Assert.Equal("500,000", Tim<IFS2008_TextBoxNumberUnderline>(frm, "txtTongTienHang").TextBoxNumber.Text);
                 TestData.Nhan(frm, "tbbtnSave");
 
                 Assert.Equal("Thêm mới thành công.", alert.LastMessage);
@@ -172,10 +169,10 @@ namespace VTHH.Tests
                 Assert.Equal(500000m, S("SELECT \"SO_TIEN\" FROM \"SLGOC\" WHERE \"TK_NO\"='1561' AND \"MA_NTE\"='USD' AND \"SO_HDON\"='HD001'"));
 
                 TestData.Nhan(frm, "tbbtnCancel");
-                Assert.True(C<CheckBox>(frm, "chkNgoaiTe").Checked);
-                Assert.Equal("USD", C<Control>(frm, "cbbMaNTE").Text);
-                Assert.True(C<Panel>(frm, "pnlTTHoaDon").Visible);
-                Assert.Equal("HD001", C<TextBox>(frm, "txtSoHoaDon").Text);
+                Assert.True(Tim<CheckBox>(frm, "chkNgoaiTe").Checked);
+                Assert.Equal("USD", Tim<Control>(frm, "cbbMaNTE").Text);
+                Assert.True(Tim<Panel>(frm, "pnlTTHoaDon").Visible);
+                Assert.Equal("HD001", Tim<TextBox>(frm, "txtSoHoaDon").Text);
             }
             finally { DongForm(frm); }
         }
@@ -190,15 +187,15 @@ namespace VTHH.Tests
                 ThemPhieu(frm);
                 frm.Close();
                 frm = TestData.Mo("frmNhapMua");
-                DataGridView left = C<DataGridView>(frm, "dgrLeft");
+                DataGridView left = Tim<DataGridView>(frm, "dgrLeft");
                 Assert.Equal(0, left.Rows.Count);
 
                 TestData.Nhan(frm, "tbbtnSearch");
                 Assert.Equal(2, left.Rows.Count);
                 left.CurrentCell = left.Rows[1].Cells["SO_CTU"];
-                Assert.Equal("NM0002", C<TextBox>(frm, "txtSoPhieuXuat").Text);
-                Assert.Equal("K01", C<Control>(frm, "cbbKho").Text);
-                Assert.Equal(2, C<DataGridView>(frm, "dgrChiTiet").Rows.Count);
+                Assert.Equal("NM0002", Tim<TextBox>(frm, "txtSoPhieuXuat").Text);
+                Assert.Equal("K01", Tim<Control>(frm, "cbbKho").Text);
+                Assert.Equal(2, Tim<DataGridView>(frm, "dgrChiTiet").Rows.Count);
             }
             finally
             {
@@ -224,7 +221,7 @@ namespace VTHH.Tests
                 Assert.Equal(4L, S("SELECT COUNT(*) FROM \"SLGOC\""));
                 Assert.Equal(650m, S("SELECT SUM(\"SO_TIEN\") FROM \"SLGOC\" WHERE \"TK_NO\"='1561'"));
                 Assert.Equal(65m, S("SELECT SUM(\"SO_TIEN\") FROM \"SLGOC\" WHERE \"TK_NO\"='1331'"));
-                Assert.Equal("715", C<IFS2008_TextBoxNumberUnderline>(frm, "txtTongCong").TextBoxNumber.Text);
+                Assert.Equal("715", Tim<IFS2008_TextBoxNumberUnderline>(frm, "txtTongCong").TextBoxNumber.Text);
             }
             finally { DongForm(frm); }
         }
@@ -237,7 +234,7 @@ namespace VTHH.Tests
             {
                 ThemPhieu(frm);
                 TestData.Nhan(frm, "tbbtnCopy");
-                Assert.Equal("NM0002", C<TextBox>(frm, "txtSoPhieuXuat").Text);
+                Assert.Equal("NM0002", Tim<TextBox>(frm, "txtSoPhieuXuat").Text);
                 TestData.Nhan(frm, "tbbtnSave");
                 Assert.Equal("Thêm mới thành công.", alert.LastMessage);
                 Assert.Equal(2L, S("SELECT COUNT(*) FROM \"CTU_NXHH\""));
@@ -245,7 +242,7 @@ namespace VTHH.Tests
                 Assert.Equal("VT01 2.0000, VT02 3.0000", S("SELECT string_agg(\"MA_VTU\" || ' ' || \"SO_LUONG\", ', ' ORDER BY \"MA_VTU\") FROM \"HDON_NX\" WHERE \"FR_KEY\"=@p0", key));
                 Assert.Equal(4L, S("SELECT COUNT(*) FROM \"SLGOC\" WHERE \"CTNX_ID\"=@p0", key));
                 Assert.Equal("NM0002", S("SELECT \"LAST_CTU\" FROM \"DM_SOCTU\" WHERE \"MA_CTU\"='VT2'"));
-                Assert.Equal(2, C<DataGridView>(frm, "dgrLeft").Rows.Count);
+                Assert.Equal(2, Tim<DataGridView>(frm, "dgrLeft").Rows.Count);
             }
             finally { DongForm(frm); }
         }
@@ -262,8 +259,8 @@ namespace VTHH.Tests
                 Assert.Equal(0L, S("SELECT COUNT(*) FROM \"HDON_NX\""));
                 Assert.Equal(0L, S("SELECT COUNT(*) FROM \"SLGOC\""));
                 Assert.Equal("NM0000", S("SELECT \"LAST_CTU\" FROM \"DM_SOCTU\" WHERE \"MA_CTU\"='VT2'"));
-                Assert.Equal("NM0000", C<TextBox>(frm, "txtLAST_CTU").Text);
-                Assert.Equal(0, C<DataGridView>(frm, "dgrLeft").Rows.Count);
+                Assert.Equal("NM0000", Tim<TextBox>(frm, "txtLAST_CTU").Text);
+                Assert.Equal(0, Tim<DataGridView>(frm, "dgrLeft").Rows.Count);
             }
             finally { DongForm(frm); }
         }
@@ -278,14 +275,14 @@ namespace VTHH.Tests
                 TestData.Nhan(frm, "tbbtnEdit");
                 O(frm, 0, "SO_LUONG", "9");
                 TestData.Nhan(frm, "tbbtnCancel");
-                Assert.Equal(2m, C<DataGridView>(frm, "dgrChiTiet").Rows[0].Cells["SO_LUONG"].Value);
+                Assert.Equal(2m, Tim<DataGridView>(frm, "dgrChiTiet").Rows[0].Cells["SO_LUONG"].Value);
                 Assert.Equal(5m, S("SELECT SUM(\"SO_LUONG\") FROM \"HDON_NX\""));
 
                 TestData.Nhan(frm, "tbbtnAdd");
-                Assert.Equal(0, C<DataGridView>(frm, "dgrChiTiet").Rows.Count);
+                Assert.Equal(0, Tim<DataGridView>(frm, "dgrChiTiet").Rows.Count);
                 TestData.Nhan(frm, "tbbtnCancel");
-                Assert.Equal("NM0001", C<TextBox>(frm, "txtSoPhieuXuat").Text);
-                Assert.Equal(2, C<DataGridView>(frm, "dgrChiTiet").Rows.Count);
+                Assert.Equal("NM0001", Tim<TextBox>(frm, "txtSoPhieuXuat").Text);
+                Assert.Equal(2, Tim<DataGridView>(frm, "dgrChiTiet").Rows.Count);
 
                 TestData.Nhan(frm, "tbbtnAdd");
                 alert.Answer = DialogResult.No;
@@ -304,7 +301,7 @@ namespace VTHH.Tests
             try
             {
                 ThemPhieu(frm);
-                DataGridView dgr = C<DataGridView>(frm, "dgrChiTiet");
+                DataGridView dgr = Tim<DataGridView>(frm, "dgrChiTiet");
                 TestData.Nhan(frm, "tbbtnEdit");
                 TestData.Nhan(frm, "btnAdd");
                 Assert.Equal(3, dgr.Rows.Count);
@@ -318,7 +315,7 @@ namespace VTHH.Tests
                 Assert.Equal(1, dgr.Rows.Count);
                 Assert.Equal("VT02", S("SELECT string_agg(\"MA_VTU\", ',') FROM \"HDON_NX\""));
                 Assert.Equal(1L, S("SELECT COUNT(DISTINCT \"HDNX_ID\") FROM \"SLGOC\""));
-                Assert.Equal("165", C<IFS2008_TextBoxNumberUnderline>(frm, "txtTongCong").TextBoxNumber.Text);
+                Assert.Equal("165", Tim<IFS2008_TextBoxNumberUnderline>(frm, "txtTongCong").TextBoxNumber.Text);
             }
             finally { DongForm(frm); }
         }
@@ -330,30 +327,30 @@ namespace VTHH.Tests
             try
             {
                 TestData.Nhan(frm, "tbbtnAdd");
-                Control kho = C<Control>(frm, "cbbKho");
-                KhiMo("frmSearch2", f => { Chon(C<DataGridView>(f, "dgrSearch"), "MA_KHO", "K02"); TestData.Nhan(f, "btnChon"); });
+                Control kho = Tim<Control>(frm, "cbbKho");
+                KhiMo("frmSearch2", f => { Chon(Tim<DataGridView>(f, "dgrSearch"), "MA_KHO", "K02"); TestData.Nhan(f, "btnChon"); });
                 Su(kho, "OnKeyDown", new KeyEventArgs(Keys.F3));
                 Assert.Equal("K02", kho.Text);
 
-                Control ptnx = C<Control>(frm, "cbbPTNX");
+                Control ptnx = Tim<Control>(frm, "cbbPTNX");
                 Su(ptnx, "OnKeyDown", new KeyEventArgs(Keys.F9));
                 Form dm = Array.Find(TestSession.Main.MdiChildren, f => f.Name == "frmDM_PTNX");
-                Chon(C<DataGridView>(dm, "dgrDanhMuc"), "MA_PTNX", "NM01");
+                Chon(Tim<DataGridView>(dm, "dgrDanhMuc"), "MA_PTNX", "NM01");
                 TestData.Nhan(dm, "btnChon");
                 Assert.Equal("NM01", ptnx.Text);
                 TestData.Nhan(frm, "tbbtnCancel");
 
                 KhiMo("frmCNCT_VTHH_SCTC", f =>
                 {
-                    DataGridView dgr = C<DataGridView>(f, "dgrDM_CTUKT");
+                    DataGridView dgr = Tim<DataGridView>(f, "dgrDM_CTUKT");
                     Chon(dgr, "MA_CTU", "VT2");
                     dgr.CurrentRow.Cells["LAST_CTU"].Value = "NM0010";
                     TestData.Nhan(f, "btnSave");
                 });
-                Su(C<TextBox>(frm, "txtLAST_CTU"), "OnMouseDoubleClick", new MouseEventArgs(MouseButtons.Left, 2, 5, 5, 0));
-                Assert.Equal("NM0010", C<TextBox>(frm, "txtLAST_CTU").Text);
+                Su(Tim<TextBox>(frm, "txtLAST_CTU"), "OnMouseDoubleClick", new MouseEventArgs(MouseButtons.Left, 2, 5, 5, 0));
+                Assert.Equal("NM0010", Tim<TextBox>(frm, "txtLAST_CTU").Text);
                 TestData.Nhan(frm, "tbbtnAdd");
-                Assert.Equal("NM0011", C<TextBox>(frm, "txtSoPhieuXuat").Text);
+                Assert.Equal("NM0011", Tim<TextBox>(frm, "txtSoPhieuXuat").Text);
             }
             finally { DongForm(frm); }
         }
@@ -369,8 +366,8 @@ namespace VTHH.Tests
                 frmInBS_NHH inBS = (frmInBS_NHH)Array.Find(TestSession.Main.MdiChildren, f => f is frmInBS_NHH);
                 Assert.Equal("\\RPT\\VTHH\\PhieuNhapKho.rpt", inBS._dataRPT.FileNameRPT);
                 Assert.Equal(2, inBS._dataRPT.DataTableDetail.Rows.Count);
-                Assert.Equal("Công ty Một", C<TextBox>(inBS, "txtHoTen").Text);
-                Assert.Equal("Kho một", C<TextBox>(inBS, "txtTenKho").Text);
+                Assert.Equal("Công ty Một", Tim<TextBox>(inBS, "txtHoTen").Text);
+                Assert.Equal("Kho một", Tim<TextBox>(inBS, "txtTenKho").Text);
                 TestData.Nhan(inBS, "btnClose");
             }
             finally { DongForm(frm); }
@@ -386,7 +383,7 @@ namespace VTHH.Tests
                 TestData.Exec("INSERT INTO \"KHOASO\" (\"NAM\",\"THANG\",\"MA_CTU\",\"MA_DONVI\") VALUES (2026,@p0,'VT2','1')", DateTime.Now.Month);
                 TestData.Nhan(frm, "tbbtnEdit");
                 Assert.Equal("Đã khóa sổ kế toán bạn không được phép sửa đổi chứng từ.", alert.LastMessage);
-                Assert.False(C<IFS2008_ToolStrip_Standard>(frm, "toolbar").tbbtnSave.Enabled);
+                Assert.False(Tim<IFS2008_ToolStrip_Standard>(frm, "toolbar").tbbtnSave.Enabled);
                 TestData.Nhan(frm, "tbbtnDel");
                 Assert.Equal("Đã khóa sổ kế toán bạn không được phép xóa chứng từ.", alert.LastMessage);
                 ThemPhieu(frm);
@@ -407,11 +404,11 @@ namespace VTHH.Tests
                 Dong(frm, "VT01", "2", "100");
                 TestData.Nhan(frm, "tbbtnSave");
                 Assert.Equal("Bạn hãy chọn kho.", alert.LastMessage);
-                C<Control>(frm, "cbbKho").Text = "K01";
-                C<Control>(frm, "cbbPTNX").Text = "XX99";
+                Tim<Control>(frm, "cbbKho").Text = "K01";
+                Tim<Control>(frm, "cbbPTNX").Text = "XX99";
                 TestData.Nhan(frm, "tbbtnSave");
                 Assert.Equal("Mã Phương thức nhập xuất không đúng.", alert.LastMessage);
-                C<Control>(frm, "cbbPTNX").Text = "NM01";
+                Tim<Control>(frm, "cbbPTNX").Text = "NM01";
                 O(frm, 0, "SO_LUONG", "1000000000");
                 O(frm, 0, "DON_GIA1", "1000000");
                 TestData.Nhan(frm, "tbbtnSave");
@@ -423,8 +420,8 @@ namespace VTHH.Tests
                 Assert.Equal("Thêm mới thành công.", alert.LastMessage);
 
                 TestData.Nhan(frm, "tbbtnAdd");
-                C<Control>(frm, "cbbKho").Text = "K01";
-                C<TextBox>(frm, "txtSoPhieuXuat").Text = "NM0001";
+                Tim<Control>(frm, "cbbKho").Text = "K01";
+                Tim<TextBox>(frm, "txtSoPhieuXuat").Text = "NM0001";
                 Dong(frm, "VT02", "1", "10");
                 alert.Answer = DialogResult.No;
                 TestData.Nhan(frm, "tbbtnSave");

@@ -82,6 +82,29 @@ namespace VTHH.Tests
             return null;
         }
 
+        /// <summary>The control of that name on the form.</summary>
+        public static T Tim<T>(Control frm, string ten) where T : Control
+        {
+            return (T)frm.Controls.Find(ten, true)[0];
+        }
+
+        /// <summary>When a visible form of that type shows (a modal dialog), acts on it as a user would.</summary>
+        public static void KhiMo(string loai, Action<Form> lam)
+        {
+            Timer t = new Timer { Interval = 100 };
+            t.Tick += delegate
+            {
+                Form f = null;
+                foreach (Form x in Application.OpenForms)
+                    if (x.GetType().Name == loai && x.Visible) f = x;
+                if (f == null) return;
+                t.Stop();
+                lam(f);
+                t.Dispose();
+            };
+            t.Start();
+        }
+
         /// <summary>Clicks the button or the tool strip button of that name.</summary>
         public static void Nhan(Form frm, string ten)
         {

@@ -4,6 +4,7 @@ using System.Reflection;
 using System.Windows.Forms;
 using IFS2008_Controls;
 using Xunit;
+using static VTHH.Tests.TestData;
 
 namespace VTHH.Tests
 {
@@ -39,10 +40,6 @@ namespace VTHH.Tests
             TestData.XoaChungTu();
         }
 
-        private static T Tim<T>(Form frm, string ten) where T : Control
-        {
-            return (T)frm.Controls.Find(ten, true)[0];
-        }
 
         private static IFS2008_DataGridView Luoi(Form frm) { return Tim<IFS2008_DataGridView>(frm, "dgrChiTiet"); }
 
@@ -92,20 +89,6 @@ namespace VTHH.Tests
             TestData.Nhan(frm, "tbbtnSave");
         }
 
-        /// <summary>Acts on the dialog of that type as soon as it shows (modal dialogs block the test).</summary>
-        private static void KhiMo(string loai, Action<Form> lam)
-        {
-            Timer t = new Timer { Interval = 100 };
-            t.Tick += delegate
-            {
-                Form f = Application.OpenForms.Cast<Form>().FirstOrDefault(x => x.GetType().Name == loai && x.Visible);
-                if (f == null) return;
-                t.Stop();
-                lam(f);
-                t.Dispose();
-            };
-            t.Start();
-        }
 
         private static void ChonDong(DataGridView dgr, string cot, string ma)
         {

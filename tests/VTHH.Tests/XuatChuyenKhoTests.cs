@@ -6,6 +6,7 @@ using IFS.Data;
 using IFS2008_Controls;
 using IFS2008_DataAccess;
 using Xunit;
+using static VTHH.Tests.TestData;
 
 namespace VTHH.Tests
 {
@@ -37,12 +38,8 @@ namespace VTHH.Tests
             TestData.XoaChungTu();
         }
 
-        private static T C<T>(Form frm, string ten) where T : Control
-        {
-            return (T)frm.Controls.Find(ten, true)[0];
-        }
 
-        private static IFS2008_DataGridView Luoi(Form frm) { return C<IFS2008_DataGridView>(frm, "dgrChiTiet"); }
+        private static IFS2008_DataGridView Luoi(Form frm) { return Tim<IFS2008_DataGridView>(frm, "dgrChiTiet"); }
 
         /// <summary>Enters a value in a cell as a user does: in its lookup box, or typed into the cell.</summary>
         private static void O(IFS2008_DataGridView g, int r, string cot, object v)
@@ -62,9 +59,9 @@ namespace VTHH.Tests
         /// <summary>Header K01 to K02 with movement type XC01, then the lines (item, quantity, unit cost or null).</summary>
         private static void NhapPhieu(Form frm, params object[] dong)
         {
-            C<IFS2008_cbbListview_Label>(frm, "cbbKhoXuat").Text = "K01";
-            C<IFS2008_cbbListview_Label>(frm, "cbbKhoNhap").Text = "K02";
-            C<IFS2008_cbbListview_Label>(frm, "cbbPTNX").Text = "XC01";
+            Tim<IFS2008_cbbListview_Label>(frm, "cbbKhoXuat").Text = "K01";
+            Tim<IFS2008_cbbListview_Label>(frm, "cbbKhoNhap").Text = "K02";
+            Tim<IFS2008_cbbListview_Label>(frm, "cbbPTNX").Text = "XC01";
             IFS2008_DataGridView g = Luoi(frm);
             for (int i = 0; i < dong.Length; i += 3)
             {
@@ -118,13 +115,13 @@ namespace VTHH.Tests
             Form frm = Mo();
             try
             {
-                Assert.Equal(0, C<DataGridView>(frm, "dgrLeft").Rows.Count);
-                Assert.Equal("XC0000", C<TextBox>(frm, "txtLAST_CTU").Text);
-                Assert.True(C<TextBox>(frm, "txtSoPhieuXuat").ReadOnly);
-                Assert.False(C<Control>(frm, "cbbKhoXuat").Enabled);
-                Assert.False(C<Control>(frm, "cbbKhoNhap").Enabled);
+                Assert.Equal(0, Tim<DataGridView>(frm, "dgrLeft").Rows.Count);
+                Assert.Equal("XC0000", Tim<TextBox>(frm, "txtLAST_CTU").Text);
+                Assert.True(Tim<TextBox>(frm, "txtSoPhieuXuat").ReadOnly);
+                Assert.False(Tim<Control>(frm, "cbbKhoXuat").Enabled);
+                Assert.False(Tim<Control>(frm, "cbbKhoNhap").Enabled);
                 Assert.True(Luoi(frm).ReadOnly);
-                Assert.Equal("admin", C<TextBox>(frm, "txtUSERS__USER_NAME").Text);
+                Assert.Equal("admin", Tim<TextBox>(frm, "txtUSERS__USER_NAME").Text);
             }
             finally
             {
@@ -141,10 +138,10 @@ namespace VTHH.Tests
             try
             {
                 TestData.Nhan(frm, "tbbtnAdd");
-                Assert.Equal("XC0001", C<TextBox>(frm, "txtSoPhieuXuat").Text);
+                Assert.Equal("XC0001", Tim<TextBox>(frm, "txtSoPhieuXuat").Text);
                 NhapPhieu(frm, "VT01", "10", "10000", "VT02", "5", "20000");
-                Assert.Equal(DIEN_GIAI, C<TextBox>(frm, "txtDienGiai").Text);
-                Assert.Equal(200000m, C<IFS2008_TextBoxNumberUnderline>(frm, "txtCongGiaVon").TextBoxNumber.Value);
+                Assert.Equal(DIEN_GIAI, Tim<TextBox>(frm, "txtDienGiai").Text);
+                Assert.Equal(200000m, Tim<IFS2008_TextBoxNumberUnderline>(frm, "txtCongGiaVon").TextBoxNumber.Value);
                 TestData.Nhan(frm, "tbbtnSave");
 
                 Assert.Equal("Thêm mới thành công.", alert.LastMessage);
@@ -152,8 +149,8 @@ namespace VTHH.Tests
                 Assert.Equal("VT01:10.0000:100000.00,VT02:5.0000:100000.00", Sql("SELECT string_agg(\"MA_VTU\"||':'||\"SO_LUONG1\"||':'||\"GIA_VON\", ',' ORDER BY \"MA_VTU\") FROM \"HDON_NX\""));
                 Assert.Equal("1561/1561:100000.00,1561/1561:100000.00", Sql("SELECT string_agg(\"TK_NO\"||'/'||\"TK_CO\"||':'||\"SO_TIEN\", ',') FROM \"SLGOC\""));
                 Assert.Equal("XC0001", Sql("SELECT \"LAST_CTU\" FROM \"DM_SOCTU\" WHERE \"MA_CTU\" = 'VT4'"));
-                Assert.Equal("XC0001", C<TextBox>(frm, "txtLAST_CTU").Text);
-                DataGridView left = C<DataGridView>(frm, "dgrLeft");
+                Assert.Equal("XC0001", Tim<TextBox>(frm, "txtLAST_CTU").Text);
+                DataGridView left = Tim<DataGridView>(frm, "dgrLeft");
                 Assert.Equal(1, left.Rows.Count);
                 Assert.Equal("XC0001", left.Rows[0].Cells["SO_CTU"].Value);
 
@@ -165,8 +162,8 @@ namespace VTHH.Tests
                 IFS2008_DataGridView g = Luoi(frm);
                 g.CurrentCell = g.Rows[1].Cells["MA_VTU"];
                 g.CurrentCell = g.Rows[0].Cells["MA_VTU"];
-                Assert.Equal("VT01", C<Label>(frm, "lblMaHang").Text);
-                Assert.Equal("90", C<Label>(frm, "lblTonSoLuong").Text);
+                Assert.Equal("VT01", Tim<Label>(frm, "lblMaHang").Text);
+                Assert.Equal("90", Tim<Label>(frm, "lblTonSoLuong").Text);
             }
             finally
             {
@@ -188,22 +185,22 @@ namespace VTHH.Tests
                     "INSERT INTO \"HDON_NX\" (\"PR_KEY\",\"FR_KEY\",\"MA_VTU\",\"SO_LUONG\",\"SO_LUONG1\") VALUES (50,50,'VT02',3,3),(51,51,'VT01',1,1)");
                 TestData.Nhan(frm, "tbbtnSearch");
                 loc = frm.MdiParent.MdiChildren.First(f => f.Name == "frmLocCTU");
-                DataGridView left = C<DataGridView>(frm, "dgrLeft");
+                DataGridView left = Tim<DataGridView>(frm, "dgrLeft");
                 Assert.Equal(new object[] { "XC0007", "XC0001" }, left.Rows.Cast<DataGridViewRow>().Select(r => r.Cells["SO_CTU"].Value).ToArray());
                 Assert.Equal(new[] { "SO_CTU", "NGAY_CTU", "TONG_TIEN" }, left.Columns.Cast<DataGridViewColumn>().Where(c => c.Visible).Select(c => c.Name).ToArray());
-                Assert.Equal("XC0007", C<TextBox>(frm, "txtSoPhieuXuat").Text);
-                Assert.Equal("K02", C<Control>(frm, "cbbKhoXuat").Text);
+                Assert.Equal("XC0007", Tim<TextBox>(frm, "txtSoPhieuXuat").Text);
+                Assert.Equal("K02", Tim<Control>(frm, "cbbKhoXuat").Text);
                 Assert.Equal(1, Luoi(frm).Rows.Count);
 
                 left.CurrentCell = left.Rows[1].Cells["SO_CTU"];
-                Assert.Equal("XC0001", C<TextBox>(frm, "txtSoPhieuXuat").Text);
-                Assert.Equal("K02", C<Control>(frm, "cbbKhoNhap").Text);
+                Assert.Equal("XC0001", Tim<TextBox>(frm, "txtSoPhieuXuat").Text);
+                Assert.Equal("K02", Tim<Control>(frm, "cbbKhoNhap").Text);
                 Assert.Equal(2, Luoi(frm).Rows.Count);
 
-                C<TextBox>(loc, "txtSoCTU").Text = "0007";
+                Tim<TextBox>(loc, "txtSoCTU").Text = "0007";
                 TestData.Nhan(loc, "btnLoc");
                 Assert.Equal(1, left.Rows.Count);
-                Assert.Equal("XC0007", C<TextBox>(frm, "txtSoPhieuXuat").Text);
+                Assert.Equal("XC0007", Tim<TextBox>(frm, "txtSoPhieuXuat").Text);
             }
             finally
             {
@@ -223,7 +220,7 @@ namespace VTHH.Tests
                 Them(frm);
                 TestData.Nhan(frm, "tbbtnEdit");
                 O(Luoi(frm), 0, "SO_LUONG", "20");
-                Assert.Equal(300000m, C<IFS2008_TextBoxNumberUnderline>(frm, "txtCongGiaVon").TextBoxNumber.Value);
+                Assert.Equal(300000m, Tim<IFS2008_TextBoxNumberUnderline>(frm, "txtCongGiaVon").TextBoxNumber.Value);
                 TestData.Nhan(frm, "tbbtnSave");
 
                 Assert.Equal("Cập nhật thành công.", alert.LastMessage);
@@ -249,7 +246,7 @@ namespace VTHH.Tests
             {
                 Them(frm);
                 TestData.Nhan(frm, "tbbtnCopy");
-                Assert.Equal("XC0002", C<TextBox>(frm, "txtSoPhieuXuat").Text);
+                Assert.Equal("XC0002", Tim<TextBox>(frm, "txtSoPhieuXuat").Text);
                 TestData.Nhan(frm, "tbbtnSave");
 
                 Assert.Equal("Thêm mới thành công.", alert.LastMessage);
@@ -257,7 +254,7 @@ namespace VTHH.Tests
                     "FROM \"CTU_NXHH\" c JOIN \"HDON_NX\" h ON h.\"FR_KEY\" = c.\"PR_KEY\" GROUP BY c.\"SO_CTU\") t"));
                 Assert.Equal(4L, Sql("SELECT COUNT(*) FROM \"SLGOC\""));
                 Assert.Equal("XC0002", Sql("SELECT \"LAST_CTU\" FROM \"DM_SOCTU\" WHERE \"MA_CTU\" = 'VT4'"));
-                Assert.Equal(2, C<DataGridView>(frm, "dgrLeft").Rows.Count);
+                Assert.Equal(2, Tim<DataGridView>(frm, "dgrLeft").Rows.Count);
             }
             finally
             {
@@ -279,9 +276,9 @@ namespace VTHH.Tests
 
                 Assert.Equal(0L, Sql("SELECT (SELECT COUNT(*) FROM \"CTU_NXHH\") + (SELECT COUNT(*) FROM \"HDON_NX\") + (SELECT COUNT(*) FROM \"SLGOC\")"));
                 Assert.Equal("XC0000", Sql("SELECT \"LAST_CTU\" FROM \"DM_SOCTU\" WHERE \"MA_CTU\" = 'VT4'"));
-                Assert.Equal("XC0000", C<TextBox>(frm, "txtLAST_CTU").Text);
+                Assert.Equal("XC0000", Tim<TextBox>(frm, "txtLAST_CTU").Text);
                 Assert.Equal("Delete", Sql("SELECT \"SU_KIEN\" FROM \"LOG_HT\" ORDER BY \"PR_KEY\" DESC LIMIT 1"));
-                Assert.Equal(0, C<DataGridView>(frm, "dgrLeft").Rows.Count);
+                Assert.Equal(0, Tim<DataGridView>(frm, "dgrLeft").Rows.Count);
                 Assert.Equal(100m, Ton("K01", "VT01"));
             }
             finally
@@ -306,10 +303,10 @@ namespace VTHH.Tests
                 Assert.True(Luoi(frm).ReadOnly);
 
                 TestData.Nhan(frm, "tbbtnAdd");
-                C<Control>(frm, "cbbKhoXuat").Text = "K02";
+                Tim<Control>(frm, "cbbKhoXuat").Text = "K02";
                 TestData.Nhan(frm, "tbbtnCancel");
-                Assert.Equal("XC0001", C<TextBox>(frm, "txtSoPhieuXuat").Text);
-                Assert.Equal("K01", C<Control>(frm, "cbbKhoXuat").Text);
+                Assert.Equal("XC0001", Tim<TextBox>(frm, "txtSoPhieuXuat").Text);
+                Assert.Equal("K01", Tim<Control>(frm, "cbbKhoXuat").Text);
                 Assert.Equal(2, Luoi(frm).Rows.Count);
                 Assert.Equal("1|10.0000", Sql("SELECT COUNT(DISTINCT c.\"PR_KEY\")||'|'||MAX(h.\"SO_LUONG1\") FROM \"CTU_NXHH\" c JOIN \"HDON_NX\" h ON h.\"FR_KEY\" = c.\"PR_KEY\""));
             }
@@ -362,34 +359,34 @@ namespace VTHH.Tests
             {
                 KhiHien("frmCNCT_VTHH_SCTC", f =>
                 {
-                    DataGridView d = C<DataGridView>(f, "dgrDM_CTUKT");
+                    DataGridView d = Tim<DataGridView>(f, "dgrDM_CTUKT");
                     d.Rows.Cast<DataGridViewRow>().First(r => "VT4".Equals(r.Cells["MA_CTU"].Value)).Cells["LAST_CTU"].Value = "XC0009";
                     TestData.Nhan(f, "btnSave");
                     f.Close();
                 });
-                Goi(C<TextBox>(frm, "txtLAST_CTU"), "OnMouseDoubleClick", new MouseEventArgs(MouseButtons.Left, 2, 5, 5, 0));
-                Assert.Equal("XC0009", C<TextBox>(frm, "txtLAST_CTU").Text);
+                Goi(Tim<TextBox>(frm, "txtLAST_CTU"), "OnMouseDoubleClick", new MouseEventArgs(MouseButtons.Left, 2, 5, 5, 0));
+                Assert.Equal("XC0009", Tim<TextBox>(frm, "txtLAST_CTU").Text);
                 TestData.Nhan(frm, "tbbtnAdd");
-                Assert.Equal("XC0010", C<TextBox>(frm, "txtSoPhieuXuat").Text);
+                Assert.Equal("XC0010", Tim<TextBox>(frm, "txtSoPhieuXuat").Text);
 
-                IFS2008_cbbListview_Label khoXuat = C<IFS2008_cbbListview_Label>(frm, "cbbKhoXuat");
+                IFS2008_cbbListview_Label khoXuat = Tim<IFS2008_cbbListview_Label>(frm, "cbbKhoXuat");
                 KhiHien("frmSearch2", f =>
                 {
-                    DataGridView d = C<DataGridView>(f, "dgrSearch");
+                    DataGridView d = Tim<DataGridView>(f, "dgrSearch");
                     d.CurrentCell = d.Rows.Cast<DataGridViewRow>().First(r => "K02".Equals(r.Cells["MA_KHO"].Value)).Cells["MA_KHO"];
                     TestData.Nhan(f, "btnChon");
                 });
                 Goi(khoXuat, "OnKeyDown", new KeyEventArgs(Keys.F3));
                 Assert.Equal("K02", khoXuat.Text);
 
-                IFS2008_cbbListview_Label khoNhap = C<IFS2008_cbbListview_Label>(frm, "cbbKhoNhap");
+                IFS2008_cbbListview_Label khoNhap = Tim<IFS2008_cbbListview_Label>(frm, "cbbKhoNhap");
                 Goi(khoNhap, "OnKeyDown", new KeyEventArgs(Keys.F9));
                 Form dm = frm.MdiParent.MdiChildren.First(f => f.Name == "frmDM_KHO");
-                DataGridView dgr = C<DataGridView>(dm, "dgrDanhMuc");
+                DataGridView dgr = Tim<DataGridView>(dm, "dgrDanhMuc");
                 dgr.CurrentCell = dgr.Rows.Cast<DataGridViewRow>().First(r => "K01".Equals(r.Cells["MA_KHO"].Value)).Cells["MA_KHO"];
                 TestData.Nhan(dm, "btnChon");
                 Assert.Equal("K01", khoNhap.Text);
-                Assert.Equal("Xuất chuyển kho - Từ kho: Kho hai đến kho: Kho một", C<TextBox>(frm, "txtDienGiai").Text);
+                Assert.Equal("Xuất chuyển kho - Từ kho: Kho hai đến kho: Kho một", Tim<TextBox>(frm, "txtDienGiai").Text);
             }
             finally
             {
@@ -413,7 +410,7 @@ namespace VTHH.Tests
                 {
                     try
                     {
-                        DataGridView d = C<DataGridView>(f, "dgrData");
+                        DataGridView d = Tim<DataGridView>(f, "dgrData");
                         dong = d.Rows.Cast<DataGridViewRow>().Select(r => Convert.ToString(r.Cells["MA_VTU"].Value)).Where(v => v != "").ToArray();
                     }
                     finally { f.Close(); }
@@ -451,7 +448,7 @@ namespace VTHH.Tests
 
                 frm.Close();
                 frm = Mo("3", "False", false);
-                Assert.True(C<ToolStrip>(frm, "toolbar").Items["tbbtnRefresh"].Visible);
+                Assert.True(Tim<ToolStrip>(frm, "toolbar").Items["tbbtnRefresh"].Visible);
                 TestData.Nhan(frm, "tbbtnSearch");
                 TestData.Nhan(frm, "tbbtnRefresh");
                 Assert.Equal("Áp giá thành công.", alert.LastMessage);
@@ -478,7 +475,7 @@ namespace VTHH.Tests
                 TestData.Exec("INSERT INTO \"KHOASO\" VALUES (2026, @p0, 'VT4', '1')", DateTime.Now.Month);
                 TestData.Nhan(frm, "tbbtnEdit");
                 Assert.Equal("Đã khóa sổ kế toán bạn không được phép sửa đổi chứng từ.", alert.LastMessage);
-                Assert.True(C<TextBox>(frm, "txtSoPhieuXuat").ReadOnly);
+                Assert.True(Tim<TextBox>(frm, "txtSoPhieuXuat").ReadOnly);
                 alert.Answer = DialogResult.Yes;
                 TestData.Nhan(frm, "tbbtnDel");
                 Assert.Equal("Đã khóa sổ kế toán bạn không được phép xóa chứng từ.", alert.LastMessage);
@@ -504,7 +501,7 @@ namespace VTHH.Tests
             {
                 TestData.Nhan(frm, "tbbtnAdd");
                 NhapPhieu(frm, "VT01", "10", "10000");
-                Control khoXuat = C<Control>(frm, "cbbKhoXuat"), khoNhap = C<Control>(frm, "cbbKhoNhap");
+                Control khoXuat = Tim<Control>(frm, "cbbKhoXuat"), khoNhap = Tim<Control>(frm, "cbbKhoNhap");
                 khoXuat.Text = "";
                 TestData.Nhan(frm, "tbbtnSave");
                 Assert.Equal("Bạn hãy chọn kho xuất.", alert.LastMessage);
@@ -540,7 +537,7 @@ namespace VTHH.Tests
             {
                 Them(frm);
                 TestData.Nhan(frm, "tbbtnAdd");
-                C<TextBox>(frm, "txtSoPhieuXuat").Text = "XC0001";
+                Tim<TextBox>(frm, "txtSoPhieuXuat").Text = "XC0001";
                 NhapPhieu(frm, "VT01", "5", "10000");
                 alert.Answer = DialogResult.No;
                 TestData.Nhan(frm, "tbbtnSave");
