@@ -3,8 +3,8 @@ using System.Data;
 using System.Linq;
 using System.Windows.Forms;
 using IFS2008_Controls;
-using Npgsql;
 using Xunit;
+using static VTHH.Tests.TestData;
 
 namespace VTHH.Tests
 {
@@ -24,7 +24,7 @@ namespace VTHH.Tests
             s = Convert.ToInt32(Query("SELECT COALESCE(MAX(\"PR_KEY\"), 0) + 1 FROM \"SLGOC\"").Rows[0][0]);
             listId = string.Concat(Query("SELECT \"TABLES\", \"LASTID\" FROM \"LIST_ID\"").Rows.Cast<DataRow>().Select(r =>
                 string.Format("UPDATE \"LIST_ID\" SET \"LASTID\" = {1} WHERE \"TABLES\" = '{0}';", r[0], r[1])));
-            Sql("DELETE FROM \"DM_TK\" WHERE \"MA_TK\" IN ('1111', '1121', '1561', '5111');" +
+            Exec("DELETE FROM \"DM_TK\" WHERE \"MA_TK\" IN ('1111', '1121', '1561', '5111');" +
                 "INSERT INTO \"DM_TK\" VALUES ('1111', 'Tiền mặt'), ('1121', 'Tiền gửi'), ('1561', 'Hàng hóa'), ('5111', 'Doanh thu');" +
                 "INSERT INTO \"DM_CTUKT\" (\"MA_CTU\", \"TEN_CTU\", \"LAST_CTU\", \"GHICHU\", \"NO_CO\") VALUES ('TM1', 'Phiếu thu', 'PT0009', 'KTCB', 'N'), " +
                 "('TM2', 'Phiếu chi', 'PC0000', 'KTCB', 'C'), ('NH1', 'Báo có', 'BC0000', 'KTCB', 'N');" +
@@ -38,7 +38,7 @@ namespace VTHH.Tests
         public void Dispose()
         {
             foreach (Form f in TestSession.Main.MdiChildren) f.Close();
-            Sql("DELETE FROM \"CTKT_CT\" WHERE \"FR_KEY\" IN (SELECT \"PR_KEY\" FROM \"CTKT\" WHERE \"MA_CTU\" IN ('TM1', 'TM2', 'NH1'));" +
+            Exec("DELETE FROM \"CTKT_CT\" WHERE \"FR_KEY\" IN (SELECT \"PR_KEY\" FROM \"CTKT\" WHERE \"MA_CTU\" IN ('TM1', 'TM2', 'NH1'));" +
                 "DELETE FROM \"CTKT\" WHERE \"MA_CTU\" IN ('TM1', 'TM2', 'NH1');" +
                 "DELETE FROM \"SLGOC\" WHERE \"PR_KEY\" >= " + s + ";" +
                 "DELETE FROM \"DM_CTUKT\" WHERE \"MA_CTU\" IN ('TM1', 'TM2', 'NH1');" +
@@ -212,22 +212,6 @@ namespace VTHH.Tests
         static string Text(string sql)
         {
             return Query(sql).Rows[0][0].ToString();
-        }
-
-        static DataTable Query(string sql)
-        {
-            DataTable dt = new DataTable();
-            using (NpgsqlDataAdapter da = new NpgsqlDataAdapter(sql, frmParent.m_strCon)) da.Fill(dt);
-            return dt;
-        }
-
-        static void Sql(string sql)
-        {
-            using (NpgsqlConnection conn = new NpgsqlConnection(frmParent.m_strCon))
-            {
-                conn.Open();
-                new NpgsqlCommand(sql, conn).ExecuteNonQuery();
-            }
         }
     }
 }

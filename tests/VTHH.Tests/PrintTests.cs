@@ -11,8 +11,8 @@ using IFS2008_Controls;
 using IFS2008_DataAccess;
 using NPOI.HSSF.UserModel;
 using NPOI.SS.UserModel;
-using Npgsql;
 using Xunit;
+using static VTHH.Tests.TestData;
 
 namespace VTHH.Tests
 {
@@ -128,7 +128,7 @@ namespace VTHH.Tests
             {
                 this.nhap = nhap;
                 frmMain main = TestSession.Main;
-                Sql("UPDATE \"DONVI\" SET \"DIACHI\" = 'Số 1 Đường P6' WHERE \"MA_DONVI\" = '1';" +
+                Exec("UPDATE \"DONVI\" SET \"DIACHI\" = 'Số 1 Đường P6' WHERE \"MA_DONVI\" = '1';" +
                     "INSERT INTO \"DM_DVT\" VALUES ('P6_C', 'Cái'); INSERT INTO \"DM_HHOA\" (\"MA_VTU\", \"TEN_VTU\", \"MA_DVT\") VALUES ('P6_A', 'Hàng', 'P6_C');" +
                     "INSERT INTO \"DM_KHO\" VALUES ('P6_K', 'Kho P6', 'Số 2 Kho P6');" +
                     "INSERT INTO \"DM_DTPN\" (\"MA_DTPN\", \"TEN_DTPN\", \"DIA_CHI\", \"PARENT\") VALUES ('P6_DT', 'Công ty P6', 'Số 3 Phố P6', 'P6');" +
@@ -183,7 +183,7 @@ namespace VTHH.Tests
 
             public void Dispose()
             {
-                Sql("DELETE FROM \"HDON_NX\" WHERE \"FR_KEY\" IN (SELECT \"PR_KEY\" FROM \"CTU_NXHH\" WHERE \"SO_CTU\" = 'P6-001');" +
+                Exec("DELETE FROM \"HDON_NX\" WHERE \"FR_KEY\" IN (SELECT \"PR_KEY\" FROM \"CTU_NXHH\" WHERE \"SO_CTU\" = 'P6-001');" +
                     "DELETE FROM \"CTU_NXHH\" WHERE \"SO_CTU\" = 'P6-001'; DELETE FROM \"DM_DTPN\" WHERE \"MA_DTPN\" = 'P6_DT';" +
                     "DELETE FROM \"DM_KHO\" WHERE \"MA_KHO\" = 'P6_K'; DELETE FROM \"DM_HHOA\" WHERE \"MA_VTU\" = 'P6_A';" +
                     "DELETE FROM \"DM_DVT\" WHERE \"MA_DVT\" = 'P6_C'; UPDATE \"DONVI\" SET \"DIACHI\" = NULL WHERE \"MA_DONVI\" = '1'");
@@ -217,23 +217,6 @@ namespace VTHH.Tests
         private static void Key(Control c, Keys key)
         {
             typeof(Control).GetMethod("OnKeyDown", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(c, new object[] { new KeyEventArgs(key) });
-        }
-
-        private static void Sql(string sql)
-        {
-            using (NpgsqlConnection conn = new NpgsqlConnection(frmParent.m_strCon))
-            {
-                conn.Open();
-                new NpgsqlCommand(sql, conn).ExecuteNonQuery();
-            }
-        }
-
-        private static DataTable Query(string sql)
-        {
-            DataTable dt = new DataTable();
-            using (NpgsqlConnection conn = new NpgsqlConnection(frmParent.m_strCon))
-                new NpgsqlDataAdapter(sql, conn).Fill(dt);
-            return dt;
         }
     }
 }

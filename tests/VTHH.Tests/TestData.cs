@@ -35,6 +35,11 @@ namespace VTHH.Tests
             }
         }
 
+        public static System.Data.DataTable Query(string sql)
+        {
+            return new IFS2008_DataAccess.CGetData(frmParent.m_strCon).GetDataTableBySql(sql);
+        }
+
         /// <summary>
         /// Warehouses K01 and K02; units CAI and HOP (a HOP of VT01 holds 10 CAI); goods VT01 and
         /// VT02 (costing method 2); partner KH01; accounts; tax T10 (10 % of the goods amount);
