@@ -113,6 +113,7 @@ namespace VTHH
                 bIsSave = InsertCTU_NXHH();
                 intKeyHDON_NX = getDataIFS.GetLastID("HDON_NX", "PR_KEY");
                 intKeySLGOC = getDataIFS.GetLastID("SLGOC", "PR_KEY"); 
+                rowUpdate = false;
                 foreach (DataGridViewRow row in dgrChiTiet.Rows)
                 {
                     bIsSave = InsertHDON_NX(row);

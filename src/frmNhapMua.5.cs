@@ -121,6 +121,7 @@ namespace VTHH
 
                 intKeyHDON_NX = getDataIFS.GetLastID("HDON_NX", "PR_KEY");
                 intKeySLGOC = getDataIFS.GetLastID("SLGOC", "PR_KEY");
+                rowUpdate = false;
 
                 ///Insert
                 foreach (DataGridViewRow row in dgrChiTiet.Rows)

@@ -123,6 +123,7 @@ namespace VTHH
                 InsertCTU_NXHH();
                 intKeyHDON_NX = getDataIFS.GetLastID("HDON_NX", "PR_KEY");
                 intKeySLGOC = getDataIFS.GetLastID("SLGOC", "PR_KEY");
+                rowUpdate = false;
 
                 foreach (DataGridViewRow row in dgrChiTiet.Rows)
                 {

@@ -498,6 +498,7 @@ namespace VTHH
                 // keys from these counters.
                 intKeyHDON_NX = getDataIFS.GetLastID("HDON_NX", "PR_KEY");
                 intKeySLGOC = getDataIFS.GetLastID("SLGOC", "PR_KEY");
+                rowUpdate = false;
                 DataRow newRow;
                 foreach (DataGridViewRow row in dgrChiTiet.Rows)
                 {

@@ -147,6 +147,7 @@ namespace VTHH
 
                 intKeyHDON_NX = getDataIFS.GetLastID("HDON_NX", "PR_KEY");
                 intKeySLGOC = getDataIFS.GetLastID("SLGOC", "PR_KEY");
+                rowUpdate = false;
 
                 // Unlike the update branch, the insert branch never checks the result of
                 // InsertCTU_NXHH, so a failed header insert still lets the item lines run inside

@@ -241,6 +241,8 @@ namespace VTHH.Tests
             try
             {
                 ThemPhieu(frm);
+                TestData.Nhan(frm, "tbbtnEdit");
+                TestData.Nhan(frm, "tbbtnSave");
                 TestData.Nhan(frm, "tbbtnCopy");
                 Assert.Equal("NK0002", Ctl<Control>(frm, "txtSoPhieuXuat").Text);
                 TestData.Nhan(frm, "tbbtnSave");
@@ -248,6 +250,7 @@ namespace VTHH.Tests
                 Assert.Equal(2L, Sql("SELECT COUNT(*) FROM \"CTU_NXHH\""));
                 Assert.Equal(2L, Sql("SELECT COUNT(*) FROM \"HDON_NX\" h JOIN \"CTU_NXHH\" c ON h.\"FR_KEY\"=c.\"PR_KEY\" WHERE c.\"SO_CTU\"='NK0002'"));
                 Assert.Equal(11000m, Sql("SELECT SUM(\"SO_TIEN\") FROM \"SLGOC\" WHERE \"SO_CTU\"='NK0002'"));
+                Assert.Equal(0L, TestData.DinhKhoanLechDong("NK0002"));
                 Assert.Equal("NK0002", Sql("SELECT \"LAST_CTU\" FROM \"DM_SOCTU\" WHERE \"MA_CTU\"='VT1'"));
                 Assert.Equal(2, Ctl<DataGridView>(frm, "dgrLeft").Rows.Count);
             }

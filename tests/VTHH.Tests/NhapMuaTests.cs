@@ -233,6 +233,8 @@ namespace VTHH.Tests
             try
             {
                 ThemPhieu(frm);
+                TestData.Nhan(frm, "tbbtnEdit");
+                TestData.Nhan(frm, "tbbtnSave");
                 TestData.Nhan(frm, "tbbtnCopy");
                 Assert.Equal("NM0002", Tim<TextBox>(frm, "txtSoPhieuXuat").Text);
                 TestData.Nhan(frm, "tbbtnSave");
@@ -241,6 +243,7 @@ namespace VTHH.Tests
                 object key = S("SELECT \"PR_KEY\" FROM \"CTU_NXHH\" WHERE \"SO_CTU\"='NM0002'");
                 Assert.Equal("VT01 2.0000, VT02 3.0000", S("SELECT string_agg(\"MA_VTU\" || ' ' || \"SO_LUONG\", ', ' ORDER BY \"MA_VTU\") FROM \"HDON_NX\" WHERE \"FR_KEY\"=@p0", key));
                 Assert.Equal(4L, S("SELECT COUNT(*) FROM \"SLGOC\" WHERE \"CTNX_ID\"=@p0", key));
+                Assert.Equal(0L, TestData.DinhKhoanLechDong("NM0002"));
                 Assert.Equal("NM0002", S("SELECT \"LAST_CTU\" FROM \"DM_SOCTU\" WHERE \"MA_CTU\"='VT2'"));
                 Assert.Equal(2, Tim<DataGridView>(frm, "dgrLeft").Rows.Count);
             }

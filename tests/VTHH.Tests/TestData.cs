@@ -137,6 +137,14 @@ namespace VTHH.Tests
             }
         }
 
+        /// <summary>How many ledger entries of the voucher with that number point at a line
+        /// (HDNX_ID) that is not one of its own.</summary>
+        public static long DinhKhoanLechDong(string soCtu)
+        {
+            return (long)Scalar("SELECT COUNT(*) FROM \"SLGOC\" s JOIN \"CTU_NXHH\" c ON s.\"CTNX_ID\" = c.\"PR_KEY\" WHERE c.\"SO_CTU\" = @p0 " +
+                "AND NOT EXISTS (SELECT 1 FROM \"HDON_NX\" h WHERE h.\"PR_KEY\" = s.\"HDNX_ID\" AND h.\"FR_KEY\" = c.\"PR_KEY\")", soCtu);
+        }
+
         /// <summary>Deletes every voucher with its lines and entries, the log, the period locks
         /// and the year's number counters.</summary>
         public static void XoaChungTu()

@@ -203,6 +203,8 @@ namespace VTHH.Tests
             try
             {
                 LapPhieu(frm, "VT01 2 1000 T10", "VT02 3 500");
+                TestData.Nhan(frm, "tbbtnEdit");
+                TestData.Nhan(frm, "tbbtnSave");
                 TestData.Nhan(frm, "tbbtnCopy");
                 Assert.Equal("XB0002", Tim<Control>(frm, "txtSoPhieuXuat").Text);
                 TestData.Nhan(frm, "tbbtnSave");
@@ -210,6 +212,7 @@ namespace VTHH.Tests
                 Assert.Equal("XB0001:VT01,VT02 XB0002:VT01,VT02", Sql("SELECT string_agg(x, ' ' ORDER BY x) FROM (SELECT c.\"SO_CTU\"||':'||string_agg(h.\"MA_VTU\", ',' ORDER BY h.\"MA_VTU\") x " +
                     "FROM \"CTU_NXHH\" c JOIN \"HDON_NX\" h ON h.\"FR_KEY\" = c.\"PR_KEY\" WHERE c.\"MA_CTU\" = 'VT3' GROUP BY c.\"SO_CTU\") t"));
                 Assert.Equal(6L, Sql("SELECT COUNT(*) FROM \"SLGOC\""));
+                Assert.Equal(0L, TestData.DinhKhoanLechDong("XB0002"));
                 Assert.Equal("XB0002", Sql("SELECT \"LAST_CTU\" FROM \"DM_SOCTU\" WHERE \"MA_CTU\" = 'VT3'"));
                 Assert.Equal(2, Tim<DataGridView>(frm, "dgrLeft").Rows.Count);
             }

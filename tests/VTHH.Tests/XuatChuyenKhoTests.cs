@@ -245,6 +245,8 @@ namespace VTHH.Tests
             try
             {
                 Them(frm);
+                TestData.Nhan(frm, "tbbtnEdit");
+                TestData.Nhan(frm, "tbbtnSave");
                 TestData.Nhan(frm, "tbbtnCopy");
                 Assert.Equal("XC0002", Tim<TextBox>(frm, "txtSoPhieuXuat").Text);
                 TestData.Nhan(frm, "tbbtnSave");
@@ -253,6 +255,7 @@ namespace VTHH.Tests
                 Assert.Equal("XC0001:VT01 10.0000 VT02 5.0000,XC0002:VT01 10.0000 VT02 5.0000", Sql("SELECT string_agg(x, ',' ORDER BY x) FROM (SELECT c.\"SO_CTU\"||':'||string_agg(h.\"MA_VTU\"||' '||h.\"SO_LUONG1\", ' ' ORDER BY h.\"MA_VTU\") x " +
                     "FROM \"CTU_NXHH\" c JOIN \"HDON_NX\" h ON h.\"FR_KEY\" = c.\"PR_KEY\" GROUP BY c.\"SO_CTU\") t"));
                 Assert.Equal(4L, Sql("SELECT COUNT(*) FROM \"SLGOC\""));
+                Assert.Equal(0L, TestData.DinhKhoanLechDong("XC0002"));
                 Assert.Equal("XC0002", Sql("SELECT \"LAST_CTU\" FROM \"DM_SOCTU\" WHERE \"MA_CTU\" = 'VT4'"));
                 Assert.Equal(2, Tim<DataGridView>(frm, "dgrLeft").Rows.Count);
             }

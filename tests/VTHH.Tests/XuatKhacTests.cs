@@ -225,6 +225,8 @@ namespace VTHH.Tests
             {
                 Them(frm, VT01, VT02);
                 TestData.Nhan(frm, "tbbtnSave");
+                TestData.Nhan(frm, "tbbtnEdit");
+                TestData.Nhan(frm, "tbbtnSave");
                 TestData.Nhan(frm, "tbbtnCopy");
                 Assert.Equal("XK0002", Ctl<TextBox>(frm, "txtSoPhieuXuat").Text);
                 TestData.Nhan(frm, "tbbtnSave");
@@ -233,6 +235,7 @@ namespace VTHH.Tests
                 Assert.Equal(2L, So("SELECT COUNT(*) FROM \"HDON_NX\" h JOIN \"CTU_NXHH\" c ON c.\"PR_KEY\" = h.\"FR_KEY\" WHERE c.\"SO_CTU\" = 'XK0002'"));
                 Assert.Equal(350m, So("SELECT SUM(h.\"TIEN_HANG\") FROM \"HDON_NX\" h JOIN \"CTU_NXHH\" c ON c.\"PR_KEY\" = h.\"FR_KEY\" WHERE c.\"SO_CTU\" = 'XK0002'"));
                 Assert.Equal(4L, So("SELECT COUNT(*) FROM \"SLGOC\""));
+                Assert.Equal(0L, TestData.DinhKhoanLechDong("XK0002"));
                 Assert.Equal("XK0002", So("SELECT \"LAST_CTU\" FROM \"DM_SOCTU\" WHERE \"MA_CTU\" = 'VT5'"));
                 Assert.Equal(2, Ctl<DataGridView>(frm, "dgrLeft").Rows.Count);
             }

@@ -203,12 +203,15 @@ namespace VTHH.Tests
             {
                 Phieu(1, "VT6", "XS0002", "X", "K01", "VT01", 4m, 400m, "VT02", 2m, 100m);
                 TimKiem(f);
+                TestData.Nhan(f, "tbbtnEdit");
+                TestData.Nhan(f, "tbbtnSave");
                 TestData.Nhan(f, "tbbtnCopy");
                 Assert.Equal("XS0003", C<TextBox>(f, "txtSoPhieuXuat").Text);
                 TestData.Nhan(f, "tbbtnSave");
                 Assert.Equal("Thêm mới thành công.", alert.LastMessage);
                 object key = TestData.Scalar("SELECT \"PR_KEY\" FROM \"CTU_NXHH\" WHERE \"SO_CTU\"='XS0003' AND \"MA_KHO\"='K01'");
                 Assert.Equal("VT01:4.0000,VT02:2.0000", TestData.Scalar("SELECT string_agg(\"MA_VTU\" || ':' || \"SO_LUONG\", ',' ORDER BY \"MA_VTU\") FROM \"HDON_NX\" WHERE \"FR_KEY\"=@p0", key));
+                Assert.Equal(0L, TestData.DinhKhoanLechDong("XS0003"));
                 Assert.Equal("XS0003", TestData.Scalar("SELECT \"LAST_CTU\" FROM \"DM_SOCTU\" WHERE \"MA_CTU\"='VT6'"));
                 Assert.Equal(2, C<DataGridView>(f, "dgrLeft").Rows.Count);
             }
