@@ -65,6 +65,7 @@ namespace VTHH
             {
                 if (colName == "MA_CHUONG" || colName == "MA_LOAIKHOAN")
                 {
+                    cbo.FormName = frmName;
                     cbo.kpFunc = new IFS2008_Controls.Delegates.keyPressFunc(OpenFrmSearch);
                     cbo.Name = cboName;
                     cbo.gotFocusDelegate += new IFS2008_Controls.Delegates.gotFocusHandler(cbbListView_TimKiem_GotFocus);

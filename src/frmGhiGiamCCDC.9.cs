@@ -604,6 +604,7 @@ namespace VTHH
             // These budget columns get search only and no catalogue form to open.
             if (colName == "MA_CHUONG" || colName == "MA_LOAIKHOAN" || colName == "MA_LHHDV" || colName == "MA_KMCP")
             {
+                cbo.FormName = strFormName;
                 cbo.kpFunc = OpenFrmSearch;
                 cbo.Name = strCboName;
                 cbo.gotFocusDelegate += cbbListView_TimKiem_GotFocus;

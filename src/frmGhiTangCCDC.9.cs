@@ -436,6 +436,7 @@ namespace VTHH
             }
             else if (colName == "MA_CHUONG" || colName == "MA_LOAIKHOAN" || colName == "MA_KMCP")
             {
+                cbo.FormName = frmName;
                 cbo.kpFunc = new IFS2008_Controls.Delegates.keyPressFunc(OpenFrmSearch);
                 cbo.Name = name;
 

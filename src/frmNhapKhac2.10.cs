@@ -593,6 +593,7 @@ namespace VTHH
             {
                 if (colName == "MA_CHUONG" || colName == "MA_LOAIKHOAN" || colName == "MA_LHHDV" || colName == "MA_KMCP")
                 {
+                    cbb.FormName = strfrmName;
                     cbb.kpFunc = new IFS2008_Controls.Delegates.keyPressFunc(OpenFrmSearch);
                     cbb.Name = strCbbName;
                     cbb.gotFocusDelegate += new IFS2008_Controls.Delegates.gotFocusHandler(cbbListView_TimKiem_GotFocus);

@@ -685,6 +685,7 @@ namespace VTHH
                 // entry.
                 if (colName == "MA_CHUONG" || colName == "MA_LOAIKHOAN" || colName == "MA_LHHDV" || colName == "MA_KMCP")
                 {
+                    cbo.FormName = _form;
                     cbo.kpFunc = new keyPressFunc(OpenFrmSearch);//Tim kiem
                     cbo.Name = _name;
                     cbo.gotFocusDelegate += new gotFocusHandler(cbbListView_TimKiem_GotFocus);

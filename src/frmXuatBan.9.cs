@@ -529,6 +529,7 @@ namespace VTHH
                 // These three columns get search only, with no form to open.
                 if (colName == "MA_CHUONG" || colName == "MA_LOAIKHOAN" || colName == "MA_KMCP")
                 {
+                    cbo.FormName = formName;
                     cbo.kpFunc = OpenFrmSearch;
                     cbo.Name = nameControl;
                     cbo.gotFocusDelegate += cbbListView_TimKiem_GotFocus;

@@ -125,10 +125,10 @@ namespace VTHH
             // DGIA_VON and MA_DVT get the list data but no catalogue or search handlers.
             if (colName != "DGIA_VON" && colName != "MA_DVT")
             {
-                // These three columns get search only. No catalogue form is opened from them and
-                // no FormName is set.
+                // These three columns get search only. No catalogue form is opened from them.
                 if (colName == "MA_CHUONG" || colName == "MA_LOAIKHOAN" || colName == "MA_KMCP")
                 {
+                    cbo.FormName = sForm;
                     cbo.kpFunc = new keyPressFunc(OpenFrmSearch);
                     cbo.Name = name;
                     cbo.gotFocusDelegate += new gotFocusHandler(cbbListView_TimKiem_GotFocus);

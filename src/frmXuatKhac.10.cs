@@ -513,6 +513,7 @@ namespace VTHH
             {
                 if (colName == "MA_CHUONG" || colName == "MA_LOAIKHOAN" || colName == "MA_KMCP")
                 {
+                    _cbb.FormName = _strFormName;
                     _cbb.kpFunc = new Delegates.keyPressFunc(OpenFrmSearch);
                     _cbb.Name = _cbbGridName;
                     _cbb.gotFocusDelegate += new Delegates.gotFocusHandler(cbbListView_TimKiem_GotFocus);

@@ -354,6 +354,7 @@ namespace VTHH
             // These budget-code columns get search only; no catalogue form is opened from them.
             if (colName == "MA_CHUONG" || colName == "MA_LOAIKHOAN" || colName == "MA_KMCP")
             {
+                cbo.FormName = FormName;
                 cbo.kpFunc = OpenFrmSearch;
                 cbo.Name = Name;
                 cbo.gotFocusDelegate += new Delegates.gotFocusHandler(cbbListView_TimKiem_GotFocus);

@@ -100,7 +100,7 @@ namespace VTHH.Tests
         {
             TestData.Catalog();
             TestData.XoaChungTu();
-            TestData.Exec("DELETE FROM \"DM_LHHDV\" WHERE \"MA_LHHDV\" = 'HH'; INSERT INTO \"DM_LHHDV\" VALUES ('HH','Hàng hóa')");
+            TestData.Exec("DELETE FROM \"DM_LHHDV\" WHERE \"MA_LHHDV\" IN ('HH','DV'); INSERT INTO \"DM_LHHDV\" VALUES ('HH','Hàng hóa'),('DV','Dịch vụ')");
             return TestData.Mo("frmNhapKhac2");
         }
 
@@ -378,6 +378,34 @@ namespace VTHH.Tests
                 Assert.Equal("NK0041", Ctl<Control>(frm, "txtLAST_CTU").Text);
                 TestData.Nhan(frm, "tbbtnAdd");
                 Assert.Equal("NK0042", Ctl<Control>(frm, "txtSoPhieuXuat").Text);
+                TestData.Nhan(frm, "tbbtnCancel");
+            }
+            finally
+            {
+                Dong(frm);
+            }
+        }
+
+        [Fact]
+        public void F3_CotLoaiHangHoa_DienMaDaChon()
+        {
+            Form frm = Mo();
+            try
+            {
+                TestData.Nhan(frm, "tbbtnAdd");
+                ThemDong(frm, "VT01", "5", "1000");
+                IFS2008_DataGridView dgr = ChiTiet(frm);
+                dgr.CurrentCell = dgr.Rows[0].Cells["MA_LHHDV"];
+                Control o = null;
+                foreach (Control c in dgr.Controls)
+                    if (c is IFS2008_cbbListview && c.Visible) o = c;
+                KhiHien("frmSearch2", delegate (Form f)
+                {
+                    Chon(Ctl<DataGridView>(f, "dgrSearch"), "MA_LHHDV", "DV");
+                    Ctl<Button>(f, "btnChon").PerformClick();
+                });
+                Phim(o, "OnKeyDown", new KeyEventArgs(Keys.F3));
+                Assert.Equal("DV", dgr.Rows[0].Cells["MA_LHHDV"].Value);
                 TestData.Nhan(frm, "tbbtnCancel");
             }
             finally
