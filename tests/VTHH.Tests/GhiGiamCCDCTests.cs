@@ -16,12 +16,6 @@ namespace VTHH.Tests
 
         static IFS2008_DataGridView Luoi(Form f) { return Tim<IFS2008_DataGridView>(f, "dgrChiTiet"); }
 
-        /// <summary>The grid line of an item (lines read back from the database come in no set order).</summary>
-        static int Hang(DataGridView g, string maVtu)
-        {
-            return g.Rows.Cast<DataGridViewRow>().First(r => maVtu.Equals(r.Cells["MA_VTU"].Value)).Index;
-        }
-
         static decimal Tong(Form f) { return Tim<IFS2008_TextBoxNumberUnderline>(f, "txtTongTienHang").TextBoxNumber.Value.ToDecimal(); }
 
         /// <summary>Types into a cell: a lookup cell through its box, any other through the cell's editor.</summary>

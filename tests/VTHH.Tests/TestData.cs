@@ -1,4 +1,5 @@
 using System;
+using System.Linq;
 using System.Windows.Forms;
 using Npgsql;
 using IFS2008_Controls;
@@ -91,6 +92,12 @@ namespace VTHH.Tests
         public static T Tim<T>(Control frm, string ten) where T : Control
         {
             return (T)frm.Controls.Find(ten, true)[0];
+        }
+
+        /// <summary>The grid line of an item (lines read back from the database come in no set order).</summary>
+        public static int Hang(DataGridView g, string maVtu)
+        {
+            return g.Rows.Cast<DataGridViewRow>().First(r => maVtu.Equals(r.Cells["MA_VTU"].Value)).Index;
         }
 
         /// <summary>When a visible form of that type shows (a modal dialog), acts on it as a user would.</summary>
