@@ -506,7 +506,15 @@ DECLARE
     v_lay numeric;
     v_tien numeric;
     i int;
+    v_doi boolean := true;
+    v_lan int := 0;
 BEGIN
+    -- A transfer's receipt row takes the cost the transfer line held when the pass began, so the
+    -- passes repeat until no line of the month changes (at most one more than there are transfers).
+    WHILE v_doi AND v_lan <= (SELECT COUNT(*) FROM "CTU_NXHH" WHERE COALESCE("MA_KHO2", '') <> '') LOOP
+    v_doi := false;
+    v_lan := v_lan + 1;
+    v_key := '';
     FOR r IN
         SELECT m.* FROM (
             SELECT t."MA_KHO", t."MA_VTU", NULL::timestamptz AS "NGAY", 0 AS "THU_TU", 0 AS "CT_KEY", 0 AS "HD_KEY",
@@ -553,12 +561,14 @@ BEGIN
                 END IF;
             END LOOP;
             IF EXTRACT(MONTH FROM r."NGAY") = $1 AND r."SO_LUONG" <> 0 THEN
+                v_doi := v_doi OR r."SO_TIEN" IS DISTINCT FROM ROUND(v_tien, 2);
                 UPDATE "HDON_NX" SET "DGIA_VON" = ROUND(v_tien / r."SO_LUONG", 4), "GIA_VON" = ROUND(v_tien, 2),
                     "TIEN_VON" = ROUND(v_tien, 2) WHERE "PR_KEY" = r."HD_KEY";
                 UPDATE "SLGOC" s SET "SO_TIEN" = ROUND(v_tien, 2) FROM "HDON_NX" h WHERE h."PR_KEY" = r."HD_KEY"
                     AND s."HDNX_ID" = h."PR_KEY" AND s."TK_NO" = h."TKNO_TVON" AND s."TK_CO" = h."TKCO_TVON";
             END IF;
         END IF;
+    END LOOP;
     END LOOP;
     RETURN 1;
 END;

@@ -62,6 +62,14 @@ namespace VTHH.Tests
             ChungTu(1, "2026-03-01", "N", "K01", null, 10, 1000);
             ChungTu(2, "2026-03-05", "N", "K01", null, 10, 1200);
             ChungTu(3, "2026-03-10", "X", "K01", null, 12, 0);
+            // Then K01 (8 left at 100) sends 5 to K02 (opening 2 at 90), K02 issues 6, sends 1 back
+            // to K01 and K01 issues 2: by hand 5 x 100 = 500; 5 x 100 + 1 x 90 = 590; 1 x 90 = 90;
+            // 1 x 90 + 1 x 100 = 190.
+            TestData.Exec("INSERT INTO \"TON_HHOA\" VALUES (2026,'1','K02','VT01',2,180)");
+            ChungTu(4, "2026-03-15", "X", "K01", "K02", 5, 0);
+            ChungTu(5, "2026-03-20", "X", "K02", null, 6, 0);
+            ChungTu(6, "2026-03-25", "X", "K02", "K01", 1, 0);
+            ChungTu(7, "2026-03-28", "X", "K01", null, 2, 0);
             Form frm = TestData.Mo("frmTINHGVNSXT");
             try
             {
@@ -77,6 +85,7 @@ namespace VTHH.Tests
                 Assert.Equal("Chương trình đã thực hiện song", alert.LastMessage);
                 Assert.Equal(1400m, TestData.Scalar("SELECT \"GIA_VON\" FROM \"HDON_NX\" WHERE \"PR_KEY\" = 3"));
                 Assert.Equal(116.6667m, TestData.Scalar("SELECT \"DGIA_VON\" FROM \"HDON_NX\" WHERE \"PR_KEY\" = 3"));
+                Assert.Equal("500.00 590.00 90.00 190.00", TestData.Scalar("SELECT string_agg(\"GIA_VON\"::text, ' ' ORDER BY \"PR_KEY\") FROM \"HDON_NX\" WHERE \"PR_KEY\" > 3"));
             }
             finally
             {
