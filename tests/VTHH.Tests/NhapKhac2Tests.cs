@@ -164,7 +164,7 @@ namespace VTHH.Tests
                 DataGridView trai = Ctl<DataGridView>(frm, "dgrLeft");
                 Assert.Equal(1, trai.Rows.Count);
                 Assert.Equal("NK0001", trai.Rows[0].Cells["SO_CTU"].Value);
-                ChiTiet(frm).CurrentCell = ChiTiet(frm).Rows[1].Cells["SO_LUONG"];
+                ChiTiet(frm).CurrentCell = ChiTiet(frm).Rows[TestData.Hang(ChiTiet(frm), "VT02")].Cells["SO_LUONG"];
                 Assert.Equal("VT02", Ctl<Control>(frm, "lblMaHang").Text);
                 Assert.Equal("2", Ctl<Control>(frm, "lblTonSoLuong").Text);
             }
@@ -218,7 +218,7 @@ namespace VTHH.Tests
             {
                 ThemPhieu(frm);
                 TestData.Nhan(frm, "tbbtnEdit");
-                Go(ChiTiet(frm), 0, "SO_LUONG", "7");
+                Go(ChiTiet(frm), TestData.Hang(ChiTiet(frm), "VT01"), "SO_LUONG", "7");
                 TestData.Nhan(frm, "tbbtnSave");
                 Assert.Equal("Cập nhật thành công.", alert.LastMessage);
                 Assert.Equal(7m, Sql("SELECT \"SO_LUONG\" FROM \"HDON_NX\" WHERE \"MA_VTU\"='VT01'"));
@@ -298,9 +298,9 @@ namespace VTHH.Tests
                 Assert.Equal(2, ChiTiet(frm).Rows.Count);
 
                 TestData.Nhan(frm, "tbbtnEdit");
-                Go(ChiTiet(frm), 0, "SO_LUONG", "8");
+                Go(ChiTiet(frm), TestData.Hang(ChiTiet(frm), "VT01"), "SO_LUONG", "8");
                 TestData.Nhan(frm, "tbbtnCancel");
-                Assert.Equal(5m, Convert.ToDecimal(ChiTiet(frm).Rows[0].Cells["SO_LUONG"].Value));
+                Assert.Equal(5m, Convert.ToDecimal(ChiTiet(frm).Rows[TestData.Hang(ChiTiet(frm), "VT01")].Cells["SO_LUONG"].Value));
                 Assert.True(ChiTiet(frm).ReadOnly);
                 Assert.Equal(1L, Sql("SELECT COUNT(*) FROM \"CTU_NXHH\""));
                 Assert.Equal(5m, Sql("SELECT \"SO_LUONG\" FROM \"HDON_NX\" WHERE \"MA_VTU\"='VT01'"));
@@ -326,7 +326,7 @@ namespace VTHH.Tests
                 TestData.Nhan(frm, "btnDelete");
                 Assert.Equal(2, dgr.Rows.Count);
 
-                dgr.CurrentCell = dgr.Rows[0].Cells["SO_LUONG"];
+                dgr.CurrentCell = dgr.Rows[TestData.Hang(dgr, "VT01")].Cells["SO_LUONG"];
                 TestData.Nhan(frm, "btnDelete");
                 Assert.Equal(1, dgr.Rows.Count);
                 Assert.Equal(0L, Sql("SELECT COUNT(*) FROM \"HDON_NX\" WHERE \"MA_VTU\"='VT01'"));
@@ -488,10 +488,10 @@ namespace VTHH.Tests
                 TestData.Nhan(frm, "tbbtnSave");
                 Assert.Equal("Mã Phương thức nhập xuất không đúng.", alert.LastMessage);
                 Ctl<Control>(frm, "cbbPTNX").Text = "NK01";
-                Go(ChiTiet(frm), 0, "DON_GIA1", "99999999999999");
+                Go(ChiTiet(frm), TestData.Hang(ChiTiet(frm), "VT01"), "DON_GIA1", "99999999999999");
                 TestData.Nhan(frm, "tbbtnSave");
                 Assert.Equal("Số lượng hoặc đơn giá nhập quá lớn. Làm ơn nhập lại.", alert.LastMessage);
-                Go(ChiTiet(frm), 0, "DON_GIA1", "1000");
+                Go(ChiTiet(frm), TestData.Hang(ChiTiet(frm), "VT01"), "DON_GIA1", "1000");
 
                 Ctl<Control>(frm, "txtSoPhieuXuat").Text = "NK0001";
                 alert.Answer = DialogResult.No;

@@ -135,7 +135,7 @@ namespace VTHH.Tests
                 Assert.Equal(1, left.Rows.Count);
                 Assert.Equal("NM0001", left.Rows[0].Cells["SO_CTU"].Value);
                 DataGridView dgr = Tim<DataGridView>(frm, "dgrChiTiet");
-                dgr.CurrentCell = dgr.Rows[0].Cells["SO_LUONG"];
+                dgr.CurrentCell = dgr.Rows[Hang(dgr, "VT01")].Cells["SO_LUONG"];
                 Assert.Equal("2", Tim<Label>(frm, "lblTonSoLuong").Text);
             }
             finally { DongForm(frm); }
@@ -213,7 +213,7 @@ namespace VTHH.Tests
             {
                 ThemPhieu(frm);
                 TestData.Nhan(frm, "tbbtnEdit");
-                O(frm, 0, "SO_LUONG", "5");
+                O(frm, Hang(Tim<DataGridView>(frm, "dgrChiTiet"), "VT01"), "SO_LUONG", "5");
                 TestData.Nhan(frm, "tbbtnSave");
                 Assert.Equal("Cập nhật thành công.", alert.LastMessage);
                 Assert.Equal(5m, S("SELECT \"SO_LUONG\" FROM \"HDON_NX\" WHERE \"MA_VTU\"='VT01'"));
@@ -276,9 +276,9 @@ namespace VTHH.Tests
             {
                 ThemPhieu(frm);
                 TestData.Nhan(frm, "tbbtnEdit");
-                O(frm, 0, "SO_LUONG", "9");
+                O(frm, Hang(Tim<DataGridView>(frm, "dgrChiTiet"), "VT01"), "SO_LUONG", "9");
                 TestData.Nhan(frm, "tbbtnCancel");
-                Assert.Equal(2m, Tim<DataGridView>(frm, "dgrChiTiet").Rows[0].Cells["SO_LUONG"].Value);
+                Assert.Equal(2m, Tim<DataGridView>(frm, "dgrChiTiet").Rows[Hang(Tim<DataGridView>(frm, "dgrChiTiet"), "VT01")].Cells["SO_LUONG"].Value);
                 Assert.Equal(5m, S("SELECT SUM(\"SO_LUONG\") FROM \"HDON_NX\""));
 
                 TestData.Nhan(frm, "tbbtnAdd");
@@ -313,7 +313,7 @@ namespace VTHH.Tests
                 Assert.Equal(2, dgr.Rows.Count);
                 Assert.Equal(2L, S("SELECT COUNT(*) FROM \"HDON_NX\""));
 
-                dgr.CurrentCell = dgr.Rows[0].Cells["SO_LUONG"];
+                dgr.CurrentCell = dgr.Rows[Hang(dgr, "VT01")].Cells["SO_LUONG"];
                 TestData.Nhan(frm, "btnDelete");
                 Assert.Equal(1, dgr.Rows.Count);
                 Assert.Equal("VT02", S("SELECT string_agg(\"MA_VTU\", ',') FROM \"HDON_NX\""));

@@ -154,7 +154,7 @@ namespace VTHH.Tests
                 Assert.Equal("INSERT_NEW", So("SELECT \"SU_KIEN\" FROM \"LOG_HT\""));
                 DataGridView left = Ctl<DataGridView>(frm, "dgrLeft");
                 Assert.Equal("XK0001", left.Rows.Cast<DataGridViewRow>().Single().Cells["SO_CTU"].Value);
-                Luoi(frm).CurrentCell = Luoi(frm).Rows[1].Cells["SO_LUONG"];
+                Luoi(frm).CurrentCell = Luoi(frm).Rows[TestData.Hang(Luoi(frm), "VT02")].Cells["SO_LUONG"];
                 Assert.Equal("7", Ctl<Label>(frm, "lblTonSoLuong").Text);
             }
             finally
@@ -203,7 +203,7 @@ namespace VTHH.Tests
                 Them(frm, VT01, VT02);
                 TestData.Nhan(frm, "tbbtnSave");
                 TestData.Nhan(frm, "tbbtnEdit");
-                O(frm, 0, "SO_LUONG", "5");
+                O(frm, TestData.Hang(Luoi(frm), "VT01"), "SO_LUONG", "5");
                 TestData.Nhan(frm, "tbbtnSave");
                 Assert.Equal("Cập nhật thành công.", alert.LastMessage);
                 Assert.Equal(1L, So("SELECT COUNT(*) FROM \"CTU_NXHH\""));
@@ -311,7 +311,7 @@ namespace VTHH.Tests
                 Assert.Equal(3, Luoi(frm).Rows.Count);
                 Assert.Equal("...", Luoi(frm).Rows[2].Cells["nutAnHien"].Value);
                 TestData.Nhan(frm, "btnDelete");
-                Luoi(frm).CurrentCell = Luoi(frm).Rows[0].Cells["SO_LUONG"];
+                Luoi(frm).CurrentCell = Luoi(frm).Rows[TestData.Hang(Luoi(frm), "VT01")].Cells["SO_LUONG"];
                 TestData.Nhan(frm, "btnDelete");
                 Assert.Equal("VT02", Luoi(frm).Rows.Cast<DataGridViewRow>().Single().Cells["MA_VTU"].Value);
                 Assert.Equal("VT02", So("SELECT string_agg(\"MA_VTU\", ',') FROM \"HDON_NX\""));
@@ -388,7 +388,7 @@ namespace VTHH.Tests
                 string[] dong = null;
                 KhiMo("frmPrintPreviewVTHH", f =>
                 {
-                    dong = Ctl<DataGridView>(f, "dgrData").Rows.Cast<DataGridViewRow>().Select(r => r.Cells["MA_VTU"].Value + " " + r.Cells["SO_LUONG"].Value).ToArray();
+                    dong = Ctl<DataGridView>(f, "dgrData").Rows.Cast<DataGridViewRow>().Select(r => r.Cells["MA_VTU"].Value + " " + r.Cells["SO_LUONG"].Value).OrderBy(s => s).ToArray();
                     f.Close();
                 });
                 TestData.Nhan(inPhieu, "btnPrivew");

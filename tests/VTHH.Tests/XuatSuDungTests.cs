@@ -143,8 +143,8 @@ namespace VTHH.Tests
                 Assert.Equal("XS0001", C<TextBox>(f, "txtLAST_CTU").Text);
                 Assert.Equal(380m, C<IFS2008_TextBoxNumberUnderline>(f, "txtTongTienHang").TextBoxNumber.Value);
                 IFS2008_DataGridView g = Luoi(f);
-                g.CurrentCell = g.Rows[0].Cells["SO_LUONG"];
-                g.CurrentCell = g.Rows[1].Cells["SO_LUONG"];
+                g.CurrentCell = g.Rows[TestData.Hang(g, "VT02")].Cells["SO_LUONG"];
+                g.CurrentCell = g.Rows[TestData.Hang(g, "VT01")].Cells["SO_LUONG"];
                 Assert.Equal("47", C<Label>(f, "lblTonSoLuong").Text);
                 DataGridView left = C<DataGridView>(f, "dgrLeft");
                 Assert.Equal(1, left.Rows.Count);
@@ -184,8 +184,8 @@ namespace VTHH.Tests
                 TestData.Exec("INSERT INTO \"SLGOC\" (\"PR_KEY\",\"CTNX_ID\",\"HDNX_ID\",\"SO_TIEN\") VALUES (99,1,10,1)");
                 TimKiem(f);
                 TestData.Nhan(f, "tbbtnEdit");
-                Nhap(Luoi(f), 0, "SO_LUONG", 5);
-                Assert.Equal(500m, Convert.ToDecimal(Luoi(f).Rows[0].Cells["GIA_VON"].Value));
+                Nhap(Luoi(f), TestData.Hang(Luoi(f), "VT01"), "SO_LUONG", 5);
+                Assert.Equal(500m, Convert.ToDecimal(Luoi(f).Rows[TestData.Hang(Luoi(f), "VT01")].Cells["GIA_VON"].Value));
                 TestData.Nhan(f, "tbbtnSave");
                 Assert.Equal("Cập nhật thành công.", alert.LastMessage);
                 Assert.Equal(500m, TestData.Scalar("SELECT \"GIA_VON\" FROM \"HDON_NX\" WHERE \"PR_KEY\"=10 AND \"SO_LUONG\"=5"));
@@ -284,7 +284,7 @@ namespace VTHH.Tests
                 Assert.Equal("MA_VTU", Luoi(f).CurrentCell.OwningColumn.Name);
                 TestData.Nhan(f, "btnDelete");
                 Assert.Equal(2, Luoi(f).Rows.Count);
-                Luoi(f).CurrentCell = Luoi(f).Rows[0].Cells["SO_LUONG"];
+                Luoi(f).CurrentCell = Luoi(f).Rows[TestData.Hang(Luoi(f), "VT01")].Cells["SO_LUONG"];
                 TestData.Nhan(f, "btnDelete");
                 Assert.Equal(1, Luoi(f).Rows.Count);
                 Assert.Equal("VT02", TestData.Scalar("SELECT string_agg(\"MA_VTU\", ',') FROM \"HDON_NX\""));
@@ -351,12 +351,12 @@ namespace VTHH.Tests
                 {
                     DataGridView d = C<DataGridView>(p, "dgrData");
                     dong = d.Rows.Count;
-                    ten = Convert.ToString(d.Rows[0].Cells["MA_VTU"].Value);
+                    ten = string.Join(",", d.Rows.Cast<DataGridViewRow>().Select(r => Convert.ToString(r.Cells["MA_VTU"].Value)).OrderBy(m => m));
                     p.Close();
                 });
                 TestData.Nhan(inPhieu, "btnPrivew");
                 Assert.Equal(2, dong);
-                Assert.Equal("VT01", ten);
+                Assert.Equal("VT01,VT02", ten);
             }
             finally { Dong(f); }
         }
