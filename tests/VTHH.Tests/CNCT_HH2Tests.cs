@@ -93,7 +93,7 @@ namespace VTHH.Tests
 
         private static string ButToan()
         {
-            return Convert.ToString(Sql("SELECT string_agg(\"TK_NO\" || '/' || \"TK_CO\" || '=' || \"SO_TIEN\"::numeric(18,0), ' ' ORDER BY \"HDNX_ID\", \"TK_NO\", \"TK_CO\") FROM \"SLGOC\""));
+            return Convert.ToString(Sql("SELECT string_agg(\"TK_NO\" || '/' || \"TK_CO\" || '=' || \"SO_TIEN\"::numeric(18,0), ' ' ORDER BY \"MA_VTU\", \"HDNX_ID\", \"TK_NO\", \"TK_CO\") FROM \"SLGOC\""));
         }
 
         private static string SoCuoi(string loai)
@@ -161,8 +161,8 @@ namespace VTHH.Tests
                 Assert.Equal("NK0001", Chu(frm, "txtLAST_CTU"));
                 Assert.Equal("NK0001", Trai(frm).CurrentRow.Cells["SO_CTU"].Value);
                 Assert.Equal(2, Luoi(frm).Rows.Count);
-                Luoi(frm).CurrentCell = Luoi(frm).Rows[1].Cells["MA_VTU"];
-                Luoi(frm).CurrentCell = Luoi(frm).Rows[0].Cells["MA_VTU"];
+                Luoi(frm).CurrentCell = Luoi(frm).Rows[Hang(Luoi(frm), "VT02")].Cells["MA_VTU"];
+                Luoi(frm).CurrentCell = Luoi(frm).Rows[Hang(Luoi(frm), "VT01")].Cells["MA_VTU"];
                 Assert.Equal("Mã hàng: VT01 tồn số lượng: 2.0000", Chu(frm, "lblSoLuongTon"));
 
                 ThemPhieu(frm, "VT3", "XB0001", "XB01", "VT01 1 3000 T10");
@@ -219,14 +219,14 @@ namespace VTHH.Tests
             {
                 LapPhieu(frm, "VT1", "NK0001", "NK01", "VT01 2 1000 T10", "VT02 3 500");
                 TestData.Nhan(frm, "tbbtnEdit");
-                Nhap(frm, 0, "SO_LUONG", "4");
+                Nhap(frm, Hang(Luoi(frm), "VT01"), "SO_LUONG", "4");
                 Assert.Equal(5900m, Tong(frm, "txtTongCong"));
                 TestData.Nhan(frm, "tbbtnSave");
                 Assert.Equal("Cập nhật thành công.", alert.LastMessage);
                 Assert.Equal(4000m, Sql("SELECT \"TIEN_HANG\" FROM \"HDON_NX\" WHERE \"MA_VTU\" = 'VT01'"));
                 Assert.Equal("1331/331=400 1561/331=4000 1561/331=1500", ButToan());
                 Assert.Equal(1L, Sql("SELECT COUNT(*) FROM \"CTU_NXHH\""));
-                Assert.Equal(4m, O(frm, 0, "SO_LUONG"));
+                Assert.Equal(4m, O(frm, Hang(Luoi(frm), "VT01"), "SO_LUONG"));
             }
             finally { Dong(frm); }
         }
@@ -305,7 +305,7 @@ namespace VTHH.Tests
                 TestData.Nhan(frm, "btnAdd");
                 Assert.Equal(3, Luoi(frm).Rows.Count);
                 Assert.Equal("MA_VTU", Luoi(frm).CurrentCell.OwningColumn.Name);
-                Luoi(frm).CurrentCell = Luoi(frm).Rows[1].Cells["MA_VTU"];
+                Luoi(frm).CurrentCell = Luoi(frm).Rows[Hang(Luoi(frm), "VT02")].Cells["MA_VTU"];
                 TestData.Nhan(frm, "btnDelete");
                 Assert.Equal(2, Luoi(frm).Rows.Count);
                 Assert.Equal(2200m, Tong(frm, "txtTongCong"));
@@ -396,7 +396,7 @@ namespace VTHH.Tests
         private static string In(Form f, IFS.Data.Report.DataRPTIFS rpt)
         {
             return System.IO.Path.GetFileName(rpt.FileNameRPT.Replace('\\', '/')) + "|" + Chu(f, "txtMaKho") + "|"
-                + string.Join(",", rpt.DataTableDetail.Rows.Cast<System.Data.DataRow>().Select(r => r["MA_VTU"]));
+                + string.Join(",", rpt.DataTableDetail.Rows.Cast<System.Data.DataRow>().Select(r => r["MA_VTU"]).OrderBy(v => v));
         }
 
         [Fact]

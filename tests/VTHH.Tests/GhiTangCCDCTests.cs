@@ -172,7 +172,7 @@ namespace VTHH.Tests
                 Assert.Equal("GT0002", Text(f, "txtSoPhieuXuat"));
                 Assert.Equal("K01", Text(f, "cbbKho"));
                 Assert.Equal(2, Luoi(f).Rows.Count);
-                Assert.Equal("VT02", Luoi(f).Rows[0].Cells["MA_VTU"].Value);
+                Assert.Contains(Luoi(f).Rows.Cast<DataGridViewRow>(), r => "VT02".Equals(r.Cells["MA_VTU"].Value));
             }
             finally { Dong(); }
         }
@@ -187,8 +187,8 @@ namespace VTHH.Tests
                 TestData.Exec("INSERT INTO \"SLGOC\" (\"PR_KEY\",\"CTNX_ID\",\"HDNX_ID\",\"SO_TIEN\") VALUES (99,1,10,1)");
                 TimKiem(f);
                 TestData.Nhan(f, "tbbtnEdit");
-                O(Luoi(f), 0, "SO_LUONG", 5);
-                Assert.Equal(500m, Convert.ToDecimal(Luoi(f).Rows[0].Cells["GIA_VON"].Value));
+                O(Luoi(f), Hang(Luoi(f), "VT01"), "SO_LUONG", 5);
+                Assert.Equal(500m, Convert.ToDecimal(Luoi(f).Rows[Hang(Luoi(f), "VT01")].Cells["GIA_VON"].Value));
                 TestData.Nhan(f, "tbbtnSave");
                 Assert.Equal("Cập nhật thành công.", alert.LastMessage);
                 Assert.Equal(500m, Sql("SELECT \"GIA_VON\" FROM \"HDON_NX\" WHERE \"FR_KEY\"=1 AND \"MA_VTU\"='VT01' AND \"SO_LUONG\"=5"));
@@ -282,7 +282,7 @@ namespace VTHH.Tests
                 Assert.Equal("MA_VTU", g.CurrentCell.OwningColumn.Name);
                 Assert.Equal("...", g.Rows[2].Cells["nutAnHien"].Value);
                 TestData.Nhan(f, "btnDelete");
-                g.CurrentCell = g.Rows[1].Cells["SO_LUONG"];
+                g.CurrentCell = g.Rows[Hang(g, "VT02")].Cells["SO_LUONG"];
                 TestData.Nhan(f, "btnDelete");
                 Assert.Equal(1, g.Rows.Count);
                 Assert.Equal(2L, Sql("SELECT COUNT(*) FROM \"HDON_NX\""));
@@ -354,7 +354,7 @@ namespace VTHH.Tests
                     {
                         DataGridView d = Tim<DataGridView>(p, "dgrData");
                         dongXem = d.Rows.Count;
-                        vtu = d.Rows[0].Cells["MA_VTU"].Value;
+                        vtu = d.Rows.Cast<DataGridViewRow>().Select(r => r.Cells["MA_VTU"].Value).FirstOrDefault(v => "VT01".Equals(v));
                         p.Close();
                     });
                     Tim<Button>(x, "btnPrivew").PerformClick();

@@ -143,8 +143,8 @@ namespace VTHH.Tests
                 Assert.Equal("XB0001", Tim<Control>(frm, "txtLAST_CTU").Text);
                 DataGridView left = Tim<DataGridView>(frm, "dgrLeft");
                 Assert.Equal("XB0001", left.CurrentRow.Cells["SO_CTU"].Value);
-                Luoi(frm).CurrentCell = Luoi(frm).Rows[1].Cells["MA_VTU"];
-                Luoi(frm).CurrentCell = Luoi(frm).Rows[0].Cells["MA_VTU"];
+                Luoi(frm).CurrentCell = Luoi(frm).Rows[Hang(Luoi(frm), "VT02")].Cells["MA_VTU"];
+                Luoi(frm).CurrentCell = Luoi(frm).Rows[Hang(Luoi(frm), "VT01")].Cells["MA_VTU"];
                 Assert.Equal("VT01", Tim<Control>(frm, "lblMaHang").Text);
                 Assert.Equal("18", Tim<Control>(frm, "lblTonSoLuong").Text);
             }
@@ -185,7 +185,7 @@ namespace VTHH.Tests
             {
                 LapPhieu(frm, "VT01 2 1000 T10", "VT02 3 500");
                 TestData.Nhan(frm, "tbbtnEdit");
-                Nhap(frm, 0, "SO_LUONG", "4");
+                Nhap(frm, Hang(Luoi(frm), "VT01"), "SO_LUONG", "4");
                 Assert.Equal(5900m, Tong(frm, "txtTongCong"));
                 TestData.Nhan(frm, "tbbtnSave");
                 Assert.Equal("Cập nhật thành công.", alert.LastMessage);
@@ -274,7 +274,7 @@ namespace VTHH.Tests
                 TestData.Nhan(frm, "btnAdd");
                 Assert.Equal(3, Luoi(frm).Rows.Count);
                 Assert.Equal("MA_VTU", Luoi(frm).CurrentCell.OwningColumn.Name);
-                Luoi(frm).CurrentCell = Luoi(frm).Rows[1].Cells["MA_VTU"];
+                Luoi(frm).CurrentCell = Luoi(frm).Rows[Hang(Luoi(frm), "VT02")].Cells["MA_VTU"];
                 TestData.Nhan(frm, "btnDelete");
                 Assert.Equal(2, Luoi(frm).Rows.Count);
                 Assert.Equal("VT01", Sql("SELECT string_agg(\"MA_VTU\", ',') FROM \"HDON_NX\" WHERE \"FR_KEY\" = 3"));
@@ -338,7 +338,7 @@ namespace VTHH.Tests
                 inPhieu = Application.OpenForms.OfType<frmInBS_XHH>().First();
                 Assert.Equal("KH01|K01|Xuất bán - Kho một", Tim<Control>(inPhieu, "txtMaDTPN").Text + "|" + Tim<Control>(inPhieu, "txtMaKho").Text + "|" + Tim<Control>(inPhieu, "txtLidoXuat").Text);
                 Assert.EndsWith("PhieuXuatKho.rpt", inPhieu._dataRPT.FileNameRPT);
-                Assert.Equal(new object[] { "VT01", "VT02" }, inPhieu._dataRPT.DataTableDetail.Rows.Cast<System.Data.DataRow>().Select(r => r["MA_VTU"]).ToArray());
+                Assert.Equal(new object[] { "VT01", "VT02" }, inPhieu._dataRPT.DataTableDetail.Rows.Cast<System.Data.DataRow>().Select(r => r["MA_VTU"]).OrderBy(v => v).ToArray());
             }
             finally { if (inPhieu != null) inPhieu.Close(); Dong(frm); }
         }

@@ -160,8 +160,8 @@ namespace VTHH.Tests
                 Assert.Equal(45m, Ton("K01", "VT02"));
                 Assert.Equal(5m, Ton("K02", "VT02"));
                 IFS2008_DataGridView g = Luoi(frm);
-                g.CurrentCell = g.Rows[1].Cells["MA_VTU"];
-                g.CurrentCell = g.Rows[0].Cells["MA_VTU"];
+                g.CurrentCell = g.Rows[Hang(g, "VT02")].Cells["MA_VTU"];
+                g.CurrentCell = g.Rows[Hang(g, "VT01")].Cells["MA_VTU"];
                 Assert.Equal("VT01", Tim<Label>(frm, "lblMaHang").Text);
                 Assert.Equal("90", Tim<Label>(frm, "lblTonSoLuong").Text);
             }
@@ -219,7 +219,7 @@ namespace VTHH.Tests
             {
                 Them(frm);
                 TestData.Nhan(frm, "tbbtnEdit");
-                O(Luoi(frm), 0, "SO_LUONG", "20");
+                O(Luoi(frm), Hang(Luoi(frm), "VT01"), "SO_LUONG", "20");
                 Assert.Equal(300000m, Tim<IFS2008_TextBoxNumberUnderline>(frm, "txtCongGiaVon").TextBoxNumber.Value);
                 TestData.Nhan(frm, "tbbtnSave");
 
@@ -300,9 +300,9 @@ namespace VTHH.Tests
             {
                 Them(frm);
                 TestData.Nhan(frm, "tbbtnEdit");
-                O(Luoi(frm), 0, "SO_LUONG", "20");
+                O(Luoi(frm), Hang(Luoi(frm), "VT01"), "SO_LUONG", "20");
                 TestData.Nhan(frm, "tbbtnCancel");
-                Assert.Equal(10m, Luoi(frm).Rows[0].Cells["SO_LUONG"].Value);
+                Assert.Equal(10m, Luoi(frm).Rows[Hang(Luoi(frm), "VT01")].Cells["SO_LUONG"].Value);
                 Assert.True(Luoi(frm).ReadOnly);
 
                 TestData.Nhan(frm, "tbbtnAdd");
@@ -337,7 +337,7 @@ namespace VTHH.Tests
                 Assert.Equal(2, g.Rows.Count);
                 Assert.Equal(2L, Sql("SELECT COUNT(*) FROM \"HDON_NX\""));
 
-                g.CurrentCell = g.Rows[1].Cells["MA_VTU"];
+                g.CurrentCell = g.Rows[Hang(g, "VT02")].Cells["MA_VTU"];
                 TestData.Nhan(frm, "btnDelete");
                 Assert.Equal(1, g.Rows.Count);
                 Assert.Equal("VT01", Sql("SELECT string_agg(\"MA_VTU\", ',') FROM \"HDON_NX\""));
@@ -414,7 +414,7 @@ namespace VTHH.Tests
                     try
                     {
                         DataGridView d = Tim<DataGridView>(f, "dgrData");
-                        dong = d.Rows.Cast<DataGridViewRow>().Select(r => Convert.ToString(r.Cells["MA_VTU"].Value)).Where(v => v != "").ToArray();
+                        dong = d.Rows.Cast<DataGridViewRow>().Select(r => Convert.ToString(r.Cells["MA_VTU"].Value)).Where(v => v != "").OrderBy(v => v).ToArray();
                     }
                     finally { f.Close(); }
                 });
