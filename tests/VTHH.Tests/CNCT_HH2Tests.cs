@@ -375,6 +375,25 @@ namespace VTHH.Tests
         }
 
         [Fact]
+        public void TraCuu_F3_CotKhoanMucChiPhi()
+        {
+            TestData.Catalog();
+            TestData.Exec("DELETE FROM \"DM_KMCP\"; INSERT INTO \"DM_KMCP\" VALUES ('CP01','Chi phí một'),('CP02','Chi phí hai')");
+            Form frm = Mo();
+            try
+            {
+                ThemPhieu(frm, "VT1", "NK0001", "NK01", "VT01 1 1000");
+                IFS2008_DataGridView dgr = Luoi(frm);
+                dgr.CurrentCell = dgr.Rows[0].Cells["MA_KMCP"];
+                IFS2008_cbbListview cbo = dgr.Controls.OfType<IFS2008_cbbListview>().First(c => c.Visible);
+                KhiMo("frmSearch2", f => { ChonDong(Tim<DataGridView>(f, "dgrSearch"), "MA_KMCP", "CP02"); TestData.Nhan(f, "btnChon"); });
+                cbo.kpFunc(cbo);
+                Assert.Equal("CP02", dgr.Rows[0].Cells["MA_KMCP"].Value);
+            }
+            finally { Dong(frm); }
+        }
+
+        [Fact]
         public void In_PhieuNhapKho_PhieuXuatKho()
         {
             Form frm = Mo();

@@ -335,6 +335,22 @@ namespace VTHH.Tests
         }
 
         [Fact]
+        public void F3_InTheCostItemCell_PutsTheChosenCode()
+        {
+            Form f = Mo("DELETE FROM \"DM_KMCP\"; INSERT INTO \"DM_KMCP\" VALUES ('CP01','Chi phí một'),('CP02','Chi phí hai')");
+            try
+            {
+                Them(f, "VT01", 2m, 100m);
+                IFS2008_DataGridView g = Luoi(f);
+                g.CurrentCell = g.Rows[0].Cells["MA_KMCP"];
+                using (KhiMo<frmSearch2>(s => { Tim<TextBox>(s, "txtTimKiem").Text = "CP02"; Tim<Button>(s, "btnChon").PerformClick(); }))
+                    Phim(g.Controls.OfType<IFS2008_cbbListview>().First(c => c.Visible), Keys.F3);
+                Assert.Equal("CP02", g.Rows[0].Cells["MA_KMCP"].Value);
+            }
+            finally { Dong(f); }
+        }
+
+        [Fact]
         public void Print_OpensTheIssueDialogWithLinesPaddedTo17Rows_AndXemShowsThePreview()
         {
             Form f = Mo();
