@@ -68,18 +68,17 @@ namespace VTHH
             catch (Exception exc)
             {
                 // A numeric overflow from the database is recognised only by this exact message
-                // text. It gets a friendlier prompt and returns at once, so the connection cleanup
-                // further down does not run for this case.
+                // text. It gets a friendlier prompt instead of the general handler, and the
+                // connection cleanup further down still runs for this case.
                 if (exc.Message == "ERROR: 22003: numeric field overflow")
                 {
                     alert.showDialog("Số quá lớn. Làm ơn nhập lại.", alertStyle.Warning);
-                    return;
                 }
-
-                ExceptionHandler.Process(exc);
+                else
+                    ExceptionHandler.Process(exc);
             }
 
-            // This is reached after SaveData returned false, or after any exception other than the
+            // This is reached after SaveData returned false, or after any exception, including the
             // overflow message above. The connection and transaction are released only if the
             // connection is still open.
             if (!returnValue)
