@@ -43,7 +43,7 @@ namespace VTHH
             Boolean ThueVAT = false;
             DataRow[] drTmp = null;
 
-            Tien_Hang = ConvertIFS.ToDecimal(CUtil.removeSepaNumber(rowData.Cells["THANH_TIEN"].Value.ToString()));
+            Tien_Hang = ConvertIFS.ToDecimal(CUtil.removeSepaNumber(rowData.Cells["TIEN_HANG"].Value.ToString()));
 
             maThue = rowData.Cells["MA_THUE"].Value;// Lấy ra mã thuế
             Thue = 0;
@@ -211,7 +211,7 @@ namespace VTHH
                         Tien_Hang_VT = Thanh_Tien;
                         Tien_Hang = Thanh_Tien;
                         Tien_Thue_GiaTriGiaTang = Thanh_Tien;
-                        decimal Gia_Von = So_Luong * Don_Gia_Von;
+                        decimal Gia_Von = ConvertIFS.ToDecimal(CUtil.removeSepaNumber(rowData.Cells["SO_LUONG1"].Value.ToString())) * Don_Gia_Von;
 
                         if (ThueVAT == true)
                         {
