@@ -412,9 +412,15 @@ namespace VTHH
             {
 
 
-                // The header insert result is not checked here; only the line inserts, the SLGOC
-                // counter and the last number decide success on this path.
-                InsertCTU_NXHH();
+                // The header insert result is checked first; the line inserts, the SLGOC
+                // counter and the last number then decide success on this path.
+                success = InsertCTU_NXHH();
+                if (!success)
+                {
+                    transaction.Rollback();
+                    connection.Close();
+                    return success;
+                }
 
                 intKeyHDON_NX = getDataIFS.GetLastID("HDON_NX", "PR_KEY");
                 intKeySLGOC = getDataIFS.GetLastID("SLGOC", "PR_KEY");
@@ -580,9 +586,8 @@ namespace VTHH
             UtilVTHH.AddValueToHashtable(htb, "SO_CTU", txtSoPhieuXuat.Text, "", NpgsqlTypes.NpgsqlDbType.Varchar);
             UtilVTHH.AddValueToHashtable(htb, "NGAY_VAOSO", txtNgayHT.GetValue2(), DateTime.Now, NpgsqlTypes.NpgsqlDbType.TimestampTZ);
             UtilVTHH.AddValueToHashtable(htb, "SO_CTGS", txtSoCTGS.Text, "", NpgsqlTypes.NpgsqlDbType.Varchar);
-            // Unlike the insert path, NGAY_CTGS here falls back to the current time rather than
-            // null when the date box is empty.
-            UtilVTHH.AddValueToHashtable(htb, "NGAY_CTGS", txtNgayCTGS.GetValue2(), DateTime.Now, NpgsqlTypes.NpgsqlDbType.TimestampTZ);
+            // As on the insert path, an empty CTGS date is saved as null, not as the current time.
+            UtilVTHH.AddValueToHashtable(htb, "NGAY_CTGS", txtNgayCTGS.isTextNull ? null : (object)txtNgayCTGS.GetValue2(), null, NpgsqlTypes.NpgsqlDbType.TimestampTZ);
             UtilVTHH.AddValueToHashtable(htb, "MA_NTE", cbbMaNTE.Text, "", NpgsqlTypes.NpgsqlDbType.Varchar);
             UtilVTHH.AddValueToHashtable(htb, "TYGIA_TTE", txtTyGiaTT.TextBoxNumber.Value, 0, NpgsqlTypes.NpgsqlDbType.Numeric);
             UtilVTHH.AddValueToHashtable(htb, "SOHD_KH", txtSoHoaDon.Text, "", NpgsqlTypes.NpgsqlDbType.Varchar);
