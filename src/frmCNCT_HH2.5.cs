@@ -285,7 +285,7 @@ namespace VTHH
             cbbLoaiCT.Text = row["MA_CTU"].ToString();
             cbbKho.Text = row["MA_KHO"].ToString();
             // A date that cannot be parsed leaves the control's previous value unchanged, except
-            // NGAY_CTGS, which is cleared.
+            // NGAY_CTGS and NGAYHD_KH, which are cleared.
             try
             {
                 txtNgayNhapXuat.Date_DatabaseType = DateTime.Parse(row["NGAY_CTU"].ToString());
@@ -329,7 +329,10 @@ namespace VTHH
             {
                 txtNgayHoaDon.Date_DatabaseType = DateTime.Parse(row["NGAYHD_KH"].ToString());
             }
-            catch { }
+            catch
+            {
+                txtNgayHoaDon.Text = "";
+            }
             txtSoSerieVAT.Text = row["SERIE_VAT"].ToString();
             // Totals are computed after the grid is rebound, since they sum its current rows.
             dgrChiTiet_Bind(key);
