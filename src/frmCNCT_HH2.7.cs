@@ -600,7 +600,7 @@ namespace VTHH
             {
                 idName1 = "TEN_LOAIKHOAN";
             }
-            if (frmParent.m_htHeaderDgr_vi[idName1].ToString() != "")
+            if (frmParent.m_htHeaderDgr_vi != null && frmParent.m_htHeaderDgr_vi.Contains(idName1) && frmParent.m_htHeaderDgr_vi[idName1].ToString() != "")
                 htbCoreHeader.Add(idName1, frmParent.m_htHeaderDgr_vi[idName1].ToString());
             else
                 htbCoreHeader.Add(idName1, idName1);
