@@ -624,8 +624,7 @@ namespace VTHH
 		private bool InsertCTKT(Hashtable htb)
 		{
 			string table = "CTKT";
-			m_updateData.Insert(table, htb, connection, ref transaction);
-			return true;
+			return m_updateData.Insert(table, htb, connection, ref transaction);
 		}
 
 		/// <summary>
