@@ -252,10 +252,12 @@ namespace VTHH
                                 // still forms a valid filter expression.
                                 lDr_DM_LMa = _cboDM_THUE.dataTable.Select("MA_THUE = '" + lDrDMLMa.ToString().Replace("'", "''") + "'");
                                 if (lDr_DM_LMa.Length != 0)
+                                {
                                     vat_ttiep=lDr_DM_LMa[0]["VAT_TTIEP"].ToString().ToBoolean();
-                                // This read sits outside the length check above, so a tax code not
-                                // found in the list makes this line throw.
-                                thuesuat = lDr_DM_LMa[0]["THUE_XUAT"].ToString().ToDecimal();
+                                    // This read sits inside the length check above, so a tax code not
+                                    // found in the list leaves the rate at zero.
+                                    thuesuat = lDr_DM_LMa[0]["THUE_XUAT"].ToString().ToDecimal();
+                                }
                                 //Kiểm tra xem nếu là ngoại tệ thì convert về số tiền đã nhân theo tỷ giá
 
                                 SO_LUONG = CUtil.removeSepaNumber(CurrRow.Cells["SO_LUONG"].Value.ToString()).ToDecimal();
@@ -433,8 +435,8 @@ namespace VTHH
             //Kiểm tra xem có tên cột ngôn ngữ thì gán tên đó, ngược lại thì sử dụng tên mặc định trong sql
             if (_strValue == "TEN_HANGHOA") _strValue = "TEN_VTU";
             if (_strValue == "TEN_LOAIKHOAN2") _strValue = "TEN_LOAIKHOAN";
-            // Unlike the ID lookup above, this one does no null or key check on the header table.
-            if (m_htHeaderDgr_vi[_strValue].ToString() != "")
+            // Like the ID lookup above, this one checks the header table for null and for the key.
+            if (m_htHeaderDgr_vi != null && m_htHeaderDgr_vi.Contains(_strValue) && m_htHeaderDgr_vi[_strValue].ToString() != "")
                 htHeaderName.Add(_strValue, m_htHeaderDgr_vi[_strValue].ToString());
             else
                 htHeaderName.Add(_strValue, _strValue);
