@@ -163,10 +163,10 @@ namespace VTHH
                     // tienvon and tienban are reduced when the price includes VAT.
                     tienban = tienvon;
                     tienhang = tienvon;
-                    // Cost value uses the entered quantity SO_LUONG and is not converted by the
-                    // exchange rate. The DGIA_VON case in CellValueChanged uses the converted
-                    // quantity SO_LUONG1 instead.
-                    giavon = soluong * sogiavon;
+                    // Cost value uses the converted quantity SO_LUONG1 and is not converted by the
+                    // exchange rate. The DGIA_VON case in CellValueChanged uses the same
+                    // quantity.
+                    giavon = ConvertIFS.ToDecimal(CUtil.removeSepaNumber(row.Cells["SO_LUONG1"].Value.ToString())) * sogiavon;
 
                     if (isVAT_TTIEP)
                     {
