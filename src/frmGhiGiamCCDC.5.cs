@@ -609,7 +609,13 @@ namespace VTHH
             else//Insert data
             {
 
-                InsertCTU_NXHH();
+                bIsValid = InsertCTU_NXHH();
+                if (!bIsValid)
+                {
+                    transaction.Rollback();
+                    connection.Close();
+                    return bIsValid;
+                }
 
                 //Insert HDON_NX và SLGOC
                 this.intKeyHDON_NX = getDataIFS.GetLastID("HDON_NX", "PR_KEY");
