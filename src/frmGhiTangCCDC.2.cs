@@ -555,7 +555,7 @@ namespace VTHH
             if (dgrChiTiet.Columns.Contains("MA_VTU"))
             {
                 // A line that has no item code yet has no stock to show.
-                if (row.Cells["MA_VTU"].Value == DBNull.Value)
+                if (row.Cells["MA_VTU"].Value == null || row.Cells["MA_VTU"].Value == DBNull.Value)
                 {
                     return;
                 }
