@@ -542,9 +542,14 @@ namespace VTHH
 			}
 			else
 			{
-				// On insert, the result of the header insert is not checked, unlike the other
-				// steps.
-				InsertCTU_NXHH();
+				// On insert, the result of the header insert is checked like the other steps.
+				ret = InsertCTU_NXHH();
+				if (ret == false)
+				{
+					transaction.Rollback();
+					connection.Close();
+					return ret;
+				}
 				intKeyHDON_NX = getDataIFS.GetLastID("HDON_NX", "PR_KEY");
 				intKeySLGOC = getDataIFS.GetLastID("SLGOC", "PR_KEY");
 				foreach (DataGridViewRow dr in dgrChiTiet.Rows)
