@@ -286,9 +286,9 @@ namespace VTHH
                 // is nonzero and both its account codes are filled. For example, TKNO_VAT=1331,
                 // TKCO_VAT=331 and TIEN_THUE=100 gives one row, while TIEN_THUE=0 gives none.
                 if ((ConvertIFS.ToDecimal(CUtil.removeSepaNumber(row.Cells[_cotSoTienDinhKhoan[cols[i]]].Value.ToString())) != 0) && (row.Cells[cols[i]].Value.ToString().Length > 0) && (row.Cells[cols[i + 1]].Value.ToString().Length > 0))
-                    ok = m_updateData.Insert(table, this.GetHtbSLGOC(row, cols[i], cols[i + 1]), connection, ref transaction);
+                    ok = m_updateData.Insert(table, this.GetHtbSLGOC(row, cols[i], cols[i + 1]), connection, ref transaction) && ok;
             }
-            // If several pairs are written, ok holds only the result of the last insert. A row
+            // If several pairs are written, ok is false when any of the inserts fails. A row
             // with no qualifying pair returns true.
             return ok;
         }
