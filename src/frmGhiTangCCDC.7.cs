@@ -359,8 +359,9 @@ namespace VTHH
                 }
                 if (!strChildMA_DTTH.Equals(""))
                 {
-                    // Only rows whose PARENT is one or more dots are returned in every branch.
-                    strSql = "SELECT \"MA_DTTH\", \"TEN_DTTH\" FROM \"DM_DTTH\" WHERE ({0} {1}) AND \"PARENT\" ~'^\\.+$' ORDER BY \"MA_DTTH\"";
+                    // Rows matched by code must have a PARENT of one or more dots; children of a
+                    // top-level cost object are matched through PARENT.
+                    strSql = "SELECT \"MA_DTTH\", \"TEN_DTTH\" FROM \"DM_DTTH\" WHERE ({0} AND \"PARENT\" ~'^\\.+$') {1} ORDER BY \"MA_DTTH\"";
                     strChildMA_DTTH = string.Format("\"MA_DTTH\" ~'{0}'", strChildMA_DTTH.Replace("'", "''"));
                     if (!strParentMA_DTTH.Equals(""))
                     {
