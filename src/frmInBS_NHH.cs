@@ -453,8 +453,8 @@ namespace VTHH
                 SetParam("SOCHUNGTUKEMTHEO", txtSoChungTuKemTheo.Text);
                 string viettat = "";
                 // SOTIENCHU comes from the caller's _param, not a field on this form; if _param is
-                // null or lacks the key, the exception lands in the empty catch below and the
-                // remaining parameters are not set.
+                // null or lacks the key, the exception lands in the catch below, which reports it, and the
+                // remaining parameters are not set and no preview opens.
                 SetParam("SOTIENCHU", Dichso.dichso(ref viettat, Convert.ToDecimal(_param["SOTIENCHU"])));
                 
                 SetParam("NGAYKY", dtNgayky.GetValueDefaul());
@@ -477,14 +477,15 @@ namespace VTHH
                 }
                 
             }
-            catch (Exception)
+            catch (Exception ex)
             {
+                IFS.ExceptionHandler.Process(ex);
+                return;
             	
             }
            
 	        
-	        // The preview opens even when setting parameters failed, showing whatever values were
-	        // set before the failure.
+	        // The preview opens only when every parameter above was set.
 	        frmPrintPreviewVTHH frm = new frmPrintPreviewVTHH();
             frm.DataRPT = _dataRPT;
             Cursor = Cursors.Default;
