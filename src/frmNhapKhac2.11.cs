@@ -92,9 +92,12 @@ namespace VTHH
                         IFS2008_Controls.IFS2008_cbbListview_Label txt = (IFS2008_Controls.IFS2008_cbbListview_Label)dmDialog.objOpen;
                         DataView dv = new DataView(dtTable);
                         // The sort key is built from the part of the form name after the first
-                        // underscore, so "frmDM_X" sorts on "MA_X". It is used only by the default
-                        // branch.
-                        dv.Sort = "MA_" + txt.FormName.Substring(txt.FormName.IndexOf('_') + 1);
+                        // underscore, so "frmDM_X" sorts on "MA_X" (the goods catalogue on MA_VTU).
+                        // It is used only by the default branch.
+                        string strTemp = txt.FormName.Substring(txt.FormName.IndexOf('_') + 1);
+                        if (strTemp == "HANGHOA")
+                            strTemp = "VTU";
+                        dv.Sort = "MA_" + strTemp;
                         switch (txt.Name)
                         {
                             case "cbbDTPhapNhan":
@@ -509,6 +512,8 @@ namespace VTHH
                     {
                         dtTableCTGS = GetDM_MAUHDON();
                     }
+                    if (dtTableCTGS == null || !dtTableCTGS.Columns.Contains(strColumnName))
+                        return;
                     DataRow[] dr = dtTableCTGS.Select(strColumnName + " = '" + SelectedIDs[0].ToString() + "'");
                     // If no voucher book matches, the voucher number is cleared.
                     if (dr.Length == 0)
