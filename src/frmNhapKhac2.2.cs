@@ -17,6 +17,8 @@ namespace VTHH
 {
     public partial class frmNhapKhac2 : VTHH.frmCNCT_VTHH_Parent
     {
+        private List<object> _deletedPR_KEYs = new List<object>();
+
         #region 2. CONTROL EVENTS
 
         #region 2.1. TOOLBAR
@@ -127,6 +129,7 @@ namespace VTHH
             // isUpdate makes SaveData update the existing voucher instead of inserting one. Copy
             // and Add clear it so the copy is saved as a new voucher.
             this.isUpdate = true;
+            _deletedPR_KEYs.Clear();
             this.toolbar_click(ToolbarClick.Edit);
             this.ControlReadOnly(false);
             // The current number is remembered so the save can tell whether the user changed it.
@@ -229,6 +232,7 @@ namespace VTHH
         }
         private void toolbar_tbbtnCancel_Click(object sender, EventArgs e)
         {
+            _deletedPR_KEYs.Clear();
             this.dgrChiTiet.EndEdit();
             this.dgrLeft.Enabled = true;
             this.btnGoTo.Enabled = true;
@@ -314,6 +318,13 @@ namespace VTHH
                 isSavingSucceded = SaveData();
                 if (isSavingSucceded)
                 {
+                    // Stored lines removed while editing are deleted once the voucher is saved.
+                    foreach (object key in _deletedPR_KEYs)
+                    {
+                        m_updateData.Delete("HDON_NX", " \"PR_KEY\"=" + ConvertIFS.ToInt32(CUtil.removeSepaNumber(key.ToString())) + " ");
+                        m_updateData.Delete("SLGOC", " \"HDNX_ID\"=" + ConvertIFS.ToInt32(CUtil.removeSepaNumber(key.ToString())) + " ");
+                    }
+                    _deletedPR_KEYs.Clear();
                     this.dgrLeft.Enabled = true;
                     this.btnGoTo.Enabled = true;
                     this.toolbar_click(ToolbarClick.Default);
@@ -409,12 +420,11 @@ namespace VTHH
             {
                 RowgridIndex = dgrChiTiet.CurrentCell.RowIndex;
                 ColumngridIndex = dgrChiTiet.CurrentCell.ColumnIndex;
-                // Only lines already stored have an HDON_NX row. Their SLGOC rows, keyed by
-                // HDNX_ID, are deleted too, on their own connection and outside any voucher save.
+                // Only lines already stored have an HDON_NX row. When editing, their keys are kept
+                // so those rows and their SLGOC rows, keyed by HDNX_ID, are deleted once the voucher is saved.
                 if (getDataIFS.IsExitsPR_KEY("HDON_NX", "PR_KEY", dgrChiTiet.Rows[RowgridIndex].Cells["PR_KEY"].Value))
                 {
-                    m_updateData.Delete("HDON_NX", " \"PR_KEY\"=" + ConvertIFS.ToInt32(CUtil.removeSepaNumber(dgrChiTiet.Rows[RowgridIndex].Cells["PR_KEY"].Value.ToString())) + " ");
-                    m_updateData.Delete("SLGOC", " \"HDNX_ID\"=" + ConvertIFS.ToInt32(CUtil.removeSepaNumber(dgrChiTiet.Rows[RowgridIndex].Cells["PR_KEY"].Value.ToString())) + " ");
+                    if (this.isUpdate) _deletedPR_KEYs.Add(dgrChiTiet.Rows[RowgridIndex].Cells["PR_KEY"].Value);
                 }
                 dgrChiTiet.Rows.RemoveAt(RowgridIndex);
                 dgrChiTiet.CurrentCell = null;
@@ -428,8 +438,7 @@ namespace VTHH
                 ColumngridIndex = dgrChiTiet.CurrentCell.ColumnIndex;
                 if (getDataIFS.IsExitsPR_KEY("HDON_NX", "PR_KEY", dgrChiTiet.Rows[RowgridIndex].Cells["PR_KEY"].Value))
                 {
-                    m_updateData.Delete("HDON_NX", " \"PR_KEY\"=" + ConvertIFS.ToInt32(CUtil.removeSepaNumber(dgrChiTiet.Rows[RowgridIndex].Cells["PR_KEY"].Value.ToString())) + " ");
-                    m_updateData.Delete("SLGOC", " \"HDNX_ID\"=" + ConvertIFS.ToInt32(CUtil.removeSepaNumber(dgrChiTiet.Rows[RowgridIndex].Cells["PR_KEY"].Value.ToString())) + " ");
+                    if (this.isUpdate) _deletedPR_KEYs.Add(dgrChiTiet.Rows[RowgridIndex].Cells["PR_KEY"].Value);
                 }
                 dgrChiTiet.Rows.RemoveAt(RowgridIndex);
                 dgrChiTiet.CurrentCell = null;
@@ -443,8 +452,7 @@ namespace VTHH
                 ColumngridIndex = dgrChiTiet.CurrentCell.ColumnIndex;
                 if (getDataIFS.IsExitsPR_KEY("HDON_NX", "PR_KEY", dgrChiTiet.Rows[RowgridIndex].Cells["PR_KEY"].Value))
                 {
-                    m_updateData.Delete("HDON_NX", " \"PR_KEY\"=" + ConvertIFS.ToInt32(CUtil.removeSepaNumber(dgrChiTiet.Rows[RowgridIndex].Cells["PR_KEY"].Value.ToString())) + " ");
-                    m_updateData.Delete("SLGOC", " \"HDNX_ID\"=" + ConvertIFS.ToInt32(CUtil.removeSepaNumber(dgrChiTiet.Rows[RowgridIndex].Cells["PR_KEY"].Value.ToString())) + " ");
+                    if (this.isUpdate) _deletedPR_KEYs.Add(dgrChiTiet.Rows[RowgridIndex].Cells["PR_KEY"].Value);
                 }
                 dgrChiTiet.Rows.RemoveAt(RowgridIndex);
                 dgrChiTiet.CurrentCell = null;
@@ -454,8 +462,7 @@ namespace VTHH
             {
                 if (getDataIFS.IsExitsPR_KEY("HDON_NX", "PR_KEY", dgrChiTiet.CurrentRow.Cells["PR_KEY"].Value))
                 {
-                    m_updateData.Delete("HDON_NX", " \"PR_KEY\"=" + ConvertIFS.ToInt32(CUtil.removeSepaNumber(dgrChiTiet.CurrentRow.Cells["PR_KEY"].Value.ToString())) + " ");
-                    m_updateData.Delete("SLGOC", " \"HDNX_ID\"=" + ConvertIFS.ToInt32(CUtil.removeSepaNumber(dgrChiTiet.CurrentRow.Cells["PR_KEY"].Value.ToString())) + " ");
+                    if (this.isUpdate) _deletedPR_KEYs.Add(dgrChiTiet.CurrentRow.Cells["PR_KEY"].Value);
                 }
                 dgrChiTiet.Rows.Remove(dgrChiTiet.CurrentRow);
             }

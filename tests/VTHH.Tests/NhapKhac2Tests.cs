@@ -312,7 +312,7 @@ namespace VTHH.Tests
         }
 
         [Fact]
-        public void ThemDong_XoaDong_DongDaLuuXoaNgay()
+        public void ThemDong_XoaDong_DongDaLuuXoaKhiLuu()
         {
             Form frm = Mo();
             try
@@ -329,9 +329,25 @@ namespace VTHH.Tests
                 dgr.CurrentCell = dgr.Rows[TestData.Hang(dgr, "VT01")].Cells["SO_LUONG"];
                 TestData.Nhan(frm, "btnDelete");
                 Assert.Equal(1, dgr.Rows.Count);
+                Assert.Equal(1L, Sql("SELECT COUNT(*) FROM \"HDON_NX\" WHERE \"MA_VTU\"='VT01'"));
+                TestData.Nhan(frm, "tbbtnCancel");
+                Assert.Equal(2, dgr.Rows.Count);
+                Assert.Equal(2L, Sql("SELECT COUNT(*) FROM \"SLGOC\""));
+
+                TestData.Nhan(frm, "tbbtnEdit");
+                dgr.CurrentCell = dgr.Rows[TestData.Hang(dgr, "VT01")].Cells["SO_LUONG"];
+                TestData.Nhan(frm, "btnDelete");
+                TestData.Nhan(frm, "tbbtnSave");
+                Assert.Equal("Cập nhật thành công.", alert.LastMessage);
                 Assert.Equal(0L, Sql("SELECT COUNT(*) FROM \"HDON_NX\" WHERE \"MA_VTU\"='VT01'"));
                 Assert.Equal(1L, Sql("SELECT COUNT(*) FROM \"SLGOC\""));
                 Assert.Equal(6000m, Tong(frm, "txtTongTienHang"));
+
+                TestData.Nhan(frm, "tbbtnCopy");
+                dgr.CurrentCell = dgr.Rows[TestData.Hang(dgr, "VT02")].Cells["SO_LUONG"];
+                TestData.Nhan(frm, "btnDelete");
+                Assert.Equal(1L, Sql("SELECT COUNT(*) FROM \"HDON_NX\" WHERE \"MA_VTU\"='VT02'"));
+                TestData.Nhan(frm, "tbbtnCancel");
             }
             finally
             {
