@@ -180,9 +180,8 @@ namespace VTHH
 					decimal tienTruocThue = thanhTien;
 					decimal tongTien = thanhTien;
 					tien_Hang = thanhTien;
-					// Cost value uses the entered quantity, not the converted SO_LUONG1, while the
-					// DGIA_VON case below multiplies by SO_LUONG1.
-					decimal tien_von = soLuong1 * giavon;
+					// Cost value uses the converted SO_LUONG1, as the DGIA_VON case below does.
+					decimal tien_von = IFS.ConvertIFS.ToDecimal(CUtil.removeSepaNumber(selectedRow.Cells["SO_LUONG1"].Value.ToString())) * giavon;
 					// VAT-inclusive prices are stripped back to the pre-tax amount, e.g. 1,100 at
 					// 10% gives 1,100 * 100 / 110 = 1,000. A rate of -100 would divide by zero.
 					if (VAT_TTIEP)
