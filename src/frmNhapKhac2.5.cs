@@ -314,10 +314,10 @@ namespace VTHH
             }
 
             // The voucher number is checked again here because it may have been typed without
-            // pressing Enter or Tab. The filter uses the raw text, including any quotes.
+            // pressing Enter or Tab. Single quotes are removed from the filter, as in the lookup.
             if (pnlCTGS.Visible && txtSoCTGS.Text.Trim().Length > 0)
             {
-                System.Data.DataRow[] rowData = GetDM_CTGS().Select("SO_CTGS = '" + txtSoCTGS.Text + "'");
+                System.Data.DataRow[] rowData = GetDM_CTGS().Select("SO_CTGS = '" + txtSoCTGS.Text.Replace("'", "") + "'");
                 if (rowData.Length == 0)
                 {
                     IFS2008_Controls.alert.showDialog("Số CTGS chưa đúng.", IFS2008_Controls.alertStyle.ERROR);
