@@ -111,6 +111,12 @@ namespace VTHH
             else
             {
                 bIsSave = InsertCTU_NXHH();
+                if (!bIsSave)
+                {
+                    transaction.Rollback();
+                    connection.Close();
+                    return bIsSave;
+                }
                 intKeyHDON_NX = getDataIFS.GetLastID("HDON_NX", "PR_KEY");
                 intKeySLGOC = getDataIFS.GetLastID("SLGOC", "PR_KEY"); 
                 rowUpdate = false;
