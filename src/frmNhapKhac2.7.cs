@@ -330,8 +330,12 @@ namespace VTHH
                     row.Cells[sTaiKhoanDinhKhoan[n + 1]].Value.ToString().Length > 0)
                 {
                     // Each qualifying pair inserts its own SLGOC row on the shared connection and
-                    // transaction. bRetVal holds the result of the last insert made.
+                    // transaction. The first failed insert stops the loop and is returned.
                     bRetVal = m_updateData.Insert(table, GetHtbSLGOC(row, sTaiKhoanDinhKhoan[n], sTaiKhoanDinhKhoan[n + 1]), connection, ref transaction);
+                    if (!bRetVal)
+                    {
+                        return false;
+                    }
                 }
 
             }
