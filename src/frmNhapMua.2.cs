@@ -419,7 +419,6 @@ namespace VTHH
                 if (ex.Message == "ERROR: 22003: numeric field overflow")
                 {
                     IFS2008_Controls.alert.showDialog("Số quá lớn. Làm ơn nhập lại.", alertStyle.Warning);
-                    return;
                 }
                 else
                 {
