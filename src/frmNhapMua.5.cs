@@ -117,7 +117,13 @@ namespace VTHH
             else
             {
                 /// insert cho bảng CTU_NXHH
-                this.InsertCTU_NXHH();
+                load = this.InsertCTU_NXHH();
+                if (!load)
+                {
+                    transaction.Rollback();
+                    connection.Close();
+                    return load;
+                }
 
                 intKeyHDON_NX = getDataIFS.GetLastID("HDON_NX", "PR_KEY");
                 intKeySLGOC = getDataIFS.GetLastID("SLGOC", "PR_KEY");
