@@ -401,7 +401,7 @@ namespace VTHH
 				        // Only the pair currently being processed is passed to GetHtbSLGOC, so
 				        // each saved row carries one debit account, one credit account and one
 				        // amount.
-				        flag = this.m_updateData.Insert(tableName, GetHtbSLGOC(row, cacCot[i], cacCot[i + 1]), this.connection, ref transaction);
+				        flag &= this.m_updateData.Insert(tableName, GetHtbSLGOC(row, cacCot[i], cacCot[i + 1]), this.connection, ref transaction);
                 }
 			}
 
