@@ -471,7 +471,7 @@ namespace VTHH
             DataRow row = dtHead.Rows[0];
             cbbKho.Text = row["MA_KHO"].ToString();
             // Unparseable or missing dates are ignored and the control keeps its previous value;
-            // only the register date is cleared on failure.
+            // only the posting date and the register date are cleared on failure.
             try
             {
                 txtNgayNhapXuat.Date_DatabaseType = DateTime.Parse(row["NGAY_CTU"].ToString());
@@ -483,7 +483,10 @@ namespace VTHH
             {
                 txtNgayHT.Date_DatabaseType = DateTime.Parse(row["NGAY_VAOSO"].ToString());
             }
-            catch { }
+            catch
+            {
+                txtNgayHT.Text = "";
+            }
             txtSoCTGS.Text = row["SO_CTGS"].ToString();
             try
             {
