@@ -815,8 +815,8 @@ namespace VTHH
                     _name_col = "SO_CTGS";
 
                 // On Tab, if the typed code is not in the list, the search form opens. The text
-                // goes into the filter unescaped.
-                if (dtTableCTGS.Select(_name_col + " = '" + m_txtMAcurrent.Text + "'").Length == 0)
+                // goes into the filter with its quotes doubled.
+                if (dtTableCTGS.Select(_name_col + " = '" + m_txtMAcurrent.Text.Replace("'", "''") + "'").Length == 0)
                 {
                     OpenFrmSearch(Sender);
                 }
