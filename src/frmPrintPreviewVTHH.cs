@@ -220,7 +220,7 @@ namespace VTHH
             Excel.Workbook WBook = null;
             Excel._Worksheet worksheet = null;
             // Cells are written under en-US so that numbers and dates reach Excel in that format;
-            // the previous culture is restored only on success.
+            // the previous culture is restored afterwards.
             CultureInfo oldCI = System.Threading.Thread.CurrentThread.CurrentCulture;
             System.Threading.Thread.CurrentThread.CurrentCulture = new CultureInfo("en-US");
             try
@@ -342,6 +342,10 @@ namespace VTHH
                 // half-written copy is deleted.
                 CloseAppWhenErr(App, WBook, worksheet, sFileName);
             }
+            finally
+            {
+                System.Threading.Thread.CurrentThread.CurrentCulture = oldCI;
+            }
         }
         void ExportNHH(string sFileName, Hashtable htbContainAllNewValue)
         {
@@ -451,6 +455,10 @@ namespace VTHH
             catch (Exception)
             {
                 CloseAppWhenErr(App, WBook, worksheet, sFileName);
+            }
+            finally
+            {
+                System.Threading.Thread.CurrentThread.CurrentCulture = oldCI;
             }
         }
         /// <summary>
