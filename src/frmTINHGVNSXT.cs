@@ -159,10 +159,10 @@ namespace VTHH
                 // throw here.
                 if ((bool)row.Cells["CHON_VTU"].Value)
                 {
-                    // kq keeps only the result of the last ticked row, so an earlier failed insert
-                    // is hidden by a later success, and with no ticked rows SaveData returns false
-                    // and the costing is never run.
+                    // A failed insert abandons the whole save without committing, and with no
+                    // ticked rows SaveData returns false and the costing is never run.
                     kq = InsertHDON_NX(row);
+                    if (!kq) { connection.Close(); return false; }
                 }
                 else { dem++; }
             }
@@ -252,6 +252,10 @@ namespace VTHH
             if (disposing && (components != null))
             {
                 components.Dispose();
+            }
+            if (disposing && (conn != null))
+            {
+                conn.Dispose();
             }
             base.Dispose(disposing);
         }
