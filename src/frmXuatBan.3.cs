@@ -65,6 +65,9 @@ namespace VTHH {
                     // Import tax amount = goods amount × rate / 100, e.g. 2,000,000 × 10 / 100 =
                     // 200,000.
                     drow.Cells["TIENTHUENK"].Value = tinhtongCellReadOnly(TienHang * VatXNK / 100);
+                    TyLeTThuDB = ConvertIFS.ToDecimal(
+                        CUtil.removeSepaNumber(drow.Cells["THUETTDB"].Value.ToString()));
+                    drow.Cells["TIEN_TTTDB"].Value = tinhtongCellReadOnly((TienHang + TienHang * VatXNK / 100) * TyLeTThuDB / 100);
 
                     TinhThue(sender as IFS2008_DataGridView, e.RowIndex, e.ColumnIndex);
                     dgrChiTiet_TinhTienVonTienBan(sender, e);
