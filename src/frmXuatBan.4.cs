@@ -396,7 +396,7 @@ namespace VTHH
 
             if (pnlCTGS.Visible == true && txtSoCTGS.Text.Trim().Length > 0)
             {
-                DataRow[] rows = GetDM_CTGS().Select("SO_CTGS = '" + txtSoCTGS.Text + "'");
+                DataRow[] rows = GetDM_CTGS().Select("SO_CTGS = '" + txtSoCTGS.Text.Replace("'", "''") + "'");
                 if (rows.Length == 0)
                 {
                     alert.showDialog("Số CTGS chưa đúng.", alertStyle.warring);
