@@ -23,6 +23,8 @@ namespace VTHH
             // Every failure path below rolls back and closes this connection before returning
             // false; only a full run reaches Commit.
             connection = new NpgsqlConnection(frmParent.m_strCon);
+            try
+            {
             connection.Open();
             transaction = connection.BeginTransaction();
             // Ends any pending cell edit so the value being typed is part of what gets saved.
@@ -216,6 +218,15 @@ namespace VTHH
 
             }
             dgrChiTiet.Refresh();
+            }
+            catch
+            {
+                if (connection.State == ConnectionState.Open)
+                {
+                    try { transaction.Rollback(); } finally { connection.Close(); }
+                }
+                throw;
+            }
             return blnResult;
         }
         bool InsertCTU_NXHH()
