@@ -175,7 +175,7 @@ namespace VTHH
             AddDecimalValueToHashtable(htbTable, "TIEN_HANG", row.Cells["TIEN_HANG"].Value, 0);
             if (getDataIFS.IsExits("DM_THUE", "MA_THUE", row.Cells["MA_THUE"].Value))
                 UtilVTHH.AddValueToHashtable(htbTable, "MA_THUE", row.Cells["MA_THUE"].Value, null, NpgsqlDbType.Varchar);
-            htbTable.Add("THUE_XUAT", IFS.ConvertIFS.ToDecimal(row.Cells["THUE_XUAT"]));
+            htbTable.Add("THUE_XUAT", IFS.ConvertIFS.ToDecimal(row.Cells["THUE_XUAT"].Value));
             htbTable.Add("DSOCHUAVAT", IFS.ConvertIFS.ToDecimal(row.Cells["DSOCHUAVAT"].Value));
             AddDecimalValueToHashtable(htbTable, "TIEN_THUE", row.Cells["TIEN_THUE"].Value, 0);
             UtilVTHH.AddValueToHashtable(htbTable, "MASO_VAT", _MASO_VAT, "", NpgsqlDbType.Varchar);

@@ -139,6 +139,7 @@ namespace VTHH.Tests
                 Assert.Equal("K01|KH01|XB01|X", Sql("SELECT \"MA_KHO\"||'|'||\"MA_DTPN\"||'|'||\"MA_PTNX\"||'|'||\"NHAP_XUAT\" FROM \"CTU_NXHH\" WHERE \"SO_CTU\" = 'XB0001' AND \"MA_CTU\" = 'VT3'"));
                 Assert.Equal("VT01 2 2000 200;VT02 3 1350 0", Sql("SELECT string_agg(\"MA_VTU\"||' '||\"SO_LUONG1\"::int||' '||\"TIEN_BAN\"::int||' '||\"TIEN_THUE\"::int, ';' ORDER BY \"MA_VTU\") FROM \"HDON_NX\" h JOIN \"CTU_NXHH\" c ON c.\"PR_KEY\" = h.\"FR_KEY\" WHERE c.\"MA_CTU\" = 'VT3'"));
                 Assert.Equal("131/33311=200 131/5111=2000 131/5111=1350 5111/131=150", ButToan());
+                Assert.Equal(10m, Sql("SELECT MAX(\"THUE_XUAT\") FROM \"SLGOC\""));
                 Assert.Equal("XB0001", Sql("SELECT \"LAST_CTU\" FROM \"DM_SOCTU\" WHERE \"MA_CTU\" = 'VT3' AND \"NAM\" = 2026"));
                 Assert.Equal("XB0001", Tim<Control>(frm, "txtLAST_CTU").Text);
                 DataGridView left = Tim<DataGridView>(frm, "dgrLeft");
