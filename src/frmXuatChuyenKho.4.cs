@@ -194,7 +194,7 @@ namespace VTHH
                 txtNgayHT.Focus();
                 return false;
             }
-            if (pnlCTGS.Visible && txtSoCTGS.Text.Trim().Length > 0 && GetDM_CTGS().Select("SO_CTGS = '" + txtSoCTGS.Text + "'").Length == 0)
+            if (pnlCTGS.Visible && txtSoCTGS.Text.Trim().Length > 0 && GetDM_CTGS().Select("SO_CTGS = '" + txtSoCTGS.Text.Replace("'", "''") + "'").Length == 0)
             {
                 alert.showDialog("Số CTGS chưa đúng.", alertStyle.Warning);
                 txtSoCTGS.Focus();
@@ -492,8 +492,14 @@ namespace VTHH
             else
             {
                 // The header is inserted first, and its hashtable sets ctnxKey, which the
-                // cost-price step below relies on; its return value is not checked.
-                InsertCTU_NXHH();
+                // cost-price step below relies on; a failed insert rolls the voucher back.
+                result = InsertCTU_NXHH();
+                if (!result)
+                {
+                    transaction.Rollback();
+                    connection.Close();
+                    return result;
+                }
                 // The line keys are read before the loop; InsertHDON_NX and InsertSLGOC take their
                 // keys from these counters.
                 intKeyHDON_NX = getDataIFS.GetLastID("HDON_NX", "PR_KEY");
