@@ -380,10 +380,10 @@ namespace VTHH
             cbbKhoNhap.Text = rowCTU_NXHH["MA_KHO2"].ToString();
             try
             {
-                // An unparsable date is ignored and the field keeps its previous value.
+                // An empty or unparsable date clears the field.
                 txtNgayNhapXuat.Date_DatabaseType = DateTime.Parse(rowCTU_NXHH["NGAY_CTU"].ToString());
             }
-            catch { }
+            catch { txtNgayNhapXuat.Text = ""; }
             txtSoPhieuXuat.Text = rowCTU_NXHH["SO_CTU"].ToString();
             try
             {
@@ -488,7 +488,7 @@ namespace VTHH
             decimal TongTien = 0;
             foreach (DataGridViewRow row in dgr.Rows)
             {
-                if(row.Cells["MA_VTU"].Value == maVTU)
+                if(object.Equals(row.Cells["MA_VTU"].Value, maVTU))
                 {
                     try
                     {
@@ -510,7 +510,7 @@ namespace VTHH
             decimal TongTien = 0;
             foreach (DataGridViewRow row in dgr.Rows)
             {
-                if (row.Cells["MA_VTU"].Value == maVTU)
+                if (object.Equals(row.Cells["MA_VTU"].Value, maVTU))
                 {
                     // The flag only decides whether separators are stripped before conversion.
                     // Conversion failures count as zero either way.
