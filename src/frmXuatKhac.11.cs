@@ -227,9 +227,10 @@ namespace VTHH
                                 DataRow[] arrRow = _cboDM_THUE.dataTable.Select("MA_THUE = '" + objMA_THUE.ToString() + "'");
                                 if (arrRow.Length > 0)
                                     bolVAT_TTIEP = ConvertIFS.ToBoolean(arrRow[0]["VAT_TTIEP"].ToString());
-                                // This read runs even when no tax row matched, so the selected
-                                // MA_THUE must exist in _cboDM_THUE.dataTable.
-                                decThue = ConvertIFS.ToDecimal(arrRow[0]["THUE_XUAT"].ToString());
+                                // This read is skipped when no tax row matched, leaving the rate
+                                // at 0.
+                                if (arrRow.Length > 0)
+                                    decThue = ConvertIFS.ToDecimal(arrRow[0]["THUE_XUAT"].ToString());
                                 decSl = ConvertIFS.ToDecimal(CUtil.removeSepaNumber(dgr.Cells["SO_LUONG"].Value.ToString()));
                                 decDonGia = ConvertIFS.ToDecimal(CUtil.removeSepaNumber(dgr.Cells["DON_GIA1"].Value.ToString()));
                                 decThanhTien = decSl * decDonGia;
