@@ -147,8 +147,14 @@ namespace VTHH
 			else
 			{
 				// This call also sets CtnxId and ctuNxhhHashtable, which the cost-price step and
-				// the new list row below depend on; its return value is not checked.
-				InsertCTU_NXHH();
+				// the new list row below depend on.
+				returnValue = InsertCTU_NXHH();
+				if (returnValue == false)
+				{
+					transaction.Rollback();
+					connection.Close();
+					return returnValue;
+				}
 
 				intKeyHDON_NX = getDataIFS.GetLastID("HDON_NX", "PR_KEY");
 				intKeySLGOC = getDataIFS.GetLastID("SLGOC", "PR_KEY");
