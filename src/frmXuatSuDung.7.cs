@@ -272,8 +272,8 @@ namespace VTHH
         #region SLGOC
         /// <summary>
         /// Books one SLGOC posting row per account pair that has both accounts and a non-zero
-        /// amount. It returns the result of the last insert it attempted, or true if none was
-        /// attempted.
+        /// amount. It returns false if any insert it attempted failed, otherwise true, including
+        /// when none was attempted.
         /// </summary>
         private bool InsertSLGOC(DataGridViewRow row)
         {
@@ -311,7 +311,7 @@ namespace VTHH
                 // both account cells are non-empty. A pair with one side blank is silently
                 // skipped.
                 if (sotien != 0 && row.Cells[acckeys[i]].Value.ToString().Length > 0 && row.Cells[acckeys[i + 1]].Value.ToString().Length > 0)
-                    result = m_updateData.Insert(tableName, GetHtbSLGOC(row, acckeys[i], acckeys[i + 1]), connection, ref transaction);
+                    result = m_updateData.Insert(tableName, GetHtbSLGOC(row, acckeys[i], acckeys[i + 1]), connection, ref transaction) && result;
             }
             // Under costing method 5, one more posting is booked on the TVON account pair, using
             // GIA_VON as its amount. It is added after any TIEN_VON posting that the loop already
@@ -328,7 +328,7 @@ namespace VTHH
                     // TIEN_VON 500 and GIA_VON 480 give two TVON rows, one for 500 and one for
                     // 480.
                     htbTemp["SO_TIEN"] = sotien;
-                    result = m_updateData.Insert(tableName, htbTemp, connection, ref transaction);
+                    result = m_updateData.Insert(tableName, htbTemp, connection, ref transaction) && result;
                 }
             }
             return result;
