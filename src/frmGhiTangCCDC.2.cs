@@ -324,13 +324,13 @@ namespace VTHH
             {
                 // Npgsql reports the PostgreSQL overflow error 22003 in this exact message text,
                 // so a numeric value too large for its column gets a friendly prompt to re-enter
-                // it. The early return skips the connection cleanup below.
+                // it.
                 if (ex.Message == "ERROR: 22003: numeric field overflow")
                 {
                     alert.showDialog("Số quá lớn. Làm ơn nhập lại.", alertStyle.Error);
-                    return;
                 }
-                ExceptionHandler.Process(ex);
+                else
+                    ExceptionHandler.Process(ex);
             }
             // SaveData is expected to commit and close the connection itself on success, so only a
             // failed save that leaves the connection open is closed and disposed here.

@@ -360,7 +360,6 @@ namespace VTHH
                 if (ex.Message == "ERROR: 22003: numeric field overflow")
                 {
                     alert.showDialog("Số quá lớn. Làm ơn nhập lại.", alertStyle.Error);
-                    return;
                 }
                 else
                     ExceptionHandler.Process(ex);

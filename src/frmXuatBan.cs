@@ -426,7 +426,6 @@ namespace VTHH
 				if (ex.Message == "ERROR: 22003: numeric field overflow")
 				{
 					alert.showDialog("Số quá lớn. Làm ơn nhập lại.", alertStyle.alertStyle_Error);
-					return;
 				}
 				else
 					ExceptionHandler.Process(ex);

@@ -301,9 +301,9 @@ namespace VTHH
                 if (ex.Message == "ERROR: 22003: numeric field overflow")
                 {
                     IFS2008_Controls.alert.showDialog("Số quá lớn. Làm ơn nhập lại.", alertStyle.alert);
-                    return;
                 }
-                IFS.ExceptionHandler.Process(ex);
+                else
+                    IFS.ExceptionHandler.Process(ex);
             }
 
             // When the save fails, the connection left open by SaveData is closed, and the

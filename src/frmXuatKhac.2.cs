@@ -399,9 +399,9 @@ namespace VTHH
                 if (ex.Message == "ERROR: 22003: numeric field overflow")
                 {
                     alert.showDialog("Số quá lớn. Làm ơn nhập lại.", alertStyle.Warning);
-                    return;
                 }
-                ExceptionHandler.Process(ex);
+                else
+                    ExceptionHandler.Process(ex);
 
             }
             // Connection and transaction are released here only when the save did not succeed and

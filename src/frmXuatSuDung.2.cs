@@ -420,9 +420,9 @@ namespace VTHH
                 if (ex.Message == "ERROR: 22003: numeric field overflow")
                 {
                     alert.showDialog("Số quá lớn. Làm ơn nhập lại.", alertStyle.Error);
-                    return;
                 }
-                ExceptionHandler.Process(ex);
+                else
+                    ExceptionHandler.Process(ex);
             }
 
             // On failure, the connection that is still open is closed and disposed along with its
