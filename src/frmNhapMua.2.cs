@@ -21,6 +21,8 @@ namespace VTHH
 {
     public partial class frmNhapMua : frmCNCT_VTHH_Parent
     {
+        private List<object> _deletedPR_KEYs = new List<object>();
+
         #region "MAKER Event"
 
         #region ToolBar
@@ -131,6 +133,7 @@ namespace VTHH
             dgrLeft.Enabled = false;
             btnGoTo.Enabled = false;
             isUpdate = true;
+            _deletedPR_KEYs.Clear();
             toolbar_click(ToolbarClick.Edit);
             ControlReadOnly(false);
             // Keeps the voucher number from before editing so that a changed number can be
@@ -269,6 +272,7 @@ namespace VTHH
 
         private void toolbar_tbbtnCancel_Click(object sender, EventArgs e)
         {
+            _deletedPR_KEYs.Clear();
             dgrChiTiet.EndEdit();
             dgrLeft.Enabled = true;
             btnGoTo.Enabled = true;
@@ -368,6 +372,13 @@ namespace VTHH
                 success = SaveData();
                 if (success)
                 {
+                    // Stored lines removed while editing are deleted once the voucher is saved.
+                    foreach (object key in _deletedPR_KEYs)
+                    {
+                        m_updateData.Delete("HDON_NX", " \"PR_KEY\"=" + ConvertIFS.ToInt32(CUtil.removeSepaNumber(key.ToString())) + " ");
+                        m_updateData.Delete("SLGOC", " \"HDNX_ID\"=" + ConvertIFS.ToInt32(CUtil.removeSepaNumber(key.ToString())) + " ");
+                    }
+                    _deletedPR_KEYs.Clear();
                     dgrLeft.Enabled = true;
                     btnGoTo.Enabled = true;
                     //Default
@@ -487,13 +498,12 @@ namespace VTHH
 
                 row = dgrChiTiet.CurrentCell.RowIndex;
                 col = dgrChiTiet.CurrentCell.ColumnIndex;    
-                // A line that was already saved is removed from HDON_NX and SLGOC right away,
-                // outside any transaction, so Cancel does not bring it back. A line that was never
-                // saved only leaves the grid.
+                // A line that was already saved is removed from HDON_NX and SLGOC once the edited
+                // voucher is saved, so Cancel brings it back. A line that was never saved only
+                // leaves the grid.
                 if (getDataIFS.IsExitsPR_KEY("HDON_NX", "PR_KEY", dgrChiTiet.Rows[row].Cells["PR_KEY"].Value))
                 {
-                    m_updateData.Delete("HDON_NX", " \"PR_KEY\"=" + ConvertIFS.ToInt32(CUtil.removeSepaNumber(dgrChiTiet.Rows[row].Cells["PR_KEY"].Value.ToString())) + " ");
-                    m_updateData.Delete("SLGOC", " \"HDNX_ID\"=" + ConvertIFS.ToInt32(CUtil.removeSepaNumber(dgrChiTiet.Rows[row].Cells["PR_KEY"].Value.ToString())) + " ");
+                    if (isUpdate) _deletedPR_KEYs.Add(dgrChiTiet.Rows[row].Cells["PR_KEY"].Value);
 
                 }	
                 dgrChiTiet.Rows.RemoveAt(dgrChiTiet.CurrentCell.RowIndex);
@@ -508,8 +518,7 @@ namespace VTHH
                 col = dgrChiTiet.CurrentCell.ColumnIndex;
                 if (getDataIFS.IsExitsPR_KEY("HDON_NX", "PR_KEY", dgrChiTiet.Rows[row].Cells["PR_KEY"].Value))
                 {
-                    m_updateData.Delete("HDON_NX", " \"PR_KEY\"=" + ConvertIFS.ToInt32(CUtil.removeSepaNumber(dgrChiTiet.Rows[row].Cells["PR_KEY"].Value.ToString())) + " ");
-                    m_updateData.Delete("SLGOC", " \"HDNX_ID\"=" + ConvertIFS.ToInt32(CUtil.removeSepaNumber(dgrChiTiet.Rows[row].Cells["PR_KEY"].Value.ToString())) + " ");
+                    if (isUpdate) _deletedPR_KEYs.Add(dgrChiTiet.Rows[row].Cells["PR_KEY"].Value);
 
                 }	
                 dgrChiTiet.Rows.RemoveAt(dgrChiTiet.CurrentCell.RowIndex);
@@ -523,8 +532,7 @@ namespace VTHH
                 col = dgrChiTiet.CurrentCell.ColumnIndex;
                 if (getDataIFS.IsExitsPR_KEY("HDON_NX", "PR_KEY", dgrChiTiet.Rows[row].Cells["PR_KEY"].Value))
                 {
-                    m_updateData.Delete("HDON_NX", " \"PR_KEY\"=" + ConvertIFS.ToInt32(CUtil.removeSepaNumber(dgrChiTiet.Rows[row].Cells["PR_KEY"].Value.ToString())) + " ");
-                    m_updateData.Delete("SLGOC", " \"HDNX_ID\"=" + ConvertIFS.ToInt32(CUtil.removeSepaNumber(dgrChiTiet.Rows[row].Cells["PR_KEY"].Value.ToString())) + " ");
+                    if (isUpdate) _deletedPR_KEYs.Add(dgrChiTiet.Rows[row].Cells["PR_KEY"].Value);
 
                 }	
                 dgrChiTiet.Rows.RemoveAt(dgrChiTiet.CurrentCell.RowIndex);
@@ -535,8 +543,7 @@ namespace VTHH
             {
                 if (getDataIFS.IsExitsPR_KEY("HDON_NX", "PR_KEY", dgrChiTiet.CurrentRow.Cells["PR_KEY"].Value))
                 {
-                    m_updateData.Delete("HDON_NX", " \"PR_KEY\"=" + ConvertIFS.ToInt32(CUtil.removeSepaNumber(dgrChiTiet.CurrentRow.Cells["PR_KEY"].Value.ToString())) + " ");
-                    m_updateData.Delete("SLGOC", " \"HDNX_ID\"=" + ConvertIFS.ToInt32(CUtil.removeSepaNumber(dgrChiTiet.CurrentRow.Cells["PR_KEY"].Value.ToString())) + " ");
+                    if (isUpdate) _deletedPR_KEYs.Add(dgrChiTiet.CurrentRow.Cells["PR_KEY"].Value);
 
                 }
                 dgrChiTiet.Rows.Remove(dgrChiTiet.CurrentRow);

@@ -19,6 +19,8 @@ namespace VTHH
 {
 	public partial class frmXuatBan : frmCNCT_VTHH_Parent
 	{
+		private List<object> _deletedPR_KEYs = new List<object>();
+
 		/// <summary>
 		/// Sets toolbar buttons for the given mode and records it in action. Delete changes neither
 		/// the buttons nor action; any other value not listed (Default included) returns the form
@@ -144,6 +146,7 @@ namespace VTHH
 			dgrLeft.Enabled = false;
 			btnGoTo.Enabled = false;
 			isUpdate = true;
+			_deletedPR_KEYs.Clear();
 			toolbar_click(ToolbarClick.Edit);
 			ControlReadOnly(false);
 			// Keeps the voucher number as it was before editing, so save can tell whether the
@@ -272,6 +275,7 @@ namespace VTHH
 		}
 		private void toolbar_tbbtnCancel_Click(object sender, EventArgs e)
 		{
+			_deletedPR_KEYs.Clear();
 			dgrChiTiet.EndEdit();
 			dgrLeft.Enabled = true;
 			btnGoTo.Enabled = true;
@@ -391,6 +395,13 @@ namespace VTHH
 				bRunTransaction = SaveData();
 				if (bRunTransaction)//SaveData thành công
 				{
+					// Stored lines removed while editing are deleted once the voucher is saved.
+					foreach (object key in _deletedPR_KEYs)
+					{
+						m_updateData.Delete("HDON_NX", " \"PR_KEY\"=" + ConvertIFS.ToInt32(CUtil.removeSepaNumber(key.ToString())) + " ");
+						m_updateData.Delete("SLGOC", " \"HDNX_ID\"=" + ConvertIFS.ToInt32(CUtil.removeSepaNumber(key.ToString())) + " ");
+					}
+					_deletedPR_KEYs.Clear();
 					dgrLeft.Enabled = true;
 					btnGoTo.Enabled = true;
 					toolbar_click(ToolbarClick.Default);
@@ -483,12 +494,11 @@ namespace VTHH
 			{
 				row = dgrChiTiet.CurrentCell.RowIndex;
 				col = dgrChiTiet.CurrentCell.ColumnIndex;
-				// Lines that were already saved are deleted from the database at once, outside any
-				// transaction and before the voucher is saved. Cancel does not bring them back.
+				// Lines that were already saved are deleted from the database once the edited
+				// voucher is saved. Cancel brings them back.
 				if (getDataIFS.IsExitsPR_KEY("HDON_NX", "PR_KEY", dgrChiTiet.Rows[row].Cells["PR_KEY"].Value))
 				{
-					m_updateData.Delete("HDON_NX", " \"PR_KEY\"=" + IFS.ConvertIFS.ToInt32(CUtil.removeSepaNumber(dgrChiTiet.Rows[row].Cells["PR_KEY"].Value.ToString())) + " ");
-					m_updateData.Delete("SLGOC", " \"HDNX_ID\"=" + IFS.ConvertIFS.ToInt32(CUtil.removeSepaNumber(dgrChiTiet.Rows[row].Cells["PR_KEY"].Value.ToString())) + " ");
+					if (isUpdate) _deletedPR_KEYs.Add(dgrChiTiet.Rows[row].Cells["PR_KEY"].Value);
 				}
 				dgrChiTiet.Rows.RemoveAt(row);
 				dgrChiTiet.CurrentCell = null;
@@ -500,8 +510,7 @@ namespace VTHH
 				col = dgrChiTiet.CurrentCell.ColumnIndex;
 				if (getDataIFS.IsExitsPR_KEY("HDON_NX", "PR_KEY", dgrChiTiet.Rows[row].Cells["PR_KEY"].Value))
 				{
-					m_updateData.Delete("HDON_NX", " \"PR_KEY\"=" + IFS.ConvertIFS.ToInt32(CUtil.removeSepaNumber(dgrChiTiet.Rows[row].Cells["PR_KEY"].Value.ToString())) + " ");
-					m_updateData.Delete("SLGOC", " \"HDNX_ID\"=" + IFS.ConvertIFS.ToInt32(CUtil.removeSepaNumber(dgrChiTiet.Rows[row].Cells["PR_KEY"].Value.ToString())) + " ");
+					if (isUpdate) _deletedPR_KEYs.Add(dgrChiTiet.Rows[row].Cells["PR_KEY"].Value);
 				}
 				dgrChiTiet.Rows.RemoveAt(row);
 				dgrChiTiet.CurrentCell = null;
@@ -514,8 +523,7 @@ namespace VTHH
 				col = dgrChiTiet.CurrentCell.ColumnIndex;
 				if (getDataIFS.IsExitsPR_KEY("HDON_NX", "PR_KEY", dgrChiTiet.Rows[row].Cells["PR_KEY"].Value))
 				{
-					m_updateData.Delete("HDON_NX", " \"PR_KEY\"=" + IFS.ConvertIFS.ToInt32(CUtil.removeSepaNumber(dgrChiTiet.Rows[row].Cells["PR_KEY"].Value.ToString())) + " ");
-					m_updateData.Delete("SLGOC", " \"HDNX_ID\"=" + IFS.ConvertIFS.ToInt32(CUtil.removeSepaNumber(dgrChiTiet.Rows[row].Cells["PR_KEY"].Value.ToString())) + " ");
+					if (isUpdate) _deletedPR_KEYs.Add(dgrChiTiet.Rows[row].Cells["PR_KEY"].Value);
 				}
 				dgrChiTiet.Rows.RemoveAt(row);
 				dgrChiTiet.CurrentCell = null;
@@ -525,8 +533,7 @@ namespace VTHH
 			{
 				if (getDataIFS.IsExitsPR_KEY("HDON_NX", "PR_KEY", dgrChiTiet.CurrentRow.Cells["PR_KEY"].Value))
 				{
-					m_updateData.Delete("HDON_NX", " \"PR_KEY\"=" + IFS.ConvertIFS.ToInt32(CUtil.removeSepaNumber(dgrChiTiet.CurrentRow.Cells["PR_KEY"].Value.ToString())) + " ");//Xóa trong database
-					m_updateData.Delete("SLGOC", " \"HDNX_ID\"=" + IFS.ConvertIFS.ToInt32(CUtil.removeSepaNumber(dgrChiTiet.CurrentRow.Cells["PR_KEY"].Value.ToString())) + " ");//Xóa trong database
+					if (isUpdate) _deletedPR_KEYs.Add(dgrChiTiet.CurrentRow.Cells["PR_KEY"].Value);
 				}
 				dgrChiTiet.Rows.Remove(dgrChiTiet.CurrentRow);//Xóa trên lưới
 			}

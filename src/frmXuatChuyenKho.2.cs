@@ -16,6 +16,8 @@ namespace VTHH
 {
     public partial class frmXuatChuyenKho : frmCNCT_VTHH_Parent
     {
+        private List<object> _deletedPR_KEYs = new List<object>();
+
         #region Toolbar Click
         private void toolbar_tbbtnDel_Click(object sender, EventArgs e)
         {
@@ -142,6 +144,7 @@ namespace VTHH
 
         private void toolbar_tbbtnCancel_Click(object sender, EventArgs e)
         {
+            _deletedPR_KEYs.Clear();
             dgrChiTiet.EndEdit();
             dgrLeft.Enabled = true;
             btnGoTo.Enabled = true;
@@ -252,6 +255,13 @@ namespace VTHH
                 flag = SaveData();
                 if (flag)
                 {
+                    // Stored lines removed while editing are deleted once the voucher is saved.
+                    foreach (object key in _deletedPR_KEYs)
+                    {
+                        m_updateData.Delete("HDON_NX", " \"PR_KEY\"=" + ConvertIFS.ToInt32(CUtil.removeSepaNumber(key.ToString())) + " ");
+                        m_updateData.Delete("SLGOC", " \"HDNX_ID\"=" + ConvertIFS.ToInt32(CUtil.removeSepaNumber(key.ToString())) + " ");
+                    }
+                    _deletedPR_KEYs.Clear();
                     dgrLeft.Enabled = true;
                     btnGoTo.Enabled = true;
                     toolbar_click(ToolbarClick.Default);
@@ -359,14 +369,12 @@ namespace VTHH
             {
                 rowIndex = this.dgrChiTiet.CurrentCell.RowIndex;
                 columnIndex = this.dgrChiTiet.CurrentCell.ColumnIndex;
-                // Lines that were already saved are deleted from the database at once, outside any
-                // transaction, together with their SLGOC rows. Unsaved lines are only removed from
+                // Lines that were already saved are deleted from the database, together with their
+                // SLGOC rows, once the edited voucher is saved. Unsaved lines are only removed from
                 // the grid.
                 if (this.getDataIFS.IsExitsPR_KEY("HDON_NX", "PR_KEY", this.dgrChiTiet.Rows[rowIndex].Cells["PR_KEY"].Value))
                 {
-                    this.m_updateData.Delete("HDON_NX", " \"PR_KEY\"=" + IFS.ConvertIFS.ToInt32(CUtil.removeSepaNumber(this.dgrChiTiet.Rows[rowIndex].Cells["PR_KEY"].Value.ToString())) + " ");
-
-                    this.m_updateData.Delete("SLGOC", " \"HDNX_ID\"=" + IFS.ConvertIFS.ToInt32(CUtil.removeSepaNumber(this.dgrChiTiet.Rows[rowIndex].Cells["PR_KEY"].Value.ToString())) + " ");
+                    if (isUpdate) _deletedPR_KEYs.Add(this.dgrChiTiet.Rows[rowIndex].Cells["PR_KEY"].Value);
                 }
 
                 this.dgrChiTiet.Rows.RemoveAt(rowIndex);
@@ -379,8 +387,7 @@ namespace VTHH
                 columnIndex = this.dgrChiTiet.CurrentCell.ColumnIndex;
                 if (this.getDataIFS.IsExitsPR_KEY("HDON_NX", "PR_KEY", this.dgrChiTiet.Rows[rowIndex].Cells["PR_KEY"].Value))
                 {
-                    this.m_updateData.Delete("HDON_NX", " \"PR_KEY\"=" + IFS.ConvertIFS.ToInt32(CUtil.removeSepaNumber(this.dgrChiTiet.Rows[rowIndex].Cells["PR_KEY"].Value.ToString())) + " ");
-                    this.m_updateData.Delete("SLGOC", " \"HDNX_ID\"=" + IFS.ConvertIFS.ToInt32(CUtil.removeSepaNumber(this.dgrChiTiet.Rows[rowIndex].Cells["PR_KEY"].Value.ToString())) + " ");
+                    if (isUpdate) _deletedPR_KEYs.Add(this.dgrChiTiet.Rows[rowIndex].Cells["PR_KEY"].Value);
                 }
                 this.dgrChiTiet.Rows.RemoveAt(rowIndex);
                 this.dgrChiTiet.CurrentCell = null;
@@ -392,8 +399,7 @@ namespace VTHH
                 columnIndex = this.dgrChiTiet.CurrentCell.ColumnIndex;
                 if (this.getDataIFS.IsExitsPR_KEY("HDON_NX", "PR_KEY", this.dgrChiTiet.Rows[rowIndex].Cells["PR_KEY"].Value))
                 {
-                    this.m_updateData.Delete("HDON_NX", " \"PR_KEY\"=" + IFS.ConvertIFS.ToInt32(CUtil.removeSepaNumber(this.dgrChiTiet.Rows[rowIndex].Cells["PR_KEY"].Value.ToString())) + " ");
-                    this.m_updateData.Delete("SLGOC", " \"HDNX_ID\"=" + IFS.ConvertIFS.ToInt32(CUtil.removeSepaNumber(this.dgrChiTiet.Rows[rowIndex].Cells["PR_KEY"].Value.ToString())) + " ");
+                    if (isUpdate) _deletedPR_KEYs.Add(this.dgrChiTiet.Rows[rowIndex].Cells["PR_KEY"].Value);
                 }
                 this.dgrChiTiet.Rows.RemoveAt(rowIndex);
                 this.dgrChiTiet.CurrentCell = null;
@@ -403,8 +409,7 @@ namespace VTHH
             {
                 if (this.getDataIFS.IsExitsPR_KEY("HDON_NX", "PR_KEY", this.dgrChiTiet.CurrentRow.Cells["PR_KEY"].Value))
                 {
-                    this.m_updateData.Delete("HDON_NX", " \"PR_KEY\"=" + IFS.ConvertIFS.ToInt32(CUtil.removeSepaNumber(this.dgrChiTiet.CurrentRow.Cells["PR_KEY"].Value.ToString())) + " ");
-                    this.m_updateData.Delete("SLGOC", " \"HDNX_ID\"=" + IFS.ConvertIFS.ToInt32(CUtil.removeSepaNumber(this.dgrChiTiet.CurrentRow.Cells["PR_KEY"].Value.ToString())) + " ");
+                    if (isUpdate) _deletedPR_KEYs.Add(this.dgrChiTiet.CurrentRow.Cells["PR_KEY"].Value);
                 }
                 this.dgrChiTiet.Rows.Remove(this.dgrChiTiet.CurrentRow);
             }

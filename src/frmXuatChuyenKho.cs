@@ -738,6 +738,7 @@ namespace VTHH
                 this.dgrLeft.Enabled = false;
                 this.btnGoTo.Enabled = false;
                 isUpdate = true;
+                _deletedPR_KEYs.Clear();
                 toolbar_click(ToolbarClick.Edit);
                 ControlReadOnly(false);
                 // Remembers the voucher number being edited before any field can be changed.

@@ -12,6 +12,8 @@ namespace VTHH
 {
 	public partial class frmXuatKhac : frmCNCT_VTHH_Parent
 	{
+		private List<object> _deletedPR_KEYs = new List<object>();
+
         #region Join Events
 
         private void toolbar_click(ToolbarClick e)
@@ -136,6 +138,7 @@ namespace VTHH
             dgrLeft.Enabled = false;
             btnGoTo.Enabled = false;
             isUpdate = true;
+            _deletedPR_KEYs.Clear();
             toolbar_click(ToolbarClick.Edit);
             ControlReadOnly(false);
             // Keeps the number the voucher had before editing, so the save can tell whether the
@@ -248,6 +251,7 @@ namespace VTHH
 
         private void toolbar_tbbtnCancel_Click(object sender, EventArgs e)
         {
+        	_deletedPR_KEYs.Clear();
             dgrChiTiet.EndEdit();
             dgrLeft.Enabled = true;
             btnGoTo.Enabled = true;
@@ -362,6 +366,13 @@ namespace VTHH
                 b = SaveData();
                 if (b)
                 {
+                	// Stored lines removed while editing are deleted once the voucher is saved.
+                	foreach (object key in _deletedPR_KEYs)
+                	{
+                		m_updateData.Delete("HDON_NX", " \"PR_KEY\"=" + ConvertIFS.ToInt32(CUtil.removeSepaNumber(key.ToString())) + " ");
+                		m_updateData.Delete("SLGOC", " \"HDNX_ID\"=" + ConvertIFS.ToInt32(CUtil.removeSepaNumber(key.ToString())) + " ");
+                	}
+                	_deletedPR_KEYs.Clear();
                     dgrLeft.Enabled = true;
                     btnGoTo.Enabled = true;
                     toolbar_click(ToolbarClick.Default);
@@ -461,13 +472,11 @@ namespace VTHH
                 nArrow = dgrChiTiet.CurrentCell.RowIndex;
                 nColIndex = dgrChiTiet.CurrentCell.ColumnIndex;
 
-                // A line already stored in HDON_NX is deleted from the database right away,
-                // together with its SLGOC rows, which are keyed by HDNX_ID. This does not wait for
-                // Save.
+                // A line already stored in HDON_NX is deleted from the database, together with its
+                // SLGOC rows, which are keyed by HDNX_ID, once the edited voucher is saved.
                 if (getDataIFS.IsExitsPR_KEY("HDON_NX", "PR_KEY", dgrChiTiet.Rows[nArrow].Cells["PR_KEY"].Value))
                 {
-                    m_updateData.Delete("HDON_NX", " \"PR_KEY\"=" + IFS.ConvertIFS.ToInt32(IFS2008_Controls.CUtil.removeSepaNumber(dgrChiTiet.Rows[nArrow].Cells["PR_KEY"].Value.ToString())) + " ");
-                    m_updateData.Delete("SLGOC", " \"HDNX_ID\"=" + IFS.ConvertIFS.ToInt32(IFS2008_Controls.CUtil.removeSepaNumber(dgrChiTiet.Rows[nArrow].Cells["PR_KEY"].Value.ToString())) + " ");
+                    if (isUpdate) _deletedPR_KEYs.Add(dgrChiTiet.Rows[nArrow].Cells["PR_KEY"].Value);
                 }
 
                 dgrChiTiet.Rows.RemoveAt(nArrow);
@@ -485,8 +494,7 @@ namespace VTHH
 
                 if (getDataIFS.IsExitsPR_KEY("HDON_NX", "PR_KEY", dgrChiTiet.Rows[nArrow].Cells["PR_KEY"].Value))
                 {
-                    m_updateData.Delete("HDON_NX", " \"PR_KEY\"=" + IFS.ConvertIFS.ToInt32(IFS2008_Controls.CUtil.removeSepaNumber(dgrChiTiet.Rows[nArrow].Cells["PR_KEY"].Value.ToString())) + " ");
-                    m_updateData.Delete("SLGOC", " \"HDNX_ID\"=" + IFS.ConvertIFS.ToInt32(IFS2008_Controls.CUtil.removeSepaNumber(dgrChiTiet.Rows[nArrow].Cells["PR_KEY"].Value.ToString())) + " ");
+                    if (isUpdate) _deletedPR_KEYs.Add(dgrChiTiet.Rows[nArrow].Cells["PR_KEY"].Value);
                 }
 
                 dgrChiTiet.Rows.RemoveAt(nArrow);
@@ -505,8 +513,7 @@ namespace VTHH
 
                 if (getDataIFS.IsExitsPR_KEY("HDON_NX", "PR_KEY", dgrChiTiet.Rows[nArrow].Cells["PR_KEY"].Value))
                 {
-                    m_updateData.Delete("HDON_NX", " \"PR_KEY\"=" + IFS.ConvertIFS.ToInt32(IFS2008_Controls.CUtil.removeSepaNumber(dgrChiTiet.Rows[nArrow].Cells["PR_KEY"].Value.ToString())) + " ");
-                    m_updateData.Delete("SLGOC", " \"HDNX_ID\"=" + IFS.ConvertIFS.ToInt32(IFS2008_Controls.CUtil.removeSepaNumber(dgrChiTiet.Rows[nArrow].Cells["PR_KEY"].Value.ToString())) + " ");
+                    if (isUpdate) _deletedPR_KEYs.Add(dgrChiTiet.Rows[nArrow].Cells["PR_KEY"].Value);
                 }
 
                 dgrChiTiet.Rows.RemoveAt(nArrow);
@@ -524,8 +531,7 @@ namespace VTHH
                 // current row.
                 if (getDataIFS.IsExitsPR_KEY("HDON_NX", "PR_KEY", dgrChiTiet.CurrentRow.Cells["PR_KEY"].Value))
                 {
-                    m_updateData.Delete("HDON_NX", " \"PR_KEY\"=" + IFS.ConvertIFS.ToInt32(IFS2008_Controls.CUtil.removeSepaNumber(dgrChiTiet.CurrentRow.Cells["PR_KEY"].Value.ToString())) + " ");
-                    m_updateData.Delete("SLGOC", " \"HDNX_ID\"=" + IFS.ConvertIFS.ToInt32(IFS2008_Controls.CUtil.removeSepaNumber(dgrChiTiet.CurrentRow.Cells["PR_KEY"].Value.ToString())) + " ");
+                    if (isUpdate) _deletedPR_KEYs.Add(dgrChiTiet.CurrentRow.Cells["PR_KEY"].Value);
                 }
 
                 dgrChiTiet.Rows.Remove(dgrChiTiet.CurrentRow);

@@ -15,6 +15,8 @@ namespace VTHH
 {
     public partial class frmXuatSuDung : frmCNCT_VTHH_Parent
     {
+        private List<object> _deletedPR_KEYs = new List<object>();
+
         #region Method
 
         private void toolbar_click(ToolbarClick e)
@@ -128,6 +130,8 @@ namespace VTHH
             btnGoTo.Enabled = false;
 
             isUpdate = true;
+
+            _deletedPR_KEYs.Clear();
 
             toolbar_click(ToolbarClick.Edit);
             ControlReadOnly(false);
@@ -258,6 +262,7 @@ namespace VTHH
 
         private void toolbar_tbbtnCancel_Click(object sender, EventArgs e)
         {
+            _deletedPR_KEYs.Clear();
             dgrChiTiet.EndEdit();
 
             dgrLeft.Enabled = true;
@@ -385,6 +390,13 @@ namespace VTHH
 
                 if (status == true)
                 {
+                    // Stored lines removed while editing are deleted once the voucher is saved.
+                    foreach (object key in _deletedPR_KEYs)
+                    {
+                        m_updateData.Delete("HDON_NX", " \"PR_KEY\"=" + ConvertIFS.ToInt32(CUtil.removeSepaNumber(key.ToString())) + " ");
+                        m_updateData.Delete("SLGOC", " \"HDNX_ID\"=" + ConvertIFS.ToInt32(CUtil.removeSepaNumber(key.ToString())) + " ");
+                    }
+                    _deletedPR_KEYs.Clear();
                     dgrLeft.Enabled = true;
                     btnGoTo.Enabled = true;
 
@@ -485,15 +497,12 @@ namespace VTHH
                 rowIndex = dgrChiTiet.CurrentCell.RowIndex;
                 colIndex = dgrChiTiet.CurrentCell.ColumnIndex;
 
-                // Lines that are already in the database are deleted at once, outside any
-                // transaction, along with their SLGOC rows, which are keyed by the line's PR_KEY.
-                // Rows that were never saved are only removed from the grid.
+                // Lines that are already in the database are deleted, along with their SLGOC rows,
+                // which are keyed by the line's PR_KEY, once the edited voucher is saved. Rows that
+                // were never saved are only removed from the grid.
                 if (getDataIFS.IsExitsPR_KEY("HDON_NX", "PR_KEY", dgrChiTiet.Rows[rowIndex].Cells["PR_KEY"].Value) == true)
                 {
-                    m_updateData.Delete("HDON_NX", " \"PR_KEY\"="
-                        + ConvertIFS.ToInt32(CUtil.removeSepaNumber(dgrChiTiet.Rows[rowIndex].Cells["PR_KEY"].Value.ToString())) + " ");
-                    m_updateData.Delete("SLGOC", " \"HDNX_ID\"="
-                        + ConvertIFS.ToInt32(CUtil.removeSepaNumber(dgrChiTiet.Rows[rowIndex].Cells["PR_KEY"].Value.ToString())) + " ");
+                    if (isUpdate) _deletedPR_KEYs.Add(dgrChiTiet.Rows[rowIndex].Cells["PR_KEY"].Value);
                 }
                 dgrChiTiet.Rows.RemoveAt(rowIndex);
                 // CurrentCell is cleared first, so the assignment that follows counts as a real
@@ -509,10 +518,7 @@ namespace VTHH
 
                 if (getDataIFS.IsExitsPR_KEY("HDON_NX", "PR_KEY", dgrChiTiet.Rows[rowIndex].Cells["PR_KEY"].Value) == true)
                 {
-                    m_updateData.Delete("HDON_NX", " \"PR_KEY\"="
-                        + ConvertIFS.ToInt32(CUtil.removeSepaNumber(dgrChiTiet.Rows[rowIndex].Cells["PR_KEY"].Value.ToString())) + " ");
-                    m_updateData.Delete("SLGOC", " \"HDNX_ID\"="
-                        + ConvertIFS.ToInt32(CUtil.removeSepaNumber(dgrChiTiet.Rows[rowIndex].Cells["PR_KEY"].Value.ToString())) + " ");
+                    if (isUpdate) _deletedPR_KEYs.Add(dgrChiTiet.Rows[rowIndex].Cells["PR_KEY"].Value);
                 }
                 dgrChiTiet.Rows.RemoveAt(rowIndex);
                 dgrChiTiet.CurrentCell = null;
@@ -525,11 +531,7 @@ namespace VTHH
 
                 if (getDataIFS.IsExitsPR_KEY("HDON_NX", "PR_KEY", dgrChiTiet.Rows[rowIndex].Cells["PR_KEY"].Value) == true)
                 {
-                    m_updateData.Delete("HDON_NX", " \"PR_KEY\"="
-                        + ConvertIFS.ToInt32(CUtil.removeSepaNumber(dgrChiTiet.Rows[rowIndex].Cells["PR_KEY"].Value.ToString())) + " ");
-
-                    m_updateData.Delete("SLGOC", " \"HDNX_ID\"="
-                        + ConvertIFS.ToInt32(CUtil.removeSepaNumber(dgrChiTiet.Rows[rowIndex].Cells["PR_KEY"].Value.ToString())) + " ");
+                    if (isUpdate) _deletedPR_KEYs.Add(dgrChiTiet.Rows[rowIndex].Cells["PR_KEY"].Value);
                 }
                 dgrChiTiet.Rows.RemoveAt(rowIndex);
                 dgrChiTiet.CurrentCell = null;
@@ -540,10 +542,7 @@ namespace VTHH
 
                 if (getDataIFS.IsExitsPR_KEY("HDON_NX", "PR_KEY", dgrChiTiet.CurrentRow.Cells["PR_KEY"].Value) == true)
                 {
-                    m_updateData.Delete("HDON_NX", " \"PR_KEY\"="
-                        + ConvertIFS.ToInt32(CUtil.removeSepaNumber(dgrChiTiet.CurrentRow.Cells["PR_KEY"].Value.ToString())) + " ");
-                    m_updateData.Delete("SLGOC", " \"HDNX_ID\"="
-                        + ConvertIFS.ToInt32(CUtil.removeSepaNumber(dgrChiTiet.CurrentRow.Cells["PR_KEY"].Value.ToString())) + " ");
+                    if (isUpdate) _deletedPR_KEYs.Add(dgrChiTiet.CurrentRow.Cells["PR_KEY"].Value);
                 }
 
                 dgrChiTiet.Rows.Remove(dgrChiTiet.CurrentRow);

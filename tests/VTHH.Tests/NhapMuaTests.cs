@@ -298,7 +298,7 @@ namespace VTHH.Tests
         }
 
         [Fact]
-        public void DongChiTiet_ThemXoa_DongDaLuuXoaNgay()
+        public void DongChiTiet_ThemXoa_DongDaLuuXoaKhiLuu()
         {
             Form frm = Mo();
             try
@@ -316,6 +316,9 @@ namespace VTHH.Tests
                 dgr.CurrentCell = dgr.Rows[Hang(dgr, "VT01")].Cells["SO_LUONG"];
                 TestData.Nhan(frm, "btnDelete");
                 Assert.Equal(1, dgr.Rows.Count);
+                Assert.Equal(2L, S("SELECT COUNT(*) FROM \"HDON_NX\""));
+                TestData.Nhan(frm, "tbbtnSave");
+                Assert.Equal("Cập nhật thành công.", alert.LastMessage);
                 Assert.Equal("VT02", S("SELECT string_agg(\"MA_VTU\", ',') FROM \"HDON_NX\""));
                 Assert.Equal(1L, S("SELECT COUNT(DISTINCT \"HDNX_ID\") FROM \"SLGOC\""));
                 Assert.Equal("165", Tim<IFS2008_TextBoxNumberUnderline>(frm, "txtTongCong").TextBoxNumber.Text);

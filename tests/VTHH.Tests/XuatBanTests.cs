@@ -265,7 +265,7 @@ namespace VTHH.Tests
         }
 
         [Fact]
-        public void DongChiTiet_Them_XoaDongDaLuuNgay()
+        public void DongChiTiet_Them_XoaDongDaLuuKhiLuu()
         {
             Form frm = Mo();
             try
@@ -278,11 +278,12 @@ namespace VTHH.Tests
                 Luoi(frm).CurrentCell = Luoi(frm).Rows[Hang(Luoi(frm), "VT02")].Cells["MA_VTU"];
                 TestData.Nhan(frm, "btnDelete");
                 Assert.Equal(2, Luoi(frm).Rows.Count);
-                Assert.Equal("VT01", Sql("SELECT string_agg(\"MA_VTU\", ',') FROM \"HDON_NX\" WHERE \"FR_KEY\" = 3"));
-                Assert.Equal("131/33311=200 131/5111=2000", ButToan());
+                Assert.Equal(2L, Sql("SELECT COUNT(*) FROM \"HDON_NX\" WHERE \"FR_KEY\" = 3"));
                 Assert.Equal(2200m, Tong(frm, "txtTongCong"));
                 TestData.Nhan(frm, "tbbtnSave");
                 Assert.Equal("Cập nhật thành công.", alert.LastMessage);
+                Assert.Equal("VT01", Sql("SELECT string_agg(\"MA_VTU\", ',') FROM \"HDON_NX\" WHERE \"FR_KEY\" = 3"));
+                Assert.Equal("131/33311=200 131/5111=2000", ButToan());
                 Assert.Equal(1, Luoi(frm).Rows.Count);
                 Assert.Equal(1L, Sql("SELECT COUNT(*) FROM \"HDON_NX\" WHERE \"FR_KEY\" = 3"));
             }

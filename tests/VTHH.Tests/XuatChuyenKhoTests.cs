@@ -320,7 +320,7 @@ namespace VTHH.Tests
         }
 
         [Fact]
-        public void ThemDong_XoaDong_DongDaLuuXoaNgay()
+        public void ThemDong_XoaDong_DongDaLuuXoaKhiLuu()
         {
             TestData.Catalog();
             TestData.XoaChungTu();
@@ -340,11 +340,11 @@ namespace VTHH.Tests
                 g.CurrentCell = g.Rows[Hang(g, "VT02")].Cells["MA_VTU"];
                 TestData.Nhan(frm, "btnDelete");
                 Assert.Equal(1, g.Rows.Count);
-                Assert.Equal("VT01", Sql("SELECT string_agg(\"MA_VTU\", ',') FROM \"HDON_NX\""));
-                Assert.Equal("VT01", Sql("SELECT string_agg(\"MA_VTU\", ',') FROM \"SLGOC\""));
+                Assert.Equal(2L, Sql("SELECT COUNT(*) FROM \"HDON_NX\""));
                 TestData.Nhan(frm, "tbbtnSave");
                 Assert.Equal("Cập nhật thành công.", alert.LastMessage);
                 Assert.Equal("VT01", Sql("SELECT string_agg(\"MA_VTU\", ',') FROM \"HDON_NX\""));
+                Assert.Equal("VT01", Sql("SELECT string_agg(\"MA_VTU\", ',') FROM \"SLGOC\""));
             }
             finally
             {

@@ -299,7 +299,7 @@ namespace VTHH.Tests
         }
 
         [Fact]
-        public void DetailLines_AddAndDelete_SavedLineGoesAtOnce()
+        public void DetailLines_AddAndDelete_SavedLineGoesOnSave()
         {
             Form frm = Mo();
             try
@@ -314,10 +314,11 @@ namespace VTHH.Tests
                 Luoi(frm).CurrentCell = Luoi(frm).Rows[TestData.Hang(Luoi(frm), "VT01")].Cells["SO_LUONG"];
                 TestData.Nhan(frm, "btnDelete");
                 Assert.Equal("VT02", Luoi(frm).Rows.Cast<DataGridViewRow>().Single().Cells["MA_VTU"].Value);
-                Assert.Equal("VT02", So("SELECT string_agg(\"MA_VTU\", ',') FROM \"HDON_NX\""));
-                Assert.Equal(1L, So("SELECT COUNT(*) FROM \"SLGOC\""));
+                Assert.Equal(2L, So("SELECT COUNT(*) FROM \"HDON_NX\""));
                 TestData.Nhan(frm, "tbbtnSave");
                 Assert.Equal("Cập nhật thành công.", alert.LastMessage);
+                Assert.Equal("VT02", So("SELECT string_agg(\"MA_VTU\", ',') FROM \"HDON_NX\""));
+                Assert.Equal(1L, So("SELECT COUNT(*) FROM \"SLGOC\""));
                 Assert.Equal("150", Ctl<IFS2008_TextBoxNumberUnderline>(frm, "txtTongTienHang").TextBoxNumber.Text);
             }
             finally

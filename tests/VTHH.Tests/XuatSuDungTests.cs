@@ -270,7 +270,7 @@ namespace VTHH.Tests
         }
 
         [Fact]
-        public void LineButtons_AddALine_AndDeleteASavedLineAtOnce()
+        public void LineButtons_AddALine_AndDeleteASavedLineOnSave()
         {
             Form f = Mo();
             try
@@ -287,8 +287,10 @@ namespace VTHH.Tests
                 Luoi(f).CurrentCell = Luoi(f).Rows[TestData.Hang(Luoi(f), "VT01")].Cells["SO_LUONG"];
                 TestData.Nhan(f, "btnDelete");
                 Assert.Equal(1, Luoi(f).Rows.Count);
+                Assert.Equal(2L, TestData.Scalar("SELECT COUNT(*) FROM \"HDON_NX\""));
+                TestData.Nhan(f, "tbbtnSave");
                 Assert.Equal("VT02", TestData.Scalar("SELECT string_agg(\"MA_VTU\", ',') FROM \"HDON_NX\""));
-                Assert.Equal(0L, TestData.Scalar("SELECT COUNT(*) FROM \"SLGOC\""));
+                Assert.Equal(0L, TestData.Scalar("SELECT COUNT(*) FROM \"SLGOC\" WHERE \"HDNX_ID\" = 10"));
             }
             finally { Dong(f); }
         }
