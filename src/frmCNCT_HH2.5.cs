@@ -284,19 +284,18 @@ namespace VTHH
 
             cbbLoaiCT.Text = row["MA_CTU"].ToString();
             cbbKho.Text = row["MA_KHO"].ToString();
-            // A date that cannot be parsed leaves the control's previous value unchanged, except
-            // NGAY_CTGS and NGAYHD_KH, which are cleared.
+            // A date that cannot be parsed, or is empty, clears its control.
             try
             {
                 txtNgayNhapXuat.Date_DatabaseType = DateTime.Parse(row["NGAY_CTU"].ToString());
             }
-            catch { }
+            catch { txtNgayNhapXuat.Text = ""; }
             txtSoPhieuXuat.Text = row["SO_CTU"].ToString();
             try
             {
                 txtNgayHT.Date_DatabaseType = DateTime.Parse(row["NGAY_VAOSO"].ToString());
             }
-            catch { }
+            catch { txtNgayHT.Text = ""; }
             txtSoCTGS.Text = row["SO_CTGS"].ToString();
             try
             {

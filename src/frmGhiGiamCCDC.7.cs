@@ -477,19 +477,19 @@ namespace VTHH
 
             DataRow row = dtbl.Rows[0];
             cbbKho.Text = row["MA_KHO"].ToString();
-            // A date that does not parse leaves the field's previous value in place.
+            // A date that does not parse clears the field.
             try
             {
                 txtNgayNhapXuat.Date_DatabaseType = DateTime.Parse(row["NGAY_CTU"].ToString());
             }
-            catch { }
+            catch { txtNgayNhapXuat.Text = ""; }
 
             txtSoPhieuXuat.Text = row["SO_CTU"].ToString();
             try
             {
                 txtNgayHT.Date_DatabaseType = DateTime.Parse(row["NGAY_VAOSO"].ToString());
             }
-            catch { }
+            catch { txtNgayHT.Text = ""; }
 
             txtSoCTGS.Text = row["SO_CTGS"].ToString();
             try
@@ -531,7 +531,7 @@ namespace VTHH
             {
                 txtNgayHoaDon.Date_DatabaseType = DateTime.Parse(row["NGAYHD_KH"].ToString());
             }
-            catch { }
+            catch { txtNgayHoaDon.Text = ""; }
             txtSoSerieVAT.Text = row["SERIE_VAT"].ToString();
 
             // The invoice box follows whether an invoice number is stored.

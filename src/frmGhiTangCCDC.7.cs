@@ -403,18 +403,17 @@ namespace VTHH
             cbbKho.Text = row["MA_KHO"].ToString();
             try
             {
-                // Unparsable or empty dates are ignored and leave the control's previous value,
-                // except NGAY_CTGS, which is cleared.
+                // Unparsable or empty dates clear the control.
                 txtNgayNhapXuat.Date_DatabaseType = DateTime.Parse(row["NGAY_CTU"].ToString());
             }
-            catch { }
+            catch { txtNgayNhapXuat.Text = ""; }
             txtSoPhieuXuat.Text = row["SO_CTU"].ToString();
 
             try
             {
                 txtNgayHT.Date_DatabaseType = DateTime.Parse(row["NGAY_VAOSO"].ToString());
             }
-            catch { }
+            catch { txtNgayHT.Text = ""; }
 
             // thông tin chứng từ ghi sổ
             txtSoCTGS.Text = row["SO_CTGS"].ToString();
@@ -454,7 +453,7 @@ namespace VTHH
             {
                 txtNgayHoaDon.Date_DatabaseType = DateTime.Parse(row["NGAYHD_KH"].ToString());
             }
-            catch { }
+            catch { txtNgayHoaDon.Text = ""; }
             txtSoSerieVAT.Text = row["SERIE_VAT"].ToString();
             // The invoice box follows whether an invoice number is stored, not the invoice date or
             // series.

@@ -409,6 +409,7 @@ namespace VTHH
 				}
 				catch
 				{
+					txtNgayNhapXuat.Text = "";
 				}
 				txtSoPhieuXuat.Text = dataRow["SO_CTU"].ToString();
 				try
@@ -417,6 +418,7 @@ namespace VTHH
 				}
 				catch
 				{
+					txtNgayHT.Text = "";
 				}
 				txtSoCTGS.Text = dataRow["SO_CTGS"].ToString();
 				try
@@ -457,6 +459,7 @@ namespace VTHH
 				}
 				catch
 				{
+					txtNgayHoaDon.Text = "";
 				}
 				txtSoSerieVAT.Text = dataRow["SERIE_VAT"].ToString();
 				txtMA_MAUHDON.Text = dataRow["MA_MAUHDON"].ToString();

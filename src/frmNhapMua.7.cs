@@ -470,13 +470,12 @@ namespace VTHH
             }
             DataRow row = dtHead.Rows[0];
             cbbKho.Text = row["MA_KHO"].ToString();
-            // Unparseable or missing dates are ignored and the control keeps its previous value;
-            // only the posting date and the register date are cleared on failure.
+            // Unparseable or missing dates clear the control.
             try
             {
                 txtNgayNhapXuat.Date_DatabaseType = DateTime.Parse(row["NGAY_CTU"].ToString());
             }
-            catch { }
+            catch { txtNgayNhapXuat.Text = ""; }
             txtSoPhieuXuat.Text = row["SO_CTU"].ToString();
 
             try
@@ -520,7 +519,7 @@ namespace VTHH
             {
                 txtNgayHoaDon.Date_DatabaseType = DateTime.Parse(row["NGAYHD_KH"].ToString());
             }
-            catch { }
+            catch { txtNgayHoaDon.Text = ""; }
             txtSoSerieVAT.Text = row["SERIE_VAT"].ToString();
             txtMA_MAUHDON.Text = row["MA_MAUHDON"].ToString();
             // The invoice box follows whether an invoice number was saved, not whether an invoice

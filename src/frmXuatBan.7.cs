@@ -485,13 +485,14 @@ namespace VTHH
             DataRow dr = dtb.Rows[0];
             cbbKho.Text = dr["MA_KHO"].ToString();
           
-            // An unparsable or empty date leaves the control's previous value in place.
+            // An unparsable or empty date clears the control.
             try
             {
                 txtNgayNhapXuat.Date_DatabaseType = DateTime.Parse(dr["NGAY_CTU"].ToString());
             }
             catch
             {
+                txtNgayNhapXuat.Text = "";
             }
             txtSoPhieuXuat.Text = dr["SO_CTU"].ToString();
             try
@@ -500,6 +501,7 @@ namespace VTHH
             }
             catch
             {
+                txtNgayHT.Text = "";
             }
            
             txtSoCTGS.Text = dr["SO_CTGS"].ToString();
@@ -547,6 +549,7 @@ namespace VTHH
             }
             catch
             {
+                txtNgayHoaDon.Text = "";
             }
             txtSoSerieVAT.Text = dr["SERIE_VAT"].ToString();
             txtMA_MAUHDON.Text = dr["MA_MAUHDON"].ToString();

@@ -389,7 +389,7 @@ namespace VTHH
             {
                 txtNgayHT.Date_DatabaseType = DateTime.Parse(rowCTU_NXHH["NGAY_VAOSO"].ToString());
             }
-            catch { }
+            catch { txtNgayHT.Text = ""; }
             txtSoCTGS.Text = rowCTU_NXHH["SO_CTGS"].ToString();
             try
             {

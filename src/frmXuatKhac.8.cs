@@ -570,12 +570,12 @@ namespace VTHH
             //NGAY_CTU
             try
             {
-                // Unparseable or missing dates are ignored and the control keeps its previous
-                // value. NGAY_CTGS is the exception and is cleared.
+                // Unparseable or missing dates clear the control.
                 txtNgayNhapXuat.Date_DatabaseType = DateTime.Parse(row["NGAY_CTU"].ToString());
             }
             catch
             {
+                txtNgayNhapXuat.Text = "";
             }
 
             //SO_CTU
@@ -588,6 +588,7 @@ namespace VTHH
             }
             catch
             {
+                txtNgayHT.Text = "";
             }
 
             //SO_CTGS
@@ -640,6 +641,7 @@ namespace VTHH
             }
             catch
             {
+                txtNgayHoaDon.Text = "";
             }
 
             //SERIE_VAT

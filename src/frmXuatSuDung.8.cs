@@ -524,14 +524,14 @@ where ""MA_DONVI"" = '" + maDonVi.ToString().Replace("'", "''") + "'";
 
             DataRow drCTU = tbCTU.Rows[0];
             cbbKho.Text = drCTU["MA_KHO"].ToString();
-            // A date that fails to parse leaves the control's previous value unchanged. NGAY_CTGS
-            // is the exception: it is cleared on empty or bad input.
+            // A date that fails to parse, or is empty, clears the control.
             try
             {
                 txtNgayNhapXuat.Date_DatabaseType = DateTime.Parse(drCTU["NGAY_CTU"].ToString());
             }
             catch
             {
+                txtNgayNhapXuat.Text = "";
             }
             txtSoPhieuXuat.Text = drCTU["SO_CTU"].ToString();
             try
@@ -540,6 +540,7 @@ where ""MA_DONVI"" = '" + maDonVi.ToString().Replace("'", "''") + "'";
             }
             catch
             {
+                txtNgayHT.Text = "";
             }
 
             //chứng từ ghi sổ
@@ -588,6 +589,7 @@ where ""MA_DONVI"" = '" + maDonVi.ToString().Replace("'", "''") + "'";
             }
             catch
             {
+                txtNgayHoaDon.Text = "";
             }
             txtSoSerieVAT.Text = drCTU["SERIE_VAT"].ToString();
             txtMA_MAUHDON.Text = drCTU["MA_MAUHDON"].ToString();
