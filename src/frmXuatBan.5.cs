@@ -120,9 +120,13 @@ namespace VTHH
             }
             else
             {
-                // The return value is not checked here; a failure in the header insert is caught
-                // only by later steps.
-                InsertCTU_NXHH();
+                // A failed header insert rolls the voucher back.
+                blnResult = InsertCTU_NXHH();
+                if (!blnResult)
+                {
+                    transaction.Rollback(); connection.Close();
+                    return blnResult;
+                }
                 intKeyHDON_NX = getDataIFS.GetLastID("HDON_NX", "PR_KEY");
                 intKeySLGOC = getDataIFS.GetLastID("SLGOC", "PR_KEY");
                 rowUpdate = false;
