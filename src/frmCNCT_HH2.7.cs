@@ -171,7 +171,7 @@ namespace VTHH
             m_txtMAcurrent = (IFS2008_TextBox)Sender;
             if (keyData == Keys.Tab)
             {
-                DataRow[] drSelect = GetDM_CTGS().Select("SO_CTGS = '" + m_txtMAcurrent.Text + "'");
+                DataRow[] drSelect = GetDM_CTGS().Select("SO_CTGS = '" + m_txtMAcurrent.Text.Replace("'", "''") + "'");
                 if (drSelect.Length == 0)
                 {
                     OpenFrmSearch(Sender);

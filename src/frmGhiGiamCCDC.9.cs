@@ -730,7 +730,7 @@ namespace VTHH
             // fills in its date.
             if (keyData == Keys.Tab)
             {
-                DataRow[] rows = GetDM_CTGS().Select(string.Format("SO_CTGS = '{0}'", m_txtMAcurrent.Text));
+                DataRow[] rows = GetDM_CTGS().Select(string.Format("SO_CTGS = '{0}'", m_txtMAcurrent.Text.Replace("'", "''")));
                 if (rows.Length == 0)
                 {
                     OpenFrmSearch(Sender);

@@ -529,7 +529,7 @@ namespace VTHH
             this.m_txtMAcurrent = (IFS2008_TextBox)Sender;
             if (keyData == System.Windows.Forms.Keys.Tab)
             {
-                DataRow[] dr = GetDM_CTGS().Select("SO_CTGS = '" + this.m_txtMAcurrent.Text + "'");
+                DataRow[] dr = GetDM_CTGS().Select("SO_CTGS = '" + this.m_txtMAcurrent.Text.Replace("'", "''") + "'");
                 if (dr.Length == 0)
                 {
                     OpenFrmSearch(Sender);

@@ -640,7 +640,7 @@ namespace VTHH
             if (keyData == Keys.Tab)
             {
                 GetDM_MAUHDON();
-                if (GetDM_MAUHDON().Select("MA_MAUHDON = '" + m_txtMAcurrent.Text + "'").Length == 0)
+                if (GetDM_MAUHDON().Select("MA_MAUHDON = '" + m_txtMAcurrent.Text.Replace("'", "''") + "'").Length == 0)
                     OpenFrmSearch(Sender);
             }
         }

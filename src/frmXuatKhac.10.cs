@@ -623,11 +623,11 @@ namespace VTHH
             if (keyData == Keys.Tab)
             {
                 // The first call's result is discarded, and the code is looked up again in a
-                // second call. The typed code is not escaped in the filter. An unknown code on Tab
-                // opens the search form.
+                // second call. The typed code's quotes are doubled in the filter. An unknown code on
+                // Tab opens the search form.
                 GetDM_MAUHDON();
 
-                if (GetDM_MAUHDON().Select("MA_MAUHDON = '" + m_txtMAcurrent.Text + "'").Length == 0)
+                if (GetDM_MAUHDON().Select("MA_MAUHDON = '" + m_txtMAcurrent.Text.Replace("'", "''") + "'").Length == 0)
                 {
                     OpenFrmSearch(Sender);
                 }

@@ -458,9 +458,9 @@ namespace VTHH
             {
                 GetDM_MAUHDON();
 
-                // The code is put into a DataTable filter unescaped; an entry with a quote breaks
-                // the filter. An unknown code on Tab opens the search form.
-                if ((GetDM_MAUHDON().Select("MA_MAUHDON = '" + m_txtMAcurrent.Text + "'")).Length == 0)
+                // The code goes into a DataTable filter with its quotes doubled. An unknown code on
+                // Tab opens the search form.
+                if ((GetDM_MAUHDON().Select("MA_MAUHDON = '" + m_txtMAcurrent.Text.Replace("'", "''") + "'")).Length == 0)
                 {
                     // hien form tim kiem
                     OpenFrmSearch(Sender);
