@@ -207,10 +207,10 @@ namespace VTHH
                             if (dr.Length > 0)
                             {
                                 VAT_TTIEP = ConvertIFS.ToBoolean(dr[0]["VAT_TTIEP"].ToString());
+                                // The rate is read from the first matching tax row; a MA_THUE
+                                // code not in the tax catalog leaves it at 0.
+                                THUE_XUAT = ConvertIFS.ToDecimal(dr[0]["THUE_XUAT"].ToString());
                             }
-                            // The rate is read from the first matching tax row, so the MA_THUE
-                            // code in the cell is expected to exist in the tax catalog.
-                            THUE_XUAT = ConvertIFS.ToDecimal(dr[0]["THUE_XUAT"].ToString());
 
                             SoLuong = ConvertIFS.ToDecimal(CUtil.removeSepaNumber(row.Cells["SO_LUONG"].Value.ToString()));
                             DonGia = ConvertIFS.ToDecimal(CUtil.removeSepaNumber(row.Cells["DON_GIA1"].Value.ToString()));
