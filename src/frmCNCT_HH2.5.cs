@@ -102,9 +102,8 @@ namespace VTHH
                 // pair are filled; a pair with one side empty produces no entry.
                 if (row.Cells[colName1].Value.ToString().Length > 0 && row.Cells[colName2].Value.ToString().Length > 0)
                 {
-                    // bRet holds only the result of the last insert, so an earlier failed pair is
-                    // masked if a later pair succeeds.
-                    bRet = m_updateData.Insert(strTableName, GetHtbSLGOC(row, colName1, colName2), connection, ref transaction);
+                    // bRet turns false when any pair's insert fails; a later success does not mask it.
+                    bRet = m_updateData.Insert(strTableName, GetHtbSLGOC(row, colName1, colName2), connection, ref transaction) && bRet;
                 }
             }
 

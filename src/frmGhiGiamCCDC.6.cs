@@ -372,15 +372,15 @@ namespace VTHH
                 // and both account cells are filled.
                 if (_cotSoTienDinhKhoan[ArrTKTT[i]] == "TIEN_VON")
                 {
-                    flag = m_updateData.Insert(sTable, GetHtbSLGOC(row, ArrTKTT[i], ArrTKTT[i + 1]), connection, ref transaction);
+                    flag = m_updateData.Insert(sTable, GetHtbSLGOC(row, ArrTKTT[i], ArrTKTT[i + 1]), connection, ref transaction) && flag;
                 }
                 else if (gia_tri != 0 && row.Cells[ArrTKTT[i]].Value.ToString().Length > 0 && row.Cells[ArrTKTT[i + 1]].Value.ToString().Length > 0)
                 {
-                    flag = m_updateData.Insert(sTable, GetHtbSLGOC(row, ArrTKTT[i], ArrTKTT[i + 1]), connection, ref transaction);
+                    flag = m_updateData.Insert(sTable, GetHtbSLGOC(row, ArrTKTT[i], ArrTKTT[i + 1]), connection, ref transaction) && flag;
                 }
             }
-            // Only the result of the last Insert is returned, so an earlier pair that reported
-            // false is masked when a later one succeeds. A row that posts nothing returns true.
+            // False is returned when any pair's insert failed. A row that posts nothing returns
+            // true.
             return flag;
         }
         #endregion

@@ -368,8 +368,8 @@ namespace VTHH
 		}
 
 		/// <summary>
-		/// Posts one ledger entry per debit/credit pair whose amount is non-zero. The result
-		/// reflects only the last insert attempted, and true if none ran.
+		/// Posts one ledger entry per debit/credit pair whose amount is non-zero. The result is
+		/// false if any insert failed, and true if none ran.
 		/// </summary>
 		private bool InsertSLGOC(DataGridViewRow row)
 		{
@@ -416,7 +416,7 @@ namespace VTHH
 				// An entry is written only when both accounts of the pair are filled in. A pair
 				// with only one side is skipped.
 				if (row.Cells[arrTKKT[i]].Value.ToString().Length > 0 && row.Cells[arrTKKT[i + 1]].Value.ToString().Length > 0)
-					blnOK = m_updateData.Insert(tableName, GetHtbSLGOC(row, arrTKKT[i], arrTKKT[i+1]), connection, ref transaction);
+					blnOK = m_updateData.Insert(tableName, GetHtbSLGOC(row, arrTKKT[i], arrTKKT[i+1]), connection, ref transaction) && blnOK;
 			}
 			// Under pricing method 5, one more cost entry is posted on the TVON accounts. Its
 			// amount comes from GIA_VON and replaces whatever SO_TIEN GetHtbSLGOC set.
@@ -429,7 +429,7 @@ namespace VTHH
 				{
 					Hashtable htbSLGOC = GetHtbSLGOC(row, "TKNO_TVON", "TKCO_TVON" );
 					htbSLGOC["SO_TIEN"] = deTienDinhKhoan;
-					blnOK = m_updateData.Insert(tableName, htbSLGOC, connection, ref transaction);
+					blnOK = m_updateData.Insert(tableName, htbSLGOC, connection, ref transaction) && blnOK;
 				}
 			}
 			return blnOK;

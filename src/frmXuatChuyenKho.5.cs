@@ -402,7 +402,7 @@ namespace VTHH
                 if (row.Cells[values[i]].Value.ToString().Length > 0 &&
                     row.Cells[values[i + 1]].Value.ToString().Length > 0)
                 {
-                    isSuccess = m_updateData.Insert(tableName1, GetHtbSLGOC(row, values[i], values[i + 1]), connection, ref transaction);
+                    isSuccess = m_updateData.Insert(tableName1, GetHtbSLGOC(row, values[i], values[i + 1]), connection, ref transaction) && isSuccess;
                 }
             }
             // Under method 5 the cost-of-goods entry is posted separately from the loop. Its
@@ -418,11 +418,11 @@ namespace VTHH
                     {
                         Hashtable htb = GetHtbSLGOC(row, "TKNO_TVON", "TKCO_TVON");
                         htb["SO_TIEN"] = soTien;
-                        isSuccess = m_updateData.Insert(tableName1, htb, connection, ref transaction);
+                        isSuccess = m_updateData.Insert(tableName1, htb, connection, ref transaction) && isSuccess;
                     }
                 }
             }
-            // isSuccess holds the result of the last Insert that ran. It is true when no entry was
+            // isSuccess is false when any Insert that ran failed. It is true when no entry was
             // written at all.
             return isSuccess;
         }

@@ -249,8 +249,8 @@ namespace VTHH
 
         /// <summary>
         /// Writes the ledger entries for one grid row into SLGOC inside the caller's connection and
-        /// transaction. The returned flag holds the result of the last insert made, and stays true
-        /// when nothing was inserted.
+        /// transaction. The returned flag is false when any insert failed, and stays true when
+        /// nothing was inserted.
         /// </summary>
         private bool InsertSLGOC(DataGridViewRow row)
         {
@@ -294,7 +294,7 @@ namespace VTHH
                 // empty string counts as a missing account and skips the pair.
                 if (decTienDinhKhoanChiTiet != 0 && row.Cells[arrStrDinhKhoan[i]].Value.ToString().Length > 0 && row.Cells[arrStrDinhKhoan[i + 1]].Value.ToString().Length > 0)
                 {
-                    flag = m_updateData.Insert(tableName, GetHtbSLGOC(row, arrStrDinhKhoan[i], arrStrDinhKhoan[i + 1]), connection, ref transaction);
+                    flag = m_updateData.Insert(tableName, GetHtbSLGOC(row, arrStrDinhKhoan[i], arrStrDinhKhoan[i + 1]), connection, ref transaction) && flag;
                 }
             }
 
@@ -312,7 +312,7 @@ namespace VTHH
                     // This overrides SO_TIEN after the table is built, so the entry uses GIA_VON
                     // instead of the amount mapped for TKNO_TVON.
                     htbInsert["SO_TIEN"] = decTienDinhKhoanChiTiet;
-                    flag = m_updateData.Insert(tableName, htbInsert, connection, ref transaction);
+                    flag = m_updateData.Insert(tableName, htbInsert, connection, ref transaction) && flag;
                 }
             }
 
