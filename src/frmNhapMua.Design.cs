@@ -268,9 +268,9 @@ namespace VTHH
                         tongTien3 = tongTien;
                         tongTien2 = tongTien;
                         tienHang = tongTien;
-                        // GIA_VON here is the entered quantity times the unit cost, and it is not
-                        // converted by the exchange rate.
-                        tongTien4 = soLuong * dGiaVon;
+                        // GIA_VON here is the base-unit quantity SO_LUONG1 times the unit cost, as
+                        // in the DGIA_VON case, and it is not converted by the exchange rate.
+                        tongTien4 = IFS.ConvertIFS.ToDecimal(CUtil.removeSepaNumber(row.Cells["SO_LUONG1"].Value.ToString())) * dGiaVon;
                         #endregion
 
                         #region Tính VAT
