@@ -1257,7 +1257,7 @@ namespace VTHH
 			{
 				sttTen = "TEN_LOAIKHOAN";
 			}
-			if (frmParent.m_htHeaderDgr_vi[sttTen].ToString() != "")
+			if (frmParent.m_htHeaderDgr_vi[sttTen] != null && frmParent.m_htHeaderDgr_vi[sttTen].ToString() != "")
 			{
 				htaColTile.Add(sttTen, frmParent.m_htHeaderDgr_vi[sttTen].ToString());
 			}
