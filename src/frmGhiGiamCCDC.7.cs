@@ -437,9 +437,9 @@ namespace VTHH
                 }
                 if (!strMaDTTH.Equals(""))
                 {
-                    // Exact codes and the top-level digit extensions are OR-ed inside the
-                    // parentheses. The PARENT filter then applies to both.
-                    sSQL = @"SELECT ""MA_DTTH"", ""TEN_DTTH"" FROM ""DM_DTTH"" WHERE ({0} {1}) AND ""PARENT"" ~'^\.+$' ORDER BY ""MA_DTTH""";
+                    // Exact codes must have a PARENT of one or more dots; children of a
+                    // top-level cost object are OR-ed in through PARENT.
+                    sSQL = @"SELECT ""MA_DTTH"", ""TEN_DTTH"" FROM ""DM_DTTH"" WHERE ({0} AND ""PARENT"" ~'^\.+$') {1} ORDER BY ""MA_DTTH""";
                     strMaDTTH = string.Format(@"""MA_DTTH"" ~'{0}'", strMaDTTH);
                     if (!strMaParent.Equals(""))
                     {
