@@ -462,8 +462,8 @@ namespace VTHH
 
                 string so_chu = "";
                 // The amount comes from _param, not from the form. If _param is null or the value
-                // is not numeric, the exception is handled below and the remaining parameters are
-                // not set.
+                // is not numeric, the exception is reported below, the remaining parameters are
+                // not set and no preview opens.
                 SetParam("SOTIENCHU", Dichso.dichso(ref so_chu, Convert.ToDecimal(_param["SOTIENCHU"])));
                
                 SetParam("NGAYKY", dtNgayky.GetValueDefaul());
@@ -485,9 +485,10 @@ namespace VTHH
             catch (Exception ex)
             {
                 IFS.ExceptionHandler.Process(ex);
+                return;
             }
-                // The preview opens even when setting the parameters failed, so it may show values
-                // left over from earlier. The dialog closes only after the preview is dismissed.
+                // The preview opens only when every parameter above was set. The dialog closes
+                // only after the preview is dismissed.
                 frmPrintPreviewVTHH frm = new frmPrintPreviewVTHH();
                 frm.DataRPT = this._dataRPT;
                 this.Cursor = Cursors.Default;
