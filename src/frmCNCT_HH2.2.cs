@@ -280,7 +280,7 @@ namespace VTHH
             if (dgrChiTiet.Columns.Contains("MA_VTU"))
             {
                 //Kiem tra null
-                if (row.Cells["MA_VTU"].Value == DBNull.Value)
+                if (row.Cells["MA_VTU"].Value == null || row.Cells["MA_VTU"].Value == DBNull.Value)
                     return;
                 // Stock on hand is looked up from the item code, the warehouse shown in cbbKho and
                 // the reporting year, and written into lblSoLuongTon.

@@ -506,7 +506,7 @@ namespace VTHH
             {
                 // A row with no item yet has nothing to look up, so the stock display is not
                 // updated for it.
-                if (dr.Cells["MA_VTU"].Value == DBNull.Value)
+                if (dr.Cells["MA_VTU"].Value == null || dr.Cells["MA_VTU"].Value == DBNull.Value)
                     return;
                 string MA_DVT1 = dr.Cells["MA_DVT1"].Value.ToString();
                 HienSoLuongTon(lblMaHang, lblTonSoLuong, dr.Cells["MA_VTU"].Value, dr.Cells["TEN_VTU"].Value.ToString(), MA_DVT1, cbbKho.Text, frmParent.m_strNamBC);

@@ -600,7 +600,7 @@ namespace VTHH
             if (dgrChiTiet.Columns.Contains("MA_VTU") && dgrChiTiet.ReadOnly == true)
             {
                 // A line without an item code has nothing to look up.
-                if (row.Cells["MA_VTU"].Value == DBNull.Value)
+                if (row.Cells["MA_VTU"].Value == null || row.Cells["MA_VTU"].Value == DBNull.Value)
                     return;
                 string MA_DVT1 = row.Cells["MA_DVT1"].Value.ToString();
                 this.HienSoLuongTon(lblMaHang, lblTonSoLuong, row.Cells["MA_VTU"].Value, row.Cells["TEN_VTU"].Value.ToString(), MA_DVT1, cbbKho.Text, frmParent.m_strNamBC);

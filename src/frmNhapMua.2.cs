@@ -695,7 +695,7 @@ namespace VTHH
                 // incomplete.
                 if (dgrChiTiet.ReadOnly == true)
                 {
-                    if (row.Cells["MA_VTU"].Value == DBNull.Value)
+                    if (row.Cells["MA_VTU"].Value == null || row.Cells["MA_VTU"].Value == DBNull.Value)
                     {
                         return;
                     }

@@ -667,7 +667,7 @@ namespace VTHH
 				// and only for lines that have an item code.
 				if (dgrChiTiet.ReadOnly)
 				{
-					if (dr.Cells["MA_VTU"].Value == DBNull.Value) return;
+					if (dr.Cells["MA_VTU"].Value == null || dr.Cells["MA_VTU"].Value == DBNull.Value) return;
 					HienSoLuongTon(lblMaHang, lblTonSoLuong, dr.Cells["MA_VTU"].Value, dr.Cells["TEN_VTU"].Value.ToString(), dr.Cells["MA_DVT1"].Value.ToString(), cbbKho.Text, frmParent.m_strNamBC);
 				}
 			}

@@ -554,7 +554,7 @@ namespace VTHH
             // Rows with no item code are skipped.
             if (dgrChiTiet.Columns.Contains("MA_VTU") && dgrChiTiet.ReadOnly)
             {
-                if (row.Cells["MA_VTU"].Value == DBNull.Value)
+                if (row.Cells["MA_VTU"].Value == null || row.Cells["MA_VTU"].Value == DBNull.Value)
                 {
                     return;
                 }

@@ -671,7 +671,7 @@ namespace VTHH
                 // browsing. It is also skipped for lines with no item code.
                 if (dgrChiTiet.ReadOnly)
                 {
-                    if (row.Cells["MA_VTU"].Value == DBNull.Value)
+                    if (row.Cells["MA_VTU"].Value == null || row.Cells["MA_VTU"].Value == DBNull.Value)
                         return;
 
                     HienSoLuongTon(lblMaHang, lblTonSoLuong,

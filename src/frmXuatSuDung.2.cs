@@ -686,7 +686,7 @@ namespace VTHH
             // item code.
             if (dgrChiTiet.Columns.Contains("MA_VTU") && dgrChiTiet.ReadOnly == true)
             {
-                if (r.Cells["MA_VTU"].Value == DBNull.Value)
+                if (r.Cells["MA_VTU"].Value == null || r.Cells["MA_VTU"].Value == DBNull.Value)
                     return;
                 HienSoLuongTon(lblMaHang, lblTonSoLuong, r.Cells["MA_VTU"].Value,
                     r.Cells["TEN_VTU"].Value.ToString(), r.Cells["MA_DVT1"].Value.ToString(),
