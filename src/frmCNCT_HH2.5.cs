@@ -102,9 +102,8 @@ namespace VTHH
                 // pair are filled; a pair with one side empty produces no entry.
                 if (row.Cells[colName1].Value.ToString().Length > 0 && row.Cells[colName2].Value.ToString().Length > 0)
                 {
-                    // bRet holds only the result of the last insert, so an earlier failed pair is
-                    // masked if a later pair succeeds.
-                    bRet = m_updateData.Insert(strTableName, GetHtbSLGOC(row, colName1, colName2), connection, ref transaction);
+                    // bRet turns false when any pair's insert fails; a later success does not mask it.
+                    bRet = m_updateData.Insert(strTableName, GetHtbSLGOC(row, colName1, colName2), connection, ref transaction) && bRet;
                 }
             }
 
@@ -284,19 +283,18 @@ namespace VTHH
 
             cbbLoaiCT.Text = row["MA_CTU"].ToString();
             cbbKho.Text = row["MA_KHO"].ToString();
-            // A date that cannot be parsed leaves the control's previous value unchanged, except
-            // NGAY_CTGS, which is cleared.
+            // A date that cannot be parsed, or is empty, clears its control.
             try
             {
                 txtNgayNhapXuat.Date_DatabaseType = DateTime.Parse(row["NGAY_CTU"].ToString());
             }
-            catch { }
+            catch { txtNgayNhapXuat.Text = ""; }
             txtSoPhieuXuat.Text = row["SO_CTU"].ToString();
             try
             {
                 txtNgayHT.Date_DatabaseType = DateTime.Parse(row["NGAY_VAOSO"].ToString());
             }
-            catch { }
+            catch { txtNgayHT.Text = ""; }
             txtSoCTGS.Text = row["SO_CTGS"].ToString();
             try
             {
@@ -329,7 +327,10 @@ namespace VTHH
             {
                 txtNgayHoaDon.Date_DatabaseType = DateTime.Parse(row["NGAYHD_KH"].ToString());
             }
-            catch { }
+            catch
+            {
+                txtNgayHoaDon.Text = "";
+            }
             txtSoSerieVAT.Text = row["SERIE_VAT"].ToString();
             // Totals are computed after the grid is rebound, since they sum its current rows.
             dgrChiTiet_Bind(key);

@@ -171,7 +171,7 @@ namespace VTHH
             m_txtMAcurrent = (IFS2008_TextBox)Sender;
             if (keyData == Keys.Tab)
             {
-                DataRow[] drSelect = GetDM_CTGS().Select("SO_CTGS = '" + m_txtMAcurrent.Text + "'");
+                DataRow[] drSelect = GetDM_CTGS().Select("SO_CTGS = '" + m_txtMAcurrent.Text.Replace("'", "''") + "'");
                 if (drSelect.Length == 0)
                 {
                     OpenFrmSearch(Sender);
@@ -600,7 +600,7 @@ namespace VTHH
             {
                 idName1 = "TEN_LOAIKHOAN";
             }
-            if (frmParent.m_htHeaderDgr_vi[idName1].ToString() != "")
+            if (frmParent.m_htHeaderDgr_vi != null && frmParent.m_htHeaderDgr_vi.Contains(idName1) && frmParent.m_htHeaderDgr_vi[idName1].ToString() != "")
                 htbCoreHeader.Add(idName1, frmParent.m_htHeaderDgr_vi[idName1].ToString());
             else
                 htbCoreHeader.Add(idName1, idName1);

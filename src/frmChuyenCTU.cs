@@ -624,8 +624,7 @@ namespace VTHH
 		private bool InsertCTKT(Hashtable htb)
 		{
 			string table = "CTKT";
-			m_updateData.Insert(table, htb, connection, ref transaction);
-			return true;
+			return m_updateData.Insert(table, htb, connection, ref transaction);
 		}
 
 		/// <summary>
@@ -1258,7 +1257,7 @@ namespace VTHH
 			{
 				sttTen = "TEN_LOAIKHOAN";
 			}
-			if (frmParent.m_htHeaderDgr_vi[sttTen].ToString() != "")
+			if (frmParent.m_htHeaderDgr_vi[sttTen] != null && frmParent.m_htHeaderDgr_vi[sttTen].ToString() != "")
 			{
 				htaColTile.Add(sttTen, frmParent.m_htHeaderDgr_vi[sttTen].ToString());
 			}

@@ -437,9 +437,9 @@ namespace VTHH
                 }
                 if (!strMaDTTH.Equals(""))
                 {
-                    // Exact codes and the top-level digit extensions are OR-ed inside the
-                    // parentheses. The PARENT filter then applies to both.
-                    sSQL = @"SELECT ""MA_DTTH"", ""TEN_DTTH"" FROM ""DM_DTTH"" WHERE ({0} {1}) AND ""PARENT"" ~'^\.+$' ORDER BY ""MA_DTTH""";
+                    // Exact codes must have a PARENT of one or more dots; children of a
+                    // top-level cost object are OR-ed in through PARENT.
+                    sSQL = @"SELECT ""MA_DTTH"", ""TEN_DTTH"" FROM ""DM_DTTH"" WHERE ({0} AND ""PARENT"" ~'^\.+$') {1} ORDER BY ""MA_DTTH""";
                     strMaDTTH = string.Format(@"""MA_DTTH"" ~'{0}'", strMaDTTH);
                     if (!strMaParent.Equals(""))
                     {
@@ -477,19 +477,19 @@ namespace VTHH
 
             DataRow row = dtbl.Rows[0];
             cbbKho.Text = row["MA_KHO"].ToString();
-            // A date that does not parse leaves the field's previous value in place.
+            // A date that does not parse clears the field.
             try
             {
                 txtNgayNhapXuat.Date_DatabaseType = DateTime.Parse(row["NGAY_CTU"].ToString());
             }
-            catch { }
+            catch { txtNgayNhapXuat.Text = ""; }
 
             txtSoPhieuXuat.Text = row["SO_CTU"].ToString();
             try
             {
                 txtNgayHT.Date_DatabaseType = DateTime.Parse(row["NGAY_VAOSO"].ToString());
             }
-            catch { }
+            catch { txtNgayHT.Text = ""; }
 
             txtSoCTGS.Text = row["SO_CTGS"].ToString();
             try
@@ -531,7 +531,7 @@ namespace VTHH
             {
                 txtNgayHoaDon.Date_DatabaseType = DateTime.Parse(row["NGAYHD_KH"].ToString());
             }
-            catch { }
+            catch { txtNgayHoaDon.Text = ""; }
             txtSoSerieVAT.Text = row["SERIE_VAT"].ToString();
 
             // The invoice box follows whether an invoice number is stored.

@@ -23,6 +23,8 @@ namespace VTHH
             // Every failure path below rolls back and closes this connection before returning
             // false; only a full run reaches Commit.
             connection = new NpgsqlConnection(frmParent.m_strCon);
+            try
+            {
             connection.Open();
             transaction = connection.BeginTransaction();
             // Ends any pending cell edit so the value being typed is part of what gets saved.
@@ -118,9 +120,13 @@ namespace VTHH
             }
             else
             {
-                // The return value is not checked here; a failure in the header insert is caught
-                // only by later steps.
-                InsertCTU_NXHH();
+                // A failed header insert rolls the voucher back.
+                blnResult = InsertCTU_NXHH();
+                if (!blnResult)
+                {
+                    transaction.Rollback(); connection.Close();
+                    return blnResult;
+                }
                 intKeyHDON_NX = getDataIFS.GetLastID("HDON_NX", "PR_KEY");
                 intKeySLGOC = getDataIFS.GetLastID("SLGOC", "PR_KEY");
                 rowUpdate = false;
@@ -216,6 +222,15 @@ namespace VTHH
 
             }
             dgrChiTiet.Refresh();
+            }
+            catch
+            {
+                if (connection.State == ConnectionState.Open)
+                {
+                    try { transaction.Rollback(); } finally { connection.Close(); }
+                }
+                throw;
+            }
             return blnResult;
         }
         bool InsertCTU_NXHH()
