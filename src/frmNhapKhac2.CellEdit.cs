@@ -41,7 +41,7 @@ namespace VTHH
 			decimal ty_le_ck = 0;
 			decimal tien_ck = 0;
 			decimal tien_thue = 0;
-			decimal tienTra = 0;
+			decimal tienThueTTDB = 0;
 			decimal cp_Khac = 0;// tich hop chi phi khac vao nhap kho
 
 			object vMA_THUE = null;
@@ -104,22 +104,22 @@ namespace VTHH
 					tien_Hang = IFS.ConvertIFS.ToDecimal(CUtil.removeSepaNumber(selectedRow.Cells["TIEN_HANG"].Value.ToString()));
 					// Excise is charged on goods value plus import tax, e.g. goods 1,000, import
 					// 10% and excise 50% give (1,000 + 100) * 50 / 100 = 550.
-					tienTra = ((tien_Hang + ((tien_Hang * thueXuatNhap) / 100)) * thueTieuThuDacBiet) / 100;
-					selectedRow.Cells["TIEN_TTTDB"].Value = tinhtongCellReadOnly(tienTra);
+					tienThueTTDB = ((tien_Hang + ((tien_Hang * thueXuatNhap) / 100)) * thueTieuThuDacBiet) / 100;
+					selectedRow.Cells["TIEN_TTTDB"].Value = tinhtongCellReadOnly(tienThueTTDB);
 					TinhThue(sender as IFS2008_DataGridView, e.RowIndex, e.ColumnIndex);
 					dgrChiTiet_TinhTienVonTienBan(sender, e);
 					TinhTong();
 					break;
 				case "TIEN_TTTDB":
 					// tính tỷ lệ thuế TTĐB
-					tienTra = IFS.ConvertIFS.ToDecimal(CUtil.removeSepaNumber(selectedRow.Cells["TIEN_TTTDB"].Value.ToString()));
+					tienThueTTDB = IFS.ConvertIFS.ToDecimal(CUtil.removeSepaNumber(selectedRow.Cells["TIEN_TTTDB"].Value.ToString()));
 					thueXuatNhap = IFS.ConvertIFS.ToDecimal(CUtil.removeSepaNumber(selectedRow.Cells["THUEXUATNK"].Value.ToString()));
 					tien_Hang = IFS.ConvertIFS.ToDecimal(CUtil.removeSepaNumber(selectedRow.Cells["TIEN_HANG"].Value.ToString()));
 					if (tien_Hang != 0)
 					{
 						// Inverse of the excise formula above: 550 * 100 / (1,000 + 100) = 50
 						// percent.
-						thueTieuThuDacBiet = (tienTra * 100) / (tien_Hang + (tien_Hang * thueXuatNhap) / 100);
+						thueTieuThuDacBiet = (tienThueTTDB * 100) / (tien_Hang + (tien_Hang * thueXuatNhap) / 100);
 						selectedRow.Cells["THUETTDB"].Value = tinhtongCellReadOnly(thueTieuThuDacBiet);
 					}
 					TinhThue(sender as IFS2008_DataGridView, e.RowIndex, e.ColumnIndex);
@@ -225,19 +225,19 @@ namespace VTHH
 							selectedRow.Cells["TIENTHUENK"].Value = tinhtongCellReadOnly(tien_thue);
 							// tien_Hang has already been converted above, so excise needs no extra
 							// rate factor here.
-							tienTra = ((tien_Hang + (tien_Hang * thueXuatNhap) / 100) * thueTieuThuDacBiet) / 100;
-							selectedRow.Cells["TIEN_TTTDB"].Value = tinhtongCellReadOnly(tienTra);
+							tienThueTTDB = ((tien_Hang + (tien_Hang * thueXuatNhap) / 100) * thueTieuThuDacBiet) / 100;
+							selectedRow.Cells["TIEN_TTTDB"].Value = tinhtongCellReadOnly(tienThueTTDB);
 						}
 						else
 						{
 							tien_thue = (thanhTien * thueXuatNhap) / 100;
-							tienTra = ((tien_Hang + (tien_Hang * thueXuatNhap) / 100) * thueTieuThuDacBiet) / 100;
+							tienThueTTDB = ((tien_Hang + (tien_Hang * thueXuatNhap) / 100) * thueTieuThuDacBiet) / 100;
 							selectedRow.Cells["TIENTHUENK"].Value = tinhtongCellReadOnly(tien_thue);
-							selectedRow.Cells["TIEN_TTTDB"].Value = tinhtongCellReadOnly(tienTra);
+							selectedRow.Cells["TIEN_TTTDB"].Value = tinhtongCellReadOnly(tienThueTTDB);
 						}
 					}
 
-					// tien_thue and tienTra stay 0 when the import box is unchecked, so only
+					// tien_thue and tienThueTTDB stay 0 when the import box is unchecked, so only
 					// discount and other costs adjust the final amount below.
 					ty_le_ck = IFS.ConvertIFS.ToDecimal(CUtil.removeSepaNumber(selectedRow.Cells["TYLE_CK"].Value.ToString()));
 
@@ -259,12 +259,12 @@ namespace VTHH
 					// add taxes and other costs and subtract the discount.
 					if (NHAP_XUAT == 'N')
 					{
-						tienTruocThue = tienTruocThue + tien_thue + tienTra + cp_Khac - tien_ck;
+						tienTruocThue = tienTruocThue + tien_thue + tienThueTTDB + cp_Khac - tien_ck;
 						selectedRow.Cells["TIEN_VON"].Value = tinhtongCellReadOnly(tienTruocThue);
 					}
 					else
 					{
-						tongTien = tongTien + tien_thue + tienTra + cp_Khac - tien_ck;
+						tongTien = tongTien + tien_thue + tienThueTTDB + cp_Khac - tien_ck;
 						selectedRow.Cells["TIEN_BAN"].Value = tinhtongCellReadOnly(tongTien);
 					}
 
@@ -384,9 +384,9 @@ namespace VTHH
 			decimal soLuong1 = 0;
 			decimal donGia = 0;
 			decimal tien_Hang = 0;
-			decimal thueXuatNhap = 0;
-			decimal thueTieuThuDacBiet = 0;
-			decimal ty_le_ck = 0;
+			decimal tienThueNK = 0;
+			decimal tienThueTTDB = 0;
+			decimal tien_ck = 0;
 			decimal thanhtien = 0;
 			decimal tongTien = 0;
 			decimal tyGiaTinhThue = 0;
@@ -516,24 +516,24 @@ namespace VTHH
 					
 					selectedRow.Cells["TIEN_HANG"].Value = tinhtongCellReadOnly(tien_Hang);
 
-					// Despite the variable names, these read the amount cells TIENTHUENK,
-					// TIEN_TTTDB and TIEN_CK, so the sum below adds money, not rates.
-					thueXuatNhap = IFS.ConvertIFS.ToDecimal(CUtil.removeSepaNumber(selectedRow.Cells["TIENTHUENK"].Value.ToString()));
-					thueTieuThuDacBiet = IFS.ConvertIFS.ToDecimal(CUtil.removeSepaNumber(selectedRow.Cells["TIEN_TTTDB"].Value.ToString()));
-					ty_le_ck = IFS.ConvertIFS.ToDecimal(CUtil.removeSepaNumber(selectedRow.Cells["TIEN_CK"].Value.ToString()));
+					// These read the amount cells TIENTHUENK, TIEN_TTTDB and TIEN_CK, so the sum
+					// below adds money, not rates.
+					tienThueNK = IFS.ConvertIFS.ToDecimal(CUtil.removeSepaNumber(selectedRow.Cells["TIENTHUENK"].Value.ToString()));
+					tienThueTTDB = IFS.ConvertIFS.ToDecimal(CUtil.removeSepaNumber(selectedRow.Cells["TIEN_TTTDB"].Value.ToString()));
+					tien_ck = IFS.ConvertIFS.ToDecimal(CUtil.removeSepaNumber(selectedRow.Cells["TIEN_CK"].Value.ToString()));
 					cp_Khac = IFS.ConvertIFS.ToDecimal(CUtil.removeSepaNumber(selectedRow.Cells["CPHI_KHAC"].Value.ToString()));
 					TinhThue(sender as IFS2008_DataGridView, e.RowIndex, e.ColumnIndex);
 
 					if (NHAP_XUAT == 'N')
 					{
-						tongTien = tongTien + thueXuatNhap + thueTieuThuDacBiet + cp_Khac - ty_le_ck;
+						tongTien = tongTien + tienThueNK + tienThueTTDB + cp_Khac - tien_ck;
 						// Stored raw, without tinhtongCellReadOnly formatting, unlike the same
 						// totals in CellEndEdit.
 						selectedRow.Cells["TIEN_VON"].Value = tongTien;
 					}
 					else
 					{
-						tongTien = tongTien + thueXuatNhap + thueTieuThuDacBiet + cp_Khac - ty_le_ck;
+						tongTien = tongTien + tienThueNK + tienThueTTDB + cp_Khac - tien_ck;
 						selectedRow.Cells["TIEN_BAN"].Value = tongTien;
 					}
 						
@@ -542,11 +542,11 @@ namespace VTHH
 					break;
 
 				case "DGIA_VON":
-					decimal ele1 = 0;
-					decimal ele2 = 0;
-					ele1 = IFS.ConvertIFS.ToDecimal(CUtil.removeSepaNumber(selectedRow.Cells["SO_LUONG1"].Value.ToString()));
-					ele2 = IFS.ConvertIFS.ToDecimal(CUtil.removeSepaNumber(selectedRow.Cells["DGIA_VON"].Value.ToString()));
-					decimal tien_von = ele1 * ele2;
+					decimal soLuongQuyDoi = 0;
+					decimal donGiaVon = 0;
+					soLuongQuyDoi = IFS.ConvertIFS.ToDecimal(CUtil.removeSepaNumber(selectedRow.Cells["SO_LUONG1"].Value.ToString()));
+					donGiaVon = IFS.ConvertIFS.ToDecimal(CUtil.removeSepaNumber(selectedRow.Cells["DGIA_VON"].Value.ToString()));
+					decimal tien_von = soLuongQuyDoi * donGiaVon;
 					selectedRow.Cells["GIA_VON"].Value = tinhtongCellReadOnly(tien_von);
 					break;
 			}
@@ -630,10 +630,10 @@ namespace VTHH
         #endregion edit
 		private void cbbLoaiCT_selectedIndexChange(object sender, EventArgs e)
 		{
-			string filter = this.cbbLoaiCT.Text;
+			string loaiCT = this.cbbLoaiCT.Text;
 			// VT1 and VT2 are receipts, VT3 to VT5 issues. _NhapXuat drives the N/X branches
 			// above. Other codes change neither labels nor direction.
-			switch (filter)
+			switch (loaiCT)
 			{
 				case "VT1":
 				case "VT2":

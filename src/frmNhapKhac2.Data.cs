@@ -121,15 +121,15 @@ namespace VTHH
 			// Value.ToString() throws if the cell value is null. The display form is
 			// "MA_LOAI.MA_LOAIKHOAN", so only the text after the first dot is kept, e.g. "A.123"
 			// becomes "123"; text with no dot is unchanged because IndexOf returns -1.
-			string text = row.Cells["MA_LOAIKHOAN"].Value.ToString();
-			if (text.Trim().Length > 0)
+			string maLoaiKhoan = row.Cells["MA_LOAIKHOAN"].Value.ToString();
+			if (maLoaiKhoan.Trim().Length > 0)
 			{
-				text = text.Substring(text.IndexOf('.') + 1);
+				maLoaiKhoan = maLoaiKhoan.Substring(maLoaiKhoan.IndexOf('.') + 1);
 			}
-			if (getDataIFS.IsExits("DM_LOAIKHOAN", "MA_LOAIKHOAN", text))
+			if (getDataIFS.IsExits("DM_LOAIKHOAN", "MA_LOAIKHOAN", maLoaiKhoan))
 			{
-				UtilVTHH.AddValueToHashtable(hashtable, "LOAIKHOAN_NO", text, null, NpgsqlTypes.NpgsqlDbType.Varchar);
-				UtilVTHH.AddValueToHashtable(hashtable, "LOAIKHOAN_CO", text, null, NpgsqlTypes.NpgsqlDbType.Varchar);
+				UtilVTHH.AddValueToHashtable(hashtable, "LOAIKHOAN_NO", maLoaiKhoan, null, NpgsqlTypes.NpgsqlDbType.Varchar);
+				UtilVTHH.AddValueToHashtable(hashtable, "LOAIKHOAN_CO", maLoaiKhoan, null, NpgsqlTypes.NpgsqlDbType.Varchar);
 			}
 			if (getDataIFS.IsExits("DM_CPXD", "MA_CPXD", row.Cells["MA_CPXD"].Value))
 			{
@@ -234,12 +234,12 @@ namespace VTHH
 			// Doubles quotes and backslashes before the value is put into the SQL literal.
 			lastCTU = lastCTU.ToString().Replace("'", "''");
 			lastCTU = lastCTU.ToString().Replace("\\", "\\\\");
-			string text = "UPDATE \"DM_CTUKT\" SET \"LAST_CTU\" = '" + lastCTU.ToString() + "' WHERE \"MA_CTU\" = '" + QuoteSql(maLoaiCTU) + "'";
+			string sql = "UPDATE \"DM_CTUKT\" SET \"LAST_CTU\" = '" + lastCTU.ToString() + "' WHERE \"MA_CTU\" = '" + QuoteSql(maLoaiCTU) + "'";
 			if (!"1".Equals(frmParent.m_strMaDVthanhvien) && !"".Equals(frmParent.m_strMaDVthanhvien))
 			{
-				text = "UPDATE \"DONVI_LAST_CTU\" SET \"LAST_CTU\" = '" + lastCTU.ToString() + "' WHERE \"MA_CTU\" = '" + QuoteSql(maLoaiCTU) + "' and \"MA_DONVI\" = '" + QuoteSql(frmParent.m_strMaDVthanhvien) + "'";
+				sql = "UPDATE \"DONVI_LAST_CTU\" SET \"LAST_CTU\" = '" + lastCTU.ToString() + "' WHERE \"MA_CTU\" = '" + QuoteSql(maLoaiCTU) + "' and \"MA_DONVI\" = '" + QuoteSql(frmParent.m_strMaDVthanhvien) + "'";
 			}
-			return m_updateData.ExecuteQuery(text, connection, ref transaction);
+			return m_updateData.ExecuteQuery(sql, connection, ref transaction);
 		}
 
 		/// <summary>
@@ -295,17 +295,17 @@ namespace VTHH
 			string sqlDV = "SELECT \"TEN_DONVI\", \"MASO_DV_SDNS\", \"DIACHI\" AS \"DIACHI_DONVI\", \"TEN_GIAMDOC_TTDV\" as \"THUTRUONGDONVI\", " + "\"KETOAN_TRUONG\", \"TEN_NLB\" AS \"NGUOILAPBIEU\",\"TEN_THUKHO\" as \"THUKHO\" " + " FROM \"DONVI\" " + " where \"MA_DONVI\" = '" + QuoteSql(maDonVi) + "'";
 			// Reads from the system database given by the connection string, not the working
 			// connection.
-			DataTable dataTableBySql = new CGetData(m_strConDBSYS).GetDataTableBySql(sqlDV);
-			if (dataTableBySql != null && dataTableBySql.Rows.Count > 0)
+			DataTable dtDonVi = new CGetData(m_strConDBSYS).GetDataTableBySql(sqlDV);
+			if (dtDonVi != null && dtDonVi.Rows.Count > 0)
 			{
-				string text = dataTableBySql.Rows[0]["MASO_DV_SDNS"].ToString();
-				string text2 = dataTableBySql.Rows[0]["TEN_DONVI"].ToString();
+				string maSoDV = dtDonVi.Rows[0]["MASO_DV_SDNS"].ToString();
+				string tenDonVi = dtDonVi.Rows[0]["TEN_DONVI"].ToString();
 				// The code and name are passed by ref and written back into the first row.
-				Common.GetDonViMaSo(ref text, ref text2);
-				dataTableBySql.Rows[0]["MASO_DV_SDNS"] = text;
-				dataTableBySql.Rows[0]["TEN_DONVI"] = text2;
+				Common.GetDonViMaSo(ref maSoDV, ref tenDonVi);
+				dtDonVi.Rows[0]["MASO_DV_SDNS"] = maSoDV;
+				dtDonVi.Rows[0]["TEN_DONVI"] = tenDonVi;
 			}
-			return dataTableBySql;
+			return dtDonVi;
 		}
 		
 		private DataTable GetDM_CTGS()
@@ -334,44 +334,44 @@ namespace VTHH
 		{
 			if (!strMA_TK.Equals(""))
 			{
-				string[] array = strMA_TK.Split(',');
-				string text = "";
-				string[] array2 = array;
-				foreach (string text2 in array2)
+				string[] arrTK = strMA_TK.Split(',');
+				string strPattern = "";
+				string[] array2 = arrTK;
+				foreach (string tk in array2)
 				{
-					string text3 = text2.Trim();
-					text3 = ((text3.Length < 3) ? $"^{text3},.+$|^.+,{text3},.+$|^.+,{text3}$|^{text3}$" : $"^{text3},.+$|^.+,{text3},.+$|^.+,{text3}$|^{text3}$|^{text3.Substring(0, 3)},.+$|^.+,{text3.Substring(0, 3)},.+$|^.+,{text3.Substring(0, 3)}$|^{text3.Substring(0, 3)}$");
-					text = ((!text.Equals("")) ? (text + "|" + text3) : text3);
+					string maTK = tk.Trim();
+					maTK = ((maTK.Length < 3) ? $"^{maTK},.+$|^.+,{maTK},.+$|^.+,{maTK}$|^{maTK}$" : $"^{maTK},.+$|^.+,{maTK},.+$|^.+,{maTK}$|^{maTK}$|^{maTK.Substring(0, 3)},.+$|^.+,{maTK.Substring(0, 3)},.+$|^.+,{maTK.Substring(0, 3)}$|^{maTK.Substring(0, 3)}$");
+					strPattern = ((!strPattern.Equals("")) ? (strPattern + "|" + maTK) : maTK);
 				}
 				DataTable dataTable = new DataTable();
-				string text4 = "SELECT \"MA_DTTH\", \"MATK_LQ\", \"PARENT\" FROM \"DM_DTTH\" WHERE \"MATK_LQ\" ~'{0}' ORDER BY \"MA_DTTH\"";
+				string sql = "SELECT \"MA_DTTH\", \"MATK_LQ\", \"PARENT\" FROM \"DM_DTTH\" WHERE \"MATK_LQ\" ~'{0}' ORDER BY \"MA_DTTH\"";
 				// Only quotes are doubled; the account codes are put into the regex without
 				// escaping, so regex characters in them change the pattern.
-				text4 = string.Format(text4, QuoteSql(text));
-				dataTable = m_getData.GetDataTableBySql(text4);
-				string str = "";
-				string text5 = "";
+				sql = string.Format(sql, QuoteSql(strPattern));
+				dataTable = m_getData.GetDataTableBySql(sql);
+				string strMaDTTH = "";
+				string strParent = "";
 				foreach (DataRow row in dataTable.Rows)
 				{
 					// Builds exact-match patterns for the codes found, and for codes with no
 					// PARENT a pattern that also matches their children, i.e. the code followed by
 					// digits.
-					str += ((!str.Equals("")) ? string.Format("|^{0}$", row["MA_DTTH"].ToString()) : string.Format("^{0}$", row["MA_DTTH"]));
+					strMaDTTH += ((!strMaDTTH.Equals("")) ? string.Format("|^{0}$", row["MA_DTTH"].ToString()) : string.Format("^{0}$", row["MA_DTTH"]));
 					if (row["PARENT"].ToString().Equals(""))
 					{
-						text5 += ((!text5.Equals("")) ? string.Format("|^{0}\\d*$", row["MA_DTTH"]) : string.Format("^{0}\\d*$", row["MA_DTTH"]));
+						strParent += ((!strParent.Equals("")) ? string.Format("|^{0}\\d*$", row["MA_DTTH"]) : string.Format("^{0}\\d*$", row["MA_DTTH"]));
 					}
 				}
-				if (!str.Equals(""))
+				if (!strMaDTTH.Equals(""))
 				{
-					text4 = "SELECT \"MA_DTTH\", \"TEN_DTTH\" FROM \"DM_DTTH\" WHERE ({0} {1})  ORDER BY \"MA_DTTH\"";
-					str = string.Format("\"MA_DTTH\" ~'{0}'", QuoteSql(str));
-					if (!text5.Equals(""))
+					sql = "SELECT \"MA_DTTH\", \"TEN_DTTH\" FROM \"DM_DTTH\" WHERE ({0} {1})  ORDER BY \"MA_DTTH\"";
+					strMaDTTH = string.Format("\"MA_DTTH\" ~'{0}'", QuoteSql(strMaDTTH));
+					if (!strParent.Equals(""))
 					{
-						text5 = string.Format("OR \"PARENT\" ~'{0}'", QuoteSql(text5));
+						strParent = string.Format("OR \"PARENT\" ~'{0}'", QuoteSql(strParent));
 					}
-					text4 = string.Format(text4, str, text5);
-					dataTable = m_getData.GetDataTableBySql(text4);
+					sql = string.Format(sql, strMaDTTH, strParent);
+					dataTable = m_getData.GetDataTableBySql(sql);
 					if (dataTable.Rows.Count <= 0)
 					{
 						return dataTable;

@@ -59,10 +59,10 @@ namespace VTHH
         {
             DataGridViewColumn col;
             col = dgrChiTiet.Columns["MA_LOHANG"];
-            DataGridViewTextBoxCell buttonCell = new DataGridViewTextBoxCell();
+            DataGridViewTextBoxCell cellLoHang = new DataGridViewTextBoxCell();
             // Lot codes are limited to 21 characters while typing.
-            buttonCell.MaxInputLength = 21;
-            col.CellTemplate = buttonCell;
+            cellLoHang.MaxInputLength = 21;
+            col.CellTemplate = cellLoHang;
 
             //Button nútAn/Hiện
             dgrChiTiet.Columns["nutAnHien"].DisplayIndex = dgrChiTiet.Columns["CPHI_KHAC"].Index;
@@ -160,20 +160,20 @@ namespace VTHH
 
             // The unit combo starts with only its column shape, MA_DVT plus a decimal QUYDOI, and
             // holds no rows.
-            DataTable tablaBlank = new DataTable();
-            tablaBlank.Columns.Add("MA_DVT");
-            tablaBlank.Columns.Add("QUYDOI", typeof(decimal));
+            DataTable table_DVT = new DataTable();
+            table_DVT.Columns.Add("MA_DVT");
+            table_DVT.Columns.Add("QUYDOI", typeof(decimal));
 
-            AddCboToDataGridView(dgrChiTiet, "MA_DVT", ref this._cboDVT, tablaBlank);
+            AddCboToDataGridView(dgrChiTiet, "MA_DVT", ref this._cboDVT, table_DVT);
 
             AddCboToDataGridView(dgrChiTiet, "MA_THUE", ref this._cboDM_THUE, getDataIFS.GetDM_THUE(true));
 
             // The DGIA_VON combo likewise starts empty, with a decimal price and stock quantity.
-            DataTable tablaBlank1 = new DataTable();
-            tablaBlank1.Columns.Add("DON_GIA1", typeof(decimal));
-            tablaBlank1.Columns.Add("SL_TON", typeof(decimal));
+            DataTable table_GiaDichDanh = new DataTable();
+            table_GiaDichDanh.Columns.Add("DON_GIA1", typeof(decimal));
+            table_GiaDichDanh.Columns.Add("SL_TON", typeof(decimal));
 
-            AddCboToDataGridView(dgrChiTiet, "DGIA_VON", ref this._cboGiaDichDanh, tablaBlank1);
+            AddCboToDataGridView(dgrChiTiet, "DGIA_VON", ref this._cboGiaDichDanh, table_GiaDichDanh);
             AddCboToDataGridView(dgrChiTiet, "MA_KMCP", getDataIFS.GetDM_KMCP());
 
             AddCboToDataGridView(dgrChiTiet, "MA_DTTH", ref this._cboDTTH, getDataIFS.GetDM_DTTH());

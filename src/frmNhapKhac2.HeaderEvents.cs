@@ -9,13 +9,14 @@ namespace VTHH
 
         private void chkXuatNhapKhau_CheckedChanged(object sender, EventArgs e)
         {
-            int left;
-            int top;
-            // top and left are the vertical gaps between the discount row and the goods-total row,
-            // for labels and for text boxes. The grand-total row is placed that same distance
-            // below the last visible total row, so it moves up when the tax rows are hidden.
-            top = this.lblTongChietKhau.Location.Y - this.lblTongTienHang.Location.Y;
-            left = this.txtTongChietKhau.Location.Y - this.txtTongTienHang.Location.Y;
+            int deltaYtxt;
+            int deltaY;
+            // deltaY and deltaYtxt are the vertical gaps between the discount row and the
+            // goods-total row, for labels and for text boxes. The grand-total row is placed that
+            // same distance below the last visible total row, so it moves up when the tax rows are
+            // hidden.
+            deltaY = this.lblTongChietKhau.Location.Y - this.lblTongTienHang.Location.Y;
+            deltaYtxt = this.txtTongChietKhau.Location.Y - this.txtTongTienHang.Location.Y;
             if (chkXuatNhapKhau.Checked)
             {
                 dgrChiTiet.Columns["THUEXUATNK"].Visible = true;
@@ -35,8 +36,8 @@ namespace VTHH
 
                 lblThueTTDB.Visible = true;
                 txtTongThueTTDB.Visible = true;
-                this.txtTongCong.Location = new System.Drawing.Point(this.txtTongThueTTDB.Location.X, this.txtTongThueTTDB.Location.Y + left);
-                this.lblTongCong.Location = new System.Drawing.Point(this.lblThueTTDB.Location.X, this.lblThueTTDB.Location.Y + top);
+                this.txtTongCong.Location = new System.Drawing.Point(this.txtTongThueTTDB.Location.X, this.txtTongThueTTDB.Location.Y + deltaYtxt);
+                this.lblTongCong.Location = new System.Drawing.Point(this.lblThueTTDB.Location.X, this.lblThueTTDB.Location.Y + deltaY);
             }
             else
             {
@@ -66,8 +67,8 @@ namespace VTHH
                 lblThueTTDB.Visible = false;
                 txtTongThueTTDB.Visible = false;
 
-                this.txtTongCong.Location = new System.Drawing.Point(this.txtTongCong.Location.X, this.txtTongChiPhi.Location.Y + left);
-                this.lblTongCong.Location = new System.Drawing.Point(this.lblTongCong.Location.X, this.lblChiPhi.Location.Y + top);
+                this.txtTongCong.Location = new System.Drawing.Point(this.txtTongCong.Location.X, this.txtTongChiPhi.Location.Y + deltaYtxt);
+                this.lblTongCong.Location = new System.Drawing.Point(this.lblTongCong.Location.X, this.lblChiPhi.Location.Y + deltaY);
             }
         }
 
@@ -359,12 +360,12 @@ namespace VTHH
             }
 
             //Kiểm tra Vật tư quản lý theo lo hàng mà chưa chọn lo hàng//
-            string s_Va60 = "";
-            object soPhanTuList;
-            DataGridViewRow tmp_row = null;
+            string maVTUTheoLo = "";
+            object maVTU;
+            DataGridViewRow rowTheoLo = null;
 
             // A row with no lot code is skipped when quantity and unit price are both zero, so
-            // blank lines never trigger the lot prompt. tmp_row keeps the last lot-tracked row
+            // blank lines never trigger the lot prompt. rowTheoLo keeps the last lot-tracked row
             // found, and that row receives the cursor if the user chooses to enter lot codes.
             foreach (DataGridViewRow itemRow in this.dgrChiTiet.Rows)
             {
@@ -375,26 +376,26 @@ namespace VTHH
                     //bỏ qua nếu s_lượng và đgiá bằng 0
                     if (soLuong == 0 && donGia == 0) continue;
 
-                    soPhanTuList = itemRow.Cells["MA_VTU"].Value;
+                    maVTU = itemRow.Cells["MA_VTU"].Value;
                     bool tonTheoLo = false;
-                    var dtHangHoa = this.getDataIFS.DM_HHOA_Get_By_MA_VTU(soPhanTuList, new[] { "TONTHEOLO" });
+                    var dtHangHoa = this.getDataIFS.DM_HHOA_Get_By_MA_VTU(maVTU, new[] { "TONTHEOLO" });
                     if (dtHangHoa.Rows.Count > 0) tonTheoLo = IFS.ConvertIFS.ToBoolean(dtHangHoa.Rows[0][0]);
                     if (tonTheoLo == true)
                     {
-                        s_Va60 += soPhanTuList.ToString() + ", ";
-                        tmp_row = itemRow;
+                        maVTUTheoLo += maVTU.ToString() + ", ";
+                        rowTheoLo = itemRow;
                     }
                 }
             }
             // Each code is added with a trailing ", ", so any length above 2 means at least one
             // code was collected, and Remove strips the final separator. Answering No lets
             // validation go on without lot codes.
-            if (s_Va60.Length > 2)
+            if (maVTUTheoLo.Length > 2)
             {
-                s_Va60 = s_Va60.Remove(s_Va60.Length - 2);
-                if (IFS2008_Controls.alert.showDialog("Những mã vật tư: " + s_Va60 + " quản lý theo mã lo hàng. Bạn có muốn nhập mã lo hàng không?", IFS2008_Controls.alertStyle.QUESTION) == System.Windows.Forms.DialogResult.Yes)
+                maVTUTheoLo = maVTUTheoLo.Remove(maVTUTheoLo.Length - 2);
+                if (IFS2008_Controls.alert.showDialog("Những mã vật tư: " + maVTUTheoLo + " quản lý theo mã lo hàng. Bạn có muốn nhập mã lo hàng không?", IFS2008_Controls.alertStyle.QUESTION) == System.Windows.Forms.DialogResult.Yes)
                 {
-                    this.dgrChiTiet.CurrentCell = tmp_row.Cells["MA_LOHANG"];
+                    this.dgrChiTiet.CurrentCell = rowTheoLo.Cells["MA_LOHANG"];
                     return false;
                 }
             }

@@ -89,55 +89,55 @@ namespace VTHH
                 {
                     if (dmDialog.objOpen.GetType() == typeof(IFS2008_cbbListview_Label))
                     {
-                        IFS2008_Controls.IFS2008_cbbListview_Label txt = (IFS2008_Controls.IFS2008_cbbListview_Label)dmDialog.objOpen;
+                        IFS2008_Controls.IFS2008_cbbListview_Label cbbLabel = (IFS2008_Controls.IFS2008_cbbListview_Label)dmDialog.objOpen;
                         DataView dv = new DataView(dtTable);
                         // The sort key is built from the part of the form name after the first
                         // underscore, so "frmDM_X" sorts on "MA_X" (the goods catalogue on MA_VTU).
                         // It is used only by the default branch.
-                        string strTemp = txt.FormName.Substring(txt.FormName.IndexOf('_') + 1);
-                        if (strTemp == "HANGHOA")
-                            strTemp = "VTU";
-                        dv.Sort = "MA_" + strTemp;
-                        switch (txt.Name)
+                        string tail = cbbLabel.FormName.Substring(cbbLabel.FormName.IndexOf('_') + 1);
+                        if (tail == "HANGHOA")
+                            tail = "VTU";
+                        dv.Sort = "MA_" + tail;
+                        switch (cbbLabel.Name)
                         {
                             case "cbbDTPhapNhan":
-                                txt.dataTable = getDataIFS.GetDTPhapNhan();
+                                cbbLabel.dataTable = getDataIFS.GetDTPhapNhan();
                                 break;
 
                             case "cbbPTNX":     // Phương thức nhập xuất
-                                txt.dataTable = getDataIFS.GetDM_PTNX_ByNhom(MA_NPTNX);
+                                cbbLabel.dataTable = getDataIFS.GetDM_PTNX_ByNhom(MA_NPTNX);
                                 break;
                             case "cbbGrid_MA_VTU":
-                                txt.dataTable = getDataIFS.GetDM_HHOA();
+                                cbbLabel.dataTable = getDataIFS.GetDM_HHOA();
                                 break;
                             case "cbbGrid_MA_KMCP":
-                                txt.dataTable = getDataIFS.GetDM_KMCP();
+                                cbbLabel.dataTable = getDataIFS.GetDM_KMCP();
                                 break;
                             case "cbbGrid_MA_DTTH":
-                                txt.dataTable = getDataIFS.GetDM_DTTH();
+                                cbbLabel.dataTable = getDataIFS.GetDM_DTTH();
                                 break;
                             case "cbbGrid_MA_DTPN":
-                                txt.dataTable = getDataIFS.GetDTPhapNhan();
+                                cbbLabel.dataTable = getDataIFS.GetDTPhapNhan();
                                 break;
                             case "cbbGrid_MA_NVON":
-                                txt.dataTable = getDataIFS.GetDM_NVON();
+                                cbbLabel.dataTable = getDataIFS.GetDM_NVON();
                                 break;
                             case "cbbGrid_MA_CHUONG":
-                                txt.dataTable = getDataIFS.GetDM_CHUONG();
+                                cbbLabel.dataTable = getDataIFS.GetDM_CHUONG();
                                 break;
                             case "cbbGrid_MA_PBAN":
-                                txt.dataTable = getDataIFS.GetDM_PBAN();
+                                cbbLabel.dataTable = getDataIFS.GetDM_PBAN();
                                 break;
                             case "cbbGrid_MA_LOAIKHOAN":
-                                txt.dataTable = getDataIFS.GetDM_LOAIKHOAN();
+                                cbbLabel.dataTable = getDataIFS.GetDM_LOAIKHOAN();
                                 break;
                             case "cbbGrid_MA_CPXD":
-                                txt.dataTable = getDataIFS.GetDM_CPXD();
+                                cbbLabel.dataTable = getDataIFS.GetDM_CPXD();
                                 break;
                             default:
                                 // Controls not listed take a sorted copy of the returned table.
                                 // Listed controls reload their list from the database instead.
-                                txt.dataTable = dv.ToTable().Copy();
+                                cbbLabel.dataTable = dv.ToTable().Copy();
                                 break;
                         }
                     }
@@ -146,12 +146,12 @@ namespace VTHH
                     {
                         IFS2008_Controls.IFS2008_cbbListview cbb = (IFS2008_Controls.IFS2008_cbbListview)dmDialog.objOpen;
                         DataView dv = new DataView(dtTable);
-                        string strTemp = cbb.FormName.Substring(cbb.FormName.IndexOf('_') + 1);
+                        string tail = cbb.FormName.Substring(cbb.FormName.IndexOf('_') + 1);
                         // The goods catalogue's key column is MA_VTU, not MA_HANGHOA, so the
                         // suffix is mapped before the sort key is built.
-                        if (strTemp == "HANGHOA")
-                            strTemp = "VTU";
-                        dv.Sort = "MA_" + strTemp;
+                        if (tail == "HANGHOA")
+                            tail = "VTU";
+                        dv.Sort = "MA_" + tail;
                         switch (cbb.Name)
                         {
                             case "cbbDTPhapNhan":
@@ -221,17 +221,17 @@ namespace VTHH
             if (sender.GetType() == typeof(IFS2008_Controls.IFS2008_cbbListview_Label))
             {
                 IFS2008_Controls.IFS2008_cbbListview_Label cbb = (IFS2008_Controls.IFS2008_cbbListview_Label)sender;
-                bool PTX = false;
+                bool updateChiTiet = false;
                 // Picking the same payment-method value it already holds would not raise a change
                 // event, so the handler is called by hand before the text is set.
                 if (cbb.Name == "cbbPTNX" && cbb.Text == strMa)// tai jump DM thi keo bang tay 
-                    PTX = true;
+                    updateChiTiet = true;
 
                 // The value is written only if the control accepts it; otherwise the user is told
                 // the choice is not allowed and focus stays on the control.
                 if (cbb.checkValue1(strMa))
                 {
-                    if (PTX)
+                    if (updateChiTiet)
                         cbbPTNX_selectedIndexChange(null, null);
 
                     cbb.Text = strMa;
@@ -591,10 +591,10 @@ namespace VTHH
 
         private void txtMA_DTPN_GotFocus(object sender, EventArgs e)
         {
-            string aa = ((IFS2008_TextBox)sender).Name;
+            string name = ((IFS2008_TextBox)sender).Name;
             // The help text mentions F9 and double-click only for boxes whose name marks them as
             // opening a catalogue.
-            if (aa.Contains("DTPN") || aa.Contains("MAKHOBAC") || aa.Contains("MA_DAN") || aa.Contains("MA_KHOBAC") || aa.Contains("CTMT") || aa.Contains("txtMANVON_BK"))
+            if (name.Contains("DTPN") || name.Contains("MAKHOBAC") || name.Contains("MA_DAN") || name.Contains("MA_KHOBAC") || name.Contains("CTMT") || name.Contains("txtMANVON_BK"))
                 lblHelp.Text = "F3 để mở tìm kiếm , F9 hoặc click đúp mở danh mục ";
             else
                 lblHelp.Text = "F3 để mở tìm kiếm ";

@@ -39,7 +39,7 @@ namespace VTHH
             txtDonGia1 = (IFS2008_Controls.DataGridViewTextBoxNumberEditingControl)((IFS2008_Controls.DataGridViewTextboxNumberCell)dgrChiTiet.Columns["DON_GIA1"].CellTemplate).m_ctr;
 
             decimal dDonGia = 0, dSoLuong = 0, dThanhTien = 0, dTienThueNhapKhau = 0, dTienThueTTDB = 0, dTienChietKhau = 0, dTienHang = 0, dTienVon = 0, dTienBan = 0,
-                dThueNhapKhau = 0, dThueTTDB = 0, dkb_tyle_ck = 0, dkb_cphi_khac = 0, TyGiaTT = 0;
+                dThueNhapKhau = 0, dThueTTDB = 0, dTyLeCK = 0, dChiPhiKhac = 0, TyGiaTT = 0;
 
             object objMaThue = null;
             decimal decThueVatXuat = 0;
@@ -156,15 +156,15 @@ namespace VTHH
                 }
 
                 //Chiết khấu.    
-                dkb_tyle_ck = ConvertIFS.ToDecimal(IFS2008_Controls.CUtil.removeSepaNumber(dr.Cells["TYLE_CK"].Value.ToString()));
+                dTyLeCK = ConvertIFS.ToDecimal(IFS2008_Controls.CUtil.removeSepaNumber(dr.Cells["TYLE_CK"].Value.ToString()));
                 // The discount is taken on the net cost after the VAT split and the rate
                 // conversion. It is not taken on the gross amount or on the amount that includes
                 // duty.
-                dTienChietKhau = dTienVon * dkb_tyle_ck / 100;
-                dr.Cells["TIEN_CK"].Value = tinhtongCellReadOnly((dTienVon) * dkb_tyle_ck / 100);
+                dTienChietKhau = dTienVon * dTyLeCK / 100;
+                dr.Cells["TIEN_CK"].Value = tinhtongCellReadOnly((dTienVon) * dTyLeCK / 100);
 
                 dr.Cells["TIEN_HANG"].Value = tinhtongCellReadOnly(dThanhTien);
-                dkb_cphi_khac = ConvertIFS.ToDecimal(IFS2008_Controls.CUtil.removeSepaNumber(dr.Cells["CPHI_KHAC"].Value.ToString()));
+                dChiPhiKhac = ConvertIFS.ToDecimal(IFS2008_Controls.CUtil.removeSepaNumber(dr.Cells["CPHI_KHAC"].Value.ToString()));
 
                 // TinhThue runs after TIEN_HANG is written for this row, so the tax is worked out
                 // from the updated amount.
@@ -175,12 +175,12 @@ namespace VTHH
                 // direction does the same on TIEN_BAN.
                 if (NHAP_XUAT == 'N')
                 {
-                    dTienVon = dTienVon + dTienThueNhapKhau + dTienThueTTDB + dkb_cphi_khac - dTienChietKhau;
+                    dTienVon = dTienVon + dTienThueNhapKhau + dTienThueTTDB + dChiPhiKhac - dTienChietKhau;
                     dr.Cells["TIEN_VON"].Value = tinhtongCellReadOnly(dTienVon);
                 }
                 else
                 {
-                    dTienBan = dTienBan + dTienThueNhapKhau + dTienThueTTDB + dkb_cphi_khac - dTienChietKhau;
+                    dTienBan = dTienBan + dTienThueNhapKhau + dTienThueTTDB + dChiPhiKhac - dTienChietKhau;
                     dr.Cells["TIEN_BAN"].Value = tinhtongCellReadOnly(dTienBan);
                 }
             }
@@ -208,9 +208,9 @@ namespace VTHH
                 if (TK == dgrTemp.Columns[e.ColumnIndex].Name)
                 {
                     string strMaTK = "";
-                    foreach (string strTemp in strTK)
+                    foreach (string tenCot in strTK)
                     {
-                        object objMa_TK = (dgrow.Cells[strTemp].Value);
+                        object objMa_TK = (dgrow.Cells[tenCot].Value);
                         if (objMa_TK.ToString().Trim().Length > 0)
                         {
                             strMaTK = strMaTK + objMa_TK.ToString().Trim() + ",";
@@ -244,10 +244,10 @@ namespace VTHH
 
             if (dgrChiTiet.Columns[e.ColumnIndex].Name == "MA_DTTH")
             {
-                string[] appendArr = new string[] { "TKNO_TVON", "TKCO_TVON", "TKNO_TBAN", "TKCO_TBAN", "TKNO_TNK", "TKCO_TNK", "TKNO_VAT", "TKCO_VAT", "TKNO_TTTDB", "TKCO_TTTDB", "TKNO_CK", "TKCO_CK", "TKNO_GGIA", "TKCO_GGIA", "TKNO_LPHI", "TKCO_LPHI", "TKNO_CPHI", "TKCO_CPHI" };
+                string[] strTK = new string[] { "TKNO_TVON", "TKCO_TVON", "TKNO_TBAN", "TKCO_TBAN", "TKNO_TNK", "TKCO_TNK", "TKNO_VAT", "TKCO_VAT", "TKNO_TTTDB", "TKCO_TTTDB", "TKNO_CK", "TKCO_CK", "TKNO_GGIA", "TKCO_GGIA", "TKNO_LPHI", "TKCO_LPHI", "TKNO_CPHI", "TKCO_CPHI" };
                 DataGridViewRow dgrow = dgrChiTiet.Rows[e.RowIndex];
                 string tk = "";
-                foreach (string s in appendArr)
+                foreach (string s in strTK)
                 {
                     object objMa_TK = (dgrow.Cells[s].Value);
                     if (objMa_TK.ToString().Trim().Length > 0)
@@ -335,7 +335,7 @@ namespace VTHH
             this.Cursor = Cursors.WaitCursor;
             DataRPTIFS objData = new DataRPTIFS();
             DataTable dtDonVi = null;
-            DataTable dtTemp = null; //phapnhan
+            DataTable dtPhapNhan = null; //phapnhan
             DataTable dtTable = null; //phapnhan
             Dictionary<string, object> htb = new Dictionary<string, object>();
 
@@ -348,15 +348,15 @@ namespace VTHH
             dtTable = (dgrChiTiet.DataSource as DataTable).Copy();
             objData.ConvertToDecimal(ref dtTable, new string[] { "THANH_TIEN", "TIEN_HANG", "TIEN_VON", "TIEN_BAN", "SO_LUONG", "DON_GIA1" });
 
-            dtTemp = getDataIFS.GetDTPhapNhan(cbbDTPhapNhan.Text);
-            if (dtTemp.Rows.Count > 0)
+            dtPhapNhan = getDataIFS.GetDTPhapNhan(cbbDTPhapNhan.Text);
+            if (dtPhapNhan.Rows.Count > 0)
             {
                 {
-                    htb.Add("NGUOINHANHANG", dtTemp.Rows[0]["TEN_DTPN"] == DBNull.Value ? "" : dtTemp.Rows[0]["TEN_DTPN"].ToString());
-                    htb.Add("DIACHINGUOINHAN", dtTemp.Rows[0]["DIA_CHI"] == DBNull.Value ? "" : dtTemp.Rows[0]["DIA_CHI"].ToString());
-                    htb.Add("MA_DTPN", dtTemp.Rows[0]["MA_DTPN"] == DBNull.Value ? "" : dtTemp.Rows[0]["MA_DTPN"].ToString());
-                    htb.Add("SoDienThoai", dtTemp.Rows[0]["DIEN_THOAI"] == DBNull.Value ? "" : dtTemp.Rows[0]["DIEN_THOAI"].ToString());
-                    htb.Add("MaSoThueVAT", dtTemp.Rows[0]["MASO_VAT"] == DBNull.Value ? "" : dtTemp.Rows[0]["MASO_VAT"].ToString());
+                    htb.Add("NGUOINHANHANG", dtPhapNhan.Rows[0]["TEN_DTPN"] == DBNull.Value ? "" : dtPhapNhan.Rows[0]["TEN_DTPN"].ToString());
+                    htb.Add("DIACHINGUOINHAN", dtPhapNhan.Rows[0]["DIA_CHI"] == DBNull.Value ? "" : dtPhapNhan.Rows[0]["DIA_CHI"].ToString());
+                    htb.Add("MA_DTPN", dtPhapNhan.Rows[0]["MA_DTPN"] == DBNull.Value ? "" : dtPhapNhan.Rows[0]["MA_DTPN"].ToString());
+                    htb.Add("SoDienThoai", dtPhapNhan.Rows[0]["DIEN_THOAI"] == DBNull.Value ? "" : dtPhapNhan.Rows[0]["DIEN_THOAI"].ToString());
+                    htb.Add("MaSoThueVAT", dtPhapNhan.Rows[0]["MASO_VAT"] == DBNull.Value ? "" : dtPhapNhan.Rows[0]["MASO_VAT"].ToString());
                 }
             }
             else
@@ -422,15 +422,15 @@ namespace VTHH
                 frm._dataRPT = objData;
                 frm._param = htb;
                 DataTable dtTableNO_CO = GetTableNO_CO();
-                string strNoCoTemp = string.Empty;
-                string strNoCo = string.Empty;
+                string strNo = string.Empty;
+                string strCo = string.Empty;
                 // The debit and credit accounts are reduced to distinct values before being passed
                 // to the receipt report.
                 Dictionary<string, ArrayList> listDis = IFS.Util.UtilVTHH.getDistinctItemInDataTable(dtTableNO_CO, new string[] { "NO", "CO" });
-                strNoCoTemp = IFS.Util.UtilVTHH.GetStringDistinctItem(listDis, new string[] { "NO" });
-                strNoCo = IFS.Util.UtilVTHH.GetStringDistinctItem(listDis, new string[] { "CO" });
-                objData.Params.Add("NO", strNoCoTemp);
-                objData.Params.Add("CO", strNoCo);
+                strNo = IFS.Util.UtilVTHH.GetStringDistinctItem(listDis, new string[] { "NO" });
+                strCo = IFS.Util.UtilVTHH.GetStringDistinctItem(listDis, new string[] { "CO" });
+                objData.Params.Add("NO", strNo);
+                objData.Params.Add("CO", strCo);
 
                 frm.frmParentDM = this.ParentForm;
                 frm.MdiParent = this.ParentForm;
@@ -499,9 +499,9 @@ namespace VTHH
                 strSql = "Select \"" + columnName + "\" FROM \"" + tableName + "\" WHERE \"" + columnName + "\" ='" + newKey + "' and  \"" + columnName + "\" <>'" + oldKey + "'";
             else
                 strSql = "Select \"" + columnName + "\" FROM \"" + tableName + "\" WHERE \"" + columnName + "\" ='" + newKey + "'";
-            DataSet dt = m_getData.GetDataSetBySql(strSql);
+            DataSet ds = m_getData.GetDataSetBySql(strSql);
 
-            if (dt.Tables.Count > 0 && dt.Tables[0].Rows.Count > 0)
+            if (ds.Tables.Count > 0 && ds.Tables[0].Rows.Count > 0)
             {
                 result = true;
             }

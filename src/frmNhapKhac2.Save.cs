@@ -183,12 +183,12 @@ namespace VTHH
             dgrChiTiet.ClearSelection();
             //Xóa dòng trống ở chi tiết
             int r = dgrChiTiet.Rows.Count - 1;
-            DataTable dtctx = dgrChiTiet.DataSource as DataTable;
+            DataTable dtChiTiet = dgrChiTiet.DataSource as DataTable;
             // The loop walks backwards so that RemoveAt does not shift rows that have not been
             // checked yet.
             for (int i = r; i >= 0; i--)
             {
-                DataRow drr = dtctx.Rows[i];
+                DataRow drr = dtChiTiet.Rows[i];
                 decimal soluong;
                 decimal dongia;
                 soluong = 0;
@@ -198,7 +198,7 @@ namespace VTHH
                 // A row is dropped when its material code is DBNull or empty, or when quantity and
                 // unit price are both zero. A zero quantity alone with a non-zero price is kept.
                 if (drr["MA_VTU"] == DBNull.Value || drr["MA_VTU"].ToString().Length == 0 || (soluong == 0 && dongia == 0))
-                    dtctx.Rows.RemoveAt(i);
+                    dtChiTiet.Rows.RemoveAt(i);
             }
             dgrChiTiet.Refresh();
             return bIsSave;

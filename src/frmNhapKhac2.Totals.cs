@@ -107,19 +107,19 @@ namespace VTHH
         /// </summary>
         private decimal TinhTong(DataGridView dgr, string colName)
         {
-            decimal tienThue = 0;
+            decimal giaTri = 0;
             decimal tong = 0;
             foreach (DataGridViewRow row in dgr.Rows)
             {
                 try
                 {
-                    tienThue = ConvertIFS.ToDecimal(row.Cells[colName].Value.ToString().removeSepaNumber());
+                    giaTri = ConvertIFS.ToDecimal(row.Cells[colName].Value.ToString().removeSepaNumber());
                 }
                 catch
                 {
-                    tienThue = 0;
+                    giaTri = 0;
                 }
-                tong += tienThue;
+                tong += giaTri;
             }
             return tong;
         }
@@ -132,7 +132,7 @@ namespace VTHH
         private decimal TinhTongCong()
         {
             decimal tongThue = 0, tongCPhi = 0, tongThueTTDB = 0, tongThueNK = 0;
-            decimal tongCK = 0, t = 0;
+            decimal tongCK = 0, tongTienHang = 0;
           
             if(chkXuatNhapKhau.Checked)
             {
@@ -142,11 +142,11 @@ namespace VTHH
 
             tongCK = ConvertIFS.ToDecimal(txtTongChietKhau.TextBoxNumber.Value);
 
-            t = ConvertIFS.ToDecimal(txtTongTienHang.TextBoxNumber.Value);
+            tongTienHang = ConvertIFS.ToDecimal(txtTongTienHang.TextBoxNumber.Value);
             tongThue = ConvertIFS.ToDecimal(txtTongThue.TextBoxNumber.Value);
             tongCPhi = ConvertIFS.ToDecimal(txtTongChiPhi.TextBoxNumber.Value);
 
-            return t + tongThue + tongCPhi + tongThueNK + tongThueTTDB - tongCK;
+            return tongTienHang + tongThue + tongCPhi + tongThueNK + tongThueTTDB - tongCK;
         }
         /// <summary>
         /// Sums the line columns into the footer boxes, then the grand total. The grand total must
