@@ -491,7 +491,6 @@ namespace VTHH
 						THUE_XUAT = IFS.ConvertIFS.ToDecimal(arrRow_DM_THUE[0]["THUE_XUAT"]);
 					}
 					selectedRow.Cells["THUE_XUAT"].Value = THUE_XUAT;
-					THUE_XUAT = IFS.ConvertIFS.ToDecimal(THUE_XUAT);
 					soLuong1 = IFS.ConvertIFS.ToDecimal(CUtil.removeSepaNumber(selectedRow.Cells["SO_LUONG"].Value.ToString()));
 					donGia = IFS.ConvertIFS.ToDecimal(CUtil.removeSepaNumber(selectedRow.Cells["DON_GIA1"].Value.ToString()));
 					thanhtien = soLuong1 * donGia;
@@ -589,7 +588,7 @@ namespace VTHH
 				decimal so_luong = IFS.ConvertIFS.ToDecimal(CUtil.removeSepaNumber(dgrChiTiet.Rows[e.RowIndex].Cells["SO_LUONG"].Value.ToString()));
 				// Reads the editing control's live value, since the cell value may not be
 				// committed yet when the cell is left.
-				donGia = IFS.ConvertIFS.ToDecimal(((NumberTextBox)((DataGridViewTextboxNumberCell)dgrChiTiet["DON_GIA1", e.RowIndex]).m_ctr).Value);
+				donGia = IFS.ConvertIFS.ToDecimal(((DataGridViewTextboxNumberCell)dgrChiTiet["DON_GIA1", e.RowIndex]).m_ctr.Value);
 				// An empty line (zero quantity and price) is taken as the end of input and offers
 				// to save. The handle flags stop leave and enter handling while saving moves
 				// focus.

@@ -63,8 +63,7 @@ namespace VTHH
 				_cotSoTienDinhKhoan.Add("TKNO_LPHI", "TIEN_LPHI");
 				_cotSoTienDinhKhoan.Add("TKNO_CPHI", "CPHI_KHAC");
 			}
-			string v = txtDienGiai.Text;
-			UtilVTHH.AddValueToHashtable(hashtable, "DIEN_GIAI", v, "", NpgsqlTypes.NpgsqlDbType.Varchar);
+			UtilVTHH.AddValueToHashtable(hashtable, "DIEN_GIAI", txtDienGiai.Text, "", NpgsqlTypes.NpgsqlDbType.Varchar);
 			// Defaults to "N" when the voucher type has no DM_CTUKT row or the lookup throws; any
 			// error is swallowed.
 			string value = "N";
@@ -336,8 +335,7 @@ namespace VTHH
 			{
 				string[] arrTK = strMA_TK.Split(',');
 				string strPattern = "";
-				string[] array2 = arrTK;
-				foreach (string tk in array2)
+				foreach (string tk in arrTK)
 				{
 					string maTK = tk.Trim();
 					maTK = ((maTK.Length < 3) ? $"^{maTK},.+$|^.+,{maTK},.+$|^.+,{maTK}$|^{maTK}$" : $"^{maTK},.+$|^.+,{maTK},.+$|^.+,{maTK}$|^{maTK}$|^{maTK.Substring(0, 3)},.+$|^.+,{maTK.Substring(0, 3)},.+$|^.+,{maTK.Substring(0, 3)}$|^{maTK.Substring(0, 3)}$");
@@ -380,11 +378,9 @@ namespace VTHH
 				}
 				// With no match, or an empty account list, the result falls back to the rows whose
 				// PARENT matches '^\.+$'.
-				string text6 = "SELECT \"MA_DTTH\", \"TEN_DTTH\" FROM \"DM_DTTH\" WHERE \"PARENT\" ~'^\\.+$' ORDER BY \"MA_DTTH\"";
-				return m_getData.GetDataTableBySql(text6);
+				return m_getData.GetDataTableBySql("SELECT \"MA_DTTH\", \"TEN_DTTH\" FROM \"DM_DTTH\" WHERE \"PARENT\" ~'^\\.+$' ORDER BY \"MA_DTTH\"");
 			}
-			string text7 = "SELECT \"MA_DTTH\", \"TEN_DTTH\" FROM \"DM_DTTH\" WHERE \"PARENT\" ~'^\\.+$' ORDER BY \"MA_DTTH\"";
-			return m_getData.GetDataTableBySql(text7);
+			return m_getData.GetDataTableBySql("SELECT \"MA_DTTH\", \"TEN_DTTH\" FROM \"DM_DTTH\" WHERE \"PARENT\" ~'^\\.+$' ORDER BY \"MA_DTTH\"");
 		}
 
 		/// <summary>

@@ -215,7 +215,7 @@ namespace VTHH
             DataGridViewTextBoxNumberEditingControl ctrSetDataGrid = null;
             // Settings go on the editing control held by the column's cell template, so every cell
             // of the column uses them.
-            ctrSetDataGrid = ((DataGridViewTextboxNumberCell)(dgrChiTiet.Columns["SO_LUONG"].CellTemplate)).m_ctr as DataGridViewTextBoxNumberEditingControl;
+            ctrSetDataGrid = ((DataGridViewTextboxNumberCell)(dgrChiTiet.Columns["SO_LUONG"].CellTemplate)).m_ctr;
             ctrSetDataGrid.TypeTextBoxNumBer = TypeTextBox._SoLuong1;
             ctrSetDataGrid._IsDecimal = true;
             ctrSetDataGrid._NumOfAfterDigitDecimal = ApterDecimal._2_So_Sau_Dau_Phay;
@@ -224,7 +224,7 @@ namespace VTHH
             // Quantities and prices reject negative entries.
             ctrSetDataGrid.AllowSoAm = false;
 
-            ctrSetDataGrid = ((DataGridViewTextboxNumberCell)(dgrChiTiet.Columns["DON_GIA1"].CellTemplate)).m_ctr as DataGridViewTextBoxNumberEditingControl;
+            ctrSetDataGrid = ((DataGridViewTextboxNumberCell)(dgrChiTiet.Columns["DON_GIA1"].CellTemplate)).m_ctr;
             // The state of the currency box is read once, when this method runs. Later changes to
             // the box do not touch the template until the method is called again.
             if (chkNgoaiTe.Checked == true)
@@ -240,14 +240,14 @@ namespace VTHH
             ctrSetDataGrid.IsShowMessage = false;
             ctrSetDataGrid.AllowSoAm = false;
 
-            ctrSetDataGrid = ((DataGridViewTextboxNumberCell)(dgrChiTiet.Columns["THANH_TIEN"].CellTemplate)).m_ctr as DataGridViewTextBoxNumberEditingControl;
+            ctrSetDataGrid = ((DataGridViewTextboxNumberCell)(dgrChiTiet.Columns["THANH_TIEN"].CellTemplate)).m_ctr;
             ctrSetDataGrid.MaxLengthDecimalTypeTexBoxNumber = 2;
             ctrSetDataGrid.TypeTextBoxNumBer = TypeTextBox._TinhTong;
             ctrSetDataGrid._MaxLength = OverDecimal._17_So_Lon_Nhat;
             ctrSetDataGrid._NumOfAfterDigitDecimal = ApterDecimal._2_So_Sau_Dau_Phay;
             ctrSetDataGrid.IsShowMessage = false;
 
-            ctrSetDataGrid = ((DataGridViewTextboxNumberCell)(dgrChiTiet.Columns["TIEN_VON"].CellTemplate)).m_ctr as DataGridViewTextBoxNumberEditingControl;
+            ctrSetDataGrid = ((DataGridViewTextboxNumberCell)(dgrChiTiet.Columns["TIEN_VON"].CellTemplate)).m_ctr;
             ctrSetDataGrid.MaxLengthDecimalTypeTexBoxNumber = 2;
             ctrSetDataGrid.TypeTextBoxNumBer = TypeTextBox._ThanhTien;
             ctrSetDataGrid._IsDecimal = true;
@@ -255,7 +255,7 @@ namespace VTHH
             ctrSetDataGrid._NumOfAfterDigitDecimal = ApterDecimal._2_So_Sau_Dau_Phay;
             ctrSetDataGrid.IsShowMessage = false;
 
-            ctrSetDataGrid = ((DataGridViewTextboxNumberCell)(dgrChiTiet.Columns["TIEN_BAN"].CellTemplate)).m_ctr as DataGridViewTextBoxNumberEditingControl;
+            ctrSetDataGrid = ((DataGridViewTextboxNumberCell)(dgrChiTiet.Columns["TIEN_BAN"].CellTemplate)).m_ctr;
             ctrSetDataGrid.MaxLengthDecimalTypeTexBoxNumber = 2;
             ctrSetDataGrid.TypeTextBoxNumBer = TypeTextBox._ThanhTien;
             ctrSetDataGrid._IsDecimal = true;
@@ -263,7 +263,7 @@ namespace VTHH
             ctrSetDataGrid._NumOfAfterDigitDecimal = ApterDecimal._2_So_Sau_Dau_Phay;
             ctrSetDataGrid.IsShowMessage = false;
 
-            ctrSetDataGrid = ((DataGridViewTextboxNumberCell)(dgrChiTiet.Columns["TIEN_HANG"].CellTemplate)).m_ctr as DataGridViewTextBoxNumberEditingControl;
+            ctrSetDataGrid = ((DataGridViewTextboxNumberCell)(dgrChiTiet.Columns["TIEN_HANG"].CellTemplate)).m_ctr;
             ctrSetDataGrid.MaxLengthDecimalTypeTexBoxNumber = 2;
             ctrSetDataGrid.TypeTextBoxNumBer = TypeTextBox._ThanhTien;
             ctrSetDataGrid._IsDecimal = true;
@@ -271,7 +271,7 @@ namespace VTHH
             ctrSetDataGrid._NumOfAfterDigitDecimal = ApterDecimal._2_So_Sau_Dau_Phay;
             ctrSetDataGrid.IsShowMessage = false;
 
-            ctrSetDataGrid = ((DataGridViewTextboxNumberCell)(dgrChiTiet.Columns["DGIA_VON"].CellTemplate)).m_ctr as DataGridViewTextBoxNumberEditingControl;
+            ctrSetDataGrid = ((DataGridViewTextboxNumberCell)(dgrChiTiet.Columns["DGIA_VON"].CellTemplate)).m_ctr;
             ctrSetDataGrid.MaxLengthDecimalTypeTexBoxNumber = 2;
             ctrSetDataGrid.TypeTextBoxNumBer = TypeTextBox._SoLuong2;
             ctrSetDataGrid._NumOfAfterDigitDecimal = ApterDecimal._2_So_Sau_Dau_Phay;
@@ -279,7 +279,7 @@ namespace VTHH
             ctrSetDataGrid.IsShowMessage = false;
             ctrSetDataGrid._IsDecimal = true;
 
-            ctrSetDataGrid = ((DataGridViewTextboxNumberCell)(dgrChiTiet.Columns["GIA_VON"].CellTemplate)).m_ctr as DataGridViewTextBoxNumberEditingControl;
+            ctrSetDataGrid = ((DataGridViewTextboxNumberCell)(dgrChiTiet.Columns["GIA_VON"].CellTemplate)).m_ctr;
             ctrSetDataGrid.MaxLengthDecimalTypeTexBoxNumber = 2;
             ctrSetDataGrid.TypeTextBoxNumBer = TypeTextBox._ThanhTien;
             ctrSetDataGrid._NumOfAfterDigitDecimal = ApterDecimal._2_So_Sau_Dau_Phay;
@@ -287,7 +287,7 @@ namespace VTHH
             ctrSetDataGrid.IsShowMessage = false;
             ctrSetDataGrid._IsDecimal = true;
 
-            ctrSetDataGrid = ((DataGridViewTextboxNumberCell)(dgrChiTiet.Columns["CPHI_KHAC"].CellTemplate)).m_ctr as DataGridViewTextBoxNumberEditingControl;
+            ctrSetDataGrid = ((DataGridViewTextboxNumberCell)(dgrChiTiet.Columns["CPHI_KHAC"].CellTemplate)).m_ctr;
             ctrSetDataGrid.MaxLengthDecimalTypeTexBoxNumber = 2;
             ctrSetDataGrid.TypeTextBoxNumBer = TypeTextBox._ThanhTien;
             ctrSetDataGrid._IsDecimal = true;
@@ -295,14 +295,14 @@ namespace VTHH
             ctrSetDataGrid._MaxLength = OverDecimal._9_So_Lon_Nhat;
             ctrSetDataGrid.IsShowMessage = false;
 
-            ctrSetDataGrid = ((DataGridViewTextboxNumberCell)(dgrChiTiet.Columns["TIEN_THUE"].CellTemplate)).m_ctr as DataGridViewTextBoxNumberEditingControl;
+            ctrSetDataGrid = ((DataGridViewTextboxNumberCell)(dgrChiTiet.Columns["TIEN_THUE"].CellTemplate)).m_ctr;
             ctrSetDataGrid.MaxLengthDecimalTypeTexBoxNumber = 2;
             ctrSetDataGrid.TypeTextBoxNumBer = TypeTextBox._ThanhTien;
             ctrSetDataGrid._IsDecimal = true;
             ctrSetDataGrid._NumOfAfterDigitDecimal = ApterDecimal._2_So_Sau_Dau_Phay;
             ctrSetDataGrid.IsShowMessage = false;
 
-            ctrSetDataGrid = ((DataGridViewTextboxNumberCell)(dgrChiTiet.Columns["TYLE_CK"].CellTemplate)).m_ctr as DataGridViewTextBoxNumberEditingControl;
+            ctrSetDataGrid = ((DataGridViewTextboxNumberCell)(dgrChiTiet.Columns["TYLE_CK"].CellTemplate)).m_ctr;
             ctrSetDataGrid._IsDecimal = true;
             ctrSetDataGrid._NumOfAfterDigitDecimal = ApterDecimal._2_So_Sau_Dau_Phay;
             // Rate columns take at most 2 digits before the decimal point, unlike the 9, 13 or 17
@@ -310,32 +310,32 @@ namespace VTHH
             ctrSetDataGrid._MaxLength = OverDecimal._2_So_Lon_Nhat;
             ctrSetDataGrid.IsShowMessage = false;
 
-            ctrSetDataGrid = ((DataGridViewTextboxNumberCell)(dgrChiTiet.Columns["TIEN_CK"].CellTemplate)).m_ctr as DataGridViewTextBoxNumberEditingControl;
+            ctrSetDataGrid = ((DataGridViewTextboxNumberCell)(dgrChiTiet.Columns["TIEN_CK"].CellTemplate)).m_ctr;
             ctrSetDataGrid.MaxLengthDecimalTypeTexBoxNumber = 2;
             ctrSetDataGrid.TypeTextBoxNumBer = TypeTextBox._ThanhTien;
             ctrSetDataGrid._IsDecimal = true;
             ctrSetDataGrid._NumOfAfterDigitDecimal = ApterDecimal._2_So_Sau_Dau_Phay;
 
-            ctrSetDataGrid = ((DataGridViewTextboxNumberCell)(dgrChiTiet.Columns["THUEXUATNK"].CellTemplate)).m_ctr as DataGridViewTextBoxNumberEditingControl;
+            ctrSetDataGrid = ((DataGridViewTextboxNumberCell)(dgrChiTiet.Columns["THUEXUATNK"].CellTemplate)).m_ctr;
             ctrSetDataGrid._IsDecimal = true;
             ctrSetDataGrid._NumOfAfterDigitDecimal = ApterDecimal._2_So_Sau_Dau_Phay;
             ctrSetDataGrid._MaxLength = OverDecimal._2_So_Lon_Nhat;
             ctrSetDataGrid.IsShowMessage = false;
 
-            ctrSetDataGrid = ((DataGridViewTextboxNumberCell)(dgrChiTiet.Columns["TIENTHUENK"].CellTemplate)).m_ctr as DataGridViewTextBoxNumberEditingControl;
+            ctrSetDataGrid = ((DataGridViewTextboxNumberCell)(dgrChiTiet.Columns["TIENTHUENK"].CellTemplate)).m_ctr;
             ctrSetDataGrid.MaxLengthDecimalTypeTexBoxNumber = 2;
             ctrSetDataGrid.TypeTextBoxNumBer = TypeTextBox._ThanhTien;
             ctrSetDataGrid._IsDecimal = true;
             ctrSetDataGrid._NumOfAfterDigitDecimal = ApterDecimal._2_So_Sau_Dau_Phay;
             ctrSetDataGrid.IsShowMessage = false;
 
-            ctrSetDataGrid = ((DataGridViewTextboxNumberCell)(dgrChiTiet.Columns["THUETTDB"].CellTemplate)).m_ctr as DataGridViewTextBoxNumberEditingControl;
+            ctrSetDataGrid = ((DataGridViewTextboxNumberCell)(dgrChiTiet.Columns["THUETTDB"].CellTemplate)).m_ctr;
             ctrSetDataGrid._IsDecimal = true;
             ctrSetDataGrid._NumOfAfterDigitDecimal = ApterDecimal._2_So_Sau_Dau_Phay;
             ctrSetDataGrid._MaxLength = OverDecimal._2_So_Lon_Nhat;
             ctrSetDataGrid.IsShowMessage = false;
 
-            ctrSetDataGrid = ((DataGridViewTextboxNumberCell)(dgrChiTiet.Columns["TIEN_TTTDB"].CellTemplate)).m_ctr as DataGridViewTextBoxNumberEditingControl;
+            ctrSetDataGrid = ((DataGridViewTextboxNumberCell)(dgrChiTiet.Columns["TIEN_TTTDB"].CellTemplate)).m_ctr;
             ctrSetDataGrid.MaxLengthDecimalTypeTexBoxNumber = 2;
             ctrSetDataGrid.TypeTextBoxNumBer = TypeTextBox._ThanhTien;
             ctrSetDataGrid._IsDecimal = true;

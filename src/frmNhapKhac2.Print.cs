@@ -36,7 +36,7 @@ namespace VTHH
         {
             IFS2008_Controls.DataGridViewTextBoxNumberEditingControl txtDonGia1 = null;
 
-            txtDonGia1 = (IFS2008_Controls.DataGridViewTextBoxNumberEditingControl)((IFS2008_Controls.DataGridViewTextboxNumberCell)dgrChiTiet.Columns["DON_GIA1"].CellTemplate).m_ctr;
+            txtDonGia1 = ((IFS2008_Controls.DataGridViewTextboxNumberCell)dgrChiTiet.Columns["DON_GIA1"].CellTemplate).m_ctr;
 
             decimal dDonGia = 0, dSoLuong = 0, dThanhTien = 0, dTienThueNhapKhau = 0, dTienThueTTDB = 0, dTienChietKhau = 0, dTienHang = 0, dTienVon = 0, dTienBan = 0,
                 dThueNhapKhau = 0, dThueTTDB = 0, dTyLeCK = 0, dChiPhiKhac = 0, TyGiaTT = 0;
@@ -457,8 +457,7 @@ namespace VTHH
 
             // VT1 and VT2 print the receipt slip, and VT3, VT4 and VT5 print the issue slip. Any
             // other voucher type prints nothing.
-            string maCTU = LoaiCTU;
-            switch (maCTU)
+            switch (LoaiCTU)
             {
                 case "VT1":
                     InPhieu("\\RPT\\VTHH\\PhieuNhapKho.rpt");

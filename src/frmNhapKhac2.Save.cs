@@ -156,7 +156,7 @@ namespace VTHH
                     return bIsSave;
                 }
                 // The last-number box shows the number just used once all writes have succeeded.
-                txtLAST_CTU.Text = strSoCTU.ToString();
+                txtLAST_CTU.Text = strSoCTU;
                 transaction.Commit();
                 connection.Close();
                 CSupportMethod.insertToLOG(this.Text, EventsForLog.Them, LoaiCTU, txtSoPhieuXuat.Text, txtNgayNhapXuat.GetValue2(), ConvertIFS.ToDouble(txtTongTienHang.TextBoxNumber.Value));

@@ -217,17 +217,17 @@ namespace VTHH
             if (arr.Length == 0) return;
             DataRow drPTNX = arr[0];
 
-            DataGridViewRow dgrr = (sender as DataGridView).Rows[rowIndex];
-            string tenCot = (sender as DataGridView).Columns[colIndex].Name;
+            DataGridViewRow dgrr = sender.Rows[rowIndex];
+            string tenCot = sender.Columns[colIndex].Name;
             // Throws if the line has no item code yet, because Value would be null.
-            string mavtu = (sender as DataGridView).Rows[rowIndex].Cells["MA_VTU"].Value.ToString();
+            string mavtu = sender.Rows[rowIndex].Cells["MA_VTU"].Value.ToString();
 
             //Load thông tin tài khoản được sử dụng cho hàng hóa
             _dtDM_HHOA_TK = getDataIFS.GetDM_HHOA_TK(mavtu);
             switch (tenCot)
             {
                 case "TIEN_VON":
-                    if (ConvertIFS.ToDecimal((sender as DataGridView).Rows[rowIndex].Cells[tenCot].Value.ToString().removeSepaNumber()) <= 0)
+                    if (ConvertIFS.ToDecimal(sender.Rows[rowIndex].Cells[tenCot].Value.ToString().removeSepaNumber()) <= 0)
                     {
                         dgrr.Cells["TKNO_TVON"].Value = "";
                         dgrr.Cells["TKCO_TVON"].Value = "";
@@ -268,7 +268,7 @@ namespace VTHH
                     break;
 
                 case "GIA_VON":
-                    if (ConvertIFS.ToDecimal((sender as DataGridView).Rows[rowIndex].Cells[tenCot].Value.ToString().removeSepaNumber()) <= 0)
+                    if (ConvertIFS.ToDecimal(sender.Rows[rowIndex].Cells[tenCot].Value.ToString().removeSepaNumber()) <= 0)
                     {
                         dgrr.Cells["TKNO_TVON"].Value = "";
                         dgrr.Cells["TKCO_TVON"].Value = "";
@@ -320,7 +320,7 @@ namespace VTHH
                     }
                     break;
                 case "TIEN_BAN":
-                    if (ConvertIFS.ToDecimal((sender as DataGridView).Rows[rowIndex].Cells[tenCot].Value.ToString().removeSepaNumber()) <= 0)
+                    if (ConvertIFS.ToDecimal(sender.Rows[rowIndex].Cells[tenCot].Value.ToString().removeSepaNumber()) <= 0)
                     {
                         dgrr.Cells["TKNO_TBAN"].Value = "";
                         dgrr.Cells["TKCO_TBAN"].Value = "";
@@ -358,7 +358,7 @@ namespace VTHH
                     }
                     break;
                 case "TIEN_GGIA":
-                    if (ConvertIFS.ToDecimal((sender as DataGridView).Rows[rowIndex].Cells[tenCot].Value.ToString().removeSepaNumber()) <= 0)
+                    if (ConvertIFS.ToDecimal(sender.Rows[rowIndex].Cells[tenCot].Value.ToString().removeSepaNumber()) <= 0)
                     {
                         dgrr.Cells["TKNO_GGIA"].Value = "";
                         dgrr.Cells["TKCO_GGIA"].Value = "";
@@ -384,7 +384,7 @@ namespace VTHH
                     }
                     break;
                 case "TIEN_LPHI":
-                    if (ConvertIFS.ToDecimal((sender as DataGridView).Rows[rowIndex].Cells[tenCot].Value.ToString().removeSepaNumber()) <= 0)
+                    if (ConvertIFS.ToDecimal(sender.Rows[rowIndex].Cells[tenCot].Value.ToString().removeSepaNumber()) <= 0)
                     {
                         dgrr.Cells["TKNO_LPHI"].Value = "";
                         dgrr.Cells["TKCO_LPHI"].Value = "";
@@ -410,7 +410,7 @@ namespace VTHH
                     }
                     break;
                 case "CPHI_KHAC":
-                    if (ConvertIFS.ToDecimal((sender as DataGridView).Rows[rowIndex].Cells[tenCot].Value.ToString().removeSepaNumber()) <= 0)
+                    if (ConvertIFS.ToDecimal(sender.Rows[rowIndex].Cells[tenCot].Value.ToString().removeSepaNumber()) <= 0)
                     {
                         dgrr.Cells["TKNO_CPHI"].Value = "";
                         dgrr.Cells["TKCO_CPHI"].Value = "";
@@ -447,7 +447,7 @@ namespace VTHH
                     }
                     break;
                 case "TIEN_CK":
-                    if (ConvertIFS.ToDecimal((sender as DataGridView).Rows[rowIndex].Cells[tenCot].Value.ToString().removeSepaNumber()) <= 0)
+                    if (ConvertIFS.ToDecimal(sender.Rows[rowIndex].Cells[tenCot].Value.ToString().removeSepaNumber()) <= 0)
                     {
                         dgrr.Cells["TKNO_CK"].Value = "";
                         dgrr.Cells["TKCO_CK"].Value = "";
@@ -473,7 +473,7 @@ namespace VTHH
                     }
                     break;
                 case "TIEN_THUE":
-                    if (ConvertIFS.ToDecimal((sender as DataGridView).Rows[rowIndex].Cells[tenCot].Value.ToString().removeSepaNumber()) <= 0)
+                    if (ConvertIFS.ToDecimal(sender.Rows[rowIndex].Cells[tenCot].Value.ToString().removeSepaNumber()) <= 0)
                     {
                         dgrr.Cells["TKNO_VAT"].Value = "";
                         dgrr.Cells["TKCO_VAT"].Value = "";
@@ -499,7 +499,7 @@ namespace VTHH
                     }
                     break;
                 case "TIENTHUENK":
-                    if (ConvertIFS.ToDecimal((sender as DataGridView).Rows[rowIndex].Cells[tenCot].Value.ToString().removeSepaNumber()) <= 0)
+                    if (ConvertIFS.ToDecimal(sender.Rows[rowIndex].Cells[tenCot].Value.ToString().removeSepaNumber()) <= 0)
                     {
                         dgrr.Cells["TKNO_TNK"].Value = "";
                         dgrr.Cells["TKCO_TNK"].Value = "";
@@ -545,7 +545,7 @@ namespace VTHH
                     }
                     break;
                 case "TIEN_TTTDB":
-                    if (ConvertIFS.ToDecimal((sender as DataGridView).Rows[rowIndex].Cells[tenCot].Value.ToString().removeSepaNumber()) <= 0)
+                    if (ConvertIFS.ToDecimal(sender.Rows[rowIndex].Cells[tenCot].Value.ToString().removeSepaNumber()) <= 0)
                     {
                         dgrr.Cells["TKNO_TTTDB"].Value = "";
                         dgrr.Cells["TKCO_TTTDB"].Value = "";
@@ -589,7 +589,7 @@ namespace VTHH
         /// </summary>
         private void TinhThue(IFS2008_DataGridView sender, int rowIndex, int colIndex)
         {
-            DataGridViewRow dgrr = (sender as DataGridView).Rows[rowIndex];
+            DataGridViewRow dgrr = sender.Rows[rowIndex];
             DataTable dtDM_Thue = getDataIFS.GetDM_THUE_By_MA_THUE(dgrr.Cells["MA_THUE"].Value);
             if (dtDM_Thue.Rows.Count > 0)
             {

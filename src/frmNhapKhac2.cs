@@ -492,7 +492,7 @@ namespace VTHH
                 || action == ToolbarClick.Copy)
             {
                 DialogResult result;
-                result = (DialogResult)alert.showDialog("Bạn có lưu không?", IFS2008_Controls.alertStyle.YesNoCancel);
+                result = alert.showDialog("Bạn có lưu không?", IFS2008_Controls.alertStyle.YesNoCancel);
 
                 if (result == DialogResult.Yes)
                 {
