@@ -654,7 +654,7 @@ namespace VTHH
 					// they always show on issues.
 					if (_ChungPPT == true)
 					{
-						if(_PPTinh == 5)
+						if(_PPTinh == PPTINHGIA_DICH_DANH)
 						{
 							this.dgrChiTiet.Columns["DGIA_VON"].Visible = true;
 							this.dgrChiTiet.Columns["GIA_VON"].Visible = true;

@@ -130,7 +130,7 @@ namespace VTHH
             {
                 if (_ChungPPT == true)
                 {
-                    if (_PPTinh == 5)
+                    if (_PPTinh == PPTINHGIA_DICH_DANH)
                     {
                         dgrChiTiet.Columns["DGIA_VON"].Visible = true;
                         dgrChiTiet.Columns["GIA_VON"].Visible = true;

@@ -470,14 +470,14 @@ namespace VTHH
                         // the converted value exceeds the cap. Example: 1,000 units at 5,000,000
                         // with a rate of 25,000 gives 5,000,000,000 and then 125,000,000,000,000
                         // after conversion, which is rejected.
-                        if (thanhTien > 99999999999999m)
+                        if (thanhTien > TIEN_HANG_MAX)
                         {
                             IFS2008_Controls.alert.showDialog(MESSAGE_NUMBEROVERFLOW, IFS2008_Controls.alertStyle.ERROR);
                             dgrChiTiet.CurrentCell = item.Cells["DON_GIA1"];
                             dgrChiTiet.Focus();
                             return false;
                         }
-                        if (thanhTienNgoaiTe > 99999999999999m)
+                        if (thanhTienNgoaiTe > TIEN_HANG_MAX)
                         {
                             IFS2008_Controls.alert.showDialog(MESSAGE_NUMBEROVERFLOW, IFS2008_Controls.alertStyle.ERROR);
                             dgrChiTiet.CurrentCell = item.Cells["DON_GIA1"];

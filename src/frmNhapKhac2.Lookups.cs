@@ -350,7 +350,7 @@ namespace VTHH
                         // focus moves to the delete button, so focus steps on from there once a
                         // grid code is chosen.
                         frmNhapKhac2.keybd_event(9, 0, 0, UIntPtr.Zero);
-                        frmNhapKhac2.keybd_event(9, 0, 2, UIntPtr.Zero);
+                        frmNhapKhac2.keybd_event(9, 0, KEYEVENTF_KEYUP, UIntPtr.Zero);
                     }
                     else
                         cbb.Focus();

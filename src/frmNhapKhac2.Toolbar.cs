@@ -340,7 +340,7 @@ namespace VTHH
                     // Moves focus to the toolbar and then synthesizes a press and release of
                     // virtual key 39 (Right arrow), where 0x2 is the key-up flag. Removing it
                     // changes which control is active once a save finishes.
-                    keybd_event(39, 0, 0, UIntPtr.Zero); keybd_event(39, 0, 0x2, UIntPtr.Zero);
+                    keybd_event(39, 0, 0, UIntPtr.Zero); keybd_event(39, 0, KEYEVENTF_KEYUP, UIntPtr.Zero);
                 }
                 else
                 {
