@@ -42,9 +42,9 @@ namespace VTHH
             decimal donGia = 0.0M;
             decimal tienHang = 0.0M;
             decimal tongTien = 0.0M;
-            decimal tongTien2 = 0.0M;
-            decimal tongTien3 = 0.0M;
-            decimal tongTien4 = 0.0M;
+            decimal tienBan = 0.0M;
+            decimal tienVon = 0.0M;
+            decimal giaVon = 0.0M;
             decimal dGiaVon;
             decimal tygiaTT;
             decimal thueXuatNK;
@@ -265,12 +265,12 @@ namespace VTHH
                         // THANH_TIEN stays in the document currency. TIEN_HANG, the cost and the
                         // sale value are converted below when the foreign currency box is checked.
                         tongTien = soLuong * donGia;
-                        tongTien3 = tongTien;
-                        tongTien2 = tongTien;
+                        tienVon = tongTien;
+                        tienBan = tongTien;
                         tienHang = tongTien;
                         // GIA_VON here is the base-unit quantity SO_LUONG1 times the unit cost, as
                         // in the DGIA_VON case, and it is not converted by the exchange rate.
-                        tongTien4 = IFS.ConvertIFS.ToDecimal(CUtil.removeSepaNumber(row.Cells["SO_LUONG1"].Value.ToString())) * dGiaVon;
+                        giaVon = IFS.ConvertIFS.ToDecimal(CUtil.removeSepaNumber(row.Cells["SO_LUONG1"].Value.ToString())) * dGiaVon;
                         #endregion
 
                         #region Tính VAT
@@ -282,13 +282,13 @@ namespace VTHH
                             // A VAT-inclusive amount is reduced to its net value. For example,
                             // 1,100,000 at 10 % gives 1,100,000 × 100 / 110 = 1,000,000. TIEN_HANG
                             // keeps the gross amount.
-                            tongTien3 = tongTien * 100 / (100 + VAT);
-                            tongTien2 = tongTien3;
+                            tienVon = tongTien * 100 / (100 + VAT);
+                            tienBan = tienVon;
                         }
                         else
                         {
-                            tongTien3 = tongTien;
-                            tongTien2 = tongTien3;
+                            tienVon = tongTien;
+                            tienBan = tienVon;
                         }
                         #endregion End tinh VAT
 
@@ -300,14 +300,14 @@ namespace VTHH
                         if (chkNgoaiTe.Checked)
                         {
                             tienHang *= tygiaTT;
-                            tongTien3 *= tygiaTT;
-                            tongTien2 *= tygiaTT;
+                            tienVon *= tygiaTT;
+                            tienBan *= tygiaTT;
                         }
                         #endregion End tinh theo ngoai te
 
                         row.Cells["THANH_TIEN"].Value = tinhtongCellReadOnly(tongTien);
                         row.Cells["TIEN_HANG"].Value = tinhtongCellReadOnly(tienHang);
-                        row.Cells["GIA_VON"].Value = tinhtongCellReadOnly(tongTien4);
+                        row.Cells["GIA_VON"].Value = tinhtongCellReadOnly(giaVon);
                         #region Tinh thue xuat nhap khau
                         // With chkXuatNhapKhau unchecked, tienThueNK and tienTTDB stay 0 and the
                         // duty cells are not touched. Cost and sale value then include no duties.
@@ -377,22 +377,22 @@ namespace VTHH
                                 // discount. When AP_DUNG_THUE_VAT is off, the line VAT is added
                                 // too. For example, 1,000,000 + 100,000 + 220,000 + 0 − 50,000 =
                                 // 1,270,000, plus 100,000 VAT when VAT is not applied.
-                                tongTien3 = tongTien3 + tienThueNK + tienTTDB + cPhiKhac - tienCK;
+                                tienVon = tienVon + tienThueNK + tienTTDB + cPhiKhac - tienCK;
                             }
                             else
                             {
                                 decimal tienThue = IFS.ConvertIFS.ToDecimal(CUtil.removeSepaNumber(row.Cells["TIEN_THUE"].Value.ToString()));
-                                tongTien3 = tongTien3 + tienThueNK + tienTTDB + cPhiKhac - tienCK + tienThue;
+                                tienVon = tienVon + tienThueNK + tienTTDB + cPhiKhac - tienCK + tienThue;
                             }
-                            row.Cells["TIEN_VON"].Value = tinhtongCellReadOnly(tongTien3);
+                            row.Cells["TIEN_VON"].Value = tinhtongCellReadOnly(tienVon);
                         }
                         else
                         {
                             //Tính tiền bán
-                            tongTien2 = tongTien2 + tienThueNK + tienTTDB + cPhiKhac - tienCK;
+                            tienBan = tienBan + tienThueNK + tienTTDB + cPhiKhac - tienCK;
                             // The issue sale value uses the same formula without VAT, and it is
                             // written to TIEN_BAN instead of TIEN_VON.
-                            row.Cells["TIEN_BAN"].Value = tinhtongCellReadOnly(tongTien2);
+                            row.Cells["TIEN_BAN"].Value = tinhtongCellReadOnly(tienBan);
                         }
                         #endregion
 
@@ -515,13 +515,13 @@ namespace VTHH
             decimal soLuong;
             decimal donGia;
             decimal tongTien;
-            decimal tongTien2;
+            decimal tienBan;
             decimal tienHang;
             decimal cPhiKhac;
-            decimal tongTien3;
+            decimal tienVon;
             decimal tygiaTT;
-            decimal thueXuatNK;
-            decimal thueTTDB;
+            decimal tienThueNK;
+            decimal tienTTDB;
             decimal tienThue;
             decimal tienCK;
             object maThue = null;
@@ -647,20 +647,20 @@ namespace VTHH
                         soLuong = IFS.ConvertIFS.ToDecimal(CUtil.removeSepaNumber(row.Cells["SO_LUONG"].Value.ToString()));
                         donGia = IFS.ConvertIFS.ToDecimal(CUtil.removeSepaNumber(row.Cells["DON_GIA1"].Value.ToString()));
                         tongTien = soLuong * donGia;
-                        tongTien3 = tongTien;
-                        tongTien2 = tongTien;
+                        tienVon = tongTien;
+                        tienBan = tongTien;
                         tienHang = tongTien;
                         #endregion
                         #region Tính VAT
                         if (vatTrongGia)
                         {
-                            tongTien3 = tongTien * 100 / (100 + VAT);
-                            tongTien2 = tongTien3;
+                            tienVon = tongTien * 100 / (100 + VAT);
+                            tienBan = tienVon;
                         }
                         else
                         {
-                            tongTien3 = tongTien;
-                            tongTien2 = tongTien3;
+                            tienVon = tongTien;
+                            tienBan = tienVon;
                         }
                         #endregion End tinh VAT
 
@@ -671,8 +671,8 @@ namespace VTHH
                             object strtyGiaTT = txtTyGiaTT.TextBoxNumber.Value;
                             tygiaTT = IFS.ConvertIFS.ToDecimal(strtyGiaTT);
                             tienHang *= tygiaTT;
-                            tongTien3 *= tygiaTT;
-                            tongTien2 *= tygiaTT;
+                            tienVon *= tygiaTT;
+                            tienBan *= tygiaTT;
                         }
                         #endregion End tinh theo ngoai te
 
@@ -680,10 +680,9 @@ namespace VTHH
                         #region Tính thuế Thuế XNK/TTDB
 
                         // Unlike the quantity branch, the duty, excise, discount and other-cost
-                        // amounts already on the row are reused as they stand. thueXuatNK and
-                        // thueTTDB hold amounts here, not rates.
-                        thueXuatNK = IFS.ConvertIFS.ToDecimal(CUtil.removeSepaNumber(row.Cells["TIENTHUENK"].Value.ToString()));
-                        thueTTDB = IFS.ConvertIFS.ToDecimal(CUtil.removeSepaNumber(row.Cells["TIEN_TTTDB"].Value.ToString()));
+                        // amounts already on the row are reused as they stand.
+                        tienThueNK = IFS.ConvertIFS.ToDecimal(CUtil.removeSepaNumber(row.Cells["TIENTHUENK"].Value.ToString()));
+                        tienTTDB = IFS.ConvertIFS.ToDecimal(CUtil.removeSepaNumber(row.Cells["TIEN_TTTDB"].Value.ToString()));
                         tienCK = IFS.ConvertIFS.ToDecimal(CUtil.removeSepaNumber(row.Cells["TIEN_CK"].Value.ToString()));
                         cPhiKhac = IFS.ConvertIFS.ToDecimal(CUtil.removeSepaNumber(row.Cells["CPHI_KHAC"].Value.ToString()));
 
@@ -698,20 +697,20 @@ namespace VTHH
                             //Tính tiền vốn
                             if (AP_DUNG_THUE_VAT)
                             {
-                                tongTien3 = tongTien3 + thueXuatNK + thueTTDB + cPhiKhac - tienCK;
+                                tienVon = tienVon + tienThueNK + tienTTDB + cPhiKhac - tienCK;
                             }
                             else
                             {
                                 tienThue = IFS.ConvertIFS.ToDecimal(CUtil.removeSepaNumber(row.Cells["TIEN_THUE"].Value.ToString()));
-                                tongTien3 = tongTien3 + thueXuatNK + thueTTDB + cPhiKhac - tienCK + tienThue;
+                                tienVon = tienVon + tienThueNK + tienTTDB + cPhiKhac - tienCK + tienThue;
                             }
-                            row.Cells["TIEN_VON"].Value = tongTien3;
+                            row.Cells["TIEN_VON"].Value = tienVon;
                         }
                         else
                         {
                             //Tính tiền bán
-                            tongTien2 = tongTien2 + thueXuatNK + thueTTDB + cPhiKhac - tienCK;
-                            row.Cells["TIEN_BAN"].Value = tongTien2;
+                            tienBan = tienBan + tienThueNK + tienTTDB + cPhiKhac - tienCK;
+                            row.Cells["TIEN_BAN"].Value = tienBan;
                         }
                         #endregion
                         // Only the VAT total and grand total are refreshed here, not the full
@@ -725,15 +724,15 @@ namespace VTHH
                     {
 
                         soLuong = new decimal();
-                        decimal soLuong1 = new decimal(); ;
-                        decimal donGia1 = new decimal(); ;
+                        decimal giaVon = new decimal(); ;
+                        decimal donGiaVon = new decimal(); ;
                         // GIA_VON here is the base-unit quantity SO_LUONG1 times the unit cost.
                         // For example, 60 × 15,000 = 900,000.
                         soLuong = IFS.ConvertIFS.ToDecimal(CUtil.removeSepaNumber(row.Cells["SO_LUONG1"].Value.ToString()));
-                        donGia1 = IFS.ConvertIFS.ToDecimal(CUtil.removeSepaNumber(row.Cells["DGIA_VON"].Value.ToString()));
-                        soLuong1 = soLuong * donGia1;
+                        donGiaVon = IFS.ConvertIFS.ToDecimal(CUtil.removeSepaNumber(row.Cells["DGIA_VON"].Value.ToString()));
+                        giaVon = soLuong * donGiaVon;
 
-                        row.Cells["GIA_VON"].Value = tinhtongCellReadOnly(soLuong1);
+                        row.Cells["GIA_VON"].Value = tinhtongCellReadOnly(giaVon);
                     }
                     break;
             }

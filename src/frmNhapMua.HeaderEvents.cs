@@ -479,7 +479,7 @@ namespace VTHH
                 dgrChiTiet.Focus();
                 return isValid;
             }
-            string MA_LO_HANG = "";
+            string maVTUTheoLo = "";
             object MA_VTU = null;
             DataGridViewRow rowHangTonLo = null;
             // Lists lot-tracked items on lines without a lot code. Lines with both quantity and
@@ -506,18 +506,18 @@ namespace VTHH
                 }
                 if (TONTHEOLO)
                 {
-                    MA_LO_HANG = MA_LO_HANG + MA_VTU.ToString() + ", ";
+                    maVTUTheoLo = maVTUTheoLo + MA_VTU.ToString() + ", ";
                     // Only the last such line is kept, and the cursor is sent to its lot cell if
                     // the user chooses to enter lots.
                     rowHangTonLo = row;
                 }
             }
             // Drops the trailing ", " after the last code. For example, "A, B, " becomes "A, B".
-            if (MA_LO_HANG.Length > 2)
+            if (maVTUTheoLo.Length > 2)
             {
-                MA_LO_HANG = MA_LO_HANG.Remove(MA_LO_HANG.Length - 2);
+                maVTUTheoLo = maVTUTheoLo.Remove(maVTUTheoLo.Length - 2);
                 // Answering No lets the save go on without lot codes.
-                if (alert.showDialog("Những mã vật tư: " + MA_LO_HANG + " quản lý theo mã lo hàng. Bạn có muốn nhập mã lo hàng không?", alertStyle.Question) == DialogResult.Yes)
+                if (alert.showDialog("Những mã vật tư: " + maVTUTheoLo + " quản lý theo mã lo hàng. Bạn có muốn nhập mã lo hàng không?", alertStyle.Question) == DialogResult.Yes)
                 {
                     dgrChiTiet.CurrentCell = rowHangTonLo.Cells["MA_LOHANG"];
                     return false;

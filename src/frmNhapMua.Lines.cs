@@ -145,12 +145,12 @@ namespace VTHH
 			// Only the part after the first '.' is kept as the code. For example, "3.12" becomes
 			// "12". Text with no dot is kept whole, because IndexOf returns -1 and the substring
 			// starts at 0.
-			string temp = row.Cells["MA_LOAIKHOAN"].Value.ToString();
-			if (temp.Trim().Length > 0)
-				temp = temp.Substring(temp.IndexOf('.') + 1);
-			if (getDataIFS.IsExits("DM_LOAIKHOAN", "MA_LOAIKHOAN", temp))
+			string maLoaiKhoan = row.Cells["MA_LOAIKHOAN"].Value.ToString();
+			if (maLoaiKhoan.Trim().Length > 0)
+				maLoaiKhoan = maLoaiKhoan.Substring(maLoaiKhoan.IndexOf('.') + 1);
+			if (getDataIFS.IsExits("DM_LOAIKHOAN", "MA_LOAIKHOAN", maLoaiKhoan))
 			{
-				IFS.Util.UtilVTHH.AddValueToHashtable(htb, "MA_LOAIKHOAN", temp, null, NpgsqlTypes.NpgsqlDbType.Varchar);
+				IFS.Util.UtilVTHH.AddValueToHashtable(htb, "MA_LOAIKHOAN", maLoaiKhoan, null, NpgsqlTypes.NpgsqlDbType.Varchar);
 			}
 			else
 				IFS.Util.UtilVTHH.AddValueToHashtable(htb, "MA_LOAIKHOAN", null, null, NpgsqlTypes.NpgsqlDbType.Varchar);
@@ -248,14 +248,14 @@ namespace VTHH
 
 			// These are the same account columns, in the same pair order, that InsertSLGOC posts
 			// from.
-			string[] vitrinhan = new string[] { "TKNO_TVON", "TKCO_TVON", "TKNO_TBAN", "TKCO_TBAN",
+			string[] cacCotTK = new string[] { "TKNO_TVON", "TKCO_TVON", "TKNO_TBAN", "TKCO_TBAN",
 			"TKNO_TNK", "TKCO_TNK", "TKNO_VAT", "TKCO_VAT", 
 			"TKNO_TTTDB", "TKCO_TTTDB", "TKNO_CK", "TKCO_CK",
 			"TKNO_GGIA", "TKCO_GGIA", "TKNO_LPHI", "TKCO_LPHI", 
 			"TKNO_CPHI", "TKCO_CPHI" };
-			for (int i = 0; i < vitrinhan.Length; i++)
+			for (int i = 0; i < cacCotTK.Length; i++)
 			{
-				string column = vitrinhan[i];
+				string column = cacCotTK[i];
 				IFS.Util.UtilVTHH.AddValueToHashtable(htb, column, row.Cells[column].Value, "", NpgsqlTypes.NpgsqlDbType.Varchar);
 			}
 
@@ -304,12 +304,12 @@ namespace VTHH
 			}
 			// Only the part after the first '.' is kept as the code. For example, "3.12" becomes
 			// "12". Text with no dot is kept whole.
-			string temp = row.Cells["MA_LOAIKHOAN"].Value.ToString();
-			if (temp.Trim().Length > 0)
-				temp = temp.Substring(temp.IndexOf('.') + 1);
-			if (getDataIFS.IsExits("DM_LOAIKHOAN", "MA_LOAIKHOAN", temp))
+			string maLoaiKhoan = row.Cells["MA_LOAIKHOAN"].Value.ToString();
+			if (maLoaiKhoan.Trim().Length > 0)
+				maLoaiKhoan = maLoaiKhoan.Substring(maLoaiKhoan.IndexOf('.') + 1);
+			if (getDataIFS.IsExits("DM_LOAIKHOAN", "MA_LOAIKHOAN", maLoaiKhoan))
 			{
-				IFS.Util.UtilVTHH.AddValueToHashtable(htb, "MA_LOAIKHOAN", temp, null, NpgsqlTypes.NpgsqlDbType.Varchar);
+				IFS.Util.UtilVTHH.AddValueToHashtable(htb, "MA_LOAIKHOAN", maLoaiKhoan, null, NpgsqlTypes.NpgsqlDbType.Varchar);
 			}
 			else
 				IFS.Util.UtilVTHH.AddValueToHashtable(htb, "MA_LOAIKHOAN", null, null, NpgsqlTypes.NpgsqlDbType.Varchar);

@@ -276,9 +276,9 @@ namespace VTHH
                         
                         if(cbb.Name=="cbbGrid_MA_THUE" && dgrChiTiet.CurrentRow !=null )
                         {
-                           decimal soluong=0,giaNT=0,tienNT=0,tiencp=0,tien=0,tiencp_NHAP=0,tien_nk=0,tien_tdb=0,thue_nk,thue_tdb;
-                            decimal key_ck,tienck;
-                            decimal tygia,TienTuyetdoi;
+                           decimal soluong=0,giaNT=0,tienNT=0,tienBan=0,tien=0,tienVon=0,tien_nk=0,tien_tdb=0,thue_nk,thue_tdb;
+                            decimal tyle_ck,tienck;
+                            decimal tygia,chiPhiKhac;
                             
                             object objMathue=null;
                             decimal thue_suat=0;
@@ -306,8 +306,8 @@ namespace VTHH
                            soluong=ConvertIFS.ToDecimal(CUtil.removeSepaNumber(dr.Cells["SO_LUONG"].Value.ToString()));
                             giaNT=ConvertIFS.ToDecimal(CUtil.removeSepaNumber(dr.Cells["DON_GIA1"].Value.ToString()));
                             tienNT=soluong*giaNT;
-                            tiencp_NHAP=tienNT;
-                            tiencp=tienNT;
+                            tienVon=tienNT;
+                            tienBan=tienNT;
                             tien=tienNT;
                              if (bVatTinhTruoc)
                             {
@@ -315,13 +315,13 @@ namespace VTHH
                                 // the net amount is backed out of the gross, e.g. 110 at a 10 rate
                                 // gives 110 * 100 / 110 = 100; otherwise the gross stays as the
                                 // base.
-                                tiencp_NHAP = tienNT * 100 / (100 + thue_suat);
-                                tiencp=tiencp_NHAP;
+                                tienVon = tienNT * 100 / (100 + thue_suat);
+                                tienBan=tienVon;
                             }
                              else
                              {
-                                 tiencp_NHAP = tienNT;
-                                 tiencp = tiencp_NHAP;
+                                 tienVon = tienNT;
+                                 tienBan = tienVon;
                              }
                             // Foreign-currency lines are converted to local currency with the
                             // entered rate before any tax or discount is taken, so import, excise
@@ -330,8 +330,8 @@ namespace VTHH
                             {
                                 tygia=ConvertIFS.ToDecimal(this.txtTyGiaTT.TextBoxNumber.Value);
                                 tien=tien*tygia;
-                                tiencp_NHAP=tiencp_NHAP*tygia;
-                                tiencp=tiencp*tygia;
+                                tienVon=tienVon*tygia;
+                                tienBan=tienBan*tygia;
                             }
                             // Import and excise taxes apply only when the import/export box is
                             // ticked; otherwise tien_nk and tien_tdb stay 0 and add nothing to the
@@ -347,15 +347,15 @@ namespace VTHH
                                 dr.Cells["TIENTHUENK"].Value=tinhtongCellReadOnly(tien * thue_nk / 100);
                                 dr.Cells["TIEN_TTTDB"].Value=tinhtongCellReadOnly(tien * thue_tdb / 100);
                             }                                
-                            key_ck=ConvertIFS.ToDecimal(CUtil.removeSepaNumber(dr.Cells["TYLE_CK"].Value.ToString()));
+                            tyle_ck=ConvertIFS.ToDecimal(CUtil.removeSepaNumber(dr.Cells["TYLE_CK"].Value.ToString()));
                             // Discount is a percentage of the same converted goods value, e.g.
                             // 1,000 at 2 gives 20, and is subtracted from the cost or sale amount.
-                            tienck=tien * key_ck / 100;
+                            tienck=tien * tyle_ck / 100;
                         
-                            dr.Cells["TIEN_CK"].Value=tinhtongCellReadOnly(tien * key_ck / 100);
+                            dr.Cells["TIEN_CK"].Value=tinhtongCellReadOnly(tien * tyle_ck / 100);
                             dr.Cells["TIEN_HANG"].Value=tinhtongCellReadOnly(tien);
                             
-                           TienTuyetdoi=ConvertIFS.ToDecimal(CUtil.removeSepaNumber(dr.Cells["CPHI_KHAC"].Value.ToString()));
+                           chiPhiKhac=ConvertIFS.ToDecimal(CUtil.removeSepaNumber(dr.Cells["CPHI_KHAC"].Value.ToString()));
                             // Tinh thue
                             TinhThue(dgrChiTiet, this.dgrChiTiet.CurrentCell.RowIndex, 0);
                             // On a receipt ('N') the result goes to TIEN_VON, the cost; otherwise
@@ -366,17 +366,17 @@ namespace VTHH
                                 // Under VAT the tax is recoverable and stays out of cost; without
                                 // VAT the row's TIEN_THUE is added to cost as well.
                                 if (AP_DUNG_THUE_VAT)
-                                    tiencp_NHAP = tiencp_NHAP + tien_nk + tien_tdb + TienTuyetdoi - tienck;
+                                    tienVon = tienVon + tien_nk + tien_tdb + chiPhiKhac - tienck;
                                 else
-                                    tiencp_NHAP =
-                                        tiencp_NHAP + tien_nk + tien_tdb + TienTuyetdoi - tienck +
+                                    tienVon =
+                                        tienVon + tien_nk + tien_tdb + chiPhiKhac - tienck +
                                         ConvertIFS.ToDecimal(CUtil.removeSepaNumber(dr.Cells["TIEN_THUE"].Value.ToString()));
-                                dr.Cells["TIEN_VON"].Value = tinhtongCellReadOnly(tiencp_NHAP);
+                                dr.Cells["TIEN_VON"].Value = tinhtongCellReadOnly(tienVon);
                             }
                             else
                             {
-                                tiencp = tiencp + tien_nk + tien_tdb + TienTuyetdoi - tienck;
-                                dr.Cells["TIEN_BAN"].Value = tinhtongCellReadOnly(tiencp);
+                                tienBan = tienBan + tien_nk + tien_tdb + chiPhiKhac - tienck;
+                                dr.Cells["TIEN_BAN"].Value = tinhtongCellReadOnly(tienBan);
                             }
                                 // Totals are refreshed after the row changes so the footer matches
                                 // the new line amounts.
@@ -571,18 +571,18 @@ namespace VTHH
 
                     // The control name without "txt" is used as the filter column, mapped to
                     // SO_CTGS for the voucher book.
-                    string Name = txt.Name.Replace("txt", "");
+                    string strColumnName = txt.Name.Replace("txt", "");
 
-                    if (Name == "SoCTGS")
+                    if (strColumnName == "SoCTGS")
                     {
-                        Name = "SO_CTGS";
+                        strColumnName = "SO_CTGS";
                         dtTableCTGS = GetDM_CTGS();
                     }
-                    else if(Name.Contains("MA_MAUHDON"))
+                    else if(strColumnName.Contains("MA_MAUHDON"))
                     {
                         dtTableCTGS = GetDM_MAUHDON();
                     }
-                    DataRow[] arrDr = dtTableCTGS.Select(Name + " = '" + SelectedIDs[0].ToString() + "'");
+                    DataRow[] arrDr = dtTableCTGS.Select(strColumnName + " = '" + SelectedIDs[0].ToString() + "'");
                     // An unknown value clears the voucher number even when the sender is the
                     // invoice-template box.
                     if (arrDr.Length == 0)

@@ -57,17 +57,17 @@ namespace VTHH
             DataGridViewTextBoxNumberEditingControl _ctrEdit1 = null;
             decimal _don_gia = 0;
             decimal _thanh_tien = 0;
-            decimal tienThanhtoan = 0;
-            decimal _phanTramTienQuyDoi = 0;
+            decimal _tienHang = 0;
+            decimal _tienVon = 0;
             decimal _thueXuatNhapKhau = 0;
             decimal _thueTTDB = 0;
             decimal _tienThueXuatNhapKhau = 0;
             decimal _tienThueTTDB = 0;
-            decimal _ck;
+            decimal _tyLeCK;
 
             decimal _cpKhac;
 
-            decimal _tyGiaTT = 0;
+            decimal _tyGia = 0;
 
             object _maThue = null;
             decimal _thueSuat = 0;
@@ -121,7 +121,7 @@ namespace VTHH
             {
                 // A blank or invalid rate converts to a value that is multiplied into amounts only
                 // while chkNgoaiTe is checked.
-                _tyGiaTT = IFS.ConvertIFS.ToDecimal(((NumberTextBox)txtTyGiaTT.TextBoxNumber).Value);
+                _tyGia = IFS.ConvertIFS.ToDecimal(((NumberTextBox)txtTyGiaTT.TextBoxNumber).Value);
 
                 foreach (DataGridViewRow rw in dgrChiTiet.Rows)
                 {
@@ -142,9 +142,9 @@ namespace VTHH
                     decimal _soluong = IFS.ConvertIFS.ToDecimal(CUtil.removeSepaNumber(rw.Cells["SO_LUONG"].Value.ToString()));
                     _don_gia = IFS.ConvertIFS.ToDecimal(CUtil.removeSepaNumber(rw.Cells["DON_GIA1"].Value.ToString()));
                     _thanh_tien = _soluong * _don_gia;
-                    tienThanhtoan = _thanh_tien;
+                    _tienHang = _thanh_tien;
 
-                    decimal _phanTramTienQuyDoiTam = _thanh_tien;
+                    decimal _tienBan = _thanh_tien;
 
                     if (_isChiuthueTrucTiep)
                     {
@@ -153,21 +153,21 @@ namespace VTHH
                         // tax is stripped out, e.g. 1,100 at 10% gives 1,100 * 100 / 110 = 1,000.
                         // The discount and the cost below are built on this net figure, while
                         // TIEN_HANG keeps the gross amount.
-                        _phanTramTienQuyDoi = _thanh_tien * 100 / (100 + _thueSuat);
-                        _phanTramTienQuyDoiTam = _phanTramTienQuyDoi;
+                        _tienVon = _thanh_tien * 100 / (100 + _thueSuat);
+                        _tienBan = _tienVon;
                     }
                     else
                     {
-                        _phanTramTienQuyDoi = _thanh_tien;
-                        _phanTramTienQuyDoiTam = _phanTramTienQuyDoi;
+                        _tienVon = _thanh_tien;
+                        _tienBan = _tienVon;
 
                     }
 
                     if (chkNgoaiTe.Checked)
                     {
-                        tienThanhtoan = tienThanhtoan * _tyGiaTT;
-                        _phanTramTienQuyDoi = _phanTramTienQuyDoi * _tyGiaTT;
-                        _phanTramTienQuyDoiTam = _phanTramTienQuyDoiTam * _tyGiaTT;
+                        _tienHang = _tienHang * _tyGia;
+                        _tienVon = _tienVon * _tyGia;
+                        _tienBan = _tienBan * _tyGia;
                     }
 
                     //>Thue xuat nhap khau_ChiPhiDau
@@ -178,14 +178,14 @@ namespace VTHH
                         // If import/export is unticked, the duty amounts keep their values from
                         // the previous row. They are only reset when the method is called again.
                         _thueTTDB = ConvertIFS.ToDecimal(CUtil.removeSepaNumber(rw.Cells["THUETTDB"].Value.ToString()));
-                        // Duties are worked out on tienThanhtoan, which is already in local
+                        // Duties are worked out on _tienHang, which is already in local
                         // currency when the foreign-currency box is ticked, so the rate must be
                         // applied before this step.
-                        _tienThueXuatNhapKhau = tienThanhtoan * _thueXuatNhapKhau / 100;
+                        _tienThueXuatNhapKhau = _tienHang * _thueXuatNhapKhau / 100;
                         // Excise is charged on the amount plus import duty, e.g. 1,000 with 10%
                         // import and 20% excise gives import 100 and excise (1,000 + 100) * 20 /
                         // 100 = 220.
-                        _tienThueTTDB = (tienThanhtoan + tienThanhtoan * _thueXuatNhapKhau / 100) * _thueTTDB / 100;
+                        _tienThueTTDB = (_tienHang + _tienHang * _thueXuatNhapKhau / 100) * _thueTTDB / 100;
                         rw.Cells["TIENTHUENK"].Value = tinhtongCellReadOnly(_tienThueXuatNhapKhau);
                         rw.Cells["TIEN_TTTDB"].Value = tinhtongCellReadOnly(_tienThueTTDB);
                     }
@@ -193,10 +193,10 @@ namespace VTHH
 
                     //Tinh tien theo gia mua
                     //>Tien chiet khau
-                    _ck = ConvertIFS.ToDecimal(CUtil.removeSepaNumber(rw.Cells["TYLE_CK"].Value.ToString()));
-                    decimal _tienck1 = (_phanTramTienQuyDoi * _ck / 100);
-                    rw.Cells["TIEN_CK"].Value = tinhtongCellReadOnly(_phanTramTienQuyDoi * _ck / 100);
-                    rw.Cells["TIEN_HANG"].Value = tinhtongCellReadOnly(tienThanhtoan);
+                    _tyLeCK = ConvertIFS.ToDecimal(CUtil.removeSepaNumber(rw.Cells["TYLE_CK"].Value.ToString()));
+                    decimal _tienCK = (_tienVon * _tyLeCK / 100);
+                    rw.Cells["TIEN_CK"].Value = tinhtongCellReadOnly(_tienVon * _tyLeCK / 100);
+                    rw.Cells["TIEN_HANG"].Value = tinhtongCellReadOnly(_tienHang);
 
                     //>Chi phi khac
                     _cpKhac = IFS.ConvertIFS.ToDecimal(CUtil.removeSepaNumber(rw.Cells["CPHI_KHAC"].Value.ToString()));
@@ -212,22 +212,22 @@ namespace VTHH
                             // When VAT is applied separately, the VAT is left out of the cost.
                             // Otherwise the row's TIEN_THUE, filled in by TinhThue just above, is
                             // added to the cost, so TinhThue must run before this step.
-                            _phanTramTienQuyDoi = _phanTramTienQuyDoi + _tienThueXuatNhapKhau + _tienThueTTDB + _cpKhac - _tienck1;
+                            _tienVon = _tienVon + _tienThueXuatNhapKhau + _tienThueTTDB + _cpKhac - _tienCK;
                         }
                         else
                         {
                             decimal _thue = ConvertIFS.ToDecimal(CUtil.removeSepaNumber(rw.Cells["TIEN_THUE"].Value.ToString()));
-                            _phanTramTienQuyDoi = _phanTramTienQuyDoi + _tienThueXuatNhapKhau + _tienThueTTDB + _cpKhac - _tienck1 + _thue;
+                            _tienVon = _tienVon + _tienThueXuatNhapKhau + _tienThueTTDB + _cpKhac - _tienCK + _thue;
                         }
 
-                        rw.Cells["TIEN_VON"].Value = tinhtongCellReadOnly(_phanTramTienQuyDoi);
+                        rw.Cells["TIEN_VON"].Value = tinhtongCellReadOnly(_tienVon);
                     }
                     else
                     {
                         // For an issue the sale amount never includes TIEN_THUE, whatever
                         // AP_DUNG_THUE_VAT says.
-                        _phanTramTienQuyDoiTam = _phanTramTienQuyDoiTam + _tienThueXuatNhapKhau + _tienThueTTDB + _cpKhac - _tienck1;
-                        rw.Cells["TIEN_BAN"].Value = tinhtongCellReadOnly(_phanTramTienQuyDoiTam);
+                        _tienBan = _tienBan + _tienThueXuatNhapKhau + _tienThueTTDB + _cpKhac - _tienCK;
+                        rw.Cells["TIEN_BAN"].Value = tinhtongCellReadOnly(_tienBan);
                     }
                 }
 
@@ -501,34 +501,34 @@ namespace VTHH
             // accounts. Issues open the issue print form, which takes the description as LIDO.
             if (NHAP_XUAT == 'N')
             {
-                frmInBS_NHH _tmp = new frmInBS_NHH(true);
-                _tmp.isDonGiaNgoaiTe = chkNgoaiTe.Checked;
-                _tmp._dataRPT = dataRPT;
-                _tmp._param = _paramsReport;
+                frmInBS_NHH frm = new frmInBS_NHH(true);
+                frm.isDonGiaNgoaiTe = chkNgoaiTe.Checked;
+                frm._dataRPT = dataRPT;
+                frm._param = _paramsReport;
                 //tham so  => debit, credit
                 DataTable TableNoCo = GetTableNO_CO();
                 string NO = string.Empty;
                 string CO = string.Empty;
-                System.Collections.Generic.Dictionary<string, System.Collections.ArrayList> t = UtilVTHH.getDistinctItemInDataTable(TableNoCo, "NO", "CO");
-                NO = UtilVTHH.GetStringDistinctItem(t, "NO");
-                CO = UtilVTHH.GetStringDistinctItem(t, "CO");
+                System.Collections.Generic.Dictionary<string, System.Collections.ArrayList> listDis = UtilVTHH.getDistinctItemInDataTable(TableNoCo, "NO", "CO");
+                NO = UtilVTHH.GetStringDistinctItem(listDis, "NO");
+                CO = UtilVTHH.GetStringDistinctItem(listDis, "CO");
                 dataRPT.Params.Add("NO", NO);
                 dataRPT.Params.Add("CO", CO);
 
-                _tmp.frmParentDM = this.ParentForm;
-                _tmp.MdiParent = this.ParentForm;
-                _tmp.Show();
+                frm.frmParentDM = this.ParentForm;
+                frm.MdiParent = this.ParentForm;
+                frm.Show();
             }
             else
             {
-                frmInBS_XHH _tmp = new frmInBS_XHH();
-                _tmp.isDonGiaNgoaiTe = chkNgoaiTe.Checked;
-                _tmp._dataRPT = dataRPT;
+                frmInBS_XHH frm = new frmInBS_XHH();
+                frm.isDonGiaNgoaiTe = chkNgoaiTe.Checked;
+                frm._dataRPT = dataRPT;
                 _paramsReport.Add("LIDO", txtDienGiai.Text);
-                _tmp._param = _paramsReport;
-                _tmp.frmParentDM = this.ParentForm;
-                _tmp.MdiParent = this.ParentForm;
-                _tmp.Show();
+                frm._param = _paramsReport;
+                frm.frmParentDM = this.ParentForm;
+                frm.MdiParent = this.ParentForm;
+                frm.Show();
             }
         }
 
@@ -796,8 +796,8 @@ namespace VTHH
 
             if (keyData == Keys.Tab)
             {
-                Control _tmp = Sender as Control;
-                string _name = _tmp.Name;
+                Control ctr = Sender as Control;
+                string _name = ctr.Name;
                 if (_name.Contains("So_CTGS"))
                 {
                     dtTableCTGS = GetDM_CTGS();
@@ -810,7 +810,7 @@ namespace VTHH
 
                 // The lookup column is the control name without "txt". The one exception is
                 // SoCTGS, which is mapped by hand.
-                string _name_col = _tmp.Name.Replace("txt", "");
+                string _name_col = ctr.Name.Replace("txt", "");
                 if (_name_col == "SoCTGS")
                     _name_col = "SO_CTGS";
 

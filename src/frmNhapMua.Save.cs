@@ -20,7 +20,7 @@ namespace VTHH
         /// </summary>
         private bool SaveData()
         {
-            bool load = false;
+            bool bIsSave = false;
             #region Cập nhật dữ liệu CTU_NXHH
 
             connection = new Npgsql.NpgsqlConnection(frmParent.m_strCon);
@@ -37,20 +37,20 @@ namespace VTHH
                 // The key of the receipt being edited comes from the row currently selected in the
                 // left grid.
                 LookupKey = dgrLeft.CurrentRow.Cells["PR_KEY"].Value;
-                load = UpdateCTU_NXHH(LookupKey);
-                if (!load)
+                bIsSave = UpdateCTU_NXHH(LookupKey);
+                if (!bIsSave)
                 {
                     transaction.Rollback();
                     connection.Close();
-                    return load;
+                    return bIsSave;
                 }
                 //Delete các store phụ thuộc SLGOC
-                load = DeleteSLGOC(LookupKey);
-                if (!load)
+                bIsSave = DeleteSLGOC(LookupKey);
+                if (!bIsSave)
                 {
                     transaction.Rollback();
                     connection.Close();
-                    return load;
+                    return bIsSave;
                 }
                 // The last HDON_NX and SLGOC keys are read once, after the header is written and
                 // before any line is saved.
@@ -63,7 +63,7 @@ namespace VTHH
                     // inserted as new.
                     if (getDataIFS.IsExitsPR_KEY("HDON_NX", "PR_KEY", row.Cells["PR_KEY"].Value))
                     {
-                        load = UpdateHDON_NX(row);
+                        bIsSave = UpdateHDON_NX(row);
                         intKeyHDON_NX_Update = ConvertIFS.ToInt32(CUtil.removeSepaNumber(row.Cells["PR_KEY"].Value.ToString()));
                         // rowUpdate and intKeyHDON_NX_Update record which path this line took
                         // before InsertSLGOC runs for it.
@@ -72,31 +72,31 @@ namespace VTHH
                     else
                     {
                         rowUpdate = false;
-                        load = InsertHDON_NX(row);
+                        bIsSave = InsertHDON_NX(row);
                     }
-                    if (!load)
+                    if (!bIsSave)
                     {
                         transaction.Rollback();
                         connection.Close();
-                        return load;
+                        return bIsSave;
                     }
-                    load = InsertSLGOC(row);
-                    if (!load)
+                    bIsSave = InsertSLGOC(row);
+                    if (!bIsSave)
                     {
                         transaction.Rollback();
                         connection.Close();
-                        return load;
+                        return bIsSave;
                     }
 
                 }
                 // The SLGOC key counter is written once, after all lines, inside the same
                 // transaction.
-                load = UpdateLIST_ID("SLGOC", "PR_KEY", intKeySLGOC);
-                if (!load)
+                bIsSave = UpdateLIST_ID("SLGOC", "PR_KEY", intKeySLGOC);
+                if (!bIsSave)
                 {
                     transaction.Rollback();
                     connection.Close();
-                    return load;
+                    return bIsSave;
                 }
 
                 // The log entry is written only after a commit, so saves that were rolled back are
@@ -117,12 +117,12 @@ namespace VTHH
             else
             {
                 /// insert cho bảng CTU_NXHH
-                load = this.InsertCTU_NXHH();
-                if (!load)
+                bIsSave = this.InsertCTU_NXHH();
+                if (!bIsSave)
                 {
                     transaction.Rollback();
                     connection.Close();
-                    return load;
+                    return bIsSave;
                 }
 
                 intKeyHDON_NX = getDataIFS.GetLastID("HDON_NX", "PR_KEY");
@@ -132,37 +132,37 @@ namespace VTHH
                 ///Insert
                 foreach (DataGridViewRow row in dgrChiTiet.Rows)
                 {
-                    load = InsertHDON_NX(row);
-                    if (!load)
+                    bIsSave = InsertHDON_NX(row);
+                    if (!bIsSave)
                     {
                         transaction.Rollback();
                         connection.Close();
-                        return load;
+                        return bIsSave;
                     }
-                    load = InsertSLGOC(row);
-                    if (!load)
+                    bIsSave = InsertSLGOC(row);
+                    if (!bIsSave)
                     {
                         transaction.Rollback();
                         connection.Close();
-                        return load;
+                        return bIsSave;
                     }
                 }
-                load = UpdateLIST_ID("SLGOC", "PR_KEY", intKeySLGOC);
-                if (!load)
+                bIsSave = UpdateLIST_ID("SLGOC", "PR_KEY", intKeySLGOC);
+                if (!bIsSave)
                 {
                     transaction.Rollback();
                     connection.Close();
-                    return load;
+                    return bIsSave;
                 }
 
                 // The voucher-number counter advances only when a new receipt is saved. Edits keep
                 // their number.
-                load = getDataIFS.UpdateLAST_CTU(LoaiCTU, txtSoPhieuXuat.Text, connection, ref transaction);
-                if (!load)
+                bIsSave = getDataIFS.UpdateLAST_CTU(LoaiCTU, txtSoPhieuXuat.Text, connection, ref transaction);
+                if (!bIsSave)
                 {
                     transaction.Rollback();
                     connection.Close();
-                    return load;
+                    return bIsSave;
                 }
 
                 // The number saved here is soCTU_Save, captured before any database step ran.
@@ -211,7 +211,7 @@ namespace VTHH
             dgrChiTiet.Refresh();
             #endregion
 
-            return load;
+            return bIsSave;
         }
 
         #endregion
@@ -227,10 +227,10 @@ namespace VTHH
         {
             bool result = false;
             string tableName = "CTU_NXHH";
-            String wher = ("\"PR_KEY\" = '" + key.ToString() + "'");
+            String whereClause = ("\"PR_KEY\" = '" + key.ToString() + "'");
             try
             {
-                result = m_updateData.Update(tableName, GetHtbCTU_NXHH(key), wher, connection, ref transaction);
+                result = m_updateData.Update(tableName, GetHtbCTU_NXHH(key), whereClause, connection, ref transaction);
             }
             catch (Exception ex)
             {
@@ -397,10 +397,10 @@ namespace VTHH
             string tableName = "HDON_NX";
             // The line key is compared as an unquoted integer. The header key is compared as a
             // quoted string.
-            String wher = " \"PR_KEY\"="
+            String whereClause = " \"PR_KEY\"="
                 + ConvertIFS.ToInt32(CUtil.removeSepaNumber(row.Cells["PR_KEY"].Value.ToString()))
                 + " ";
-            return m_updateData.Update(tableName, GetHtbUpdateHDON_NX(row), wher, connection, ref transaction);
+            return m_updateData.Update(tableName, GetHtbUpdateHDON_NX(row), whereClause, connection, ref transaction);
         }
         #endregion
     }

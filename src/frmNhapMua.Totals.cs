@@ -168,27 +168,27 @@ namespace VTHH
         /// </summary>
         private decimal TinhTongCong()
         {
-            decimal b = 0;
-            decimal a = 0;
-            decimal d = 0;
-            decimal e = 0;
-            decimal f = 0;
-            decimal g = 0;
+            decimal tongThue = 0;
+            decimal tongCPhi = 0;
+            decimal tongThueTTDB = 0;
+            decimal tongThueNK = 0;
+            decimal tongCK = 0;
+            decimal tongTienHang = 0;
 
             // Import duty and excise stay 0 unless the voucher is an import, even if the detail
             // lines carry those amounts.
             if (chkXuatNhapKhau.Checked == true)
             {
-                e = ConvertIFS.ToDecimal(txtTongThueNK.TextBoxNumber.Value);    // TONG_TIEN_THUE_NK
-                d = ConvertIFS.ToDecimal(txtTongThueTTDB.TextBoxNumber.Value);   // TONG_TIEN_THUE_TTDB
+                tongThueNK = ConvertIFS.ToDecimal(txtTongThueNK.TextBoxNumber.Value);    // TONG_TIEN_THUE_NK
+                tongThueTTDB = ConvertIFS.ToDecimal(txtTongThueTTDB.TextBoxNumber.Value);   // TONG_TIEN_THUE_TTDB
             }
 
-            f = ConvertIFS.ToDecimal(txtTongChietKhau.TextBoxNumber.Value);     // TONG_CHIET_KHAU
-            g = ConvertIFS.ToDecimal(txtTongTienHang.TextBoxNumber.Value);      // TONG_TIEN_HANG
-            b = ConvertIFS.ToDecimal(txtTongThue.TextBoxNumber.Value);          // TONG_THUE
-            a = ConvertIFS.ToDecimal(txtTongChiPhi.TextBoxNumber.Value);        // TONG_CHIE_PHI
+            tongCK = ConvertIFS.ToDecimal(txtTongChietKhau.TextBoxNumber.Value);     // TONG_CHIET_KHAU
+            tongTienHang = ConvertIFS.ToDecimal(txtTongTienHang.TextBoxNumber.Value);      // TONG_TIEN_HANG
+            tongThue = ConvertIFS.ToDecimal(txtTongThue.TextBoxNumber.Value);          // TONG_THUE
+            tongCPhi = ConvertIFS.ToDecimal(txtTongChiPhi.TextBoxNumber.Value);        // TONG_CHIE_PHI
 
-            return g + b + a + e + d - f;
+            return tongTienHang + tongThue + tongCPhi + tongThueNK + tongThueTTDB - tongCK;
         }
 
         private void TinhTong()
