@@ -295,8 +295,7 @@ namespace VTHH
                         #region Tinh theo Ngoai Te
                         // The rate is read even for local currency, but it is applied only when
                         // chkNgoaiTe is checked.
-                        object strtyGiaTT = txtTyGiaTT.TextBoxNumber.Value;
-                        tygiaTT = IFS.ConvertIFS.ToDecimal(strtyGiaTT);
+                        tygiaTT = IFS.ConvertIFS.ToDecimal(txtTyGiaTT.TextBoxNumber.Value);
                         if (chkNgoaiTe.Checked)
                         {
                             tienHang *= tygiaTT;
@@ -641,7 +640,6 @@ namespace VTHH
                         #endregion End tính VAT
                         #region Set lại thuế suất
                         row.Cells["THUE_XUAT"].Value = VAT;
-                        VAT = IFS.ConvertIFS.ToDecimal(VAT);
                         #endregion
                         #region Tính thành tiền
                         soLuong = IFS.ConvertIFS.ToDecimal(CUtil.removeSepaNumber(row.Cells["SO_LUONG"].Value.ToString()));
@@ -668,8 +666,7 @@ namespace VTHH
                         // The exchange rate is read only when chkNgoaiTe is checked.
                         if (chkNgoaiTe.Checked)
                         {
-                            object strtyGiaTT = txtTyGiaTT.TextBoxNumber.Value;
-                            tygiaTT = IFS.ConvertIFS.ToDecimal(strtyGiaTT);
+                            tygiaTT = IFS.ConvertIFS.ToDecimal(txtTyGiaTT.TextBoxNumber.Value);
                             tienHang *= tygiaTT;
                             tienVon *= tygiaTT;
                             tienBan *= tygiaTT;

@@ -61,8 +61,7 @@ namespace VTHH
                 _cotSoTienDinhKhoan.Add("TKNO_CPHI", "CPHI_KHAC");
             }
 
-            string dienGiai = txtDienGiai.Text;
-            UtilVTHH.AddValueToHashtable(htb, "DIEN_GIAI", dienGiai, "", NpgsqlTypes.NpgsqlDbType.Varchar);
+            UtilVTHH.AddValueToHashtable(htb, "DIEN_GIAI", txtDienGiai.Text, "", NpgsqlTypes.NpgsqlDbType.Varchar);
 
             string NO_CO = "N";
             try

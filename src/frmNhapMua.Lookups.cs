@@ -385,7 +385,7 @@ namespace VTHH
                         // Focus moves off the grid and a Tab press and release is simulated so the
                         // grid leaves the edited cell and commits it.
                         this.btnDelete.Focus();
-                        frmCNCT_VTHH_Parent.keybd_event(0x09, 0, (uint)0, (UIntPtr)(0));
+                        frmCNCT_VTHH_Parent.keybd_event(0x09, 0, 0, (UIntPtr)(0));
                         frmCNCT_VTHH_Parent.keybd_event(0x09, 0, (uint)0x0002, (UIntPtr)(0));
                     }
                     else

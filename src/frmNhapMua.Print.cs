@@ -121,7 +121,7 @@ namespace VTHH
             {
                 // A blank or invalid rate converts to a value that is multiplied into amounts only
                 // while chkNgoaiTe is checked.
-                _tyGia = IFS.ConvertIFS.ToDecimal(((NumberTextBox)txtTyGiaTT.TextBoxNumber).Value);
+                _tyGia = IFS.ConvertIFS.ToDecimal(txtTyGiaTT.TextBoxNumber.Value);
 
                 foreach (DataGridViewRow rw in dgrChiTiet.Rows)
                 {
@@ -541,8 +541,7 @@ namespace VTHH
             }
             // Codes VT1 and VT2 print the receipt layout, while VT3, VT4 and VT5 print the issue
             // layout. Any other code prints nothing.
-            String kieu_ct = LoaiCTU;
-            switch (kieu_ct)
+            switch (LoaiCTU)
             {
                 case "VT1":
                     InPhieu("\\RPT\\VTHH\\PhieuNhapKho.rpt"); break;
@@ -607,8 +606,6 @@ namespace VTHH
         /// </summary>
         private string CreateKEY()
         {
-            string _keyEdit = "";
-
             Random rnd = new Random();
             int _ketqua = rnd.Next();
             bool _kq = IsExits("CTU_NXHH", "PR_KEY", "", _ketqua.ToString(), false);
@@ -619,9 +616,7 @@ namespace VTHH
                 _kq = IsExits("CTU_NXHH", "PR_KEY", "", _ketqua.ToString(), false);
             }
 
-            _keyEdit = _ketqua.ToString();
-
-            return _keyEdit;
+            return _ketqua.ToString();
         }
 
         private void AddCboToDataGridView(IFS2008_DataGridView dataGrid, string colName, DataTable dt)
@@ -765,11 +760,11 @@ namespace VTHH
             // Hashtable.Add throw.
             if (value == null || value == DBNull.Value)
             {
-                htb.Add((object)key, defaultValue);
+                htb.Add(key, defaultValue);
             }
             else
             {
-                htb.Add((object)key, (object)ConvertIFS.ToDecimal(CUtil.removeSepaNumber(value.ToString())));
+                htb.Add(key, ConvertIFS.ToDecimal(CUtil.removeSepaNumber(value.ToString())));
             }
 
         }

@@ -166,7 +166,7 @@ namespace VTHH
                 }
 
                 // The number saved here is soCTU_Save, captured before any database step ran.
-                txtLAST_CTU.Text = soCTU_Save.ToString();
+                txtLAST_CTU.Text = soCTU_Save;
                 transaction.Commit();
                 connection.Close();
                 CSupportMethod.insertToLOG(this.Text, EventsForLog.Them, LoaiCTU, this.txtSoPhieuXuat.Text, txtNgayNhapXuat.GetValue2(), ConvertIFS.ToDouble(txtTongTienHang.TextBoxNumber.Value));

@@ -494,13 +494,13 @@ namespace VTHH
             if (!getDataIFS.IsExits("DM_LOAIKHOAN", "MA_LOAIKHOAN", frmParent.m_htBienht["DEFA_MALOAIKHOAN"].ToString()))
                 frmParent.m_htBienht["DEFA_MALOAIKHOAN"] = "";
 
-            SUDUNG_DUYET_CTU = ConvertIFS.ToBoolean((object)getDataIFS.GetGIA_TRI_BIEN_HT("SUDUNG_DUYET_CTU"));
+            SUDUNG_DUYET_CTU = ConvertIFS.ToBoolean(getDataIFS.GetGIA_TRI_BIEN_HT("SUDUNG_DUYET_CTU"));
 
             // _PPTinh keeps -1 unless one shared pricing method is configured. In that case it
             // takes the configured method number.
-            _ChungPPT = ConvertIFS.ToBoolean((object)getDataIFS.GetGIA_TRI_BIEN_HT("DEFAULT_PPT"));
+            _ChungPPT = ConvertIFS.ToBoolean(getDataIFS.GetGIA_TRI_BIEN_HT("DEFAULT_PPT"));
             if (_ChungPPT)
-                _PPTinh = ConvertIFS.ToInt32((object)getDataIFS.GetGIA_TRI_BIEN_HT("PPTINHGV_VTHH"));
+                _PPTinh = ConvertIFS.ToInt32(getDataIFS.GetGIA_TRI_BIEN_HT("PPTINHGV_VTHH"));
 
             // The voucher-book panel is shown only when the accounting book form is exactly "Chứng
             // từ ghi sổ".
