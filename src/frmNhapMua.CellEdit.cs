@@ -829,7 +829,7 @@ namespace VTHH
                     // per-item methods they are always shown on issues.
                     if (_ChungPPT)
                     {
-                        if (_PPTinh == 5)
+                        if (_PPTinh == PPTINHGIA_DICH_DANH)
                         {
                             dgrChiTiet.Columns["DGIA_VON"].Visible = (true);
                             dgrChiTiet.Columns["GIA_VON"].Visible = (true);

@@ -418,14 +418,14 @@ namespace VTHH
                         {
                             GTRI_NTE = GTRI;
                         }
-                        if (GTRI > 99999999999999)
+                        if (GTRI > TIEN_HANG_MAX)
                         {
                             alert.showDialog(MESSAGE_NUMBEROVERFLOW, alertStyle.Warning);
                             dgrChiTiet.CurrentCell = row.Cells["DON_GIA1"];
                             dgrChiTiet.Focus();
                             return false;
                         }
-                        if (GTRI_NTE > 99999999999999)
+                        if (GTRI_NTE > TIEN_HANG_MAX)
                         {
                             alert.showDialog(MESSAGE_NUMBEROVERFLOW, alertStyle.Warning);
                             dgrChiTiet.CurrentCell = row.Cells["DON_GIA1"];

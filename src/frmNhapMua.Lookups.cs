@@ -386,7 +386,7 @@ namespace VTHH
                         // grid leaves the edited cell and commits it.
                         this.btnDelete.Focus();
                         frmCNCT_VTHH_Parent.keybd_event(0x09, 0, 0, (UIntPtr)(0));
-                        frmCNCT_VTHH_Parent.keybd_event(0x09, 0, (uint)0x0002, (UIntPtr)(0));
+                        frmCNCT_VTHH_Parent.keybd_event(0x09, 0, KEYEVENTF_KEYUP, (UIntPtr)(0));
                     }
                     else
                     {

@@ -404,7 +404,7 @@ namespace VTHH
                     // Re-enter the saved record by sending a synthetic key press (39 is the
                     // right-arrow virtual key code), key down here and key up next.
                     keybd_event(39, 0, 0, System.UIntPtr.Zero);
-                    keybd_event(39, 0, 0x2, System.UIntPtr.Zero);
+                    keybd_event(39, 0, KEYEVENTF_KEYUP, System.UIntPtr.Zero);
                 }
                 else //success == false
                 {
