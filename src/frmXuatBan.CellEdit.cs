@@ -376,10 +376,10 @@ namespace VTHH {
         private void dgrChiTiet_CellEnter(object sender, DataGridViewCellEventArgs e) {
             if (e.RowIndex == -1)
                 return;
-            var colname1 = dgrChiTiet.Columns[e.ColumnIndex].Name;
+            var colName = dgrChiTiet.Columns[e.ColumnIndex].Name;
 
             #region
-            if (colname1 == "MA_DVT") {
+            if (colName == "MA_DVT") {
                 var ma_vtu = dgrChiTiet.Rows[e.RowIndex].Cells["MA_VTU"].Value;
 
                 // The lookup runs twice when it returns data. When it returns null, the existing
@@ -391,7 +391,7 @@ namespace VTHH {
 
             }
 
-            if (colname1 == "DGIA_VON") {
+            if (colName == "DGIA_VON") {
                 var ma_vtu = dgrChiTiet.Rows[e.RowIndex].Cells["MA_VTU"].Value;
                 var dt = getDataIFS.DM_HHOA_Get_By_MA_VTU(ma_vtu, new string[] { "PPTINH_GIA" });
                 var pptinh_gia = -1;

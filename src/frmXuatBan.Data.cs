@@ -332,15 +332,15 @@ namespace VTHH
             return m_getData.GetDataTableBySql(strSQL);
 		}
 
-		private DataTable GetDonVi(string m_strConDBSYS, object maDonVi)
+		private DataTable GetDonVi(string strConDBSYS, object maDonVi)
 		{
 			string strSQL = "SELECT \"TEN_DONVI\", \"MASO_DV_SDNS\", \"DIACHI\" AS \"DIACHI_DONVI\", \"TEN_GIAMDOC_TTDV\" as \"THUTRUONGDONVI\"" +
 					", \"KETOAN_TRUONG\", \"TEN_NLB\" AS \"NGUOILAPBIEU\",\"TEN_THUKHO\" as \"THUKHO\"  " +
 				"FROM \"DONVI\"  where \"MA_DONVI\" = '" + maDonVi.ToString().Replace("'", "''") + "'";
 
-        	// Reads from the system database given by m_strConDBSYS, not the connection behind
+        	// Reads from the system database given by strConDBSYS, not the connection behind
         	// m_getData.
-        	CGetData cGetData = new CGetData(m_strConDBSYS);
+        	CGetData cGetData = new CGetData(strConDBSYS);
 			DataTable dtb = cGetData.GetDataTableBySql(strSQL);
 			if (dtb != null && dtb.Rows.Count > 0)
 			{

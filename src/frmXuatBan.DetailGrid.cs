@@ -162,9 +162,9 @@ namespace VTHH
             AddCboToDataGridView(dgrChiTiet, "MA_CPXD", getDataIFS.GetDM_CPXD());
             AddCboToDataGridView(dgrChiTiet, "MA_NVU", getDataIFS.GetDM_NVU());
 
-            string[] dInhKhoanList={"TKNO_TVON","TKCO_TVON","TKNO_TBAN","TKCO_TBAN","TKNO_TNK","TKCO_TNK","TKNO_VAT","TKCO_VAT","TKNO_TTTDB","TKCO_TTTDB","TKNO_CK","TKCO_CK","TKNO_GGIA","TKCO_GGIA","TKNO_LPHI","TKCO_LPHI","TKNO_CPHI","TKCO_CPHI"};
+            string[] dinhKhoanList={"TKNO_TVON","TKCO_TVON","TKNO_TBAN","TKCO_TBAN","TKNO_TNK","TKCO_TNK","TKNO_VAT","TKCO_VAT","TKNO_TTTDB","TKCO_TTTDB","TKNO_CK","TKCO_CK","TKNO_GGIA","TKCO_GGIA","TKNO_LPHI","TKCO_LPHI","TKNO_CPHI","TKCO_CPHI"};
             
-            foreach (string item in dInhKhoanList )
+            foreach (string item in dinhKhoanList )
             {
                 // Each account column gets its own copy of the account list, so the dropdowns do
                 // not share one DataTable.
@@ -344,7 +344,7 @@ namespace VTHH
             }
             string tenCot = dgrChiTiet.Columns[e.ColumnIndex].Name;
             DataGridViewRow row = dgrChiTiet.Rows[e.RowIndex];
-            decimal dThanhTien = 0, dTienBeforeThue, dNgoaiTe, dThueNhapKhau, dTienThueTTDB, dTienCK, dCPhiKhac, dThueSuat = 0;
+            decimal dThanhTien = 0, dTienBeforeThue, dTyGia, dThueNhapKhau, dTienThueTTDB, dTienCK, dCPhiKhac, dThueSuat = 0;
             Object mthue = null;
             bool thue_VAT = false;
 
@@ -356,14 +356,14 @@ namespace VTHH
             // Doubles any single quote so the tax code stays inside the filter literal. If MA_THUE
             // is null, ToString throws before the lookup runs. An unknown code matches no row, and
             // the total is then treated as already excluding tax.
-            DataRow[] _dt = this._cboDM_THUE.dataTable.Select("MA_THUE = '" + mthue.ToString().Replace("'", "''") + "'");
-            if (_dt.Length > 0)
+            DataRow[] drsThue = this._cboDM_THUE.dataTable.Select("MA_THUE = '" + mthue.ToString().Replace("'", "''") + "'");
+            if (drsThue.Length > 0)
             {
-                thue_VAT = ConvertIFS.ToBoolean(_dt[0]["VAT_TTIEP"].ToString());
+                thue_VAT = ConvertIFS.ToBoolean(drsThue[0]["VAT_TTIEP"].ToString());
             }
             if (thue_VAT)
             {
-                dThueSuat = ConvertIFS.ToDecimal(_dt[0]["THUE_XUAT"].ToString());
+                dThueSuat = ConvertIFS.ToDecimal(drsThue[0]["THUE_XUAT"].ToString());
                 // Strips VAT from a total that includes it, only when the tax code is flagged
                 // VAT_TTIEP. For example, a total of 110 at a rate of 10 gives 110 * 100 / 110 =
                 // 100. The rate is in percent, so a rate of -100 would divide by zero.
@@ -373,14 +373,14 @@ namespace VTHH
             {
                 dTienBeforeThue = dThanhTien;
             }
-            dNgoaiTe = ConvertIFS.ToDecimal(this.txtTyGiaTT.TextBoxNumber.Value);
+            dTyGia = ConvertIFS.ToDecimal(this.txtTyGiaTT.TextBoxNumber.Value);
             if (this.chkNgoaiTe.Checked)
             {
                 // Converts to the local currency only when the foreign-currency box is ticked. The
                 // rate is applied after VAT is removed and before the per-line taxes are added.
                 // This means TIENTHUENK, TIEN_TTTDB, CPHI_KHAC and TIEN_CK are used as they are,
                 // without being multiplied by the rate.
-                dTienBeforeThue = dTienBeforeThue * dNgoaiTe;
+                dTienBeforeThue = dTienBeforeThue * dTyGia;
             }
             dThueNhapKhau = ConvertIFS.ToDecimal(CUtil.removeSepaNumber(row.Cells["TIENTHUENK"].Value.ToString()));
             dTienThueTTDB = ConvertIFS.ToDecimal(CUtil.removeSepaNumber(row.Cells["TIEN_TTTDB"].Value.ToString()));

@@ -445,8 +445,8 @@ namespace VTHH
                 decimal soLuong = 0;
                 decimal donGia = 0;
                 decimal thanhTien = 0;
-                decimal tyGia = 0;
-                decimal tigiaTT = 0;
+                decimal thanhTienQD = 0;
+                decimal tyGiaTT = 0;
 
                 foreach (DataGridViewRow row in dgrChiTiet.Rows)
                 {
@@ -478,7 +478,7 @@ namespace VTHH
                     }
                 }
 
-                tigiaTT = ConvertIFS.ToDecimal(txtTyGiaTT.TextBoxNumber.Value);
+                tyGiaTT = ConvertIFS.ToDecimal(txtTyGiaTT.TextBoxNumber.Value);
 
                 foreach (DataGridViewRow row in dgrChiTiet.Rows)
                 {
@@ -490,11 +490,11 @@ namespace VTHH
                         thanhTien = soLuong * donGia;
                         if (chkNgoaiTe.Checked == true)
                         {
-                            tyGia = thanhTien * tigiaTT;
+                            thanhTienQD = thanhTien * tyGiaTT;
                         }
                         else
                         {
-                            tyGia = thanhTien;
+                            thanhTienQD = thanhTien;
                         }
 
                         // Each amount must stay within 14 nines, both in the entry currency and
@@ -509,7 +509,7 @@ namespace VTHH
                         }
                         else
                         {
-                            if (tyGia > (decimal)99999999999999)
+                            if (thanhTienQD > (decimal)99999999999999)
                             {
                                 alert.showDialog(MESSAGE_NUMBEROVERFLOW, alertStyle.warring);
                                 dgrChiTiet.CurrentCell = row.Cells["DON_GIA1"];
@@ -555,7 +555,7 @@ namespace VTHH
             string materialNeedLoHang = "";
             object MA_VTU = null;
 
-            DataGridViewRow materialCode = null;
+            DataGridViewRow materialRow = null;
             // Lists the items kept by lot that have a quantity and price but no lot number. The
             // database is read once for each such row.
             foreach (DataGridViewRow row in dgrChiTiet.Rows)
@@ -579,7 +579,7 @@ namespace VTHH
                         {
                             materialNeedLoHang += MA_VTU.ToString() + ", ";
                             // The last row found is the one the cursor moves to.
-                            materialCode = row;
+                            materialRow = row;
                         }
                     }
                 }
@@ -593,7 +593,7 @@ namespace VTHH
                 // Answering No saves without lot numbers.
                 if (alert.showDialog("Những mã vật tư: " + materialNeedLoHang + " quản lý theo mã lo hàng. Bạn có muốn nhập mã lo hàng không?", alertStyle.confirm) == DialogResult.Yes)
                 {
-                    dgrChiTiet.CurrentCell = materialCode.Cells["MA_LOHANG"];
+                    dgrChiTiet.CurrentCell = materialRow.Cells["MA_LOHANG"];
                     return false;
                 }
             }

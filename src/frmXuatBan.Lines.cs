@@ -92,7 +92,7 @@ namespace VTHH
 			ht.Add("THUE_XUAT", (ConvertIFS.ToDecimal(row.Cells["THUE_XUAT"].Value)));
 			ht.Add("DSOCHUAVAT", (ConvertIFS.ToDecimal(row.Cells["DSOCHUAVAT"].Value)));
 
-			string sTKKT;
+			string sLoaiKhoan;
 			// Debit and credit columns alternate in this list. InsertSLGOC walks its copy in steps
 			// of two, so the pairs must stay adjacent and in the same order.
 			string[] arrTKKT = {"TKNO_TVON", "TKCO_TVON",
@@ -155,14 +155,14 @@ namespace VTHH
 				IFS.Util.UtilVTHH.AddValueToHashtable(ht, "MA_PBAN", null, null, NpgsqlDbType.Varchar);
 			}
 
-			sTKKT = row.Cells["MA_LOAIKHOAN"].Value.ToString();
-			if (sTKKT.Trim().Length > 0)
+			sLoaiKhoan = row.Cells["MA_LOAIKHOAN"].Value.ToString();
+			if (sLoaiKhoan.Trim().Length > 0)
 			{
-				sTKKT = sTKKT.Substring(sTKKT.IndexOf('.') + 1);
+				sLoaiKhoan = sLoaiKhoan.Substring(sLoaiKhoan.IndexOf('.') + 1);
 			}
-			if (getDataIFS.IsExits("DM_LOAIKHOAN", "MA_LOAIKHOAN", sTKKT))
+			if (getDataIFS.IsExits("DM_LOAIKHOAN", "MA_LOAIKHOAN", sLoaiKhoan))
 			{
-				IFS.Util.UtilVTHH.AddValueToHashtable(ht, "MA_LOAIKHOAN", sTKKT, null, NpgsqlDbType.Varchar);
+				IFS.Util.UtilVTHH.AddValueToHashtable(ht, "MA_LOAIKHOAN", sLoaiKhoan, null, NpgsqlDbType.Varchar);
 			}
 			else
 			{
@@ -258,7 +258,7 @@ namespace VTHH
 			ht.Add("THUE_XUAT", (ConvertIFS.ToDecimal(row.Cells["THUE_XUAT"].Value)));
 			ht.Add("DSOCHUAVAT", (ConvertIFS.ToDecimal(row.Cells["DSOCHUAVAT"].Value)));
 			
-			string sTKKT;
+			string sLoaiKhoan;
 			string[] arrTKKT = {"TKNO_TVON", "TKCO_TVON",
 			                    "TKNO_TBAN", "TKCO_TBAN",
 			                    "TKNO_TNK", "TKCO_TNK",
@@ -320,18 +320,18 @@ namespace VTHH
 
 			// ToString is called on the cell value directly, so a null cell throws here instead of
 			// falling back to null like the other codes.
-			sTKKT = row.Cells["MA_LOAIKHOAN"].Value.ToString();
-            if (sTKKT.Trim().Length > 0)
+			sLoaiKhoan = row.Cells["MA_LOAIKHOAN"].Value.ToString();
+            if (sLoaiKhoan.Trim().Length > 0)
 			{
 				// Keeps the text after the first dot, so "A.B" becomes "B". With no dot, IndexOf
 				// gives -1 and the whole string is kept. Blank text skips this step and fails the
 				// lookup below.
-				sTKKT = sTKKT.Substring(sTKKT.IndexOf('.') + 1);
+				sLoaiKhoan = sLoaiKhoan.Substring(sLoaiKhoan.IndexOf('.') + 1);
 			}
 			// The lookup uses the stripped code, not the raw cell text.
-			if (getDataIFS.IsExits("DM_LOAIKHOAN", "MA_LOAIKHOAN", sTKKT))
+			if (getDataIFS.IsExits("DM_LOAIKHOAN", "MA_LOAIKHOAN", sLoaiKhoan))
 			{
-				IFS.Util.UtilVTHH.AddValueToHashtable(ht, "MA_LOAIKHOAN", sTKKT, null, NpgsqlDbType.Varchar);
+				IFS.Util.UtilVTHH.AddValueToHashtable(ht, "MA_LOAIKHOAN", sLoaiKhoan, null, NpgsqlDbType.Varchar);
 			}
 			else
 			{

@@ -169,15 +169,15 @@ namespace VTHH
                 // Assigning the same text again would not raise a selection change. Re-picking the
                 // current method therefore calls the change handler directly, so dependent fields
                 // are still refreshed.
-                bool NppThayDoi = false;
+                bool chonLaiPTNX = false;
                 if (objTemp.Name == "cbbPTNX")
                 {
                     if (objTemp.Text == strMa)
-                        NppThayDoi = true;
+                        chonLaiPTNX = true;
                 }
                 if (objTemp.checkValue1(strMa))
                 {
-                    if (NppThayDoi)
+                    if (chonLaiPTNX)
                         cbbPTNX_selectedIndexChange(null, null);
                     objTemp.Text = strMa;
                     objTemp.Focus();
@@ -211,17 +211,17 @@ namespace VTHH
                         {
                             if (dgrChiTiet.CurrentRow != null)
                             {
-                                decimal SoLuong, DonGia1, TienHang, Tien0, Tien1, Tien2, Tien3, tyleCK, Tien0NK, Tien0TDB;
+                                decimal SoLuong, DonGia1, TienHang, TienVon, TienHangQuyDoi, TienCK, TienBan, tyleCK, TienThueNK, TienThueTTDB;
                                 SoLuong = 0;
                                 DonGia1 = 0;
                                 TienHang = 0;
                                 tyleCK = 0;
-                                Tien0 = 0;
-                                Tien1 = 0;
-                                Tien2 = 0;
-                                Tien3 = 0;
-                                Tien0NK = 0;
-                                Tien0TDB = 0;
+                                TienVon = 0;
+                                TienHangQuyDoi = 0;
+                                TienCK = 0;
+                                TienBan = 0;
+                                TienThueNK = 0;
+                                TienThueTTDB = 0;
                                 object MA_THUE;
                                 decimal THUE_XUAT = 0;
                                 decimal TIEN_CPHI = 0;
@@ -242,9 +242,9 @@ namespace VTHH
                                 SoLuong = ConvertIFS.ToDecimal(CUtil.removeSepaNumber(dr.Cells["SO_LUONG"].Value.ToString()));
                                 DonGia1 = ConvertIFS.ToDecimal(CUtil.removeSepaNumber(dr.Cells["DON_GIA1"].Value.ToString()));
                                 TienHang = SoLuong * DonGia1;
-                                Tien0 = TienHang;
-                                Tien3 = TienHang;
-                                Tien1 = TienHang;
+                                TienVon = TienHang;
+                                TienBan = TienHang;
+                                TienHangQuyDoi = TienHang;
                                 // A tax-inclusive price has VAT taken out first. For example,
                                 // 1,100 at a 10 rate gives 1,100 * 100 / 110 = 1,000 as the net
                                 // amount.
@@ -252,13 +252,13 @@ namespace VTHH
                                 {
                                     // This divides by 100 + THUE_XUAT, so a rate of exactly -100
                                     // would divide by zero.
-                                    Tien0 = TienHang * 100 / (100 + THUE_XUAT);
-                                    Tien3 = Tien0;
+                                    TienVon = TienHang * 100 / (100 + THUE_XUAT);
+                                    TienBan = TienVon;
                                 }
                                 else
                                 {
-                                    Tien0 = TienHang;
-                                    Tien3 = Tien0;
+                                    TienVon = TienHang;
+                                    TienBan = TienVon;
                                 }
 
                                 // For foreign-currency vouchers all three amounts are converted at
@@ -267,30 +267,30 @@ namespace VTHH
                                 if (chkNgoaiTe.Checked)
                                 {
                                     decimal TyGiaCT = ConvertIFS.ToDecimal(txtTyGiaTT.TextBoxNumber.Value);
-                                    Tien1 = Tien1 * TyGiaCT;
-                                    Tien0 = Tien0 * TyGiaCT;
-                                    Tien3 = Tien3 * TyGiaCT;
+                                    TienHangQuyDoi = TienHangQuyDoi * TyGiaCT;
+                                    TienVon = TienVon * TyGiaCT;
+                                    TienBan = TienBan * TyGiaCT;
                                 }
 
                                 // Import and excise duty are percentages of the gross converted
-                                // amount Tien1, not of the VAT-net amount. For example, 1,000,000
-                                // at 5 gives 50,000.
+                                // amount TienHangQuyDoi, not of the VAT-net amount. For example,
+                                // 1,000,000 at 5 gives 50,000.
                                 if (chkXuatNhapKhau.Checked)
                                 {
-                                    decimal tyleTNKMax = ConvertIFS.ToDecimal(CUtil.removeSepaNumber(dr.Cells["THUEXUATNK"].Value.ToString()));
-                                    decimal tyleTTDBMax = ConvertIFS.ToDecimal(CUtil.removeSepaNumber(dr.Cells["THUETTDB"].Value.ToString()));
-                                    Tien0NK = Tien1 * tyleTNKMax / 100;
-                                    Tien0TDB = Tien1 * tyleTTDBMax / 100;
-                                    dr.Cells["TIENTHUENK"].Value = tinhtongCellReadOnly(Tien1 * tyleTNKMax / 100);
-                                    dr.Cells["TIEN_TTTDB"].Value = tinhtongCellReadOnly(Tien1 * tyleTTDBMax / 100);
+                                    decimal tyleTNK = ConvertIFS.ToDecimal(CUtil.removeSepaNumber(dr.Cells["THUEXUATNK"].Value.ToString()));
+                                    decimal tyleTTDB = ConvertIFS.ToDecimal(CUtil.removeSepaNumber(dr.Cells["THUETTDB"].Value.ToString()));
+                                    TienThueNK = TienHangQuyDoi * tyleTNK / 100;
+                                    TienThueTTDB = TienHangQuyDoi * tyleTTDB / 100;
+                                    dr.Cells["TIENTHUENK"].Value = tinhtongCellReadOnly(TienHangQuyDoi * tyleTNK / 100);
+                                    dr.Cells["TIEN_TTTDB"].Value = tinhtongCellReadOnly(TienHangQuyDoi * tyleTTDB / 100);
                                 }
                                 tyleCK = ConvertIFS.ToDecimal(CUtil.removeSepaNumber(dr.Cells["TYLE_CK"].Value.ToString()));
-                                // The discount is also taken on gross Tien1. For example,
-                                // 1,000,000 at a TYLE_CK of 2 gives 20,000, which is later
+                                // The discount is also taken on gross TienHangQuyDoi. For
+                                // example, 1,000,000 at a TYLE_CK of 2 gives 20,000, which is later
                                 // subtracted from cost or sale.
-                                Tien2 = Tien1 * tyleCK / 100;
-                                dr.Cells["TIEN_CK"].Value = tinhtongCellReadOnly(Tien1 * tyleCK / 100);
-                                dr.Cells["TIEN_HANG"].Value = tinhtongCellReadOnly(Tien1);
+                                TienCK = TienHangQuyDoi * tyleCK / 100;
+                                dr.Cells["TIEN_CK"].Value = tinhtongCellReadOnly(TienHangQuyDoi * tyleCK / 100);
+                                dr.Cells["TIEN_HANG"].Value = tinhtongCellReadOnly(TienHangQuyDoi);
                                 TIEN_CPHI = ConvertIFS.ToDecimal(CUtil.removeSepaNumber(dr.Cells["CPHI_KHAC"].Value.ToString()));
                                 // TinhThue runs after TIEN_HANG and TIEN_CK are written, because
                                 // it reads the row's cells.
@@ -300,13 +300,13 @@ namespace VTHH
                                 // charges - discount, e.g. 1,000 + 50 + 0 + 10 - 20 = 1,040.
                                 if (NHAP_XUAT == 'N')
                                 {
-                                    Tien0 = Tien0 + Tien0NK + Tien0TDB + TIEN_CPHI - Tien2;
-                                    dr.Cells["TIEN_VON"].Value = tinhtongCellReadOnly(Tien0);
+                                    TienVon = TienVon + TienThueNK + TienThueTTDB + TIEN_CPHI - TienCK;
+                                    dr.Cells["TIEN_VON"].Value = tinhtongCellReadOnly(TienVon);
                                 }
                                 else
                                 {
-                                    Tien3 = Tien3 + Tien0NK + Tien0TDB + TIEN_CPHI - Tien2;
-                                    dr.Cells["TIEN_BAN"].Value = tinhtongCellReadOnly(Tien3);
+                                    TienBan = TienBan + TienThueNK + TienThueTTDB + TIEN_CPHI - TienCK;
+                                    dr.Cells["TIEN_BAN"].Value = tinhtongCellReadOnly(TienBan);
                                 }
 
                                 // Totals are refreshed only after the line cells are final.
@@ -337,10 +337,10 @@ namespace VTHH
                 {
                     // Picking a general-journal voucher number also fills its date from DM_CTGS. A
                     // number not found leaves the date as it was.
-                    DataRow[] strData = GetDM_CTGS().Select("SO_CTGS = '" + txtSoCTGS.Text + "'");
-                    if (strData.Length > 0)
+                    DataRow[] rows = GetDM_CTGS().Select("SO_CTGS = '" + txtSoCTGS.Text + "'");
+                    if (rows.Length > 0)
                     {
-                        txtNgayCTGS.Text = strData[0]["NGAY_CTGS"].ToString();
+                        txtNgayCTGS.Text = rows[0]["NGAY_CTGS"].ToString();
                     }
                 }
                 objTemp.Focus();
@@ -498,15 +498,15 @@ namespace VTHH
                     {
                         dtTableCTGS = GetDM_MAUHDON();
                     }
-                    DataRow[] strData = dtTableCTGS.Select(strName + " = '" + SelectedIDs[0].ToString() + "'");
+                    DataRow[] rows = dtTableCTGS.Select(strName + " = '" + SelectedIDs[0].ToString() + "'");
                     // A code not found in the looked-up table clears txtSoCTGS.
-                    if (strData.Length == 0)
+                    if (rows.Length == 0)
                     {
                         txtSoCTGS.Text = "";
                         return;
                     }
-                    if (strData[0].Table.Columns.Contains("NGAY_CTGS"))
-                        txtNgayCTGS.Text = strData[0]["NGAY_CTGS"].ToString();
+                    if (rows[0].Table.Columns.Contains("NGAY_CTGS"))
+                        txtNgayCTGS.Text = rows[0]["NGAY_CTGS"].ToString();
                 }
             }
             else

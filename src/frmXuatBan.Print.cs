@@ -113,10 +113,10 @@ namespace VTHH
                 drrVAT = _cboDM_THUE.dataTable.Select("MA_THUE = '" + objMA_Thue.ToString() + "'");
                 if (drrVAT.Length > 0)
                     isVAT_TTIEP = IFS.ConvertIFS.ToBoolean(drrVAT[0]["VAT_TTIEP"].ToString());
-                decimal soLuongg = ConvertIFS.ToDecimal(CUtil.removeSepaNumber(dgr.Cells["SO_LUONG"].Value.ToString()));
+                decimal soLuong = ConvertIFS.ToDecimal(CUtil.removeSepaNumber(dgr.Cells["SO_LUONG"].Value.ToString()));
                 donGia = IFS.ConvertIFS.ToDecimal(CUtil.removeSepaNumber(dgr.Cells["DON_GIA1"].Value.ToString()));
 
-                tienNT = soLuongg * donGia;
+                tienNT = soLuong * donGia;
 
                 // tienHang keeps the gross amount (quantity × price) for TIEN_HANG, while tienQD
                 // and tienHang_QD take the net amount when the tax is direct VAT.

@@ -548,11 +548,11 @@ namespace VTHH
             var drThue = getDataIFS.GetDM_THUE_By_MA_THUE(dgrRow.Cells["MA_THUE"].Value);
             if (drThue.Rows.Count > 0)
             {
-                decimal dResult = 0, numSoTieu;
-                numSoTieu = ConvertIFS.ToDecimal((dgrRow.Cells["TIEN_HANG"].Value.ToString().removeSepaNumber()));
+                decimal dResult = 0, numTienHang;
+                numTienHang = ConvertIFS.ToDecimal((dgrRow.Cells["TIEN_HANG"].Value.ToString().removeSepaNumber()));
                 string sCongThuc = drThue.Rows[0]["CONGTHUC"].ToString();
                 var table = new Dictionary<string, decimal>();
-                table.Add("TIEN_HANG", numSoTieu);
+                table.Add("TIEN_HANG", numTienHang);
                 table.Add("TIEN_CK", ConvertIFS.ToDecimal(dgrRow.Cells["TIEN_CK"].Value.ToString().removeSepaNumber()));
                 // TIEN_GGIA is optional in this grid. If the column is absent, it enters the
                 // formula as 0, so the formula can still name it.
@@ -568,9 +568,9 @@ namespace VTHH
                 // subtracted from it. For example, with 110000 and 10000 tax, the pre-VAT amount
                 // is 100000. Otherwise the pre-VAT amount is TIEN_HANG itself.
                 if (ConvertIFS.ToBoolean(drThue.Rows[0]["VAT_TTIEP"].ToString()))
-                    dgrRow.Cells["DSOCHUAVAT"].Value = numSoTieu - dResult;
+                    dgrRow.Cells["DSOCHUAVAT"].Value = numTienHang - dResult;
                 else
-                    dgrRow.Cells["DSOCHUAVAT"].Value = numSoTieu;
+                    dgrRow.Cells["DSOCHUAVAT"].Value = numTienHang;
             }
             else
             {

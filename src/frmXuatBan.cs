@@ -654,7 +654,7 @@ namespace VTHH
 		private void dgrLeft_Refresh()
 		{
 		}
-		private void dgrChiTiet_RowEnter(object sender2, DataGridViewCellEventArgs e)
+		private void dgrChiTiet_RowEnter(object sender, DataGridViewCellEventArgs e)
 		{
 			if (e.RowIndex == -1)
 			{
@@ -676,7 +676,7 @@ namespace VTHH
 		{
 
 		}
-		private void dgrChiTiet_AddNewRowIFS(object sender2, EventArgs e)
+		private void dgrChiTiet_AddNewRowIFS(object sender, EventArgs e)
 		{
 			btnAdd_Click(null, null);
 		}
