@@ -104,9 +104,7 @@ namespace VTHH {
                     // The special consumption tax base includes the import tax: (goods + goods ×
                     // import rate / 100) × special rate / 100. With goods 1,000,000, import 10%
                     // and special 50%, this is 1,100,000 × 50 / 100 = 550,000.
-                    var TienVTNK = (TienHang + TienHang * VatXNK / 100) * TyLeTThuDB / 100;
-
-                    drow.Cells["TIEN_TTTDB"].Value = tinhtongCellReadOnly(TienVTNK);
+                    drow.Cells["TIEN_TTTDB"].Value = tinhtongCellReadOnly((TienHang + TienHang * VatXNK / 100) * TyLeTThuDB / 100);
 
                     TinhThue(sender as IFS2008_DataGridView, e.RowIndex, e.ColumnIndex);
                     dgrChiTiet_TinhTienVonTienBan(sender, e);
@@ -590,7 +588,6 @@ namespace VTHH {
                     }
                     // A tax code not found in the list writes a rate of 0.
                     dataRow.Cells["THUE_XUAT"].Value = ThueXuat;
-                    ThueXuat = ConvertIFS.ToDecimal(ThueXuat);
                     SoLuong = ConvertIFS.ToDecimal(CUtil.removeSepaNumber(dataRow.Cells["SO_LUONG"].Value.ToString()));
                     DonGia = ConvertIFS.ToDecimal(CUtil.removeSepaNumber(dataRow.Cells["DON_GIA1"].Value.ToString()));
                     ThanhTien = SoLuong * DonGia;
@@ -651,8 +648,8 @@ namespace VTHH {
                 #region DGIA_VON
                 case "DGIA_VON":
                     SoLuong = 0;
-                    var DonGiaV = ConvertIFS.ToDecimal(0);
-                    var GiaV = ConvertIFS.ToDecimal(0);
+                    decimal DonGiaV = 0;
+                    decimal GiaV = 0;
 
                     SoLuong =
                         ConvertIFS.ToDecimal(CUtil.removeSepaNumber(dataRow.Cells["SO_LUONG1"].Value.ToString()));

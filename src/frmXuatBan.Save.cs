@@ -162,7 +162,7 @@ namespace VTHH
                 }
                 // Keeps the number just used as the last voucher number shown on the form; it was
                 // read before any save step ran.
-                txtLAST_CTU.Text = old_SoCTU.ToString();
+                txtLAST_CTU.Text = old_SoCTU;
                 transaction.Commit(); connection.Close();
                 // add log
                 CSupportMethod.insertToLOG(this.Text, EventsForLog.Insert, LoaiCTU, txtSoPhieuXuat.Text, txtNgayNhapXuat.GetValue2(), ConvertIFS.ToDouble(txtTongTienHang.TextBoxNumber.Value));
@@ -236,8 +236,7 @@ namespace VTHH
         bool InsertCTU_NXHH()
         {
             string strCTU_NXHH = "CTU_NXHH";
-            bool blnResult = m_updateData.Insert(strCTU_NXHH, GetHtbCTU_NXHH(), connection, ref transaction);
-            return blnResult;
+            return m_updateData.Insert(strCTU_NXHH, GetHtbCTU_NXHH(), connection, ref transaction);
         }
         bool UpdateCTU_NXHH(object key)
         {
@@ -273,7 +272,7 @@ namespace VTHH
             UtilVTHH.AddValueToHashtable(htb, "SO_CTU", txtSoPhieuXuat.Text, "", NpgsqlDbType.Varchar);
             UtilVTHH.AddValueToHashtable(htb, "NGAY_VAOSO", txtNgayHT.GetValue2(), DateTime.Now, NpgsqlDbType.TimestampTZ);
             UtilVTHH.AddValueToHashtable(htb, "SO_CTGS", txtSoCTGS.Text, "", NpgsqlDbType.Varchar);
-            UtilVTHH.AddValueToHashtable(htb, "NGAY_CTGS", txtNgayCTGS.isTextNull ? null : (object)txtNgayCTGS.GetValue2(), null, NpgsqlDbType.TimestampTZ);
+            UtilVTHH.AddValueToHashtable(htb, "NGAY_CTGS", txtNgayCTGS.isTextNull ? null : txtNgayCTGS.GetValue2(), null, NpgsqlDbType.TimestampTZ);
             if (getDataIFS.IsExits("DM_TTE", "MA_NTE", cbbMaNTE.Text))
             {
                 UtilVTHH.AddValueToHashtable(htb, "MA_NTE", cbbMaNTE.Text, "", NpgsqlDbType.Varchar);
@@ -329,7 +328,7 @@ namespace VTHH
             UtilVTHH.AddValueToHashtable(htb, "SO_CTU", txtSoPhieuXuat.Text, "", NpgsqlDbType.Varchar);
             UtilVTHH.AddValueToHashtable(htb, "NGAY_VAOSO", txtNgayHT.GetValue2(), DateTime.Now, NpgsqlDbType.TimestampTZ);
             UtilVTHH.AddValueToHashtable(htb, "SO_CTGS", txtSoCTGS.Text, "", NpgsqlDbType.Varchar);
-            UtilVTHH.AddValueToHashtable(htb, "NGAY_CTGS", txtNgayCTGS.isTextNull ? null : (object)txtNgayCTGS.GetValue2(), null, NpgsqlDbType.TimestampTZ);
+            UtilVTHH.AddValueToHashtable(htb, "NGAY_CTGS", txtNgayCTGS.isTextNull ? null : txtNgayCTGS.GetValue2(), null, NpgsqlDbType.TimestampTZ);
             if (getDataIFS.IsExits("DM_TTE", "MA_NTE", cbbMaNTE.Text))
             {
                 UtilVTHH.AddValueToHashtable(htb, "MA_NTE", cbbMaNTE.Text, "", NpgsqlDbType.Varchar);
@@ -392,8 +391,7 @@ namespace VTHH
             // The key is stripped of digit separators before use, for example a grid value of
             // 1,234 becomes 1234.
             String where = " \"PR_KEY\"=" + ConvertIFS.ToInt32(CUtil.removeSepaNumber(row.Cells["PR_KEY"].Value.ToString())) + " ";
-            bool ketQua = m_updateData.Update(strHDON_NX, GetHtbUpdateHDON_NX(row), where, connection, ref transaction);
-            return ketQua;
+            return m_updateData.Update(strHDON_NX, GetHtbUpdateHDON_NX(row), where, connection, ref transaction);
         }
         #endregion
     }
