@@ -399,7 +399,7 @@ namespace VTHH {
                 // Pricing method 5 loads per-batch cost prices for the chosen warehouse and date
                 // on issue vouchers. With no rows, or with no valid warehouse, the list is cleared
                 // and the unit cost is set to 0.
-                if (NHAP_XUAT != 'N' && pptinh_gia == 5)
+                if (NHAP_XUAT != 'N' && pptinh_gia == PPTINHGIA_DICH_DANH)
                     if (_cboGiaDichDanh != null)
                         if (cbbKho.Text.Length > 0 && cbbKho.IsValidate) {
                             var nam = ConvertIFS.ToInt32(m_strNamBC);
@@ -427,7 +427,7 @@ namespace VTHH {
                 // is 5.
                 if (NHAP_XUAT != 'N') {
                     if (_ChungPPT) {
-                        if (_PPTinh == 5)
+                        if (_PPTinh == PPTINHGIA_DICH_DANH)
                             dgrChiTiet.Columns["DGIA_VON"].ReadOnly = false;
                         else
                             dgrChiTiet.Columns["DGIA_VON"].ReadOnly = true;
@@ -436,7 +436,7 @@ namespace VTHH {
                         dgrChiTiet.Columns["DGIA_VON"].ReadOnly = false;
                     }
 
-                    if (chkSUAGIAVON.Checked||_PPTinh == 5)
+                    if (chkSUAGIAVON.Checked||_PPTinh == PPTINHGIA_DICH_DANH)
                     {
                         dgrChiTiet.Columns["DGIA_VON"].ReadOnly = false;
                         dgrChiTiet.Columns["GIA_VON"].ReadOnly = false;
@@ -761,7 +761,7 @@ namespace VTHH {
                         // On issue vouchers, the cost columns are shown unless a shared pricing
                         // method other than 5 is in use.
                         if (_ChungPPT) {
-                            if (_PPTinh == 5) {
+                            if (_PPTinh == PPTINHGIA_DICH_DANH) {
                                 dgrChiTiet.Columns["DGIA_VON"].Visible = true;
                                 dgrChiTiet.Columns["GIA_VON"].Visible = true;
                             }

@@ -113,7 +113,7 @@ namespace VTHH
             }
             else if (_ChungPPT)
             {
-                if (_PPTinh == 5)
+                if (_PPTinh == PPTINHGIA_DICH_DANH)
                 {
                     dgrChiTiet.Columns["DGIA_VON"].ReadOnly = false;
                     dgrChiTiet.Columns["GIA_VON"].ReadOnly = false;
@@ -149,7 +149,7 @@ namespace VTHH
             dtbDGIA_VON_TENMOI.Columns.Add("DON_GIA1", typeof(decimal));
             dtbDGIA_VON_TENMOI.Columns.Add("SL_TON", typeof(decimal));
             // The DGIA_VON dropdown of cost price and stock on hand is added only for method 5.
-            if (_PPTinh == 5)//Nếu phương pháp tính là giá nhập đích danh 
+            if (_PPTinh == PPTINHGIA_DICH_DANH)//Nếu phương pháp tính là giá nhập đích danh 
             {
                 AddCboToDataGridView(dgrChiTiet, "DGIA_VON", ref _cboGiaDichDanh, dtbDGIA_VON_TENMOI);
             }

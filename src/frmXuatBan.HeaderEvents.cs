@@ -500,7 +500,7 @@ namespace VTHH
                         // Each amount must stay within 14 nines, both in the entry currency and
                         // after conversion. For example, 2,000 × 100,000,000,000 = 2×10^14, which
                         // is over the limit.
-                        if (thanhTien > (decimal)99999999999999)
+                        if (thanhTien > TIEN_HANG_MAX)
                         {
                             alert.showDialog(MESSAGE_NUMBEROVERFLOW, alertStyle.warring);
                             dgrChiTiet.CurrentCell = row.Cells["DON_GIA1"];
@@ -509,7 +509,7 @@ namespace VTHH
                         }
                         else
                         {
-                            if (thanhTienQD > (decimal)99999999999999)
+                            if (thanhTienQD > TIEN_HANG_MAX)
                             {
                                 alert.showDialog(MESSAGE_NUMBEROVERFLOW, alertStyle.warring);
                                 dgrChiTiet.CurrentCell = row.Cells["DON_GIA1"];

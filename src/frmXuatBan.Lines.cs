@@ -420,7 +420,7 @@ namespace VTHH
 			}
 			// Under pricing method 5, one more cost entry is posted on the TVON accounts. Its
 			// amount comes from GIA_VON and replaces whatever SO_TIEN GetHtbSLGOC set.
-			if (_PPTinh == 5)
+			if (_PPTinh == PPTINHGIA_DICH_DANH)
 			{
 				deTienDinhKhoan = ConvertIFS.ToDecimal(IFS2008_Controls.CUtil.removeSepaNumber(row.Cells["GIA_VON"].Value.ToString()));
 				// This entry needs a strictly positive amount, so zero and negative GIA_VON post

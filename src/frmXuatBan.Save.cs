@@ -104,7 +104,7 @@ namespace VTHH
                 du["TONG_TIEN"] = txtTongTienHang.TextBoxNumber.Text;
                 // Cost prices are applied only for methods 2, 3 and 4, and only after the commit,
                 // so a failure here shows a warning but never undoes the saved voucher.
-                if (applyCostOnSave && (_PPTinh == 2 || _PPTinh == 4 || _PPTinh == 3))
+                if (applyCostOnSave && (_PPTinh == PPTINHGIA_BINH_QUAN_LIEN_HOAN || _PPTinh == PPTINHGIA_NSXT || _PPTinh == PPTINHGIA_NTXT))
                 {
                     try
                     {
@@ -169,7 +169,7 @@ namespace VTHH
 
                 if (applyCostOnSave)
                 {
-                    if (_PPTinh == 2 || _PPTinh == 4 || _PPTinh == 3)
+                    if (_PPTinh == PPTINHGIA_BINH_QUAN_LIEN_HOAN || _PPTinh == PPTINHGIA_NSXT || _PPTinh == PPTINHGIA_NTXT)
                     {
                         try
                         {

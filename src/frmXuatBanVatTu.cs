@@ -58,8 +58,7 @@ namespace VTHH
 
         /// <summary>
         /// Pricing method codes compared against _PPTinh, which is read from the system setting
-        /// PPTINHGV_VTHH in frmXuatBan_Load. The load method compares against the literals 2, 3 and
-        /// 4 rather than these names, so changing a value here does not change that logic.
+        /// PPTINHGV_VTHH in frmXuatBan_Load.
         /// </summary>
         private const int PPTINHGIA_DICH_DANH = 5;
         private const int PPTINHGIA_BINH_QUAN_LIEN_HOAN = 2;
@@ -543,12 +542,12 @@ namespace VTHH
             }
 
             //Set button áp giá dự toán khi ở form nhập xuất
-            if (_PPTinh == 2)
+            if (_PPTinh == PPTINHGIA_BINH_QUAN_LIEN_HOAN)
             {
                 applyCostOnSave = IFS.ConvertIFS.ToBoolean(getDataIFS.GetGIA_TRI_BIEN_HT("APGIAPXTD"));
             }
             // The "Áp giá" button, used to apply prices, is shown only for methods 3 and 4.
-            if (_PPTinh == 4 || _PPTinh == 3)
+            if (_PPTinh == PPTINHGIA_NSXT || _PPTinh == PPTINHGIA_NTXT)
             {
                 toolbar.tbbtnRefresh.Visible = true;
             }
