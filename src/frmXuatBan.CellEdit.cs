@@ -299,7 +299,7 @@ namespace VTHH {
 
                         if (chkNgoaiTe.Checked) {
                             // ThanhTien × TyGiaTT equals TienHang here, because TienHang was
-                            // converted at line 242.
+                            // converted above.
                             TienVATNK = ThanhTien * TyGiaTT * VatXNK / 100;
                             drow.Cells["TIENTHUENK"].Value = tinhtongCellReadOnly(TienVATNK);
 
