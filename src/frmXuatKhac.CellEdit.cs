@@ -49,7 +49,7 @@ namespace VTHH
             decimal GIA_VON = 0;
             decimal DGIA_VON = 0;
             object MA_THUE = null;
-            decimal thang_vat = 0;
+            decimal thue_suat_vat = 0;
             bool bVAT = false;
             DataRow[] rows = null;
             switch (columnName)
@@ -153,7 +153,7 @@ namespace VTHH
                             return;
                         }
                         MA_THUE = row.Cells["MA_THUE"].Value;
-                        thang_vat = 0;
+                        thue_suat_vat = 0;
                         bVAT = false;
                         rows = _cboDM_THUE.dataTable.Select("MA_THUE = '" + MA_THUE.ToString() + "'");
                         if (rows.Length > 0)
@@ -200,8 +200,8 @@ namespace VTHH
                         {
                             // rows[0] exists here, because bVAT can only be true when the tax
                             // lookup returned at least one row.
-                            thang_vat = ConvertIFS.ToDecimal(rows[0]["THUE_XUAT"].ToString());
-                            TIEN_HANG2 = (TIEN_HANG * 100) / (100 + thang_vat); //TINH GIA TRI KO BAO GOM THUE 
+                            thue_suat_vat = ConvertIFS.ToDecimal(rows[0]["THUE_XUAT"].ToString());
+                            TIEN_HANG2 = (TIEN_HANG * 100) / (100 + thue_suat_vat); //TINH GIA TRI KO BAO GOM THUE 
                             TIEN_HANG1 = TIEN_HANG2;
                         }
                         else
@@ -412,7 +412,7 @@ namespace VTHH
             decimal GIA_VON = 0;
             decimal DGIA_VON = 0;
             object MA_THUE = null;
-            decimal thang_vat = 0;
+            decimal thue_suat_vat = 0;
             bool bVAT = false;
             DataRow[] rows = null;
             switch (columnName)
@@ -492,44 +492,45 @@ namespace VTHH
                 case "MA_THUE":
                     {
                         MA_THUE = row.Cells["MA_THUE"].Value;
-                        thang_vat = 0;
+                        thue_suat_vat = 0;
                         bVAT = false;
                         rows = _cboDM_THUE.dataTable.Select("MA_THUE = '" + MA_THUE.ToString() + "'");
                         if (rows.Length > 0)
                         {
                             bVAT = ConvertIFS.ToBoolean(rows[0]["VAT_TTIEP"].ToString());
-                            thang_vat = ConvertIFS.ToDecimal(rows[0]["THUE_XUAT"]);
+                            thue_suat_vat = ConvertIFS.ToDecimal(rows[0]["THUE_XUAT"]);
                         }
                         // With no matching tax code, THUE_XUAT is set to 0 and the price is
                         // treated as VAT-exclusive.
-                        row.Cells["THUE_XUAT"].Value = thang_vat;
-                        thang_vat = ConvertIFS.ToDecimal(thang_vat);
+                        row.Cells["THUE_XUAT"].Value = thue_suat_vat;
+                        thue_suat_vat = ConvertIFS.ToDecimal(thue_suat_vat);
                         SO_LUONG = ConvertIFS.ToDecimal(CUtil.removeSepaNumber(row.Cells["SO_LUONG"].Value.ToString()));
                         DON_GIA1 = ConvertIFS.ToDecimal(CUtil.removeSepaNumber(row.Cells["DON_GIA1"].Value.ToString()));
-                        decimal ttA = SO_LUONG * DON_GIA1;//TINH T.TIEN_HANG = SO_LUONG*DGIA                   
-                        decimal ttD = ttA;
-                        decimal ttD1 = ttA;
-                        // ttF is the gross goods value, converted but never VAT-reduced; it
-                        // becomes TIEN_HANG. ttD and ttD1 carry the net value into cost or sale.
-                        decimal ttF = ttA;
+                        decimal thanhTien = SO_LUONG * DON_GIA1;//TINH T.TIEN_HANG = SO_LUONG*DGIA                   
+                        decimal tienVon = thanhTien;
+                        decimal tienBan = thanhTien;
+                        // tienHang is the gross goods value, converted but never VAT-reduced; it
+                        // becomes TIEN_HANG. tienVon and tienBan carry the net value into cost or
+                        // sale.
+                        decimal tienHang = thanhTien;
                         if (bVAT == true)
                         {
-                            ttD = (ttA * 100) / (100 + thang_vat);
-                            ttD1 = ttD;
+                            tienVon = (thanhTien * 100) / (100 + thue_suat_vat);
+                            tienBan = tienVon;
                         }
                         else
                         {
-                            ttD = ttA;
-                            ttD1 = ttD;
+                            tienVon = thanhTien;
+                            tienBan = tienVon;
                         }
                         if (chkNgoaiTe.Checked)
                         {
                             decimal TG = ConvertIFS.ToDecimal(txtTyGiaTT.TextBoxNumber.Value);
-                            ttF *= TG;
-                            ttD *= TG;
-                            ttD1 *= TG;
+                            tienHang *= TG;
+                            tienVon *= TG;
+                            tienBan *= TG;
                         }
-                        row.Cells["TIEN_HANG"].Value = tinhtongCellReadOnly(ttF);
+                        row.Cells["TIEN_HANG"].Value = tinhtongCellReadOnly(tienHang);
 
                         // Import, excise, discount and other costs are read back from the row as
                         // stored. They are not recomputed for the new tax code.
@@ -540,13 +541,13 @@ namespace VTHH
                         TinhThue(sender as IFS2008_DataGridView, e.RowIndex, e.ColumnIndex);
                         if (NHAP_XUAT == 'N')
                         {
-                            ttD = ttD + dTIENTHUENK + dTIEN_TTTDB + CPHI_KHAC - TIEN_CK;
-                            row.Cells["TIEN_VON"].Value = ttD;
+                            tienVon = tienVon + dTIENTHUENK + dTIEN_TTTDB + CPHI_KHAC - TIEN_CK;
+                            row.Cells["TIEN_VON"].Value = tienVon;
                         }
                         else
                         {
-                            ttD1 = ttD1 + dTIENTHUENK + dTIEN_TTTDB + CPHI_KHAC - TIEN_CK;
-                            row.Cells["TIEN_BAN"].Value = ttD1;
+                            tienBan = tienBan + dTIENTHUENK + dTIEN_TTTDB + CPHI_KHAC - TIEN_CK;
+                            row.Cells["TIEN_BAN"].Value = tienBan;
                         }
                         // These totals are refreshed directly instead of through TinhTong().
                         txtTongThue.TextBoxNumber.Value = TinhTong(dgrChiTiet, "TIEN_THUE");
@@ -589,14 +590,14 @@ namespace VTHH
         private void dgrChiTiet_CellLeave(object sender, DataGridViewCellEventArgs e)
         {
             if (dgrChiTiet.ReadOnly) return;
-            decimal GIATRI = 0;
+            decimal donGia = 0;
             if (dgrChiTiet.Columns[e.ColumnIndex].Name == "DON_GIA1")
             {
                 if (isActive == false)
                     return;
-                decimal a = ConvertIFS.ToDecimal(CUtil.removeSepaNumber(dgrChiTiet.Rows[e.RowIndex].Cells["SO_LUONG"].Value.ToString()));
-                GIATRI = ConvertIFS.ToDecimal(((DataGridViewTextboxNumberCell)dgrChiTiet["DON_GIA1", e.RowIndex]).m_ctr.Value); ;
-                if (a == 0 && GIATRI == 0)
+                decimal soLuong = ConvertIFS.ToDecimal(CUtil.removeSepaNumber(dgrChiTiet.Rows[e.RowIndex].Cells["SO_LUONG"].Value.ToString()));
+                donGia = ConvertIFS.ToDecimal(((DataGridViewTextboxNumberCell)dgrChiTiet["DON_GIA1", e.RowIndex]).m_ctr.Value); ;
+                if (soLuong == 0 && donGia == 0)
                 {
                     if (alert.showDialog(MESSAGE_CONFIRM_SAVE, alertStyle.YesNoWarning) == DialogResult.Yes)
                     {

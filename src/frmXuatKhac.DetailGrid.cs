@@ -23,7 +23,7 @@ namespace VTHH
         /// </summary>
         private void dgrChiTiet_Bind(object prKey)
         {
-            DataTable getHdonNx = GetHDON_NX(prKey);
+            DataTable dtHdonNx = GetHDON_NX(prKey);
             ArrayList alControlKeyPress = new ArrayList();
             alControlKeyPress.Add("SO_LUONG");
             alControlKeyPress.Add("DON_GIA1");
@@ -41,7 +41,7 @@ namespace VTHH
             alControlKeyPress.Add("TIENTHUENK");
             alControlKeyPress.Add("THUETTDB");
             alControlKeyPress.Add("TIEN_TTTDB");
-            dgrChiTiet.dataBinding(getHdonNx, alControlKeyPress);
+            dgrChiTiet.dataBinding(dtHdonNx, alControlKeyPress);
             dgrChiTiet_ThietLapSoThapPhan();
             foreach (DataGridViewRow row in dgrChiTiet.Rows)
                 row.Cells["nutAnHien"].Value = "...";
@@ -52,26 +52,26 @@ namespace VTHH
 
         private void dgrChiTiet_Format()
         {
-            DataGridViewColumn column1 = dgrChiTiet.Columns["MA_LOHANG"];
-            DataGridViewTextBoxCell viewTextBoxCell = new DataGridViewTextBoxCell();
-            viewTextBoxCell.MaxInputLength = 21;
-            column1.CellTemplate = (DataGridViewCell) viewTextBoxCell;
+            DataGridViewColumn colLoHang = dgrChiTiet.Columns["MA_LOHANG"];
+            DataGridViewTextBoxCell cellLoHang = new DataGridViewTextBoxCell();
+            cellLoHang.MaxInputLength = 21;
+            colLoHang.CellTemplate = (DataGridViewCell) cellLoHang;
             // Shows the nutAnHien button column in the position CPHI_KHAC currently occupies.
             dgrChiTiet.Columns["nutAnHien"].DisplayIndex = dgrChiTiet.Columns["CPHI_KHAC"].Index;
             // A single style object is shared by these columns, so changing it later changes all
             // of them at once.
-            DataGridViewCellStyle gridViewCellStyle1 = new DataGridViewCellStyle();
-            gridViewCellStyle1.BackColor = Color.LightGray;
-            gridViewCellStyle1.Alignment = DataGridViewContentAlignment.MiddleRight;
-            dgrChiTiet.Columns["THANH_TIEN"].DefaultCellStyle = gridViewCellStyle1;
-            dgrChiTiet.Columns["TIEN_VON"].DefaultCellStyle = gridViewCellStyle1;
-            dgrChiTiet.Columns["TIEN_BAN"].DefaultCellStyle = gridViewCellStyle1;
-            dgrChiTiet.Columns["TIEN_HANG"].DefaultCellStyle = gridViewCellStyle1;
-            dgrChiTiet.Columns["GIA_VON"].DefaultCellStyle = gridViewCellStyle1;
-            dgrChiTiet.Columns["TIEN_THUE"].DefaultCellStyle = gridViewCellStyle1;
-            DataGridViewCellStyle gridViewCellStyle2 = new DataGridViewCellStyle();
-            gridViewCellStyle2.BackColor = Color.LightGray;
-            dgrChiTiet.Columns["TEN_VTU"].DefaultCellStyle = gridViewCellStyle2;
+            DataGridViewCellStyle styleNumber = new DataGridViewCellStyle();
+            styleNumber.BackColor = Color.LightGray;
+            styleNumber.Alignment = DataGridViewContentAlignment.MiddleRight;
+            dgrChiTiet.Columns["THANH_TIEN"].DefaultCellStyle = styleNumber;
+            dgrChiTiet.Columns["TIEN_VON"].DefaultCellStyle = styleNumber;
+            dgrChiTiet.Columns["TIEN_BAN"].DefaultCellStyle = styleNumber;
+            dgrChiTiet.Columns["TIEN_HANG"].DefaultCellStyle = styleNumber;
+            dgrChiTiet.Columns["GIA_VON"].DefaultCellStyle = styleNumber;
+            dgrChiTiet.Columns["TIEN_THUE"].DefaultCellStyle = styleNumber;
+            DataGridViewCellStyle styleString = new DataGridViewCellStyle();
+            styleString.BackColor = Color.LightGray;
+            dgrChiTiet.Columns["TEN_VTU"].DefaultCellStyle = styleString;
             dgrChiTiet.Columns["FR_KEY"].Visible = false;
             dgrChiTiet.Columns["PR_KEY"].Visible = false;
             dgrChiTiet.Columns["THANH_TIEN"].HeaderText = "Ngoại tệ";
@@ -124,22 +124,22 @@ namespace VTHH
             this.AddCboToDataGridView(this.dgrChiTiet, "MA_VTU",
                 (DataTable)this.getDataIFS.GetDM_HHOA());
             // The unit list starts empty, with only the columns the unit dropdown expects.
-            DataTable table1 = new DataTable();
-            table1.Columns.Add("MA_DVT");
-            table1.Columns.Add("QUYDOI", typeof(decimal));
+            DataTable dmDvt = new DataTable();
+            dmDvt.Columns.Add("MA_DVT");
+            dmDvt.Columns.Add("QUYDOI", typeof(decimal));
             this.AddCboToDataGridView(this.dgrChiTiet, "MA_DVT", ref this._cboDVT,
-                table1);
+                dmDvt);
             this.AddCboToDataGridView(this.dgrChiTiet, "MA_THUE", ref this._cboDM_THUE,
                 (DataTable)this.getDataIFS.GetDM_THUE(false));
             // When _PPTinh is 5, DGIA_VON becomes a dropdown over this table of unit price and
             // quantity on hand. It starts empty.
-            DataTable table2 = new DataTable();
-            table2.Columns.Add("DON_GIA1", typeof(decimal));
-            table2.Columns.Add("SL_TON", typeof(decimal));
+            DataTable giaDichDanh = new DataTable();
+            giaDichDanh.Columns.Add("DON_GIA1", typeof(decimal));
+            giaDichDanh.Columns.Add("SL_TON", typeof(decimal));
             if (_PPTinh == 5)
             {
                 this.AddCboToDataGridView(this.dgrChiTiet, "DGIA_VON",
-                    ref this._cboGiaDichDanh, table2);
+                    ref this._cboGiaDichDanh, giaDichDanh);
             }
 
             this.AddCboToDataGridView(this.dgrChiTiet, "MA_KMCP",
@@ -168,8 +168,8 @@ namespace VTHH
             })
                 this.AddCboToDataGridView(this.dgrChiTiet, columnName, dmTk.Copy());
             // Sorting is turned off so row order stays as bound.
-            foreach (DataGridViewColumn column2 in this.dgrChiTiet.Columns)
-                column2.SortMode = DataGridViewColumnSortMode.NotSortable;
+            foreach (DataGridViewColumn column in this.dgrChiTiet.Columns)
+                column.SortMode = DataGridViewColumnSortMode.NotSortable;
         }
 
         /// <summary>

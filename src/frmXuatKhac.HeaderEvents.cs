@@ -15,13 +15,12 @@ namespace VTHH
     {
         /// <summary>
         /// The label gap and the text-box gap are measured between the discount row and the goods
-        /// row. The variable names are swapped: deltX holds a vertical label gap. The total row is
-        /// moved one gap below the last visible tax or cost row.
+        /// row. The total row is moved one gap below the last visible tax or cost row.
         /// </summary>
         private void chkXuatNhapKhau_CheckedChanged(object sender, EventArgs e)
         {
-            int deltX = lblTongChietKhau.Location.Y - lblTongTienHang.Location.Y;
-            int deltY = txtTongChietKhau.Location.Y - txtTongTienHang.Location.Y;
+            int deltaLabelY = lblTongChietKhau.Location.Y - lblTongTienHang.Location.Y;
+            int deltaTextboxY = txtTongChietKhau.Location.Y - txtTongTienHang.Location.Y;
             if (chkXuatNhapKhau.Checked)
             {
                 dgrChiTiet.Columns["THUEXUATNK"].Visible = true;
@@ -39,8 +38,8 @@ namespace VTHH
                 lblThueTTDB.Visible = true;
                 txtTongThueTTDB.Visible = true;
                 //dich chuyển vị trí cho phu hợp
-                txtTongCong.Location = new Point(txtTongThueTTDB.Location.X, txtTongThueTTDB.Location.Y + deltY);
-                lblTongCong.Location = new Point(lblThueTTDB.Location.X, lblThueTTDB.Location.Y + deltX);
+                txtTongCong.Location = new Point(txtTongThueTTDB.Location.X, txtTongThueTTDB.Location.Y + deltaTextboxY);
+                lblTongCong.Location = new Point(lblThueTTDB.Location.X, lblThueTTDB.Location.Y + deltaLabelY);
 
               
             }
@@ -70,8 +69,8 @@ namespace VTHH
                 lblThueTTDB.Visible = false;
                 txtTongThueTTDB.Visible = false;
 
-                txtTongCong.Location = new Point(txtTongCong.Location.X, txtTongChiPhi.Location.Y + deltY);
-                lblTongCong.Location = new Point(lblTongCong.Location.X, lblChiPhi.Location.Y + deltX);
+                txtTongCong.Location = new Point(txtTongCong.Location.X, txtTongChiPhi.Location.Y + deltaTextboxY);
+                lblTongCong.Location = new Point(lblTongCong.Location.X, lblChiPhi.Location.Y + deltaLabelY);
 
                 
             }
@@ -234,13 +233,13 @@ namespace VTHH
 
         /// <summary>
         /// Returns true only when every check passes. Checks run in order and the first failure
-        /// shows an alert, focuses the field and returns false. isError works as an inverted flag:
-        /// it starts false, so every early "return isError" returns false, and it becomes true only
-        /// when a grid row has a material code and a nonzero quantity or price.
+        /// shows an alert, focuses the field and returns false. ketQua starts false, so every early
+        /// "return ketQua" returns false, and it becomes true only when a grid row has a material
+        /// code and a nonzero quantity or price.
         /// </summary>
         private bool IsValid()
         {
-            bool isError = false;
+            bool ketQua = false;
             // Typing in the voucher box commits on Enter or Tab. Replaying Enter here fills in the
             // voucher date when the user saves without leaving the field.
             if (txtSoCTGS.Focused)
@@ -298,13 +297,13 @@ namespace VTHH
             {
                 IFS2008_Controls.alert.showDialog("Bạn hãy chọn kho.", IFS2008_Controls.alertStyle.Warning);
                 cbbKho.Focus();
-                return isError;
+                return ketQua;
             }
             else if (txtSoPhieuXuat.Text.Trim().Length == 0)
             {
                 IFS2008_Controls.alert.showDialog("Bạn hãy nhập số phiếu.", IFS2008_Controls.alertStyle.Warning);
                 txtSoPhieuXuat.Focus();
-                return isError;
+                return ketQua;
             }
             else if (txtNgayNhapXuat.isTextNull)
             {
@@ -341,7 +340,7 @@ namespace VTHH
                     {
                         IFS2008_Controls.alert.showDialog("Số CTGS chưa đúng.", IFS2008_Controls.alertStyle.Warning);
                         txtSoCTGS.Focus();
-                        return isError;
+                        return ketQua;
                     }
                 }
             }
@@ -349,13 +348,13 @@ namespace VTHH
             {
                 IFS2008_Controls.alert.showDialog("Mã Đối tượng pháp nhân không đúng.", IFS2008_Controls.alertStyle.Warning);
                 cbbDTPhapNhan.Focus();
-                return isError;
+                return ketQua;
             }
             if (!cbbPTNX.IsValidate)
             {
                 IFS2008_Controls.alert.showDialog("Mã Phương thức nhập xuất không đúng.", IFS2008_Controls.alertStyle.Warning);
                 cbbPTNX.Focus();
-                return isError;
+                return ketQua;
             }
             // Currency and rate are checked only for foreign-currency entries. A rate of zero or
             // less is rejected because it would zero out every converted amount.
@@ -365,7 +364,7 @@ namespace VTHH
                 {
                     IFS2008_Controls.alert.showDialog("Bạn hãy chọn Mã ngoại tệ.", IFS2008_Controls.alertStyle.Warning);
                     cbbMaNTE.Focus();
-                    return isError;
+                    return ketQua;
                 }
                 if (ConvertIFS.ToDecimal(txtTyGiaTT.TextBoxNumber.Value) <= 0)
                 {
@@ -390,14 +389,14 @@ namespace VTHH
                 if (soLuong == 0 && donGia == 0)
                     continue;
                 Mavtu_curr = row.Cells["MA_VTU"].Value;
-                bool is_check_lohang2VTU = false;
+                bool tonTheoLo = false;
                 DataTable dt = getDataIFS.DM_HHOA_Get_By_MA_VTU(Mavtu_curr, new string[] { "TONTHEOLO" });
 
                 // A material missing from the catalogue, which gives no rows, is treated as not
                 // batch-tracked.
                 if (dt.Rows.Count > 0)
-                    is_check_lohang2VTU = ConvertIFS.ToBoolean(dt.Rows[0][0]);
-                if (is_check_lohang2VTU)
+                    tonTheoLo = ConvertIFS.ToBoolean(dt.Rows[0][0]);
+                if (tonTheoLo)
                 {
                     Mavtu_ChuaNhap_LOHANG += Mavtu_curr.ToString() + ", ";
                     // Only the last offending row is kept. When the user answers Yes, the cursor
@@ -423,7 +422,7 @@ namespace VTHH
             int errorCode = 0;
             if (dgrChiTiet.Rows.Count > 0)
             {
-                decimal SL = 0, GTT = 0, TT = 0, gia_nte;
+                decimal SL = 0, GTT = 0, TT = 0, tien_quy_doi;
                 /*
                  * errorCode
                  * 1: chưa nhập mã vật tư
@@ -457,7 +456,7 @@ namespace VTHH
                         // Chọn mã vật tư và đồng thời có nhập số lượng hoặc đơn giá xuất.
                         if (SL > 0 || GTT > 0)
                         {
-                            isError = true;
+                            ketQua = true;
                             break;
                         }
                     }
@@ -477,11 +476,11 @@ namespace VTHH
                         TT = SL * GTT;
                         if (chkNgoaiTe.Checked)
                         {
-                            gia_nte = TT * tyGiaTT;
+                            tien_quy_doi = TT * tyGiaTT;
                         }
                         else
                         {
-                            gia_nte = TT;
+                            tien_quy_doi = TT;
                         }
                         if (TT > 99999999999999m)
                         {
@@ -490,7 +489,7 @@ namespace VTHH
                             dgrChiTiet.Focus();
                             return false;
                         }
-                        if (gia_nte > 99999999999999m)
+                        if (tien_quy_doi > 99999999999999m)
                         {
                             IFS2008_Controls.alert.showDialog(MESSAGE_NUMBEROVERFLOW, IFS2008_Controls.alertStyle.Warning);
                             dgrChiTiet.CurrentCell = row.Cells["DON_GIA1"];
@@ -502,13 +501,13 @@ namespace VTHH
             }
             else
             {
-                // With an empty grid, a blank row is added. isError is still false, so the block
+                // With an empty grid, a blank row is added. ketQua is still false, so the block
                 // below reports the default "choose material" message and the save fails.
                 btnAdd_Click(null, null);
             }
             // No valid row was found. errorCode picks the message, and the default case covers
             // code 0.
-            if (!isError)
+            if (!ketQua)
             {
                 string str = "";
                 switch (errorCode)
@@ -528,7 +527,7 @@ namespace VTHH
                 }
                 IFS2008_Controls.alert.showDialog(str, IFS2008_Controls.alertStyle.Warning);
                 dgrChiTiet.Focus();
-                return isError;
+                return ketQua;
             }
             // Kiem tra so phieu xuat
             if (txtSoPhieuXuat.Text.Trim().Length > 0)
@@ -540,16 +539,16 @@ namespace VTHH
                 // checked. The user can confirm to keep a duplicate number.
                 if (action != ToolbarClick.Edit || _soPhieuHienTai != strSoPhieu)
                 {
-                    isError = getDataIFS.IsExitsSO_CTU_VTHH(LoaiCTU, txtSoPhieuXuat.Text, txtNgayNhapXuat.Date_DatabaseType.Year);
+                    ketQua = getDataIFS.IsExitsSO_CTU_VTHH(LoaiCTU, txtSoPhieuXuat.Text, txtNgayNhapXuat.Date_DatabaseType.Year);
                     // Trường hợp trùng số phiếu
-                    if (isError && (IFS2008_Controls.alert.showDialog("Số phiếu này có rồi. Bạn có muốn lưu tiếp không?", IFS2008_Controls.alertStyle.YesNo) != System.Windows.Forms.DialogResult.Yes))
+                    if (ketQua && (IFS2008_Controls.alert.showDialog("Số phiếu này có rồi. Bạn có muốn lưu tiếp không?", IFS2008_Controls.alertStyle.YesNo) != System.Windows.Forms.DialogResult.Yes))
                     {
                         return false;
                     }
                 }
             }
-            isError = true;
-            return isError;
+            ketQua = true;
+            return ketQua;
         }
     }
 }

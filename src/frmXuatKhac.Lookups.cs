@@ -345,7 +345,7 @@ namespace VTHH
         /// </summary>
         private void OpenFrmSearch(object sender)
         {
-            string formName = "";
+            string tableName = "";
             string _ma = "";
             string _ten = "";
             objTemp = sender;
@@ -366,9 +366,9 @@ namespace VTHH
                 // FormName minus its first three characters is the table name, e.g. "frmDM_KHO"
                 // becomes "DM_KHO". The code column is "MA" plus the rest after "DM", giving
                 // "MA_KHO".
-                formName = cbb.FormName.Substring(3);
-                _ma = "MA" +formName.Substring(2);
-                _ten = "TEN" + formName.Substring(2);
+                tableName = cbb.FormName.Substring(3);
+                _ma = "MA" +tableName.Substring(2);
+                _ten = "TEN" + tableName.Substring(2);
             }
             if (sender.GetType() == typeof(IFS2008_cbbListview))
             {
@@ -381,9 +381,9 @@ namespace VTHH
                         dtTemp.Columns.RemoveAt(i);
                     }
                 }
-                formName = cbb.FormName.Substring(3);
-                _ma = "MA" + formName.Substring(2);
-                _ten = "TEN" + formName.Substring(2);
+                tableName = cbb.FormName.Substring(3);
+                _ma = "MA" + tableName.Substring(2);
+                _ten = "TEN" + tableName.Substring(2);
             }
             else if (sender.GetType() == typeof(IFS2008_TextBox))
             {
@@ -392,18 +392,18 @@ namespace VTHH
                 {
                     return;
                 }
-                formName = txt.FormName.Substring(3);
-                _ma = "MA" + formName.Substring(2);
-                _ten = "TEN" + formName.Substring(2);
-                if (formName == "DM_CTGS")
+                tableName = txt.FormName.Substring(3);
+                _ma = "MA" + tableName.Substring(2);
+                _ten = "TEN" + tableName.Substring(2);
+                if (tableName == "DM_CTGS")
                 {
                     // The voucher table is keyed by number and date rather than code and name.
-                    _ma = "SO" + formName.Substring(2);
-                    _ten = "NGAY" + formName.Substring(2);
+                    _ma = "SO" + tableName.Substring(2);
+                    _ten = "NGAY" + tableName.Substring(2);
                 }
                 // Identifiers are double-quoted because the PostgreSQL table and column names are
                 // upper case.
-                dtTemp = m_getData.GetDataTableBySql("select \"" + _ma + "\" ,\"" + _ten + "\" from \"" + formName + "\" order by\"" + _ma + "\"");
+                dtTemp = m_getData.GetDataTableBySql("select \"" + _ma + "\" ,\"" + _ten + "\" from \"" + tableName + "\" order by\"" + _ma + "\"");
             }
             // Column names are normalised to the header-table keys before captions are looked up.
             if (_ma == "MA_HANGHOA")
@@ -619,8 +619,8 @@ namespace VTHH
         }
         private void txtMA_DTPN_GotFocus(object sender, EventArgs e)
         {
-            string strTextOpent = ((IFS2008_TextBox)sender).Name;
-            if (strTextOpent.Contains("DTPN") || strTextOpent.Contains("MAKHOBAC") || strTextOpent.Contains("MA_DAN") || strTextOpent.Contains("MA_KHOBAC") || strTextOpent.Contains("CTMT") || strTextOpent.Contains("txtMANVON_BK"))
+            string strName = ((IFS2008_TextBox)sender).Name;
+            if (strName.Contains("DTPN") || strName.Contains("MAKHOBAC") || strName.Contains("MA_DAN") || strName.Contains("MA_KHOBAC") || strName.Contains("CTMT") || strName.Contains("txtMANVON_BK"))
             {
                 lblHelp.Text = "F3 để mở tìm kiếm , F9 hoặc click đúp mở danh mục ";
             }
@@ -685,20 +685,20 @@ namespace VTHH
         {
             try
             {
-                string  strFormname = "";
+                string  strForm = "";
                 string strMa = "";
                 if (sender.GetType() == typeof(IFS2008_TextBox))
                 {
                     IFS2008_TextBox txt = (IFS2008_TextBox)sender;
-                    strFormname = txt.FormName;
+                    strForm = txt.FormName;
                     strMa = txt.Text.Trim();
                 }
                 // Currency codes are maintained in the frmDM_TTE catalogue.
-                if (strFormname == "frmDM_NTE")
+                if (strForm == "frmDM_NTE")
                 {
-                    strFormname = "frmDM_TTE";
+                    strForm = "frmDM_TTE";
                 }
-                DANHMUC .frmDANHMUC_Parent.OpenFormByName(strFormname,frmParentDM,sender);
+                DANHMUC .frmDANHMUC_Parent.OpenFormByName(strForm,frmParentDM,sender);
               
 
                 // Lets the opened catalogue jump to the code already typed in the box.

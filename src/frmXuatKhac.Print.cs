@@ -47,10 +47,10 @@ namespace VTHH
         }
         private void ThayDoiNgoaiTeVaTyGia(Object sender)
         {
-            DataGridViewTextBoxNumberEditingControl txtNgth;
-            txtNgth = ((DataGridViewTextboxNumberCell)dgrChiTiet.Columns["DON_GIA1"].CellTemplate).m_ctr;
+            DataGridViewTextBoxNumberEditingControl txtDonGia;
+            txtDonGia = ((DataGridViewTextboxNumberCell)dgrChiTiet.Columns["DON_GIA1"].CellTemplate).m_ctr;
 
-            decimal _dSoLuong = 0, _dDonGia = 0, _dTienHangNT = 0, _dChietKhau = 0, _dThueSuat = 0, _dTongTienThue = 0, _dTienHang = 0, _dTienVon = 0, _dTienBan = 0
+            decimal _dSoLuong = 0, _dDonGia = 0, _dTienHangNT = 0, _dTyLeCK = 0, _dThueSuat = 0, _dTongTienThue = 0, _dTienHang = 0, _dTienVon = 0, _dTienBan = 0
                 , _dTienThueNK_NT = 0, _dTienThueTTDB_NT = 0, _dThueNK = 0, _dThueTTDB = 0;
             Object _oMaThue = null; decimal _dTyGiaTT = 0;
 
@@ -61,18 +61,18 @@ namespace VTHH
             {
                 if (((CheckBox)this.chkNgoaiTe).Checked)
                 {
-                    txtNgth.TypeTextBoxNumBer = TypeTextBox.CURRENCY;
-                    txtNgth._MaxLength = OverDecimal._0;
-                    txtNgth.IsShowMessage = false;
+                    txtDonGia.TypeTextBoxNumBer = TypeTextBox.CURRENCY;
+                    txtDonGia._MaxLength = OverDecimal._0;
+                    txtDonGia.IsShowMessage = false;
                     cbbMaNTE.Enabled = chkNgoaiTe.Enabled;
                     txtTyGiaTT.Enabled = chkNgoaiTe.Enabled;
                     dgrChiTiet.Columns["THANH_TIEN"].Visible = true;
                 }
                 else
                 {
-                    txtNgth.TypeTextBoxNumBer = TypeTextBox.CURRENCY_DEFAULT;
-                    txtNgth._MaxLength = OverDecimal._0;
-                    txtNgth.IsShowMessage = false;
+                    txtDonGia.TypeTextBoxNumBer = TypeTextBox.CURRENCY_DEFAULT;
+                    txtDonGia._MaxLength = OverDecimal._0;
+                    txtDonGia.IsShowMessage = false;
                     cbbMaNTE.Enabled = false;
                     txtTyGiaTT.Enabled = false;
                     dgrChiTiet.Columns["THANH_TIEN"].Visible = false;
@@ -158,10 +158,10 @@ namespace VTHH
                         dgrRow.Cells["TIEN_TTTDB"].Value = tinhtongCellReadOnly(_dTienThueTTDB_NT);
                     }
 
-                    _dChietKhau = ConvertIFS.ToDecimal(CUtil.removeSepaNumber(dgrRow.Cells["TYLE_CK"].Value.ToString()));
+                    _dTyLeCK = ConvertIFS.ToDecimal(CUtil.removeSepaNumber(dgrRow.Cells["TYLE_CK"].Value.ToString()));
                     //Tiền chiết khấu = tiền hàng * tỷ lệ chiết khấu/100
-                    decimal _dTienCKNT = _dTienVon * _dChietKhau / 100;
-                    dgrRow.Cells["TIEN_CK"].Value = tinhtongCellReadOnly(_dTienVon * _dChietKhau / 100);
+                    decimal _dTienCKNT = _dTienVon * _dTyLeCK / 100;
+                    dgrRow.Cells["TIEN_CK"].Value = tinhtongCellReadOnly(_dTienVon * _dTyLeCK / 100);
                     dgrRow.Cells["TIEN_HANG"].Value = tinhtongCellReadOnly(_dTienHang);
 
                     //Tiền chi phí
@@ -200,8 +200,8 @@ namespace VTHH
             // The flag suppresses this handler while other code is filling cells.
             if (hande_CellValueChanged_CbbTK_NO_CO) return;
 
-            IFS2008_DataGridView _dgr = sender as IFS2008_DataGridView;
-            DataGridViewRow dgr = _dgr.Rows[e.RowIndex];
+            IFS2008_DataGridView dgrThis = sender as IFS2008_DataGridView;
+            DataGridViewRow dgrRow = dgrThis.Rows[e.RowIndex];
             string[] strColumns = new string[] { "TKNO_TVON", "TKCO_TVON", "TKNO_TBAN", "TKCO_TBAN", "TKNO_TNK", "TKCO_TNK", "TKNO_VAT", "TKCO_VAT"
                 , "TKNO_TTTDB", "TKCO_TTTDB", "TKNO_CK", "TKCO_CK", "TKNO_GGIA", "TKCO_GGIA", "TKNO_LPHI", "TKCO_LPHI", "TKNO_CPHI", "TKCO_CPHI" };
             foreach (string str in strColumns)
@@ -209,12 +209,12 @@ namespace VTHH
                 // All the account codes on the row, not just the edited one, are joined with
                 // commas to filter the valid DTTH entries. Empty cells are skipped, and the
                 // trailing comma is removed.
-                if (str == _dgr.Columns[e.ColumnIndex].Name)
+                if (str == dgrThis.Columns[e.ColumnIndex].Name)
                 {
                     string strTK = "";
                     foreach (string str1 in strColumns)
                     {
-                        Object ovalue = dgr.Cells[str1].Value;
+                        Object ovalue = dgrRow.Cells[str1].Value;
                         if (ovalue.ToString().Trim().Length > 0)
                             strTK += ovalue.ToString().Trim() + ",";
                     }
@@ -227,10 +227,10 @@ namespace VTHH
                     // The current MA_DTTH is cleared only when it is no longer in the filtered
                     // list. The break after a valid match stops the outer loop, though the column
                     // name can match at most once anyway.
-                    if (_cboDTTH.checkValue(_dgr.Rows[e.RowIndex].Cells["MA_DTTH"].Value.ToString()))
+                    if (_cboDTTH.checkValue(dgrThis.Rows[e.RowIndex].Cells["MA_DTTH"].Value.ToString()))
                         break;
 
-                    _dgr.Rows[e.RowIndex].Cells["MA_DTTH"].Value = System.DBNull.Value;
+                    dgrThis.Rows[e.RowIndex].Cells["MA_DTTH"].Value = System.DBNull.Value;
                 }
             }
         }
@@ -247,12 +247,12 @@ namespace VTHH
             {
                 string[] strColumns = new string[] { "TKNO_TVON", "TKCO_TVON", "TKNO_TBAN", "TKCO_TBAN", "TKNO_TNK", "TKCO_TNK", "TKNO_VAT", "TKCO_VAT"
                     , "TKNO_TTTDB", "TKCO_TTTDB", "TKNO_CK", "TKCO_CK", "TKNO_GGIA", "TKCO_GGIA", "TKNO_LPHI", "TKCO_LPHI", "TKNO_CPHI", "TKCO_CPHI" };
-                DataGridViewRow dgr = dgrChiTiet.Rows[e.RowIndex];
+                DataGridViewRow dgrRow = dgrChiTiet.Rows[e.RowIndex];
 
                 string strTK = "";
                 foreach (string str in strColumns)
                 {
-                    Object ovalue = dgr.Cells[str].Value;
+                    Object ovalue = dgrRow.Cells[str].Value;
                     if (ovalue.ToString().Trim().Length > 0)
                         strTK += ovalue.ToString().Trim() + ",";
                 }
@@ -275,66 +275,66 @@ namespace VTHH
                 return;
             }
             this.Cursor = Cursors.WaitCursor;
-            DataRPTIFS _dataIFS = new DataRPTIFS();
-            DataTable dt = null, dtBody = null, dt1 = null;
-            Dictionary<string, object> _params = new Dictionary<string, object>();
+            DataRPTIFS dataRPT = new DataRPTIFS();
+            DataTable dt = null, dtBody = null, dtKho = null;
+            Dictionary<string, object> reportParams = new Dictionary<string, object>();
 
-            _dataIFS.FileNameRPT = strFileRPT;
+            dataRPT.FileNameRPT = strFileRPT;
 
             (dgrChiTiet.DataSource as DataTable).AcceptChanges();
             dtBody = (dgrChiTiet.DataSource as DataTable).Copy();
 
             // These columns are converted to decimal on the report copy only, so the grid's data
             // is left unchanged.
-            _dataIFS.ConvertToDecimal(ref dtBody, new string[] { "THANH_TIEN", "TIEN_HANG", "TIEN_VON", "TIEN_BAN", "SO_LUONG", "DON_GIA1", "GIA_VON", "DGIA_VON" }); ;
+            dataRPT.ConvertToDecimal(ref dtBody, new string[] { "THANH_TIEN", "TIEN_HANG", "TIEN_VON", "TIEN_BAN", "SO_LUONG", "DON_GIA1", "GIA_VON", "DGIA_VON" }); ;
             //Lấy thông tin đơn vị phân phối nhận hàng
             dt = getDataIFS.GetDTPhapNhan(cbbDTPhapNhan.Text);
             // Thông tin MST, điện thoại
             if (dt.Rows.Count > 0)
             {
-                _params.Add("NGUOINHANHANG", dt.Rows[0]["TEN_DTPN"] == System.DBNull.Value ? "" : dt.Rows[0]["TEN_DTPN"].ToString());
-                _params.Add("DIACHINGUOINHAN", dt.Rows[0]["DIA_CHI"] == System.DBNull.Value ? "" : dt.Rows[0]["DIA_CHI"].ToString());
-                _params.Add("MA_DTPN", dt.Rows[0]["MA_DTPN"] == System.DBNull.Value ? "" : dt.Rows[0]["MA_DTPN"].ToString());
-                _params.Add("SoDienThoai", dt.Rows[0]["DIEN_THOAI"] == System.DBNull.Value ? "" : dt.Rows[0]["DIEN_THOAI"].ToString());
-                _params.Add("MaSoThueVAT", dt.Rows[0]["MASO_VAT"] == System.DBNull.Value ? "" : dt.Rows[0]["MASO_VAT"].ToString());
+                reportParams.Add("NGUOINHANHANG", dt.Rows[0]["TEN_DTPN"] == System.DBNull.Value ? "" : dt.Rows[0]["TEN_DTPN"].ToString());
+                reportParams.Add("DIACHINGUOINHAN", dt.Rows[0]["DIA_CHI"] == System.DBNull.Value ? "" : dt.Rows[0]["DIA_CHI"].ToString());
+                reportParams.Add("MA_DTPN", dt.Rows[0]["MA_DTPN"] == System.DBNull.Value ? "" : dt.Rows[0]["MA_DTPN"].ToString());
+                reportParams.Add("SoDienThoai", dt.Rows[0]["DIEN_THOAI"] == System.DBNull.Value ? "" : dt.Rows[0]["DIEN_THOAI"].ToString());
+                reportParams.Add("MaSoThueVAT", dt.Rows[0]["MASO_VAT"] == System.DBNull.Value ? "" : dt.Rows[0]["MASO_VAT"].ToString());
             }
             else
             {
-                _params.Add("NGUOINHANHANG", "");
-                _params.Add("DIACHINGUOINHAN", "");
-                _params.Add("MA_DTPN", "");
-                _params.Add("SoDienThoai", "");
-                _params.Add("MaSoThueVAT", "");
+                reportParams.Add("NGUOINHANHANG", "");
+                reportParams.Add("DIACHINGUOINHAN", "");
+                reportParams.Add("MA_DTPN", "");
+                reportParams.Add("SoDienThoai", "");
+                reportParams.Add("MaSoThueVAT", "");
             }
-            _params.Add("MA_KHO", cbbKho.Text);
-            _params.Add("TENKHONHAP", cbbKho.col2ListviewValue == null ? "" : cbbKho.col2ListviewValue);
+            reportParams.Add("MA_KHO", cbbKho.Text);
+            reportParams.Add("TENKHONHAP", cbbKho.col2ListviewValue == null ? "" : cbbKho.col2ListviewValue);
             // Quotes are doubled because the warehouse code is placed straight into the SQL text.
-            dt1 = getDataIFS.GetTable("DM_KHO", "\"MA_KHO\" = '" + cbbKho.Text.Replace("'", "''") + "'", new string[] { "DIA_CHI" });
+            dtKho = getDataIFS.GetTable("DM_KHO", "\"MA_KHO\" = '" + cbbKho.Text.Replace("'", "''") + "'", new string[] { "DIA_CHI" });
             string strDiachiKho = "";
-            if (dt1.Rows.Count > 0)
+            if (dtKho.Rows.Count > 0)
             {
-                strDiachiKho = dt1.Rows[0]["DIA_CHI"].ToString();
+                strDiachiKho = dtKho.Rows[0]["DIA_CHI"].ToString();
             }
-            _params.Add("DIADIEMNHAP", strDiachiKho);
-            _params.Add("SOTIENCHU", txtTongTienHang.TextBoxNumber.Value);
+            reportParams.Add("DIADIEMNHAP", strDiachiKho);
+            reportParams.Add("SOTIENCHU", txtTongTienHang.TextBoxNumber.Value);
             // NGAYKY is always passed as this fixed date.
-            _dataIFS.Params.Add("NGAYKY", new DateTime(1970, 1, 1));
-            _dataIFS.DataTableDetail = dtBody;
-            _dataIFS.Params.Add("SDungNgonNhuMB", true);
-            _dataIFS.Params.Add("SO_CTU", txtSoPhieuXuat.Text);
-            _dataIFS.Params.Add("LIDO", txtDienGiai.Text);
-            _dataIFS.Params.Add("USER_FULLNAME", getDataIFS.GetFullName(IFS2008_Controls.frmParent.m_strUserID));
-            _dataIFS.Params.Add("THUKHO", "");
-            _dataIFS.Params.Add("NUMBER_SEPARATOR", frmParent.m_strSepaNumber);
-            _dataIFS.Params.Add("DECIMAL_SYMBOL", frmParent.m_strDecimal);
-            _dataIFS.Params.Add("NGAYXUATNHAP", txtNgayNhapXuat.GetValueDefaul());
+            dataRPT.Params.Add("NGAYKY", new DateTime(1970, 1, 1));
+            dataRPT.DataTableDetail = dtBody;
+            dataRPT.Params.Add("SDungNgonNhuMB", true);
+            dataRPT.Params.Add("SO_CTU", txtSoPhieuXuat.Text);
+            dataRPT.Params.Add("LIDO", txtDienGiai.Text);
+            dataRPT.Params.Add("USER_FULLNAME", getDataIFS.GetFullName(IFS2008_Controls.frmParent.m_strUserID));
+            dataRPT.Params.Add("THUKHO", "");
+            dataRPT.Params.Add("NUMBER_SEPARATOR", frmParent.m_strSepaNumber);
+            dataRPT.Params.Add("DECIMAL_SYMBOL", frmParent.m_strDecimal);
+            dataRPT.Params.Add("NGAYXUATNHAP", txtNgayNhapXuat.GetValueDefaul());
 
             dt = GetDonVi(frmParent.m_strConDBSYS, frmParent.m_strMaDV);
             if (dt.Rows.Count > 0)
             {
                 for (int i = 0; i < dt.Columns.Count; i++)
                 {
-                    _dataIFS.ParamsHT.Add(dt.Columns[i].ColumnName, dt.Rows[0][i].ToString());
+                    dataRPT.ParamsHT.Add(dt.Columns[i].ColumnName, dt.Rows[0][i].ToString());
                 }
             }
             this.Cursor = Cursors.Default;
@@ -345,10 +345,10 @@ namespace VTHH
             {
                 frmInBS_NHH _frmInBS_NHH = new frmInBS_NHH(true);
                 _frmInBS_NHH.isDonGiaNgoaiTe = chkNgoaiTe.Checked;
-                _dataIFS.Params.Add("NO", "");
-                _dataIFS.Params.Add("CO", "");
-                _frmInBS_NHH._dataRPT = _dataIFS;
-                _frmInBS_NHH._param = _params;
+                dataRPT.Params.Add("NO", "");
+                dataRPT.Params.Add("CO", "");
+                _frmInBS_NHH._dataRPT = dataRPT;
+                _frmInBS_NHH._param = reportParams;
                 _frmInBS_NHH.frmParentDM = this.ParentForm;
                 _frmInBS_NHH.MdiParent = this.ParentForm;
                 _frmInBS_NHH.Show();
@@ -357,14 +357,14 @@ namespace VTHH
             {
                 frmInBS_XHH _frmInBS_XHH = new VTHH.frmInBS_XHH();
                 _frmInBS_XHH.isDonGiaNgoaiTe = chkNgoaiTe.Checked;
-                Dictionary<string, ArrayList> _tkData = UtilVTHH.getDistinctItemInDataTable(_dataIFS.DataTableDetail, new string[] { "TKNO_TVON", "TKCO_TVON" });
-                _dataIFS.Params.Add("NO", UtilVTHH.GetStringDistinctItem(_tkData, new string[] { "TKNO_TVON" }));
-                _dataIFS.Params.Add("CO", UtilVTHH.GetStringDistinctItem(_tkData, new string[] { "TKCO_TVON" }));
-                _frmInBS_XHH._dataRPT = _dataIFS;
+                Dictionary<string, ArrayList> _tkData = UtilVTHH.getDistinctItemInDataTable(dataRPT.DataTableDetail, new string[] { "TKNO_TVON", "TKCO_TVON" });
+                dataRPT.Params.Add("NO", UtilVTHH.GetStringDistinctItem(_tkData, new string[] { "TKNO_TVON" }));
+                dataRPT.Params.Add("CO", UtilVTHH.GetStringDistinctItem(_tkData, new string[] { "TKCO_TVON" }));
+                _frmInBS_XHH._dataRPT = dataRPT;
                 // LIDO goes into the form parameters only for issues. It is also set on the report
                 // parameters for both directions.
-                _params.Add("LIDO", txtDienGiai.Text);
-                _frmInBS_XHH._param = _params;
+                reportParams.Add("LIDO", txtDienGiai.Text);
+                _frmInBS_XHH._param = reportParams;
                 _frmInBS_XHH.frmParentDM = this.ParentForm;
                 _frmInBS_XHH.MdiParent = this.ParentForm;
                 _frmInBS_XHH.Show();
@@ -611,10 +611,10 @@ namespace VTHH
             string tableUpdate = "LIST_ID";
             // The names are placed into the filter unescaped. The update runs on the form's open
             // connection and transaction, so it commits or rolls back with them.
-            string whereCondtition = "\"TABLES\" = '" + tableName + "' and \"FIELD_NAME\" = '" + keyName + "'";
+            string whereCondition = "\"TABLES\" = '" + tableName + "' and \"FIELD_NAME\" = '" + keyName + "'";
             Hashtable htbValueParameter = new Hashtable();
             htbValueParameter.Add("LASTID", lastID);
-            return m_updateData.Update(tableUpdate, htbValueParameter, whereCondtition, connection, ref transaction);
+            return m_updateData.Update(tableUpdate, htbValueParameter, whereCondition, connection, ref transaction);
 
         }
         private void txtMA_CheckOnkeyTabSender(object Sender, Keys keyData)
@@ -660,25 +660,25 @@ namespace VTHH
                 string strMaDuocChon = "";
                 if (sender.GetType() == typeof(IFS2008_cbbListview_Label))
                 {
-                    IFS2008_cbbListview_Label txtNgth = (IFS2008_cbbListview_Label)sender;
-                    strDMName = txtNgth.FormName;
-                    strMaDuocChon = txtNgth.Text.Trim();
+                    IFS2008_cbbListview_Label obj = (IFS2008_cbbListview_Label)sender;
+                    strDMName = obj.FormName;
+                    strMaDuocChon = obj.Text.Trim();
                 }
                 else if (sender.GetType() == typeof(IFS2008_cbbListview))
                 {
-                    IFS2008_cbbListview txtNgth = (IFS2008_cbbListview)sender;
-                    strDMName = txtNgth.FormName;
-                    strMaDuocChon = txtNgth.Text.Trim();
+                    IFS2008_cbbListview obj = (IFS2008_cbbListview)sender;
+                    strDMName = obj.FormName;
+                    strMaDuocChon = obj.Text.Trim();
                 }
                 else if (sender.GetType() == typeof(IFS2008_TextBox))
                 {
-                    IFS2008_TextBox txtNgth = (IFS2008_TextBox)sender;
+                    IFS2008_TextBox obj = (IFS2008_TextBox)sender;
                     // A read-only textbox opens no catalogue form.
-                    if (txtNgth.ReadOnly)
+                    if (obj.ReadOnly)
                         return;
-                    strDMName = txtNgth.FormName;
-                    strMaDuocChon = txtNgth.Text.Trim(); ;
-                    if (txtNgth.FormName == "frmDM_CTGS")
+                    strDMName = obj.FormName;
+                    strMaDuocChon = obj.Text.Trim(); ;
+                    if (obj.FormName == "frmDM_CTGS")
                     {
                         dtTableCTGS = null;
                     }

@@ -462,67 +462,67 @@ namespace VTHH
             if (dgrChiTiet.CurrentRow == null)
                 return;
 
-            int nArrow = 0;
+            int nRowIndex = 0;
             int nColIndex = 0;
 
             // Chooses the branch by where the current line sits and how many rows the grid holds.
             // Each branch removes the line and then picks a new current cell at the same column.
             if (dgrChiTiet.CurrentRow.Index == dgrChiTiet.Rows.Count - 2 && dgrChiTiet.Rows.Count > 2)
             {
-                nArrow = dgrChiTiet.CurrentCell.RowIndex;
+                nRowIndex = dgrChiTiet.CurrentCell.RowIndex;
                 nColIndex = dgrChiTiet.CurrentCell.ColumnIndex;
 
                 // A line already stored in HDON_NX is deleted from the database, together with its
                 // SLGOC rows, which are keyed by HDNX_ID, once the edited voucher is saved.
-                if (getDataIFS.IsExitsPR_KEY("HDON_NX", "PR_KEY", dgrChiTiet.Rows[nArrow].Cells["PR_KEY"].Value))
+                if (getDataIFS.IsExitsPR_KEY("HDON_NX", "PR_KEY", dgrChiTiet.Rows[nRowIndex].Cells["PR_KEY"].Value))
                 {
-                    if (isUpdate) _deletedPR_KEYs.Add(dgrChiTiet.Rows[nArrow].Cells["PR_KEY"].Value);
+                    if (isUpdate) _deletedPR_KEYs.Add(dgrChiTiet.Rows[nRowIndex].Cells["PR_KEY"].Value);
                 }
 
-                dgrChiTiet.Rows.RemoveAt(nArrow);
+                dgrChiTiet.Rows.RemoveAt(nRowIndex);
 
                 // Clearing CurrentCell first makes the next assignment a real change of position
                 // after the row indices have shifted.
                 dgrChiTiet.CurrentCell = null;
-                dgrChiTiet.CurrentCell = dgrChiTiet.Rows[nArrow].Cells[nColIndex];
+                dgrChiTiet.CurrentCell = dgrChiTiet.Rows[nRowIndex].Cells[nColIndex];
             }
             else if (dgrChiTiet.CurrentRow.Index == dgrChiTiet.Rows.Count - 1 && dgrChiTiet.Rows.Count == 2)
             {
 
-                nArrow = dgrChiTiet.CurrentCell.RowIndex;
+                nRowIndex = dgrChiTiet.CurrentCell.RowIndex;
                 nColIndex = dgrChiTiet.CurrentCell.ColumnIndex;
 
-                if (getDataIFS.IsExitsPR_KEY("HDON_NX", "PR_KEY", dgrChiTiet.Rows[nArrow].Cells["PR_KEY"].Value))
+                if (getDataIFS.IsExitsPR_KEY("HDON_NX", "PR_KEY", dgrChiTiet.Rows[nRowIndex].Cells["PR_KEY"].Value))
                 {
-                    if (isUpdate) _deletedPR_KEYs.Add(dgrChiTiet.Rows[nArrow].Cells["PR_KEY"].Value);
+                    if (isUpdate) _deletedPR_KEYs.Add(dgrChiTiet.Rows[nRowIndex].Cells["PR_KEY"].Value);
                 }
 
-                dgrChiTiet.Rows.RemoveAt(nArrow);
+                dgrChiTiet.Rows.RemoveAt(nRowIndex);
 
                 dgrChiTiet.CurrentCell = null;
 
-                // With two rows and the last one removed, the only remaining row is at nArrow - 1.
-                dgrChiTiet.CurrentCell = dgrChiTiet.Rows[nArrow - 1].Cells[nColIndex];
+                // With two rows and the last one removed, the only remaining row is at nRowIndex - 1.
+                dgrChiTiet.CurrentCell = dgrChiTiet.Rows[nRowIndex - 1].Cells[nColIndex];
 
             }
 
             else if (dgrChiTiet.CurrentRow.Index == dgrChiTiet.Rows.Count - 1 && dgrChiTiet.Rows.Count > 2)
             {
-                nArrow = dgrChiTiet.CurrentCell.RowIndex;
+                nRowIndex = dgrChiTiet.CurrentCell.RowIndex;
                 nColIndex = dgrChiTiet.CurrentCell.ColumnIndex;
 
-                if (getDataIFS.IsExitsPR_KEY("HDON_NX", "PR_KEY", dgrChiTiet.Rows[nArrow].Cells["PR_KEY"].Value))
+                if (getDataIFS.IsExitsPR_KEY("HDON_NX", "PR_KEY", dgrChiTiet.Rows[nRowIndex].Cells["PR_KEY"].Value))
                 {
-                    if (isUpdate) _deletedPR_KEYs.Add(dgrChiTiet.Rows[nArrow].Cells["PR_KEY"].Value);
+                    if (isUpdate) _deletedPR_KEYs.Add(dgrChiTiet.Rows[nRowIndex].Cells["PR_KEY"].Value);
                 }
 
-                dgrChiTiet.Rows.RemoveAt(nArrow);
+                dgrChiTiet.Rows.RemoveAt(nRowIndex);
 
                 dgrChiTiet.CurrentCell = null;
 
                 // The removed row was the last one, so the new current row is the one just above
                 // it.
-                dgrChiTiet.CurrentCell = dgrChiTiet.Rows[nArrow - 1].Cells[nColIndex];
+                dgrChiTiet.CurrentCell = dgrChiTiet.Rows[nRowIndex - 1].Cells[nColIndex];
 
             }
             else

@@ -97,18 +97,18 @@ namespace VTHH
         /// </summary>
         Decimal TinhTong(DataGridView dgr, string colName)
         {
-            Decimal o, total = 0;
+            Decimal value, total = 0;
             foreach (DataGridViewRow r in dgr.Rows)
             {
                 try
                 {
-                    o = ConvertIFS.ToDecimal(IFS2008_Controls.CUtil.removeSepaNumber(r.Cells[colName].Value.ToString()));
+                    value = ConvertIFS.ToDecimal(IFS2008_Controls.CUtil.removeSepaNumber(r.Cells[colName].Value.ToString()));
                 }
                 catch
                 {
-                    o = 0;
+                    value = 0;
                 }
-                total = total + o;
+                total = total + value;
             }
             return total;
         }
