@@ -67,7 +67,7 @@ namespace VTHH
                         TIEN_HANG = ConvertIFS.ToDecimal(CUtil.removeSepaNumber(row.Cells["TIEN_HANG"].Value.ToString()));
                         // The discount amount is the goods value times the rate. For example,
                         // 2,000,000 × 5 / 100 = 100,000.
-                        row.Cells["TIEN_CK"].Value = tinhtongCellReadOnly((decimal)(TIEN_HANG * TY_LE_CK / (decimal)100));                        
+                        row.Cells["TIEN_CK"].Value = tinhtongCellReadOnly(TIEN_HANG * TY_LE_CK / 100);                        
                         TinhThue(sender as IFS2008_DataGridView, e.RowIndex, e.ColumnIndex);
                         dgrChiTiet_TinhTienVonTienBan(sender, e);
                         TinhTong();
@@ -80,7 +80,7 @@ namespace VTHH
                         // With zero goods value the rate cannot be derived, so TYLE_CK keeps its
                         // old value. Tax and totals are still recalculated.
                         if (TIEN_HANG != 0)
-                            row.Cells["TYLE_CK"].Value = tinhtongCellReadOnly((decimal)(TIEN_CK * 100 / TIEN_HANG));
+                            row.Cells["TYLE_CK"].Value = tinhtongCellReadOnly(TIEN_CK * 100 / TIEN_HANG);
                         TinhThue(sender as IFS2008_DataGridView, e.RowIndex, e.ColumnIndex);
                         dgrChiTiet_TinhTienVonTienBan(sender, e);
                         TinhTong();
@@ -92,7 +92,7 @@ namespace VTHH
                         TIEN_HANG = ConvertIFS.ToDecimal(CUtil.removeSepaNumber(row.Cells["TIEN_HANG"].Value.ToString()));
                         // The import tax amount is the goods value times the rate. For example,
                         // 1,000,000 × 10 / 100 = 100,000.
-                        row.Cells["TIENTHUENK"].Value = tinhtongCellReadOnly((decimal)(TIEN_HANG * THUE_XUAT / (decimal)100));
+                        row.Cells["TIENTHUENK"].Value = tinhtongCellReadOnly(TIEN_HANG * THUE_XUAT / 100);
                         TinhThue(sender as IFS2008_DataGridView, e.RowIndex, e.ColumnIndex);
                         dgrChiTiet_TinhTienVonTienBan(sender, e);
                         TinhTong();
@@ -105,7 +105,7 @@ namespace VTHH
                         // The rate is derived only when TIEN_HANG is non-zero. Otherwise
                         // THUEXUATNK is left as it was.
                         if (TIEN_HANG != 0)
-                            row.Cells["THUEXUATNK"].Value = tinhtongCellReadOnly((decimal)(TIEN_THUE_XUAT * 100 / TIEN_HANG));
+                            row.Cells["THUEXUATNK"].Value = tinhtongCellReadOnly(TIEN_THUE_XUAT * 100 / TIEN_HANG);
                         TinhThue(sender as IFS2008_DataGridView, e.RowIndex, e.ColumnIndex);
                         dgrChiTiet_TinhTienVonTienBan(sender, e);
                         TinhTong();
@@ -255,12 +255,12 @@ namespace VTHH
                         if (chkNgoaiTe.Checked)
                         {
                             TIEN_CK = ((SO_LUONG * DON_GIA1) * TG1 * TY_LE_CK) / 100;
-                            row.Cells["TIEN_CK"].Value = tinhtongCellReadOnly((SO_LUONG * DON_GIA1) * TG1 * TY_LE_CK / (decimal)100);
+                            row.Cells["TIEN_CK"].Value = tinhtongCellReadOnly((SO_LUONG * DON_GIA1) * TG1 * TY_LE_CK / 100);
                         }
                         else
                         {
                             TIEN_CK = ((SO_LUONG * DON_GIA1) * TY_LE_CK) / 100;
-                            row.Cells["TIEN_CK"].Value = tinhtongCellReadOnly((SO_LUONG * DON_GIA1) * TY_LE_CK / (decimal)100);
+                            row.Cells["TIEN_CK"].Value = tinhtongCellReadOnly((SO_LUONG * DON_GIA1) * TY_LE_CK / 100);
                         }
                         /// end TIEN_CK
                         Decimal CPHI_KHAC = ConvertIFS.ToDecimal(CUtil.removeSepaNumber(row.Cells["CPHI_KHAC"].Value.ToString()));
@@ -503,7 +503,6 @@ namespace VTHH
                         // With no matching tax code, THUE_XUAT is set to 0 and the price is
                         // treated as VAT-exclusive.
                         row.Cells["THUE_XUAT"].Value = thue_suat_vat;
-                        thue_suat_vat = ConvertIFS.ToDecimal(thue_suat_vat);
                         SO_LUONG = ConvertIFS.ToDecimal(CUtil.removeSepaNumber(row.Cells["SO_LUONG"].Value.ToString()));
                         DON_GIA1 = ConvertIFS.ToDecimal(CUtil.removeSepaNumber(row.Cells["DON_GIA1"].Value.ToString()));
                         decimal thanhTien = SO_LUONG * DON_GIA1;//TINH T.TIEN_HANG = SO_LUONG*DGIA                   

@@ -10,9 +10,9 @@ namespace VTHH
     public partial class frmXuatKhac : frmCNCT_VTHH_Parent
     {
         /// <summary>
-        /// Upper limit on the goods amount; the cast turns the integer literal into a decimal.
+        /// Upper limit on the goods amount.
         /// </summary>
-        private static readonly decimal TIEN_HANG_MAX = (decimal)99999999999999;
+        private static readonly decimal TIEN_HANG_MAX = 99999999999999;
         
         /// <summary>
         /// Names the toolbar actions the form handles.

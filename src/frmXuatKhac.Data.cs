@@ -80,9 +80,7 @@ namespace VTHH
                 _cotSoTienDinhKhoan.Add("TKNO_CPHI", "CPHI_KHAC");
             }
 
-            string dienGiai = txtDienGiai.Text;
-
-            UtilVTHH.AddValueToHashtable(htb, "DIEN_GIAI", dienGiai, "", NpgsqlDbType.Varchar);
+            UtilVTHH.AddValueToHashtable(htb, "DIEN_GIAI", txtDienGiai.Text, "", NpgsqlDbType.Varchar);
 
             //Số tiền
             string noCo = "N";

@@ -47,7 +47,7 @@ namespace VTHH
                 row.Cells["nutAnHien"].Value = "...";
             // Called with null arguments to re-apply the import/export column state to the freshly
             // bound rows. The handler must therefore not use sender or e.
-            chkXuatNhapKhau_CheckedChanged((object) null, (EventArgs) null);
+            chkXuatNhapKhau_CheckedChanged(null, null);
         }
 
         private void dgrChiTiet_Format()
@@ -55,7 +55,7 @@ namespace VTHH
             DataGridViewColumn colLoHang = dgrChiTiet.Columns["MA_LOHANG"];
             DataGridViewTextBoxCell cellLoHang = new DataGridViewTextBoxCell();
             cellLoHang.MaxInputLength = 21;
-            colLoHang.CellTemplate = (DataGridViewCell) cellLoHang;
+            colLoHang.CellTemplate = cellLoHang;
             // Shows the nutAnHien button column in the position CPHI_KHAC currently occupies.
             dgrChiTiet.Columns["nutAnHien"].DisplayIndex = dgrChiTiet.Columns["CPHI_KHAC"].Index;
             // A single style object is shared by these columns, so changing it later changes all
@@ -122,7 +122,7 @@ namespace VTHH
             this.dgrChiTiet_ThietLapSoThapPhan();
             this.AnHienCotDinhKhoan();
             this.AddCboToDataGridView(this.dgrChiTiet, "MA_VTU",
-                (DataTable)this.getDataIFS.GetDM_HHOA());
+                this.getDataIFS.GetDM_HHOA());
             // The unit list starts empty, with only the columns the unit dropdown expects.
             DataTable dmDvt = new DataTable();
             dmDvt.Columns.Add("MA_DVT");
@@ -130,7 +130,7 @@ namespace VTHH
             this.AddCboToDataGridView(this.dgrChiTiet, "MA_DVT", ref this._cboDVT,
                 dmDvt);
             this.AddCboToDataGridView(this.dgrChiTiet, "MA_THUE", ref this._cboDM_THUE,
-                (DataTable)this.getDataIFS.GetDM_THUE(false));
+                this.getDataIFS.GetDM_THUE(false));
             // When _PPTinh is 5, DGIA_VON becomes a dropdown over this table of unit price and
             // quantity on hand. It starts empty.
             DataTable giaDichDanh = new DataTable();
@@ -143,21 +143,21 @@ namespace VTHH
             }
 
             this.AddCboToDataGridView(this.dgrChiTiet, "MA_KMCP",
-                (DataTable)this.getDataIFS.GetDM_KMCP());
+                this.getDataIFS.GetDM_KMCP());
             this.AddCboToDataGridView(this.dgrChiTiet, "MA_DTTH", ref this._cboDTTH,
-                (DataTable)this.getDataIFS.GetDM_DTTH());
+                this.getDataIFS.GetDM_DTTH());
             this.AddCboToDataGridView(this.dgrChiTiet, "MA_CHUONG",
-                (DataTable)this.getDataIFS.GetDM_CHUONG());
+                this.getDataIFS.GetDM_CHUONG());
             this.AddCboToDataGridView(this.dgrChiTiet, "MA_LOAIKHOAN",
-                (DataTable)this.getDataIFS.GetDM_LOAIKHOAN());
+                this.getDataIFS.GetDM_LOAIKHOAN());
             this.AddCboToDataGridView(this.dgrChiTiet, "MA_PBAN",
-                (DataTable)this.getDataIFS.GetDM_PBAN());
+                this.getDataIFS.GetDM_PBAN());
             this.AddCboToDataGridView(this.dgrChiTiet, "MA_NVON",
-                (DataTable)this.getDataIFS.GetDM_NVON());
+                this.getDataIFS.GetDM_NVON());
             this.AddCboToDataGridView(this.dgrChiTiet, "MA_CPXD",
-                (DataTable)this.getDataIFS.GetDM_CPXD());
+                this.getDataIFS.GetDM_CPXD());
             this.AddCboToDataGridView(this.dgrChiTiet, "MA_NVU",
-                (DataTable)this.getDataIFS.GetDM_NVU());
+                this.getDataIFS.GetDM_NVU());
             // Each account column gets its own copy of the account list, so the columns do not
             // share one DataTable.
             foreach (string columnName in new string[18]
@@ -179,8 +179,7 @@ namespace VTHH
         /// </summary>
         private void dgrChiTiet_ThietLapSoThapPhan()
         {
-            IFS2008_Controls.DataGridViewTextBoxNumberEditingControl numberEditingControl =
-                (IFS2008_Controls.DataGridViewTextBoxNumberEditingControl) null;
+            IFS2008_Controls.DataGridViewTextBoxNumberEditingControl numberEditingControl = null;
             // m_ctr belongs to the column's cell template, so settings made here apply to every
             // cell edited in that column.
             numberEditingControl =
@@ -337,7 +336,7 @@ namespace VTHH
         /// </summary>
         private void dgrChiTiet_CellBeginEdit(object sender, DataGridViewCellCancelEventArgs e)
         {
-            this._currentCellValue = ((IFS2008_DataGridView) (sender as IFS2008_DataGridView)).Rows[e.RowIndex].Cells[
+            this._currentCellValue = (sender as IFS2008_DataGridView).Rows[e.RowIndex].Cells[
                 e.ColumnIndex].Value;
             this._intCurrentColumnIndex = e.ColumnIndex;
             this._intCurrentRowIndex = e.RowIndex;
@@ -354,7 +353,7 @@ namespace VTHH
             // very same object it held when editing began. A re-entered equal number boxed again
             // still counts as a change. RowIndex -1 is the header row, which has no cells to read.
             if (e.RowIndex == -1 || this._currentCellValue ==
-                ((IFS2008_DataGridView) (sender as IFS2008_DataGridView)).Rows[e.RowIndex].Cells[e.ColumnIndex]
+                (sender as IFS2008_DataGridView).Rows[e.RowIndex].Cells[e.ColumnIndex]
                 .Value)
                 return;
             DataGridViewRow row = this.dgrChiTiet.Rows[e.RowIndex];
@@ -387,7 +386,7 @@ namespace VTHH
                 else
                     tongTien = thanhTien;
 
-                tyGia = ConvertIFS.ToDecimal((object) this.txtTyGiaTT.TextBoxNumber.Value);
+                tyGia = ConvertIFS.ToDecimal(this.txtTyGiaTT.TextBoxNumber.Value);
                 // Conversion comes after the tax is stripped and before the other charges are
                 // added. So THANH_TIEN is in the foreign currency, while the taxes, charges and
                 // discount below are already in local currency. For example, 100 at a rate of
@@ -402,9 +401,9 @@ namespace VTHH
                 // subtracted. TYLE_CK is not read here, so only TIEN_CK affects the total.
                 tongTien = tongTien + tienThueNk + tienThueTtdb + cphiKhac - tienCk;
                 if (this.NHAP_XUAT == 'N')
-                    row.Cells["TIEN_VON"].Value = (object) this.tinhtongCellReadOnly(tongTien);
+                    row.Cells["TIEN_VON"].Value = this.tinhtongCellReadOnly(tongTien);
                 else
-                    row.Cells["TIEN_BAN"].Value = (object) this.tinhtongCellReadOnly(tongTien);
+                    row.Cells["TIEN_BAN"].Value = this.tinhtongCellReadOnly(tongTien);
             }
         }
     }

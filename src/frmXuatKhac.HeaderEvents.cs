@@ -533,7 +533,6 @@ namespace VTHH
             if (txtSoPhieuXuat.Text.Trim().Length > 0)
             {
                 string strSoPhieu = txtSoPhieuXuat.Text;
-                string Last_Ctu = txtLAST_CTU.Text;
                 // On a new entry, or an edit that changed the number, the voucher number is
                 // checked for duplicates within the entry year. An unchanged number on edit is not
                 // checked. The user can confirm to keep a duplicate number.

@@ -740,7 +740,7 @@ namespace VTHH
                     // The legal entity list is reloaded before the entered code is looked up.
                     GetDTPN();
 
-                    m_txtMAcurrent = (IFS2008_TextBox)txt;
+                    m_txtMAcurrent = txt;
                     FillDTPN(txt.Text);
 
 

@@ -59,7 +59,7 @@ namespace VTHH
             // every row with the current rate.
             if (sender.GetType() == typeof(IFS2008_Controls.IFS2008_CheckBox))
             {
-                if (((CheckBox)this.chkNgoaiTe).Checked)
+                if (this.chkNgoaiTe.Checked)
                 {
                     txtDonGia.TypeTextBoxNumBer = TypeTextBox.CURRENCY;
                     txtDonGia._MaxLength = OverDecimal._0;
@@ -381,8 +381,7 @@ namespace VTHH
             {
                 return;
             }
-            string strLoaiCT = LoaiCTU;
-            switch (strLoaiCT)
+            switch (LoaiCTU)
             {
                 case "VT1":
                 case "VT2":

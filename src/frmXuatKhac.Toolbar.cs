@@ -388,8 +388,8 @@ namespace VTHH
                     // Sends a Right Arrow key press (virtual key 39) and then its release (flag
                     // 0x0002 is key-up) to the toolbar, which has just taken focus. The pair must
                     // stay together, or the key is left held down.
-                    keybd_event((byte)39, 0, 0, UIntPtr.Zero);
-                    keybd_event((byte)39, 0, 0x0002, UIntPtr.Zero);
+                    keybd_event(39, 0, 0, UIntPtr.Zero);
+                    keybd_event(39, 0, 0x0002, UIntPtr.Zero);
                 }
                 else
                 {

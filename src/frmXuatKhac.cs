@@ -385,24 +385,24 @@ namespace VTHH
             {
                 this.MinimumSize = new System.Drawing.Size(700, 400);
 
-                this.cbbKho.Width = (int)(this.cbbKho.Width * 3 / 4);
+                this.cbbKho.Width = this.cbbKho.Width * 3 / 4;
                 // The warehouse text box is halved, while the other combo text boxes are cut to
                 // three quarters.
                 this.cbbKho.widthTextbox = this.cbbKho.widthTextbox / 2;
-                this.cbbDTPhapNhan.Width = (int)(this.cbbDTPhapNhan.Width * 3 / 4);
-                this.cbbDTPhapNhan.widthTextbox = (int)(this.cbbDTPhapNhan.widthTextbox * 3 / 4);
-                this.cbbPTNX.Width = (int)(this.cbbPTNX.Width * 3 / 4);
-                this.cbbPTNX.widthTextbox = (int)(this.cbbPTNX.widthTextbox * 3 / 4);
-                this.txtDienGiai.Width = (int)(this.txtDienGiai.Width * 3 / 5);
+                this.cbbDTPhapNhan.Width = this.cbbDTPhapNhan.Width * 3 / 4;
+                this.cbbDTPhapNhan.widthTextbox = this.cbbDTPhapNhan.widthTextbox * 3 / 4;
+                this.cbbPTNX.Width = this.cbbPTNX.Width * 3 / 4;
+                this.cbbPTNX.widthTextbox = this.cbbPTNX.widthTextbox * 3 / 4;
+                this.txtDienGiai.Width = this.txtDienGiai.Width * 3 / 5;
 
-                this.toolbar.tbbtnExit.Width = (int)(this.toolbar.tbbtnExit.Width * 3 / 4);
-                this.toolbar.tbbtnPrint.Width = (int)(this.toolbar.tbbtnPrint.Width * 3 / 4);
-                this.toolbar.tbbtnDel.Width = (int)(this.toolbar.tbbtnDel.Width * 3 / 4);
-                this.toolbar.tbbtnSave.Width = (int)(this.toolbar.tbbtnSave.Width * 3 / 4);
-                this.toolbar.tbbtnEdit.Width = (int)(this.toolbar.tbbtnEdit.Width * 3 / 4);
-                this.toolbar.tbbtnRefresh.Width = (int)(this.toolbar.tbbtnRefresh.Width * 3 / 4);
+                this.toolbar.tbbtnExit.Width = this.toolbar.tbbtnExit.Width * 3 / 4;
+                this.toolbar.tbbtnPrint.Width = this.toolbar.tbbtnPrint.Width * 3 / 4;
+                this.toolbar.tbbtnDel.Width = this.toolbar.tbbtnDel.Width * 3 / 4;
+                this.toolbar.tbbtnSave.Width = this.toolbar.tbbtnSave.Width * 3 / 4;
+                this.toolbar.tbbtnEdit.Width = this.toolbar.tbbtnEdit.Width * 3 / 4;
+                this.toolbar.tbbtnRefresh.Width = this.toolbar.tbbtnRefresh.Width * 3 / 4;
 
-                this.dgrChiTiet.Height = (int)(this.dgrChiTiet.Height * 3 / 4);
+                this.dgrChiTiet.Height = this.dgrChiTiet.Height * 3 / 4;
                 // The bottom panel is placed 1 pixel below the grid's new, shorter bottom edge, so
                 // it must be set after the grid height changes.
                 this.pnlBottomRight.Location = new System.Drawing.Point(5, dgrChiTiet.Bottom + 1);
@@ -619,9 +619,7 @@ namespace VTHH
                 // The hidden CTGS panel leaves a gap, so the three date and number panels move
                 // right to close it. For example, if pnlCTGS.Right is 600 and pnlNgayHT.Right is
                 // 450, each panel moves 150 pixels right.
-                int RightCTGS = pnlCTGS.Right;
-                int RightNgayHT = this.pnlNgayHT.Right;
-                int RightAdjust = RightCTGS - RightNgayHT; 
+                int RightAdjust = pnlCTGS.Right - this.pnlNgayHT.Right; 
 
                 pnlSoPhieu.Location = new Point(pnlSoPhieu.Location.X + RightAdjust, pnlSoPhieu.Location.Y); 
                 this.pnlNgayNhapXuat.Location = new Point(pnlNgayNhapXuat.Location.X + RightAdjust, pnlNgayNhapXuat.Location.Y); 
