@@ -318,7 +318,7 @@ namespace VTHH
                 // For issues of items whose pricing method is 5, the price list is loaded only
                 // after a valid warehouse is chosen. With no warehouse, or no price rows, the list
                 // is emptied and DGIA_VON is reset to 0.
-                if (NHAP_XUAT != 'N' && pptinh_gia==5)
+                if (NHAP_XUAT != 'N' && pptinh_gia==PPTINHGIA_DICH_DANH)
                 {
                     if (_cboGiaDichDanh != null)
                     {
@@ -353,7 +353,7 @@ namespace VTHH
                 {
                     if (_ChungPPT)
                     {
-                        if (_PPTinh == 5)
+                        if (_PPTinh == PPTINHGIA_DICH_DANH)
                             dgrChiTiet.Columns["DGIA_VON"].ReadOnly = false;
                         else
                             dgrChiTiet.Columns["DGIA_VON"].ReadOnly = true;
@@ -362,7 +362,7 @@ namespace VTHH
                     {
                         dgrChiTiet.Columns["DGIA_VON"].ReadOnly = false;
                     }
-                    if (chkSUAGIAVON.Checked || _PPTinh == 5)
+                    if (chkSUAGIAVON.Checked || _PPTinh == PPTINHGIA_DICH_DANH)
                     {
                         dgrChiTiet.Columns["DGIA_VON"].ReadOnly = false;
                         dgrChiTiet.Columns["GIA_VON"].ReadOnly = false;
@@ -652,7 +652,7 @@ namespace VTHH
                 lblSoPhieu.Text = "Số P.Xuất";
                 if (_ChungPPT)
                 {
-                    if (_PPTinh == 5)
+                    if (_PPTinh == PPTINHGIA_DICH_DANH)
                         {
                         dgrChiTiet.Columns["DGIA_VON"].Visible = true;
                         dgrChiTiet.Columns["GIA_VON"].Visible = true;

@@ -101,7 +101,7 @@ namespace VTHH
             }
             else if (this._ChungPPT)
             {
-                if (this._PPTinh == 5)
+                if (this._PPTinh == PPTINHGIA_DICH_DANH)
                 {
                     dgrChiTiet.Columns["DGIA_VON"].ReadOnly = false;
                     dgrChiTiet.Columns["GIA_VON"].ReadOnly = false;
@@ -136,7 +136,7 @@ namespace VTHH
             DataTable giaDichDanh = new DataTable();
             giaDichDanh.Columns.Add("DON_GIA1", typeof(decimal));
             giaDichDanh.Columns.Add("SL_TON", typeof(decimal));
-            if (_PPTinh == 5)
+            if (_PPTinh == PPTINHGIA_DICH_DANH)
             {
                 this.AddCboToDataGridView(this.dgrChiTiet, "DGIA_VON",
                     ref this._cboGiaDichDanh, giaDichDanh);

@@ -482,14 +482,14 @@ namespace VTHH
                         {
                             tien_quy_doi = TT;
                         }
-                        if (TT > 99999999999999m)
+                        if (TT > TIEN_HANG_MAX)
                         {
                             IFS2008_Controls.alert.showDialog(MESSAGE_NUMBEROVERFLOW, IFS2008_Controls.alertStyle.Warning);
                             dgrChiTiet.CurrentCell = row.Cells["DON_GIA1"];
                             dgrChiTiet.Focus();
                             return false;
                         }
-                        if (tien_quy_doi > 99999999999999m)
+                        if (tien_quy_doi > TIEN_HANG_MAX)
                         {
                             IFS2008_Controls.alert.showDialog(MESSAGE_NUMBEROVERFLOW, IFS2008_Controls.alertStyle.Warning);
                             dgrChiTiet.CurrentCell = row.Cells["DON_GIA1"];

@@ -301,7 +301,7 @@ namespace VTHH
             // Only under costing method 5 is an extra cost entry posted on the TKNO_TVON/TKCO_TVON
             // pair. Its amount comes from GIA_VON and replaces the amount GetHtbSLGOC set. Here
             // only a positive amount posts, unlike the non-zero test in the loop.
-            if (_PPTinh == 5)
+            if (_PPTinh == PPTINHGIA_DICH_DANH)
             {
                 //so tien
                 decTienDinhKhoanChiTiet = ConvertIFS.ToDecimal(CUtil.removeSepaNumber(row.Cells["GIA_VON"].Value.ToString()));

@@ -19,31 +19,31 @@ namespace VTHH
         private void SetTextBoxNhapNgoaiTe()
         {
             txtTyGiaHT.TextBoxNumber._IsDecimal = true;
-            txtTyGiaHT.TextBoxNumber._NumOfAfterDigitDecimal = (ApterDecimal)2;
+            txtTyGiaHT.TextBoxNumber._NumOfAfterDigitDecimal = ApterDecimal._2;
 
             txtTyGiaTT.TextBoxNumber._IsDecimal = true;
-            txtTyGiaTT.TextBoxNumber._NumOfAfterDigitDecimal = (ApterDecimal)2;
+            txtTyGiaTT.TextBoxNumber._NumOfAfterDigitDecimal = ApterDecimal._2;
 
             txtTongTienHang.TextBoxNumber._IsDecimal = true;
-            txtTongTienHang.TextBoxNumber._NumOfAfterDigitDecimal = (ApterDecimal)2;
+            txtTongTienHang.TextBoxNumber._NumOfAfterDigitDecimal = ApterDecimal._2;
 
             txtTongChietKhau.TextBoxNumber._IsDecimal = true;
-            txtTongChietKhau.TextBoxNumber._NumOfAfterDigitDecimal = (ApterDecimal)2;
+            txtTongChietKhau.TextBoxNumber._NumOfAfterDigitDecimal = ApterDecimal._2;
 
             txtTongThue.TextBoxNumber._IsDecimal = true;
-            txtTongThue.TextBoxNumber._NumOfAfterDigitDecimal = (ApterDecimal)2;
+            txtTongThue.TextBoxNumber._NumOfAfterDigitDecimal = ApterDecimal._2;
 
             txtTongChiPhi.TextBoxNumber._IsDecimal = true;
-            txtTongChiPhi.TextBoxNumber._NumOfAfterDigitDecimal = (ApterDecimal)2;
+            txtTongChiPhi.TextBoxNumber._NumOfAfterDigitDecimal = ApterDecimal._2;
 
             txtTongCong.TextBoxNumber._IsDecimal = true;
-            txtTongCong.TextBoxNumber._NumOfAfterDigitDecimal = (ApterDecimal)2;
+            txtTongCong.TextBoxNumber._NumOfAfterDigitDecimal = ApterDecimal._2;
 
             txtTongThueNK.TextBoxNumber._IsDecimal = true;
-            txtTongThueNK.TextBoxNumber._NumOfAfterDigitDecimal = (ApterDecimal)2;
+            txtTongThueNK.TextBoxNumber._NumOfAfterDigitDecimal = ApterDecimal._2;
 
             txtTongThueTTDB.TextBoxNumber._IsDecimal = true;
-            txtTongThueTTDB.TextBoxNumber._NumOfAfterDigitDecimal = (ApterDecimal)2;
+            txtTongThueTTDB.TextBoxNumber._NumOfAfterDigitDecimal = ApterDecimal._2;
         }
         private void ThayDoiNgoaiTeVaTyGia(Object sender)
         {

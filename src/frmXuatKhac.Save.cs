@@ -127,7 +127,7 @@ namespace VTHH
 				// commit, so a failure here shows a message without undoing the saved voucher.
 				if (applyCostPrice == true)
 				{
-					if (_PPTinh == 2 || _PPTinh == 4 || _PPTinh == 3)
+					if (_PPTinh == PPTINHGIA_BINH_QUAN_LIEN_HOAN || _PPTinh == PPTINHGIA_NSXT || _PPTinh == PPTINHGIA_NTXT)
 					{
 						try
 						{
@@ -204,7 +204,7 @@ namespace VTHH
 
 				if (applyCostPrice == true)
 				{
-					if (_PPTinh == 2 || _PPTinh == 4 || _PPTinh == 3)
+					if (_PPTinh == PPTINHGIA_BINH_QUAN_LIEN_HOAN || _PPTinh == PPTINHGIA_NSXT || _PPTinh == PPTINHGIA_NTXT)
 					{
 						try
 						{
