@@ -122,7 +122,7 @@ namespace VTHH
                     // Direct-VAT items carry tax inside the entered amount, so the net cost is
                     // backed out: 1,100 at 10% gives 1,100 * 100 / 110 = 1,000. Cost and sale
                     // start from that net value.
-                    if (VAT_TTIEP)//Máº·t hÃ ng chá»‹u thuáº¿ VAT trá»±c tiáº¿p
+                    if (VAT_TTIEP)//Mặt hàng chịu thuế VAT trực tiếp
                     {
                         _dThueSuat = ConvertIFS.ToDecimal(rowThue[0]["THUE_XUAT"].ToString());
                         // A rate of -100 makes the divisor zero and throws DivideByZeroException;
