@@ -113,7 +113,7 @@ namespace VTHH
             decimal Don_Gia_Von = 0;
             decimal Thanh_Tien = 0;
             decimal Tien_Hang = 0;
-            decimal Tien_Therror_TTDB = 0;
+            decimal TyLe_TTDB = 0;
             decimal Tien_Thue_GiaTriGiaTang = 0;
 
             decimal Tien_Hang_VT = 0;
@@ -157,9 +157,9 @@ namespace VTHH
                     TinhTong();
                     break;
                 case "THUETTDB":
-                    Tien_Therror_TTDB = ConvertIFS.ToDecimal(CUtil.removeSepaNumber(rowData.Cells["THUETTDB"].Value.ToString()));
+                    TyLe_TTDB = ConvertIFS.ToDecimal(CUtil.removeSepaNumber(rowData.Cells["THUETTDB"].Value.ToString()));
                     Tien_Hang = ConvertIFS.ToDecimal(CUtil.removeSepaNumber(rowData.Cells["TIEN_HANG"].Value.ToString()));
-                    rowData.Cells["TIEN_TTTDB"].Value = tinhtongCellReadOnly(Tien_Hang * Tien_Therror_TTDB / 100);
+                    rowData.Cells["TIEN_TTTDB"].Value = tinhtongCellReadOnly(Tien_Hang * TyLe_TTDB / 100);
                     dgrChiTiet_TinhTienVonTienBan(sender, e);
                     TinhThue(sender as IFS2008_DataGridView, e.RowIndex, e.ColumnIndex);
                     TinhTong();
@@ -248,22 +248,22 @@ namespace VTHH
                         if (chkXuatNhapKhau.Checked)
                         {
                             Tien_Thue_Xuat = ConvertIFS.ToDecimal(CUtil.removeSepaNumber(rowData.Cells["THUEXUATNK"].Value.ToString()));
-                            Tien_Therror_TTDB = ConvertIFS.ToDecimal(CUtil.removeSepaNumber(rowData.Cells["THUETTDB"].Value.ToString()));
+                            TyLe_TTDB = ConvertIFS.ToDecimal(CUtil.removeSepaNumber(rowData.Cells["THUETTDB"].Value.ToString()));
                             if (this.chkNgoaiTe.Checked)
                             {
                                 // Duties are charged on the converted amount, so TIENTHUENK is in
                                 // local currency. For example, 100 * 23,000 * 5 / 100 = 115,000.
                                 Tien_Thue_NK = Thanh_Tien * tyGia * Tien_Thue_Xuat / 100;
-                                Tien_Thue_TTDB = Thanh_Tien * tyGia * Tien_Therror_TTDB / 100;
+                                Tien_Thue_TTDB = Thanh_Tien * tyGia * TyLe_TTDB / 100;
                                 rowData.Cells["TIENTHUENK"].Value = tinhtongCellReadOnly(Thanh_Tien * tyGia * Tien_Thue_Xuat / 100);
-                                rowData.Cells["TIEN_TTTDB"].Value = tinhtongCellReadOnly(Thanh_Tien * tyGia * Tien_Therror_TTDB / 100);
+                                rowData.Cells["TIEN_TTTDB"].Value = tinhtongCellReadOnly(Thanh_Tien * tyGia * TyLe_TTDB / 100);
                             }
                             else
                             {
                                 Tien_Thue_NK = Thanh_Tien * Tien_Thue_Xuat / 100;
-                                Tien_Thue_TTDB = Thanh_Tien * Tien_Therror_TTDB / 100;
+                                Tien_Thue_TTDB = Thanh_Tien * TyLe_TTDB / 100;
                                 rowData.Cells["TIENTHUENK"].Value = tinhtongCellReadOnly(Thanh_Tien * Tien_Thue_Xuat / 100);
-                                rowData.Cells["TIEN_TTTDB"].Value = tinhtongCellReadOnly(Thanh_Tien * Tien_Therror_TTDB / 100);
+                                rowData.Cells["TIEN_TTTDB"].Value = tinhtongCellReadOnly(Thanh_Tien * TyLe_TTDB / 100);
                             }
                         }
                         Tien_ChietKhau = ConvertIFS.ToDecimal(CUtil.removeSepaNumber(rowData.Cells["TYLE_CK"].Value.ToString()));

@@ -245,9 +245,9 @@ namespace VTHH
                 IFS2008_DataGridView.Setvalue = new IFS2008_DataGridView.DlgSetValue(setTextForCbb);
                 frmDANHMUC_Parent.DM_Delegate = new frmDANHMUC_Parent.DM_DelegateHandel(setDataForCbb);
             }
-            catch (Exception obj)
+            catch (Exception ex)
             {
-                IFS.ExceptionHandler.Process(obj);
+                IFS.ExceptionHandler.Process(ex);
             }
         }
 

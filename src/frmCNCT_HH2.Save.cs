@@ -322,8 +322,8 @@ namespace VTHH
             transaction = connection.BeginTransaction();
 
             dgrChiTiet.EndEdit();
-            string sosenhSO_CTU = txtSoPhieuXuat.Text;
-            string sosenhSO_CTU_LAST = txtLAST_CTU.Text;
+            string soPhieuXuat = txtSoPhieuXuat.Text;
+            string soLastCTU = txtLAST_CTU.Text;
 
             if (isUpdate)
             {
@@ -462,7 +462,7 @@ namespace VTHH
                 }
                 // The last-number box is set to the saved voucher number before commit, so that it
                 // matches what UpdateLAST_CTU just stored for this voucher type.
-                txtLAST_CTU.Text = sosenhSO_CTU.ToString();
+                txtLAST_CTU.Text = soPhieuXuat.ToString();
                 transaction.Commit();
                 connection.Close();
 
@@ -524,10 +524,10 @@ namespace VTHH
             string strTable = "CTU_NXHH";
             // The key is parsed as an int before it goes into the condition text; a key that is
             // not numeric throws here.
-            string desp_condition = "\"" + "PR_KEY" + "\" = '" + int.Parse(key.ToString()).ToString() + "'";
+            string condition = "\"" + "PR_KEY" + "\" = '" + int.Parse(key.ToString()).ToString() + "'";
             try
             {
-                success = m_updateData.Update(strTable, GetHtbCTU_NXHH(key), desp_condition, connection, ref transaction);
+                success = m_updateData.Update(strTable, GetHtbCTU_NXHH(key), condition, connection, ref transaction);
             }
             catch (Exception ex)
             {
@@ -636,8 +636,8 @@ namespace VTHH
         private bool UpdateHDON_NX(DataGridViewRow row)
         {
             string strTable = "HDON_NX";
-            string desp_condition = "";
-            return m_updateData.Update(strTable, GetHtbHDON_NX(row), desp_condition, connection, ref transaction);
+            string condition = "";
+            return m_updateData.Update(strTable, GetHtbHDON_NX(row), condition, connection, ref transaction);
         }
         #endregion
     }
