@@ -509,8 +509,6 @@ namespace VTHH
                             Thue = ConvertIFS.ToInt32(drTmp[0]["THUE_XUAT"]);
                         }
 
-                        Thue = ConvertIFS.ToDecimal(Thue);
-
                         So_Luong = ConvertIFS.ToDecimal(CUtil.removeSepaNumber(rowData.Cells["SO_LUONG"].Value.ToString()));
                         Don_Gia = ConvertIFS.ToDecimal(CUtil.removeSepaNumber(rowData.Cells["DON_GIA1"].Value.ToString()));
                         Thanh_Tien = So_Luong * Don_Gia;

@@ -462,7 +462,7 @@ namespace VTHH
                 }
                 // The last-number box is set to the saved voucher number before commit, so that it
                 // matches what UpdateLAST_CTU just stored for this voucher type.
-                txtLAST_CTU.Text = soPhieuXuat.ToString();
+                txtLAST_CTU.Text = soPhieuXuat;
                 transaction.Commit();
                 connection.Close();
 

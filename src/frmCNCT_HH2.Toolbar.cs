@@ -51,9 +51,9 @@ namespace VTHH
 
                     //Gọi phím mũi tên nhấn xuống để cho người dùng biết con trỏ đang ở cột mã vật tư
                     VTHH.frmCNCT_VTHH_Parent.keybd_event(
-                            (byte)39, 0, 0, (UIntPtr)0);
+                            39, 0, 0, (UIntPtr)0);
                     VTHH.frmCNCT_VTHH_Parent.keybd_event(
-                        (byte)39, 0, VTHH.frmCNCT_VTHH_Parent.KEYEVENTF_KEYUP, (UIntPtr)0);
+                        39, 0, VTHH.frmCNCT_VTHH_Parent.KEYEVENTF_KEYUP, (UIntPtr)0);
                 }
                 else
                 {
