@@ -635,7 +635,7 @@ namespace VTHH
                     // _PPTinh is 5.
                     if (_ChungPPT)
                     {
-                        if (_PPTinh == 5)
+                        if (_PPTinh == PPTINHGIA_DICH_DANH)
                         {
                             this.dgrChiTiet.Columns["DGIA_VON"].Visible = true;
                             this.dgrChiTiet.Columns["GIA_VON"].Visible = true;

@@ -234,7 +234,7 @@ namespace VTHH
                         else
                             tien_hang_nt = tien_hang;
 
-                        if (tien_hang > 99999999999999)
+                        if (tien_hang > TIEN_HANG_MAX)
                         {
                             alert.showDialog(MESSAGE_NUMBEROVERFLOW, alertStyle.Warning);
                             dgrChiTiet.CurrentCell = row.Cells["DON_GIA1"];
@@ -242,7 +242,7 @@ namespace VTHH
                             return false;
                         }
 
-                        if (tien_hang_nt > 99999999999999)
+                        if (tien_hang_nt > TIEN_HANG_MAX)
                         {
                             alert.showDialog(MESSAGE_NUMBEROVERFLOW, alertStyle.Warning);
                             dgrChiTiet.CurrentCell = row.Cells["DON_GIA1"];

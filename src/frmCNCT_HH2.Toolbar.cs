@@ -410,7 +410,7 @@ namespace VTHH
                 if (_ChungPPT)
                 {
                     //Xuất dùng chung pp
-                    if (_PPTinh == 5)//Nhập Trc Xuất Trc
+                    if (_PPTinh == PPTINHGIA_DICH_DANH)
                     {
                         dgrChiTiet.Columns["DGIA_VON"].Visible = true;
                         dgrChiTiet.Columns["GIA_VON"].Visible = true;
