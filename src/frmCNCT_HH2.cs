@@ -41,10 +41,10 @@ namespace VTHH
         Dictionary<string, string> _cotSoTienDinhKhoan;
 
 
-        #region YC4815
+        #region cbbList trong lưới và thông báo
 
         /**
-         * Các control cbbList để xử lý YC4815
+         * Các control cbbList dùng trong lưới chi tiết
          */
         IFS2008_cbbListview cboUnit;    // DVT là đơn vị tính
         IFS2008_cbbListview _cboDM_THUE;
