@@ -89,7 +89,7 @@ namespace VTHH
                 UtilVTHH.AddValueToHashtable(htbUpdate, "MA_THUE", null, null, NpgsqlDbType.Varchar);
             AddDecimalValueToHashtable(htbUpdate, "TIEN_THUE",
                   row.Cells["TIEN_THUE"].Value, 0);
-            string acc;
+            string maLoaiKhoan;
             // The account columns come in debit/credit pairs (TKNO_x followed by TKCO_x).
             // InsertSLGOC keeps the same list and depends on this order.
             string[] acckeys = { "TKNO_TVON", "TKCO_TVON", "TKNO_TBAN", "TKCO_TBAN", "TKNO_TNK", "TKCO_TNK" 
@@ -121,14 +121,14 @@ namespace VTHH
                 UtilVTHH.AddValueToHashtable(htbUpdate, "MA_PBAN", null, null, NpgsqlDbType.Varchar);
             // This assumes the MA_LOAIKHOAN cell is not null, because ToString() is called on the
             // value directly.
-            acc = row.Cells["MA_LOAIKHOAN"].Value.ToString();
+            maLoaiKhoan = row.Cells["MA_LOAIKHOAN"].Value.ToString();
             // Only the part after the first '.' is kept; "A.B" becomes "B". With no '.', IndexOf
             // returns -1 and the whole string is kept. A blank value skips the cut, and the lookup
             // then decides whether it is nulled.
-            if (acc.Trim().Length > 0)
-                acc = acc.Substring(acc.IndexOf('.') + 1);
-            if (getDataIFS.IsExits("DM_LOAIKHOAN", "MA_LOAIKHOAN", acc))
-                UtilVTHH.AddValueToHashtable(htbUpdate, "MA_LOAIKHOAN", acc, null, NpgsqlDbType.Varchar);
+            if (maLoaiKhoan.Trim().Length > 0)
+                maLoaiKhoan = maLoaiKhoan.Substring(maLoaiKhoan.IndexOf('.') + 1);
+            if (getDataIFS.IsExits("DM_LOAIKHOAN", "MA_LOAIKHOAN", maLoaiKhoan))
+                UtilVTHH.AddValueToHashtable(htbUpdate, "MA_LOAIKHOAN", maLoaiKhoan, null, NpgsqlDbType.Varchar);
             else
                 UtilVTHH.AddValueToHashtable(htbUpdate, "MA_LOAIKHOAN", null, null, NpgsqlDbType.Varchar);
             if (getDataIFS.IsExits("DM_CPXD", "MA_CPXD", row.Cells["MA_CPXD"].Value))
@@ -211,7 +211,7 @@ namespace VTHH
                 UtilVTHH.AddValueToHashtable(htbUpdate, "MA_THUE", null, null, NpgsqlDbType.Varchar);
             AddDecimalValueToHashtable(htbUpdate, "TIEN_THUE",
                   row.Cells["TIEN_THUE"].Value, 0);
-            string acc;
+            string maLoaiKhoan;
             string[] acckeys = { "TKNO_TVON", "TKCO_TVON", "TKNO_TBAN", "TKCO_TBAN", "TKNO_TNK", "TKCO_TNK"
                                , "TKNO_VAT",  "TKCO_VAT" , "TKNO_TTTDB", "TKCO_TTTDB", "TKNO_CK", "TKCO_CK"
                                , "TKNO_GGIA",  "TKCO_GGIA" , "TKNO_LPHI", "TKCO_LPHI", "TKNO_CPHI", "TKCO_CPHI" };
@@ -240,11 +240,11 @@ namespace VTHH
                 UtilVTHH.AddValueToHashtable(htbUpdate, "MA_PBAN", row.Cells["MA_PBAN"].Value, null, NpgsqlDbType.Varchar);
             else
                 UtilVTHH.AddValueToHashtable(htbUpdate, "MA_PBAN", null, null, NpgsqlDbType.Varchar);
-            acc = row.Cells["MA_LOAIKHOAN"].Value.ToString();
-            if (acc.Trim().Length > 0)
-                acc = acc.Substring(acc.IndexOf('.') + 1);
-            if (getDataIFS.IsExits("DM_LOAIKHOAN", "MA_LOAIKHOAN", acc))
-                UtilVTHH.AddValueToHashtable(htbUpdate, "MA_LOAIKHOAN", acc, null, NpgsqlDbType.Varchar);
+            maLoaiKhoan = row.Cells["MA_LOAIKHOAN"].Value.ToString();
+            if (maLoaiKhoan.Trim().Length > 0)
+                maLoaiKhoan = maLoaiKhoan.Substring(maLoaiKhoan.IndexOf('.') + 1);
+            if (getDataIFS.IsExits("DM_LOAIKHOAN", "MA_LOAIKHOAN", maLoaiKhoan))
+                UtilVTHH.AddValueToHashtable(htbUpdate, "MA_LOAIKHOAN", maLoaiKhoan, null, NpgsqlDbType.Varchar);
             else
                 UtilVTHH.AddValueToHashtable(htbUpdate, "MA_LOAIKHOAN", null, null, NpgsqlDbType.Varchar);
             if (getDataIFS.IsExits("DM_CPXD", "MA_CPXD", row.Cells["MA_CPXD"].Value))

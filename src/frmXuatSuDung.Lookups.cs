@@ -146,13 +146,13 @@ namespace VTHH
                         {
                             if (dgrChiTiet.CurrentRow != null)
                             {
-                                decimal soluong, dongia, thanhtien, tt_nt, tien_thue, tien_the, tylechietkhau, tien_ck, cphi_khac, thue_ttdb, thuexuatnk, thue_xuat, tien_thuenk = 0, tien_ttdb = 0; object objthue = null; DataRow[] r = null; bool ItemVAT_TTIEP = false;
+                                decimal soluong, dongia, thanhtien, tt_nt, tien_von, tien_ban, tylechietkhau, tien_ck, cphi_khac, thue_ttdb, thuexuatnk, thue_xuat, tien_thuenk = 0, tien_ttdb = 0; object objthue = null; DataRow[] r = null; bool ItemVAT_TTIEP = false;
 
                                 DataGridViewRow viewRow = dgrChiTiet.CurrentRow;
 
                                 objthue = viewRow.Cells["MA_THUE"].Value;
 
-                                soluong = tien_thue = tien_the = dongia = thanhtien = 0;
+                                soluong = tien_von = tien_ban = dongia = thanhtien = 0;
                                 ItemVAT_TTIEP = false;
                                 thue_xuat = 0;
                                 // The tax code is spliced into the filter string as it stands. If
@@ -177,13 +177,13 @@ namespace VTHH
                                 if (ItemVAT_TTIEP)
                                 {
                                     //Kiểm tra xem có được phép nhập VAT trên tiền hàng hay ko -> Kiểm tra danh mục thuế VAT TTIEP = true
-                                    tien_thue = thanhtien * 100 / (100 + thue_xuat);
-                                    tien_the = tien_thue;
+                                    tien_von = thanhtien * 100 / (100 + thue_xuat);
+                                    tien_ban = tien_von;
                                 }
                                 else
                                 {
-                                    tien_thue = thanhtien;
-                                    tien_the = tien_thue;
+                                    tien_von = thanhtien;
+                                    tien_ban = tien_von;
                                 }
 
                                 tt_nt = thanhtien;
@@ -195,8 +195,8 @@ namespace VTHH
                                 {
                                     decimal ngoaite = ConvertIFS.ToDecimal(txtTyGiaTT.TextBoxNumber.Value);
                                     tt_nt = tt_nt * ngoaite;
-                                    tien_thue = tien_thue * ngoaite;
-                                    tien_the = tien_the * ngoaite;
+                                    tien_von = tien_von * ngoaite;
+                                    tien_ban = tien_ban * ngoaite;
                                 }
                                 if (chkXuatNhapKhau.Checked)
                                 {
@@ -230,13 +230,13 @@ namespace VTHH
                                 // excise and other charges, less the discount.
                                 if (NHAP_XUAT == 'N')
                                 {
-                                    tien_thue = tien_thue + tien_thuenk + tien_ttdb + cphi_khac - tien_ck;
-                                    viewRow.Cells["TIEN_VON"].Value = tinhtongCellReadOnly(tien_thue);
+                                    tien_von = tien_von + tien_thuenk + tien_ttdb + cphi_khac - tien_ck;
+                                    viewRow.Cells["TIEN_VON"].Value = tinhtongCellReadOnly(tien_von);
                                 }
                                 else
                                 {
-                                    tien_the = tien_the + tien_thuenk + tien_ttdb + cphi_khac - tien_ck;
-                                    viewRow.Cells["TIEN_BAN"].Value = tinhtongCellReadOnly(tien_the);
+                                    tien_ban = tien_ban + tien_thuenk + tien_ttdb + cphi_khac - tien_ck;
+                                    viewRow.Cells["TIEN_BAN"].Value = tinhtongCellReadOnly(tien_ban);
                                 }
                                 // Totals are recomputed last, after both the row cells and
                                 // TinhThue have updated the line.

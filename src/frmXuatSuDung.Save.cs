@@ -278,10 +278,10 @@ namespace VTHH
             string sTableName = "CTU_NXHH";
             // int.Parse makes sure the key is numeric before it is placed in the WHERE text; a
             // non-numeric key throws instead of being sent to the database.
-            string Key = "\"PR_KEY\" = '" + int.Parse(key.ToString()).ToString() + "'";
+            string whereCondition = "\"PR_KEY\" = '" + int.Parse(key.ToString()).ToString() + "'";
             try
             {
-                bResult = m_updateData.Update(sTableName, GetHtbCTU_NXHH(key), Key, connection, ref transaction);
+                bResult = m_updateData.Update(sTableName, GetHtbCTU_NXHH(key), whereCondition, connection, ref transaction);
             }
             catch (Exception ex)
             {

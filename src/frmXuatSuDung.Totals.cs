@@ -209,19 +209,19 @@ namespace VTHH
             DataGridViewRow row = sender.Rows[rowIndex];
             // The edited column's name selects the case and is also compared to the formula text,
             // so column names must equal the formula names exactly, in upper case.
-            string voMenh = sender.Columns[colIndex].Name;
+            string colName = sender.Columns[colIndex].Name;
             string maVTU = sender.Rows[rowIndex].Cells["MA_VTU"].Value.ToString();
             // Item-level accounts are reloaded on every call and used below as fallbacks when the
             // transaction type gives no account for a column.
             _dtDM_HHOA_TK = getDataIFS.GetDM_HHOA_TK(maVTU);
-            switch (voMenh)
+            switch (colName)
             {
                 case "TIEN_VON":
                     // An amount of zero or less, or one that cannot be parsed to more than zero,
                     // clears the pair so no entry is posted for it.
                     if (
                         ConvertIFS.ToDecimal(
-                            CUtil.removeSepaNumber(sender.Rows[rowIndex].Cells[voMenh].Value.ToString())) <=
+                            CUtil.removeSepaNumber(sender.Rows[rowIndex].Cells[colName].Value.ToString())) <=
                         0)
                     {
                         row.Cells["TKNO_TVON"].Value = "";
@@ -238,7 +238,7 @@ namespace VTHH
                         {
                             if (
                                 drPTNX["CONGTHUC" + (i + 1)].ToString().ToUpper() ==
-                                voMenh)
+                                colName)
                             {
                                 row.Cells["TKNO_TVON"].Value = drPTNX["TK_NO" + (i + 1)];
                                 row.Cells["TKCO_TVON"].Value = drPTNX["TK_CO" + (i + 1)];
@@ -258,7 +258,7 @@ namespace VTHH
                 case "GIA_VON":
                     if (
                         ConvertIFS.ToDecimal(
-                            CUtil.removeSepaNumber(sender.Rows[rowIndex].Cells[voMenh].Value.ToString())) <=
+                            CUtil.removeSepaNumber(sender.Rows[rowIndex].Cells[colName].Value.ToString())) <=
                         0)
                     {
                         row.Cells["TKNO_TVON"].Value = "";
@@ -270,7 +270,7 @@ namespace VTHH
                         {
                             if (
                                 drPTNX["CONGTHUC" + (i + 1)].ToString().ToUpper() ==
-                                voMenh)
+                                colName)
                             {
                                 row.Cells["TKNO_TVON"].Value = drPTNX["TK_NO" + (i + 1)];
                                 row.Cells["TKCO_TVON"].Value = drPTNX["TK_CO" + (i + 1)];
@@ -302,7 +302,7 @@ namespace VTHH
                 case "TIEN_BAN":
                     if (
                         ConvertIFS.ToDecimal(
-                            CUtil.removeSepaNumber(sender.Rows[rowIndex].Cells[voMenh].Value.ToString())) <=
+                            CUtil.removeSepaNumber(sender.Rows[rowIndex].Cells[colName].Value.ToString())) <=
                         0)
                     {
                         row.Cells["TKNO_TBAN"].Value = "";
@@ -313,7 +313,7 @@ namespace VTHH
                         {
                             if (
                                 drPTNX["CONGTHUC" + (i + 1)].ToString().ToUpper() ==
-                                voMenh)
+                                colName)
                             {
                                 row.Cells["TKNO_TBAN"].Value = drPTNX["TK_NO" + (i + 1)];
                                 row.Cells["TKCO_TBAN"].Value = drPTNX["TK_CO" + (i + 1)];
@@ -334,7 +334,7 @@ namespace VTHH
                 case "TIEN_GGIA":
                     if (
                         ConvertIFS.ToDecimal(
-                            CUtil.removeSepaNumber(sender.Rows[rowIndex].Cells[voMenh].Value.ToString())) <=
+                            CUtil.removeSepaNumber(sender.Rows[rowIndex].Cells[colName].Value.ToString())) <=
                         0)
                     {
                         row.Cells["TKNO_GGIA"].Value = "";
@@ -345,7 +345,7 @@ namespace VTHH
                         {
                             if (
                                 drPTNX["CONGTHUC" + (i + 1)].ToString().ToUpper() ==
-                                voMenh)
+                                colName)
                             {
                                 row.Cells["TKNO_GGIA"].Value = drPTNX["TK_NO" + (i + 1)];
                                 row.Cells["TKCO_GGIA"].Value = drPTNX["TK_CO" + (i + 1)];
@@ -358,7 +358,7 @@ namespace VTHH
                 case "TIEN_LPHI":
                     if (
                         ConvertIFS.ToDecimal(
-                            CUtil.removeSepaNumber(sender.Rows[rowIndex].Cells[voMenh].Value.ToString())) <=
+                            CUtil.removeSepaNumber(sender.Rows[rowIndex].Cells[colName].Value.ToString())) <=
                         0)
                     {
                         row.Cells["TKNO_LPHI"].Value = "";
@@ -369,7 +369,7 @@ namespace VTHH
                         {
                             if (
                                 drPTNX["CONGTHUC" + (i + 1)].ToString().ToUpper() ==
-                                voMenh)
+                                colName)
                             {
                                 row.Cells["TKNO_LPHI"].Value = drPTNX["TK_NO" + (i + 1)];
                                 row.Cells["TKCO_LPHI"].Value = drPTNX["TK_CO" + (i + 1)];
@@ -382,7 +382,7 @@ namespace VTHH
                 case "CPHI_KHAC":
                     if (
                         ConvertIFS.ToDecimal(
-                            CUtil.removeSepaNumber(sender.Rows[rowIndex].Cells[voMenh].Value.ToString())) <=
+                            CUtil.removeSepaNumber(sender.Rows[rowIndex].Cells[colName].Value.ToString())) <=
                         0)
                     {
                         row.Cells["TKNO_CPHI"].Value = "";
@@ -394,7 +394,7 @@ namespace VTHH
                         {
                             if (
                                 drPTNX["CONGTHUC" + (i + 1)].ToString().ToUpper() ==
-                                voMenh)
+                                colName)
                             {
                                 row.Cells["TKNO_CPHI"].Value = drPTNX["TK_NO" + (i + 1)];
                                 row.Cells["TKCO_CPHI"].Value = drPTNX["TK_CO" + (i + 1)];
@@ -412,7 +412,7 @@ namespace VTHH
                 case "TIEN_CK":
                     if (
                         ConvertIFS.ToDecimal(
-                            CUtil.removeSepaNumber(sender.Rows[rowIndex].Cells[voMenh].Value.ToString())) <=
+                            CUtil.removeSepaNumber(sender.Rows[rowIndex].Cells[colName].Value.ToString())) <=
                         0)
                     {
                         sender.Rows[rowIndex].Cells["TKNO_CK"].Value = "";
@@ -423,7 +423,7 @@ namespace VTHH
                         {
                             if (
                                 drPTNX["CONGTHUC" + (i + 1)].ToString().ToUpper() ==
-                                voMenh)
+                                colName)
                             {
                                 sender.Rows[rowIndex].Cells["TKNO_CK"].Value = drPTNX["TK_NO" + (i + 1)];
                                 sender.Rows[rowIndex].Cells["TKCO_CK"].Value = drPTNX["TK_CO" + (i + 1)];
@@ -436,7 +436,7 @@ namespace VTHH
                 case "TIEN_THUE":
                     if (
                         ConvertIFS.ToDecimal(
-                            CUtil.removeSepaNumber(sender.Rows[rowIndex].Cells[voMenh].Value.ToString())) <=
+                            CUtil.removeSepaNumber(sender.Rows[rowIndex].Cells[colName].Value.ToString())) <=
                         0)
                     {
                         sender.Rows[rowIndex].Cells["TKNO_VAT"].Value = "";
@@ -447,7 +447,7 @@ namespace VTHH
                         {
                             if (
                                 drPTNX["CONGTHUC" + (i + 1)].ToString().ToUpper() ==
-                                voMenh)
+                                colName)
                             {
                                 sender.Rows[rowIndex].Cells["TKNO_VAT"].Value = drPTNX["TK_NO" + (i + 1)];
                                 sender.Rows[rowIndex].Cells["TKCO_VAT"].Value = drPTNX["TK_CO" + (i + 1)];
@@ -460,7 +460,7 @@ namespace VTHH
                 case "TIENTHUENK":
                     if (
                         ConvertIFS.ToDecimal(
-                            CUtil.removeSepaNumber(sender.Rows[rowIndex].Cells[voMenh].Value.ToString())) <=
+                            CUtil.removeSepaNumber(sender.Rows[rowIndex].Cells[colName].Value.ToString())) <=
                         0)
                     {
                         row.Cells["TKNO_TNK"].Value = "";
@@ -471,7 +471,7 @@ namespace VTHH
                         {
                             if (
                                 drPTNX["CONGTHUC" + (i + 1)].ToString().ToUpper() ==
-                                voMenh)
+                                colName)
                             {
                                 row.Cells["TKNO_TNK"].Value = drPTNX["TK_NO" + (i + 1)];
                                 row.Cells["TKCO_TNK"].Value = drPTNX["TK_CO" + (i + 1)];
@@ -492,7 +492,7 @@ namespace VTHH
                 case "TIEN_TTTDB":
                     if (
                         ConvertIFS.ToDecimal(
-                            CUtil.removeSepaNumber(sender.Rows[rowIndex].Cells[voMenh].Value.ToString())) <=
+                            CUtil.removeSepaNumber(sender.Rows[rowIndex].Cells[colName].Value.ToString())) <=
                         0)
                     {
                         row.Cells["TKNO_TTTDB"].Value = "";
@@ -504,7 +504,7 @@ namespace VTHH
                         {
                             if (
                                 drPTNX["CONGTHUC" + (i + 1)].ToString().ToUpper() ==
-                                voMenh)
+                                colName)
                             {
                                 row.Cells["TKNO_TTTDB"].Value = drPTNX["TK_NO" + (i + 1)];
                                 row.Cells["TKCO_TTTDB"].Value = drPTNX["TK_CO" + (i + 1)];
