@@ -566,7 +566,6 @@ namespace VTHH
                     }
                     // An unknown tax code writes a rate of 0 to the line.
                     r.Cells["THUE_XUAT"].Value = decItemMaThue;
-                    decItemMaThue = ConvertIFS.ToDecimal(decItemMaThue);
 
                     decSoLuong = ConvertIFS.ToDecimal(CUtil.removeSepaNumber(r.Cells["SO_LUONG"].Value.ToString()));
                     decDonGia = ConvertIFS.ToDecimal(CUtil.removeSepaNumber(r.Cells["DON_GIA1"].Value.ToString()));

@@ -231,7 +231,7 @@ namespace VTHH
             frm.ShowDialog();
             // Reloads the last voucher number after the numbering dialog closes, since it may have
             // been changed there.
-            txtLAST_CTU.Text = getDataIFS.GetLastSoCTU((object)LoaiCTU).ToString();
+            txtLAST_CTU.Text = getDataIFS.GetLastSoCTU(LoaiCTU).ToString();
         }
 
         private void txtNgayNhapXuat_LostFocus(object sender, EventArgs e)

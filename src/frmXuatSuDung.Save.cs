@@ -193,7 +193,7 @@ namespace VTHH
 
                 // The hidden last-number box is updated before Commit, so if Commit throws, the
                 // form already shows the new number while the database does not.
-                txtLAST_CTU.Text = sCurrentSoCTU.ToString();
+                txtLAST_CTU.Text = sCurrentSoCTU;
                 transaction.Commit();
                 connection.Close();
 
