@@ -448,7 +448,7 @@ namespace VTHH
                                 thanhTienQD = thanhTien;
                             }
 
-                            if (thanhTien > 99999999999999M)
+                            if (thanhTien > TIEN_HANG_MAX)
                             {
                                 alert.showDialog(MESSAGE_NUMBEROVERFLOW, alertStyle.Information);
                                 dgrChiTiet.CurrentCell = dr.Cells["DON_GIA1"];
@@ -456,7 +456,7 @@ namespace VTHH
                                 return false;
                             }
 
-                            if (thanhTienQD > 99999999999999M)
+                            if (thanhTienQD > TIEN_HANG_MAX)
                             {
                                 alert.showDialog(MESSAGE_NUMBEROVERFLOW, alertStyle.Information);
                                 dgrChiTiet.CurrentCell = dr.Cells["DON_GIA1"];

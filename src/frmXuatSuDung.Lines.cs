@@ -316,7 +316,7 @@ namespace VTHH
             // Under costing method 5, one more posting is booked on the TVON account pair, using
             // GIA_VON as its amount. It is added after any TIEN_VON posting that the loop already
             // made for the same pair.
-            if (_PPTinh == 5)
+            if (_PPTinh == PPTINHGIA_DICH_DANH)
             {
                 sotien = ConvertIFS.ToDecimal(CUtil.removeSepaNumber(row.Cells["GIA_VON"].Value.ToString()));
                 // Here only a strictly positive GIA_VON is booked. The loop above accepts any

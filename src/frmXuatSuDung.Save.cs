@@ -120,7 +120,7 @@ namespace VTHH
                 // not undo the saved voucher.
                 if (_ApGia)
                 {
-                    if (_PPTinh == 2 || _PPTinh == 4 || _PPTinh == 3)
+                    if (_PPTinh == PPTINHGIA_BINH_QUAN_LIEN_HOAN || _PPTinh == PPTINHGIA_NSXT || _PPTinh == PPTINHGIA_NTXT)
                     {
                         try
                         {
@@ -202,7 +202,7 @@ namespace VTHH
 
                 if (_ApGia)
                 {
-                    if (_PPTinh == 2 || _PPTinh == 4 || _PPTinh == 3)
+                    if (_PPTinh == PPTINHGIA_BINH_QUAN_LIEN_HOAN || _PPTinh == PPTINHGIA_NSXT || _PPTinh == PPTINHGIA_NTXT)
                     {
                         try
                         {
