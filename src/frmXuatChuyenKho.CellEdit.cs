@@ -346,10 +346,10 @@ namespace VTHH
             if (colName == "DGIA_VON")
             {
                 object MA_VTU = this.dgrChiTiet.Rows[e.RowIndex].Cells["MA_VTU"].Value;
-                DataTable tblASp = getDataIFS.DM_HHOA_Get_By_MA_VTU(MA_VTU, new string[] { "PPTINH_GIA" });
+                DataTable tblHangHoa = getDataIFS.DM_HHOA_Get_By_MA_VTU(MA_VTU, new string[] { "PPTINH_GIA" });
                 int PPTinh = -1;
-                if (tblASp.Rows.Count > 0)
-                    PPTinh = ConvertIFS.ToInt32(tblASp.Rows[0]["PPTINH_GIA"]);
+                if (tblHangHoa.Rows.Count > 0)
+                    PPTinh = ConvertIFS.ToInt32(tblHangHoa.Rows[0]["PPTINH_GIA"]);
 
                 // Specific-identification cost prices apply only to issues; they are looked up per
                 // item, issuing warehouse, reporting year and voucher date.

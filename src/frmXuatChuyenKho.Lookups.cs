@@ -440,20 +440,20 @@ namespace VTHH
             if (sender.GetType() == (typeof(IFS2008_cbbListview_Label)))
             {
                 IFS2008_cbbListview_Label tmpCboList = (IFS2008_cbbListview_Label)sender;
-                bool visiblePTNX = false;
+                bool callEvent = false;
                 // This is checked before Text is reassigned. The change handler is called
                 // explicitly only when the chosen code equals the code already shown.
                 if (tmpCboList.Name == "cbbPTNX"
                     && tmpCboList.Text == strMa)
                 {
-                    visiblePTNX = true;
+                    callEvent = true;
                 }
 
                 // Codes the combo's checkValue1 rejects are refused with a warning, and the text
                 // stays unchanged.
                 if (tmpCboList.checkValue1(strMa))
                 {
-                    if (visiblePTNX)
+                    if (callEvent)
                     {
                         cbbPTNX_selectedIndexChange(null, null);
                     }

@@ -59,14 +59,14 @@ namespace VTHH
                 {
                     // The counter is stepped back one place so the next Add or Copy proposes the
                     // number just freed.
-                    string ceiling = CSupportMethod.GeneratePreviousString(txtLAST_CTU.Text);
+                    string strLastCTU = CSupportMethod.GeneratePreviousString(txtLAST_CTU.Text);
                     // This runs on the same connection and transaction as the line deletes, so a
                     // failure further on also undoes the counter change when the transaction is
                     // rolled back.
-                    result = getDataIFS.UpdateLAST_CTU(LoaiCTU, ceiling, this.connection, ref this.transaction);
+                    result = getDataIFS.UpdateLAST_CTU(LoaiCTU, strLastCTU, this.connection, ref this.transaction);
                     if (result)
                     {
-                        txtLAST_CTU.Text = ceiling;
+                        txtLAST_CTU.Text = strLastCTU;
                     }
                 }
             }

@@ -155,8 +155,8 @@ namespace VTHH
             // queries again. Load resets it to "" when it is not in DM_LOAIKHOAN.
             get
             {
-                string MA_LSX = m_htBienht["DEFA_MALOAIKHOAN"].ToString();
-                return getDataIFS.GetLoaiChamKhoan(MA_LSX);
+                string strMaLoai = m_htBienht["DEFA_MALOAIKHOAN"].ToString();
+                return getDataIFS.GetLoaiChamKhoan(strMaLoai);
             }
         }
 
