@@ -42,7 +42,7 @@ namespace VTHH
             {
                 // Reads the debit/credit flag of the voucher type. When there is no DM_CTUKT row
                 // or the query fails, the exception is swallowed and "N" is kept.
-                no_co = getDataIFS.GetTable("DM_CTUKT", string.Format(@"""MA_CTU"" = '{0}'", Convert.ToString(LoaiCTU).Replace("'", "''")),
+                no_co = getDataIFS.GetTable("DM_CTUKT", string.Format(@"""MA_CTU"" = '{0}'", LoaiCTU.Replace("'", "''")),
                     new string[] { "NO_CO" }).Rows[0]["NO_CO"].ToString();
             }
             catch { }

@@ -480,8 +480,8 @@ namespace VTHH
                         // key 9, flag 2 for key up) are sent to move on as if the user had pressed
                         // Tab.
                         btnDelete.Focus();
-                        keybd_event((byte)9, 0, 0, UIntPtr.Zero);
-                        keybd_event((byte)9, 0, 2, UIntPtr.Zero);
+                        keybd_event(9, 0, 0, UIntPtr.Zero);
+                        keybd_event(9, 0, 2, UIntPtr.Zero);
                     }
                     else tmpCboList.Focus();
                 }

@@ -541,7 +541,7 @@ namespace VTHH
                     connection.Close();
                     return result;
                 }
-                txtLAST_CTU.Text = soPhieu.ToString();
+                txtLAST_CTU.Text = soPhieu;
                 transaction.Commit();
                 connection.Close();
                 CSupportMethod.insertToLOG(Text, EventsForLog.Insert, LoaiCTU, txtSoPhieuXuat.Text, txtNgayNhapXuat.GetValue2(), ConvertIFS.ToDouble(txtCongGiaVon.TextBoxNumber.Value));

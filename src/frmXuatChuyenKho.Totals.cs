@@ -54,8 +54,7 @@ namespace VTHH {
         }
 
         private void TinhTong() {
-            NumberTextBox txt = this.txtCongGiaVon.TextBoxNumber;
-            txt.Value = TinhTong(dgrChiTiet, "GIA_VON");
+            this.txtCongGiaVon.TextBoxNumber.Value = TinhTong(dgrChiTiet, "GIA_VON");
         }
 
         private void HienSoLuongTon(Label lblSLTon, object maVTU, object maKho, string nam) {
