@@ -120,7 +120,7 @@ namespace VTHH
             // Otherwise they are always written.
             if (_ChungPPT)
             {
-                if (_PPTinh == 5)
+                if (_PPTinh == PPTINHGIA_DICH_DANH)
                 {
                     AddDecimalValueToHashtable(htb, "DON_GIA1", row.Cells["DGIA_VON"].Value, 0);
                     AddDecimalValueToHashtable(htb, "DGIA_VON", row.Cells["DGIA_VON"].Value, 0);
@@ -133,7 +133,7 @@ namespace VTHH
             }
             // The account-pair columns are copied from the grid only under method 5. In every
             // other case they are left out of the hashtable.
-            if (_PPTinh == 5)
+            if (_PPTinh == PPTINHGIA_DICH_DANH)
             {
                 string[] tmpCol = { "TKNO_TVON", "TKCO_TVON",
                                     "TKNO_TBAN", "TKCO_TBAN",
@@ -280,7 +280,7 @@ namespace VTHH
             AddDecimalValueToHashtable(htb, "GIA_VON", row.Cells["GIA_VON"].Value, 0);
             if (_ChungPPT)
             {
-                if (_PPTinh == 5)
+                if (_PPTinh == PPTINHGIA_DICH_DANH)
                 {
                     AddDecimalValueToHashtable(htb, "DON_GIA1", row.Cells["DGIA_VON"].Value, 0);
                     AddDecimalValueToHashtable(htb, "DGIA_VON", row.Cells["DGIA_VON"].Value, 0);
@@ -291,7 +291,7 @@ namespace VTHH
                 AddDecimalValueToHashtable(htb, "DON_GIA1", row.Cells["DGIA_VON"].Value, 0);
                 AddDecimalValueToHashtable(htb, "DGIA_VON", row.Cells["DGIA_VON"].Value, 0);
             }
-            if (_PPTinh == 5)
+            if (_PPTinh == PPTINHGIA_DICH_DANH)
             {
                 foreach (var item in new string[]{"TKNO_TVON", "TKCO_TVON",
                                     "TKNO_TBAN", "TKCO_TBAN",
@@ -368,7 +368,7 @@ namespace VTHH
             if (_cotSoTienDinhKhoan == null)
             {
                 _cotSoTienDinhKhoan = new Dictionary<string, string>();
-                if (_PPTinh == 5)
+                if (_PPTinh == PPTINHGIA_DICH_DANH)
                 {
                     _cotSoTienDinhKhoan.Add("TKNO_TVON", "TIEN_VON");
                 }
@@ -408,7 +408,7 @@ namespace VTHH
             // Under method 5 the cost-of-goods entry is posted separately from the loop. Its
             // amount is always GIA_VON, which overwrites the SO_TIEN that GetHtbSLGOC filled. It
             // is written only when that amount is strictly greater than zero.
-            if (_PPTinh == 5)
+            if (_PPTinh == PPTINHGIA_DICH_DANH)
             {
                 soTien = ConvertIFS.ToDecimal(CUtil.removeSepaNumber(row.Cells["GIA_VON"].Value.ToString()));
                 if (soTien > 0)

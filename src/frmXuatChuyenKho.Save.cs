@@ -222,7 +222,7 @@ namespace VTHH
                 decimal donGiaVon = default(decimal);
                 if (_ChungPPT)
                 {
-                    if (_PPTinh == 5)
+                    if (_PPTinh == PPTINHGIA_DICH_DANH)
                     {
                         foreach (DataGridViewRow row in dgrChiTiet.Rows)
                         {
@@ -474,7 +474,7 @@ namespace VTHH
                 AddValueToDataRow(rowCTU, _htbCTU_NXHH, "MA_KHO2");
                 AddValueToDataRow(rowCTU, _htbCTU_NXHH, "NHAP_XUAT");
                 rowCTU["USER_NAME"] = frmParent.m_strUser;
-                if (_ApGia && (_PPTinh == 2 || _PPTinh == 4 || _PPTinh == 3))
+                if (_ApGia && (_PPTinh == PPTINHGIA_BINH_QUAN_LIEN_HOAN || _PPTinh == PPTINHGIA_NSXT || _PPTinh == PPTINHGIA_NTXT))
                 {
                     try
                     {
@@ -549,7 +549,7 @@ namespace VTHH
                 // and the saved voucher stays.
                 if (_ApGia)
                 {
-                    if (_PPTinh == 2 || _PPTinh == 4 || _PPTinh == 3)
+                    if (_PPTinh == PPTINHGIA_BINH_QUAN_LIEN_HOAN || _PPTinh == PPTINHGIA_NSXT || _PPTinh == PPTINHGIA_NTXT)
                     {
                         try
                         {
