@@ -528,7 +528,7 @@ namespace VTHH {
                 dataRPT.Params.Add("NO", "");
                 dataRPT.Params.Add("CO", "");
 
-                // gán datarpt cho color的report
+                // gán datarpt cho report
                 frm._dataRPT = dataRPT;
                 frm._param = param;
                 // xử lý role
@@ -544,7 +544,7 @@ namespace VTHH {
                 Dictionary<string, System.Collections.ArrayList> distinctItemsInDataTable = UtilVTHH.getDistinctItemInDataTable(dataRPT.DataTableDetail, "TKNO_TVON", "TKCO_TVON");
                 dataRPT.Params.Add("NO", UtilVTHH.GetStringDistinctItem(distinctItemsInDataTable, "TKNO_TVON"));
                 dataRPT.Params.Add("CO", UtilVTHH.GetStringDistinctItem(distinctItemsInDataTable, "TKCO_TVON"));
-                // gán datarpt cho color的report
+                // gán datarpt cho report
                 frm._dataRPT = dataRPT;
                 // Only the issue slip also gets the reason in its form parameters.
                 param.Add("LIDO", this.txtDienGiai.Text);
