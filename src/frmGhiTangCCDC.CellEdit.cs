@@ -34,7 +34,7 @@ namespace VTHH
             decimal giavon = 0, thanhtien = 0, tien_ban = 0, tien_von = 0, tien_hang = 0, tienck = 0,
                 tiencphi = 0;
             decimal tyle_ck, thue_xuat, thue_ttdb;
-            decimal tiennt = 0;
+            decimal tien_giavon = 0;
             decimal tien_thuenk = 0, tien_thuettdb = 0;
             decimal tltg;
 
@@ -85,12 +85,12 @@ namespace VTHH
                     {
                         return;
                     }
-                    object vTyLe_VAT = r.Cells["MA_THUE"].Value;
-                    decimal thue_nkINT = 0;
+                    object vMa_Thue = r.Cells["MA_THUE"].Value;
+                    decimal tyle_vat = 0;
                     bool booVAT_TTIEP = false;
                     // Looking up the tax code decides whether prices include VAT; with no match
                     // the amount is treated as exclusive.
-                    DataRow[] m_dr0 = _cboDM_THUE.dataTable.Select("MA_THUE = '" + vTyLe_VAT.ToString() + "'");
+                    DataRow[] m_dr0 = _cboDM_THUE.dataTable.Select("MA_THUE = '" + vMa_Thue.ToString() + "'");
                     if (m_dr0.Length > 0) booVAT_TTIEP = ConvertIFS.ToBoolean(m_dr0[0]["VAT_TTIEP"].ToString());
 
                     object vMa_DVT0 = r.Cells["MA_DVT"].Value;
@@ -133,13 +133,13 @@ namespace VTHH
                     tien_von = thanhtien;   //@TIEN_VON
                     tien_ban = thanhtien;
                     tien_hang = thanhtien;//@TIEN_HANG 
-                    tiennt = soluong1 * giavon;
+                    tien_giavon = soluong1 * giavon;
                     if (booVAT_TTIEP)
                     {
-                        thue_nkINT = ConvertIFS.ToDecimal(m_dr0[0]["THUE_XUAT"].ToString());
+                        tyle_vat = ConvertIFS.ToDecimal(m_dr0[0]["THUE_XUAT"].ToString());
                         // When the tax code has VAT_TTIEP set the entered amount already includes
                         // VAT, so it is backed out: 110 at a 10% rate gives 110 * 100 / 110 = 100.
-                        tien_von = thanhtien * 100 / (100 + thue_nkINT);  //@TIEN_VON
+                        tien_von = thanhtien * 100 / (100 + tyle_vat);  //@TIEN_VON
                         tien_ban = tien_von;
                     }
                     else
@@ -159,7 +159,7 @@ namespace VTHH
                     }
                     r.Cells["THANH_TIEN"].Value = tinhtongCellReadOnly(thanhtien);
                     r.Cells["TIEN_HANG"].Value = tinhtongCellReadOnly(tien_hang);
-                    r.Cells["GIA_VON"].Value = tinhtongCellReadOnly(tiennt);
+                    r.Cells["GIA_VON"].Value = tinhtongCellReadOnly(tien_giavon);
                     if (chkXuatNhapKhau.Checked)
                     {
                         thue_xuat = ConvertIFS.ToDecimal(CUtil.removeSepaNumber((r.Cells["THUEXUATNK"].Value.ToString())));
@@ -422,17 +422,17 @@ namespace VTHH
                     break;
 
                 case "MA_THUE":
-                    object vTyLe_VAT = r.Cells["MA_THUE"].Value;
-                    decimal thue_nkINT = 0;
+                    object vMa_Thue = r.Cells["MA_THUE"].Value;
+                    decimal tyle_vat = 0;
                     bool booVAT_TTIEP = false;
-                    m_dr0 = _cboDM_THUE.dataTable.Select("MA_THUE = '" + vTyLe_VAT.ToString() + "'");
+                    m_dr0 = _cboDM_THUE.dataTable.Select("MA_THUE = '" + vMa_Thue.ToString() + "'");
                     if (m_dr0.Length > 0)
                     {
                         booVAT_TTIEP = ConvertIFS.ToBoolean(m_dr0[0]["VAT_TTIEP"].ToString());
-                        thue_nkINT = ConvertIFS.ToDecimal(m_dr0[0]["THUE_XUAT"]);
+                        tyle_vat = ConvertIFS.ToDecimal(m_dr0[0]["THUE_XUAT"]);
                     }
-                    r.Cells["THUE_XUAT"].Value = thue_nkINT;
-                    thue_nkINT = ConvertIFS.ToDecimal(thue_nkINT);
+                    r.Cells["THUE_XUAT"].Value = tyle_vat;
+                    tyle_vat = ConvertIFS.ToDecimal(tyle_vat);
                     soluong = ConvertIFS.ToDecimal(CUtil.removeSepaNumber(r.Cells["SO_LUONG"].Value.ToString()));
                     dongia_von = ConvertIFS.ToDecimal(CUtil.removeSepaNumber(r.Cells["DON_GIA1"].Value.ToString()));
                     thanhtien = soluong * dongia_von; //@THANH_TIEN 
@@ -441,7 +441,7 @@ namespace VTHH
                     tien_hang = thanhtien;//@TIEN_HANG
                     if (booVAT_TTIEP)
                     {
-                        tien_ban = thanhtien * 100 / (100 + thue_nkINT);
+                        tien_ban = thanhtien * 100 / (100 + tyle_vat);
                         tien_von = tien_ban;  //@TIEN_VON
                     }
                     if (chkNgoaiTe.Checked)

@@ -819,8 +819,8 @@ namespace VTHH
             this.Controls.Add(this.ifS2008_SplitContainer1);
             this.Name = "frmGhiTangCCDC";
             this.Text = "Ghi tăng công cụ dụng cụ";
-            this.Load += new System.EventHandler(this.frmXuatSuDung_Load);
-            this.FormClosing += new System.Windows.Forms.FormClosingEventHandler(this.frmCNCT_HH2_FormClosing);
+            this.Load += new System.EventHandler(this.frmGhiTangCCDC_Load);
+            this.FormClosing += new System.Windows.Forms.FormClosingEventHandler(this.frmGhiTangCCDC_FormClosing);
             this.ifS2008_SplitContainer1.Panel1.ResumeLayout(false);
             this.ifS2008_SplitContainer1.Panel1.PerformLayout();
             this.ifS2008_SplitContainer1.Panel2.ResumeLayout(false);

@@ -114,12 +114,12 @@ namespace VTHH
             AddCboToDataGridView(dgrChiTiet, "MA_DVT", ref this._cboDVT, dtblcbboQuyDoi);
 
             AddCboToDataGridView(dgrChiTiet, "MA_THUE", ref _cboDM_THUE, this.getDataIFS.GetDM_THUE(false));
-            DataTable dtb_THUENK = new DataTable();
-            dtb_THUENK.Columns.Add("DON_GIA1", typeof(decimal));
-            dtb_THUENK.Columns.Add("SL_TON", typeof(decimal));
+            DataTable dtb_GiaDichDanh = new DataTable();
+            dtb_GiaDichDanh.Columns.Add("DON_GIA1", typeof(decimal));
+            dtb_GiaDichDanh.Columns.Add("SL_TON", typeof(decimal));
             // DGIA_VON gets a combo of unit price and stock on hand held in _cboGiaDichDanh, which
             // starts empty.
-            AddCboToDataGridView(dgrChiTiet, "DGIA_VON", ref _cboGiaDichDanh, dtb_THUENK);
+            AddCboToDataGridView(dgrChiTiet, "DGIA_VON", ref _cboGiaDichDanh, dtb_GiaDichDanh);
             AddCboToDataGridView(dgrChiTiet, "MA_KMCP", this.getDataIFS.GetDM_KMCP());
             AddCboToDataGridView(dgrChiTiet, "MA_DTTH", ref this._cboDTTH, this.getDataIFS.GetDM_DTTH());
 
@@ -347,10 +347,10 @@ namespace VTHH
             // The tax code is placed straight into the filter text. A null MA_THUE value makes
             // ToString throw. A code with no match leaves _ThueTiep false, so the amount is used
             // as is.
-            DataRow[] arrRowParent = _cboDM_THUE.dataTable.Select("MA_THUE = '" + ma_thue.ToString() + "'");
-            if (arrRowParent.Length > 0)
+            DataRow[] arrRowThue = _cboDM_THUE.dataTable.Select("MA_THUE = '" + ma_thue.ToString() + "'");
+            if (arrRowThue.Length > 0)
             {
-                _ThueTiep = ConvertIFS.ToBoolean(arrRowParent[0]["VAT_TTIEP"].ToString());
+                _ThueTiep = ConvertIFS.ToBoolean(arrRowThue[0]["VAT_TTIEP"].ToString());
 
             }
             // With VAT_TTIEP set, the amount already includes VAT, so the pre-tax base is
@@ -358,8 +358,8 @@ namespace VTHH
             // 110 = 100.
             if (_ThueTiep == true)// nếu Ma_thue có thuế tiếp thì quy ngược về thuế giá Gốc nếu không có thì không cần
             {
-                _TyLeThue = ConvertIFS.ToDecimal(arrRowParent[0]["THUE_XUAT"].ToString());
-                // arrRowParent is indexed safely here only because _ThueTiep can be true only when
+                _TyLeThue = ConvertIFS.ToDecimal(arrRowThue[0]["THUE_XUAT"].ToString());
+                // arrRowThue is indexed safely here only because _ThueTiep can be true only when
                 // the lookup returned at least one row.
                 _nTienVon = (_nTonghang * 100) / (100 + _TyLeThue);
             }

@@ -191,7 +191,7 @@ namespace VTHH
                         // unit price, tax, discount and other costs.
                         if (_cbb.Name == "cbbGrid_MA_THUE" && dgrChiTiet.CurrentRow != null)
                         {
-                            decimal ThanhTien = 0, SoLuong, DonGia, TienXuatNKQD = 0, TienTTDB = 0, TienNKQD, TienVon, TienBan, TyGia, Thuexuatnk, ThueTTDB, TienChietKhau = 0, TienCPKhac;
+                            decimal ThanhTien = 0, SoLuong, DonGia, TienXuatNKQD = 0, TienTTDB = 0, TienHangQD, TienVon, TienBan, TyGia, Thuexuatnk, ThueTTDB, TienChietKhau = 0, TienCPKhac;
                             object objMA_THUE = null;
                             decimal THUE_XUAT = 0;
                             bool VAT_TTIEP = false;
@@ -217,7 +217,7 @@ namespace VTHH
                             ThanhTien = SoLuong * DonGia;
                             TienVon = ThanhTien;
                             TienBan = ThanhTien;
-                            TienNKQD = ThanhTien;
+                            TienHangQD = ThanhTien;
                             if (VAT_TTIEP)
                             {
                                 // When VAT is included in the price, the line total is split back
@@ -238,7 +238,7 @@ namespace VTHH
                             if (chkNgoaiTe.Checked)
                             {
                                 TyGia = ConvertIFS.ToDecimal(txtTyGiaTT.TextBoxNumber.Value);
-                                TienNKQD = TienNKQD * TyGia;
+                                TienHangQD = TienHangQD * TyGia;
                                 TienVon = TienVon * TyGia;
                                 TienBan = TienBan * TyGia;
                             }//end if
@@ -252,20 +252,20 @@ namespace VTHH
                                 // Both tax rates are percentages of the converted goods value. For
                                 // example, 1000 at an import rate of 5 gives 50, and 1000 at an
                                 // excise rate of 20 gives 200.
-                                TienXuatNKQD = TienNKQD * Thuexuatnk / 100;
-                                TienTTDB = TienNKQD * ThueTTDB / 100;
+                                TienXuatNKQD = TienHangQD * Thuexuatnk / 100;
+                                TienTTDB = TienHangQD * ThueTTDB / 100;
 
-                                row.Cells["TIENTHUENK"].Value = this.tinhtongCellReadOnly(TienNKQD * Thuexuatnk / 100);
-                                row.Cells["TIEN_TTTDB"].Value = this.tinhtongCellReadOnly(TienNKQD * ThueTTDB / 100);
+                                row.Cells["TIENTHUENK"].Value = this.tinhtongCellReadOnly(TienHangQD * Thuexuatnk / 100);
+                                row.Cells["TIEN_TTTDB"].Value = this.tinhtongCellReadOnly(TienHangQD * ThueTTDB / 100);
                             }
                             #endregion
                             #region tinh tien chiet khay
                             decimal TY_LE_CK = ConvertIFS.ToDecimal(CUtil.removeSepaNumber(row.Cells["TYLE_CK"].Value.ToString()));
                             // The discount also applies to the converted goods value, not to the
                             // value after tax. For example, 1000 at 3 percent gives 30.
-                            TienChietKhau = TienNKQD * TY_LE_CK / 100;
-                            row.Cells["TIEN_CK"].Value = this.tinhtongCellReadOnly(TienNKQD * TY_LE_CK / 100);
-                            row.Cells["TIEN_HANG"].Value = this.tinhtongCellReadOnly(TienNKQD);
+                            TienChietKhau = TienHangQD * TY_LE_CK / 100;
+                            row.Cells["TIEN_CK"].Value = this.tinhtongCellReadOnly(TienHangQD * TY_LE_CK / 100);
+                            row.Cells["TIEN_HANG"].Value = this.tinhtongCellReadOnly(TienHangQD);
                             #endregion
                             TienCPKhac = ConvertIFS.ToDecimal(CUtil.removeSepaNumber(row.Cells["CPHI_KHAC"].Value.ToString()));
 

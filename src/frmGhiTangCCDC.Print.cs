@@ -18,10 +18,10 @@ namespace VTHH
         {
             DataGridViewTextBoxNumberEditingControl txtTextBoxNumberDONGIA1 = null;
             txtTextBoxNumberDONGIA1 = (DataGridViewTextBoxNumberEditingControl)((DataGridViewTextboxNumberCell)dgrChiTiet.Columns["DON_GIA1"].CellTemplate).m_ctr;
-            decimal DON_GIA1, TIEN_HANG, TIEN_VON, TIEN_VON_NT, TIENTHUENK, TIEN_CK, TIEN_BAN, TY_GIA_TT, THUEXUATNK, THUETTDB, TIEN_TTTDB, CPHI_KHAC, TY_LE_CK;
-            DON_GIA1 = TIEN_HANG = TIEN_VON = TIEN_VON_NT = TIENTHUENK = TIEN_CK = TIEN_BAN = TY_GIA_TT = THUEXUATNK = THUETTDB = TIEN_TTTDB = CPHI_KHAC = TY_LE_CK = 0;
+            decimal DON_GIA1, TIEN_HANG, TIEN_VON, TIEN_HANG_QD, TIENTHUENK, TIEN_CK, TIEN_BAN, TY_GIA_TT, THUEXUATNK, THUETTDB, TIEN_TTTDB, CPHI_KHAC, TY_LE_CK;
+            DON_GIA1 = TIEN_HANG = TIEN_VON = TIEN_HANG_QD = TIENTHUENK = TIEN_CK = TIEN_BAN = TY_GIA_TT = THUEXUATNK = THUETTDB = TIEN_TTTDB = CPHI_KHAC = TY_LE_CK = 0;
             object MA_THUE = new object();
-            decimal SO_LUONG, THUE_TTBX;
+            decimal SO_LUONG, THUE_XUAT;
             bool VAT_TTIEP;
             DataRow[] _drTHUE;
             if (sender.GetType() == typeof(IFS2008_CheckBox))
@@ -59,7 +59,7 @@ namespace VTHH
             foreach (DataGridViewRow r in dgrChiTiet.Rows)
             {
                 MA_THUE = r.Cells["MA_THUE"].Value;
-                THUE_TTBX = 0;
+                THUE_XUAT = 0;
                 VAT_TTIEP = false;
                 _drTHUE = this._cboDM_THUE.dataTable.Select("MA_THUE = '" + MA_THUE.ToString() + "'");
                 if (_drTHUE.Length > 0)
@@ -71,12 +71,12 @@ namespace VTHH
                 TIEN_HANG = SO_LUONG * DON_GIA1;
                 TIEN_VON = TIEN_HANG;
                 TIEN_BAN = TIEN_HANG;
-                TIEN_VON_NT = TIEN_HANG;
+                TIEN_HANG_QD = TIEN_HANG;
                 if (VAT_TTIEP == true)
                 {
 
-                    THUE_TTBX = ConvertIFS.ToDecimal(_drTHUE[0]["THUE_XUAT"].ToString());
-                    TIEN_VON = TIEN_HANG * 100/ (100 + THUE_TTBX);
+                    THUE_XUAT = ConvertIFS.ToDecimal(_drTHUE[0]["THUE_XUAT"].ToString());
+                    TIEN_VON = TIEN_HANG * 100/ (100 + THUE_XUAT);
                     TIEN_BAN = TIEN_VON;
                 }
                 else
@@ -86,7 +86,7 @@ namespace VTHH
                 }
                 if (chkNgoaiTe.Checked == true)
                 {
-                    TIEN_VON_NT = TIEN_VON_NT * TY_GIA_TT;
+                    TIEN_HANG_QD = TIEN_HANG_QD * TY_GIA_TT;
                     TIEN_VON = TIEN_VON * TY_GIA_TT;
                     TIEN_BAN = TIEN_BAN * TY_GIA_TT;
                 }
@@ -94,15 +94,15 @@ namespace VTHH
                 {
                     THUEXUATNK = ConvertIFS.ToDecimal(CUtil.removeSepaNumber(r.Cells["THUEXUATNK"].Value.ToString()));
                     THUETTDB = ConvertIFS.ToDecimal(CUtil.removeSepaNumber(r.Cells["THUETTDB"].Value.ToString()));
-                    TIENTHUENK = TIEN_VON_NT * THUEXUATNK / 100;
-                    TIEN_TTTDB = (TIEN_VON_NT + TIEN_VON_NT*THUEXUATNK/100) * THUETTDB / 100;
+                    TIENTHUENK = TIEN_HANG_QD * THUEXUATNK / 100;
+                    TIEN_TTTDB = (TIEN_HANG_QD + TIEN_HANG_QD*THUEXUATNK/100) * THUETTDB / 100;
                     r.Cells["TIENTHUENK"].Value = tinhtongCellReadOnly(TIENTHUENK);
                     r.Cells["TIEN_TTTDB"].Value = tinhtongCellReadOnly(TIEN_TTTDB);
                 }
                 TY_LE_CK = ConvertIFS.ToDecimal(CUtil.removeSepaNumber(r.Cells["TYLE_CK"].Value.ToString()));
                 TIEN_CK = (TIEN_VON * TY_LE_CK / 100);
                 r.Cells["TIEN_CK"].Value = tinhtongCellReadOnly(TIEN_VON * TY_LE_CK/100);
-                r.Cells["TIEN_HANG"].Value = tinhtongCellReadOnly(TIEN_VON_NT);
+                r.Cells["TIEN_HANG"].Value = tinhtongCellReadOnly(TIEN_HANG_QD);
                 CPHI_KHAC = ConvertIFS.ToDecimal(CUtil.removeSepaNumber(r.Cells["CPHI_KHAC"].Value.ToString()));
                 TinhThue(dgrChiTiet, r.Index, 0);
                 if (NHAP_XUAT == 'N')
@@ -245,8 +245,8 @@ namespace VTHH
             if (dt.Rows.Count % 17 > 0)
                 for (int ii = 0, iii = 17 - dt.Rows.Count % 17; ii < iii; ii++)
                 {
-                    DataRow firstRow = dt.NewRow();
-                    dt.Rows.Add(firstRow);
+                    DataRow emptyRow = dt.NewRow();
+                    dt.Rows.Add(emptyRow);
                 }
             dtDonVi = getDataIFS.GetDTPhapNhan(cbbDTPhapNhan.Text);
             if (dtDonVi.Rows.Count > 0)

@@ -275,16 +275,16 @@ namespace VTHH
 					return ret;
 				}
 			}
-			// itamp records why no usable line was found: 1 means a line with no item code, 2 a
+			// iError records why no usable line was found: 1 means a line with no item code, 2 a
 			// line with zero quantity, 3 a line with both faults. It is only read when no valid
 			// line exists.
-			int itamp = 0;
+			int iError = 0;
 			if (dgrChiTiet.Rows.Count > 0)
 			{
 				decimal dSL = 0;
 				decimal dDonGia = 0;
 				decimal dThanhTien = 0;
-				decimal dThanhTien_USD = 0;
+				decimal dThanhTien_VND = 0;
 				decimal dTyGia = 0;
 				// Stops at the first line that has both an item code and a quantity above zero;
 				// one such line is enough to allow the save, and empty lines are dropped after
@@ -294,17 +294,17 @@ namespace VTHH
 					dSL = IFS.ConvertIFS.ToDecimal(IFS2008_Controls.CUtil.removeSepaNumber(dr.Cells["SO_LUONG"].Value.ToString()));
 					if (dr.Cells["MA_VTU"].Value.ToString().Length == 0)
 					{
-						itamp = 1;
+						iError = 1;
 					}
 					if (dSL == 0)
 					{
-						if (itamp == 1)
+						if (iError == 1)
 						{
-							itamp = 3;
+							iError = 3;
 						}
 						else
 						{
-							itamp = 2;
+							iError = 2;
 						}
 					}
 					if (dr.Cells["MA_VTU"].Value.ToString().Length > 0 && dSL > 0)
@@ -327,11 +327,11 @@ namespace VTHH
 						dThanhTien = dSL * dDonGia;
 						if (chkNgoaiTe.Checked == true)
 						{
-							dThanhTien_USD = dThanhTien * dTyGia;
+							dThanhTien_VND = dThanhTien * dTyGia;
 						}
 						else
 						{
-							dThanhTien_USD = dThanhTien;
+							dThanhTien_VND = dThanhTien;
 						}
 						if (dThanhTien > 99999999999999)
 						{
@@ -340,7 +340,7 @@ namespace VTHH
 							dgrChiTiet.Focus();
 							return false;
 						}
-						else if (dThanhTien_USD > 99999999999999)
+						else if (dThanhTien_VND > 99999999999999)
 						{
 							alert.showDialog(MESSAGE_NUMBEROVERFLOW, alertStyle.Alert);
 							dgrChiTiet.CurrentCell = dr.Cells["DON_GIA1"];
@@ -359,7 +359,7 @@ namespace VTHH
 			if (ret == false)
 			{
 				string smgs = "";
-				switch (itamp)
+				switch (iError)
 				{
 					case 1:
 						smgs = "Bạn hãy chọn Mã Vật tư hàng hóa.";

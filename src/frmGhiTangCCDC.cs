@@ -347,7 +347,7 @@ namespace VTHH
         /// read before the Refresh button is shown or hidden, and the detail grid gets its button
         /// column before it is bound and formatted.
         /// </summary>
-        private void frmXuatSuDung_Load(object sender, EventArgs e)
+        private void frmGhiTangCCDC_Load(object sender, EventArgs e)
         {
             action = ToolbarClick.Default;
             ControlReadOnly(true);
@@ -430,7 +430,7 @@ namespace VTHH
         /// the data still editable; a failed save returns the toolbar and controls to view mode and
         /// keeps the form open. No closes without saving; any other answer cancels the close.
         /// </summary>
-        private void frmCNCT_HH2_FormClosing(object sender, FormClosingEventArgs e)
+        private void frmGhiTangCCDC_FormClosing(object sender, FormClosingEventArgs e)
         {
             if (action == ToolbarClick.Edit || action == ToolbarClick.Add || action == ToolbarClick.Copy)
             {
