@@ -470,8 +470,8 @@ namespace VTHH
                         tien_ban = tien_ban + tien_thuenk + tien_thuettdb + tiencphi - tienck;
                         r.Cells["TIEN_BAN"].Value = tien_ban;
                     }
-                    ((IFS2008_Controls.NumberTextBox)txtTongThue.TextBoxNumber).Value = TinhTong(dgrChiTiet, "TIEN_THUE");
-                    ((IFS2008_Controls.NumberTextBox)txtTongCong.TextBoxNumber).Value = TinhTongCong();
+                    txtTongThue.TextBoxNumber.Value = TinhTong(dgrChiTiet, "TIEN_THUE");
+                    txtTongCong.TextBoxNumber.Value = TinhTongCong();
 
                     break;
                 case "DGIA_VON":
@@ -490,7 +490,7 @@ namespace VTHH
             // The flag is raised around automatic posting so the account-column change handler
             // does not react to the values it writes, then the handler runs once afterwards.
             hande_CellValueChanged_CbbTK_NO_CO = true;
-            DinhKhoanTuDong(sender as IFS2008_DataGridView, e.RowIndex, e.ColumnIndex, (string)cbbPTNX.Text);
+            DinhKhoanTuDong(sender as IFS2008_DataGridView, e.RowIndex, e.ColumnIndex, cbbPTNX.Text);
             hande_CellValueChanged_CbbTK_NO_CO = false;
             dgrChiTiet_CellValueChanged_CbbTK_NO_CO(sender, e);
 

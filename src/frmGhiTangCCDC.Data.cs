@@ -57,7 +57,7 @@ namespace VTHH
             {
                 // Reads the debit/credit flag of this voucher type from DM_CTUKT; if no row
                 // matches, the indexing throws, the empty catch swallows it and NO_CO stays "N".
-                NO_CO = getDataIFS.GetTable("DM_CTUKT", "\"MA_CTU\" = '" + LoaiCTU.ToString().Replace("'", "''") + "'", new string[] { "NO_CO" }).Rows[0]["NO_CO"].ToString();
+                NO_CO = getDataIFS.GetTable("DM_CTUKT", "\"MA_CTU\" = '" + LoaiCTU.Replace("'", "''") + "'", new string[] { "NO_CO" }).Rows[0]["NO_CO"].ToString();
             }
             catch
             {
@@ -316,7 +316,7 @@ namespace VTHH
             if (dtTableCTGS == null)
             {
                 string query = "select \"SO_CTGS\",to_char(\"NGAY_CTGS\",'DD/MM/YYYY') AS \"NGAY_CTGS\",\"TEN_CTGS\""
-                               + " from \"DM_CTGS\" where to_char(\"NGAY_CTGS\",'YYYY') = '" + m_strNamBC.ToString().Replace("'", "''") +
+                               + " from \"DM_CTGS\" where to_char(\"NGAY_CTGS\",'YYYY') = '" + m_strNamBC.Replace("'", "''") +
                                "'";
                 dtTableCTGS = m_getData.GetDataTableBySql(query);
             }

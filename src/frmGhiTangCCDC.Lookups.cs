@@ -407,11 +407,11 @@ namespace VTHH
             // column name is shown.
             if (frmParent.m_htHeaderDgr_vi != null && frmParent.m_htHeaderDgr_vi.Contains(MA) && frmParent.m_htHeaderDgr_vi[MA].ToString() != "")
             {
-                ht.Add(MA, (string)frmParent.m_htHeaderDgr_vi[MA].ToString());
+                ht.Add(MA, frmParent.m_htHeaderDgr_vi[MA].ToString());
             }
             else
             {
-                ht.Add(MA, (string)MA);
+                ht.Add(MA, MA);
             }
 
             if (TEN == "TEN_HANGHOA") { TEN = "TEN_VTU"; }
@@ -420,7 +420,7 @@ namespace VTHH
 
             if (frmParent.m_htHeaderDgr_vi != null && frmParent.m_htHeaderDgr_vi.Contains(TEN) && frmParent.m_htHeaderDgr_vi[TEN].ToString() != "")
             {
-                ht.Add(TEN, (string)frmParent.m_htHeaderDgr_vi[TEN].ToString());
+                ht.Add(TEN, frmParent.m_htHeaderDgr_vi[TEN].ToString());
             }
             else
             {

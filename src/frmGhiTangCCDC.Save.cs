@@ -585,7 +585,7 @@ namespace VTHH
 					connection.Close();
 					return ret;
 				}
-				txtLAST_CTU.Text = SO_PHIEU.ToString();
+				txtLAST_CTU.Text = SO_PHIEU;
 				transaction.Commit();
 				connection.Close();
 				CSupportMethod.insertToLOG(this.Text, EventsForLog.INSERT, LoaiCTU, txtSoPhieuXuat.Text, txtNgayNhapXuat.GetValue2(), IFS.ConvertIFS.ToDouble(txtTongTienHang.TextBoxNumber.Value));
