@@ -255,7 +255,7 @@ namespace VTHH
                 // Specific-identification price lists (method 5) are only loaded for issues and
                 // only with a valid warehouse; otherwise the list is emptied and the cost price
                 // reset to 0.
-                if (this.NHAP_XUAT != 'N' && _PPtinhGia == 5)
+                if (this.NHAP_XUAT != 'N' && _PPtinhGia == PPTINHGIA_DICH_DANH)
                 {
                     if (cbbKho.Text.Length > 0 && cbbKho.IsValidate)
                     {
@@ -285,7 +285,7 @@ namespace VTHH
                 {
                     if (_ChungPPT)
                     {
-                        if (_PPTinh == 5)
+                        if (_PPTinh == PPTINHGIA_DICH_DANH)
                         {
                             dgrChiTiet.Columns["DGIA_VON"].ReadOnly = false;
                         }
@@ -577,7 +577,7 @@ namespace VTHH
                     lblSoPhieu.Text = "Số P.Xuất";
                     if (_ChungPPT)
                     {
-                        if (_PPTinh == 5)
+                        if (_PPTinh == PPTINHGIA_DICH_DANH)
                         {
                             dgrChiTiet.Columns["DGIA_VON"].Visible = true;
                             dgrChiTiet.Columns["GIA_VON"].Visible = true;

@@ -78,7 +78,7 @@ namespace VTHH
             }
             else if (_ChungPPT)//Phương pháp tính chung
             {
-                if (_PPTinh == 5)// Kho điện tử ko nhập tiền vốn
+                if (_PPTinh == PPTINHGIA_DICH_DANH)// Kho điện tử ko nhập tiền vốn
                 {
                     dgrChiTiet.Columns["DGIA_VON"].ReadOnly = true;
                     dgrChiTiet.Columns["GIA_VON"].ReadOnly = true;

@@ -333,14 +333,14 @@ namespace VTHH
 						{
 							dThanhTien_VND = dThanhTien;
 						}
-						if (dThanhTien > 99999999999999)
+						if (dThanhTien > TIEN_HANG_MAX)
 						{
 							alert.showDialog(MESSAGE_NUMBEROVERFLOW, alertStyle.Alert);
 							dgrChiTiet.CurrentCell = dr.Cells["DON_GIA1"];
 							dgrChiTiet.Focus();
 							return false;
 						}
-						else if (dThanhTien_VND > 99999999999999)
+						else if (dThanhTien_VND > TIEN_HANG_MAX)
 						{
 							alert.showDialog(MESSAGE_NUMBEROVERFLOW, alertStyle.Alert);
 							dgrChiTiet.CurrentCell = dr.Cells["DON_GIA1"];
@@ -527,7 +527,7 @@ namespace VTHH
 				// Cost pricing runs only for costing method 2 with pricing turned on. Its failure
 				// only shows an alert, because the voucher is already committed. On edit the lines
 				// are reloaded to show the new prices.
-				if (_PPTinh == 2 && _ApGia == true)
+				if (_PPTinh == PPTINHGIA_BINH_QUAN_LIEN_HOAN && _ApGia == true)
 				{
 					try
 					{
@@ -589,7 +589,7 @@ namespace VTHH
 				transaction.Commit();
 				connection.Close();
 				CSupportMethod.insertToLOG(this.Text, EventsForLog.INSERT, LoaiCTU, txtSoPhieuXuat.Text, txtNgayNhapXuat.GetValue2(), IFS.ConvertIFS.ToDouble(txtTongTienHang.TextBoxNumber.Value));
-				if (_PPTinh == 2 && _ApGia == true)
+				if (_PPTinh == PPTINHGIA_BINH_QUAN_LIEN_HOAN && _ApGia == true)
 				{
 					try
 					{
