@@ -46,12 +46,12 @@ namespace VTHH
             decimal ck = 0;
             decimal sogiavon = 0;
             decimal giavon = 0;
-            decimal tlgtgt = 0;
+            decimal tienttdb = 0;
             decimal thuenk = 0;
             decimal thuexuatnk = 0;
             decimal thuettdb = 0;
-            decimal tygiagiavon = 0;
-            decimal tiecphikhac = 0;
+            decimal tygia = 0;
+            decimal tiencphikhac = 0;
             object ma_thuekh = null;
             decimal tylethuexuat = 0;
             bool isVAT_TTIEP = false;
@@ -95,8 +95,8 @@ namespace VTHH
                     // The special consumption tax base includes import duty. Example: goods 1000,
                     // import duty rate 10, special tax rate 20 gives (1000 + 100) * 20 / 100 =
                     // 220.
-                    tlgtgt = (tienhang + (tienhang * thuexuatnk / 100)) * thuettdb / 100;
-                    row.Cells["TIEN_TTTDB"].Value = tinhtongCellReadOnly(tlgtgt);
+                    tienttdb = (tienhang + (tienhang * thuexuatnk / 100)) * thuettdb / 100;
+                    row.Cells["TIEN_TTTDB"].Value = tinhtongCellReadOnly(tienttdb);
                     TinhThue(sender as IFS2008_DataGridView, e.RowIndex, e.ColumnIndex);
                     dgrChiTiet_TinhTienVonTienBan(sender, e);
                     TinhTong();
@@ -155,7 +155,7 @@ namespace VTHH
                     tyle_ck = ConvertIFS.ToDecimal(CUtil.removeSepaNumber(row.Cells["TYLE_CK"].Value.ToString()));
                     thuettdb = ConvertIFS.ToDecimal(CUtil.removeSepaNumber(row.Cells["THUETTDB"].Value.ToString()));
                     thuexuatnk = ConvertIFS.ToDecimal(CUtil.removeSepaNumber(row.Cells["THUEXUATNK"].Value.ToString()));
-                    tiecphikhac = ConvertIFS.ToDecimal(CUtil.removeSepaNumber(row.Cells["CPHI_KHAC"].Value.ToString()));
+                    tiencphikhac = ConvertIFS.ToDecimal(CUtil.removeSepaNumber(row.Cells["CPHI_KHAC"].Value.ToString()));
 
                     /*1.lay phan giao dan*/
                     tienvon = soluong * sogiamua;
@@ -183,16 +183,16 @@ namespace VTHH
                     }
 
                     /*3. doi money neu can*/
-                    tygiagiavon = ConvertIFS.ToDecimal(txtTyGiaTT.TextBoxNumber.Value);
+                    tygia = ConvertIFS.ToDecimal(txtTyGiaTT.TextBoxNumber.Value);
                     if (chkNgoaiTe.Checked)
                     {
 
                         // In foreign currency mode, amounts are converted with the rate in
                         // txtTyGiaTT. THANH_TIEN below is still written in the entered currency,
                         // because it is recomputed from soluong * sogiamua without the rate.
-                        tienhang *= tygiagiavon;
-                        tienvon *= tygiagiavon;
-                        tienban *= tygiagiavon;
+                        tienhang *= tygia;
+                        tienvon *= tygia;
+                        tienban *= tygia;
                     }
                     /*3.dinh khoan */
                     row.Cells["THANH_TIEN"].Value = tinhtongCellReadOnly(soluong * sogiamua);
@@ -200,7 +200,7 @@ namespace VTHH
                     row.Cells["GIA_VON"].Value = tinhtongCellReadOnly(giavon);
 
                     // Import and special consumption taxes are recomputed only when the
-                    // import/export box is checked. Otherwise thuenk and tlgtgt stay 0 in the cost
+                    // import/export box is checked. Otherwise thuenk and tienttdb stay 0 in the cost
                     // total.
                     if (chkXuatNhapKhau.Checked)
                     {
@@ -213,22 +213,22 @@ namespace VTHH
                             // Import duty is computed from price * rate * quantity. It is not
                             // taken from tienhang, so the VAT-inclusive reduction above does not
                             // change it.
-                            thuenk = sogiamua * tygiagiavon * soluong * thuexuatnk / 100;
+                            thuenk = sogiamua * tygia * soluong * thuexuatnk / 100;
                             row.Cells["TIENTHUENK"].Value = tinhtongCellReadOnly(thuenk);
 
                             // The special consumption tax base is tienhang, which is already
                             // converted when foreign currency is on, so the exchange rate is not
                             // applied a second time here.
-                            tlgtgt = (tienhang + (tienhang * thuexuatnk / 100)) * thuettdb / 100;
-                            row.Cells["TIEN_TTTDB"].Value = tinhtongCellReadOnly(tlgtgt);
+                            tienttdb = (tienhang + (tienhang * thuexuatnk / 100)) * thuettdb / 100;
+                            row.Cells["TIEN_TTTDB"].Value = tinhtongCellReadOnly(tienttdb);
                         }
                         else
                         {
                             thuenk = sogiamua * soluong * thuexuatnk / 100;
-                            tlgtgt = (tienhang + (tienhang * thuexuatnk / 100)) * thuettdb / 100;
+                            tienttdb = (tienhang + (tienhang * thuexuatnk / 100)) * thuettdb / 100;
 
                             row.Cells["TIENTHUENK"].Value = tinhtongCellReadOnly(thuenk);
-                            row.Cells["TIEN_TTTDB"].Value = tinhtongCellReadOnly(tlgtgt);
+                            row.Cells["TIEN_TTTDB"].Value = tinhtongCellReadOnly(tienttdb);
                         }
                     }
                     tyle_ck = ConvertIFS.ToDecimal(CUtil.removeSepaNumber(row.Cells["TYLE_CK"].Value.ToString()));
@@ -237,8 +237,8 @@ namespace VTHH
                         // The discount is computed from the gross price * quantity, converted when
                         // foreign currency is on. Example: price 100, rate 23000, quantity 2,
                         // discount rate 5 gives 230000.
-                        ck = sogiamua * tygiagiavon * soluong * tyle_ck / 100;
-                        row.Cells["TIEN_CK"].Value = tinhtongCellReadOnly(sogiamua * tygiagiavon * soluong * tyle_ck / 100);
+                        ck = sogiamua * tygia * soluong * tyle_ck / 100;
+                        row.Cells["TIEN_CK"].Value = tinhtongCellReadOnly(sogiamua * tygia * soluong * tyle_ck / 100);
                     }
                         
                     else
@@ -247,7 +247,7 @@ namespace VTHH
                         row.Cells["TIEN_CK"].Value = tinhtongCellReadOnly(sogiamua * soluong * tyle_ck / 100);
                         
                     }
-                    tiecphikhac = ConvertIFS.ToDecimal(CUtil.removeSepaNumber(row.Cells["CPHI_KHAC"].Value.ToString()));
+                    tiencphikhac = ConvertIFS.ToDecimal(CUtil.removeSepaNumber(row.Cells["CPHI_KHAC"].Value.ToString()));
                     // TinhThue runs before the cost total is written, and it runs for every edited
                     // column handled here.
                     TinhThue( sender as IFS2008_DataGridView, e.RowIndex, e.ColumnIndex);
@@ -257,7 +257,7 @@ namespace VTHH
                         // On a receipt ('N') the line cost is the net goods value plus import
                         // duty, special consumption tax and other costs, minus discount. Example:
                         // 200 + 20 + 44 + 5 - 10 = 259.
-                        tienvon = tienvon + thuenk + tlgtgt + tiecphikhac - ck;
+                        tienvon = tienvon + thuenk + tienttdb + tiencphikhac - ck;
                         
                         row.Cells["TIEN_VON"].Value = tinhtongCellReadOnly(tienvon);
                     }
@@ -265,7 +265,7 @@ namespace VTHH
                     {
                         // On any voucher type other than 'N', the same sum goes into TIEN_BAN
                         // instead of TIEN_VON.
-                        tienban = tienban + thuenk + tlgtgt + tiecphikhac - ck;
+                        tienban = tienban + thuenk + tienttdb + tiencphikhac - ck;
                         row.Cells["TIEN_BAN"].Value = tinhtongCellReadOnly(tienban);
                     }
                     TinhTong();
@@ -388,11 +388,11 @@ namespace VTHH
             decimal tienhang = 0;
             decimal tienvon = 0;
             decimal tienban = 0;
-            decimal tyle_ck = 0;
-            decimal ck = 0;
-            decimal tlgtgt = 0;
+            decimal tienck = 0;
+            decimal tienhangqd = 0;
+            decimal tienttdb = 0;
             decimal thuenk = 0;
-            decimal tiecphikhac = 0;
+            decimal tiencphikhac = 0;
             object ma_thuekh = null;
             decimal tylethuexuat = 0;
             bool isVAT_TTIEP = false;
@@ -511,9 +511,9 @@ namespace VTHH
                      tienhang = soluong * sogiamua;
                      tienvon = tienhang;
                    tienban = tienhang;
-                   // Here ck holds the goods value (quantity times price), not a discount. It is
-                   // converted by the exchange rate and then written to TIEN_HANG.
-                   ck = tienhang;
+                   // tienhangqd starts as the goods value (quantity times price). It is converted by
+                   // the exchange rate and then written to TIEN_HANG.
+                   tienhangqd = tienhang;
                     if (isVAT_TTIEP)
                     {
                         tienvon = tienhang * 100 / (100 + tylethuexuat);
@@ -529,31 +529,30 @@ namespace VTHH
                     /*3. doi money neu can*/
                     if (chkNgoaiTe.Checked)
                     {
-                        decimal tygiagiavon=ConvertIFS.ToDecimal(txtTyGiaTT.TextBoxNumber.Value);
-                        ck *= tygiagiavon;
-                        tienvon *= tygiagiavon;
-                        tienban *= tygiagiavon;
+                        decimal tygia=ConvertIFS.ToDecimal(txtTyGiaTT.TextBoxNumber.Value);
+                        tienhangqd *= tygia;
+                        tienvon *= tygia;
+                        tienban *= tygia;
                     }
                     /*3.dinh khoan */
-                    row.Cells["TIEN_HANG"].Value = tinhtongCellReadOnly(ck);
+                    row.Cells["TIEN_HANG"].Value = tinhtongCellReadOnly(tienhangqd);
                      thuenk = ConvertIFS.ToDecimal(CUtil.removeSepaNumber(row.Cells["TIENTHUENK"].Value.ToString()));
-                     tlgtgt = ConvertIFS.ToDecimal(CUtil.removeSepaNumber(row.Cells["TIEN_TTTDB"].Value.ToString()));
-                     // tyle_ck here holds the discount amount TIEN_CK, not a rate, and it is
-                     // subtracted below.
-                     tyle_ck = ConvertIFS.ToDecimal(CUtil.removeSepaNumber(row.Cells["TIEN_CK"].Value.ToString()));
-                     tiecphikhac = ConvertIFS.ToDecimal(CUtil.removeSepaNumber(row.Cells["CPHI_KHAC"].Value.ToString()));
+                     tienttdb = ConvertIFS.ToDecimal(CUtil.removeSepaNumber(row.Cells["TIEN_TTTDB"].Value.ToString()));
+                     // The discount amount TIEN_CK is read back from the row and subtracted below.
+                     tienck = ConvertIFS.ToDecimal(CUtil.removeSepaNumber(row.Cells["TIEN_CK"].Value.ToString()));
+                     tiencphikhac = ConvertIFS.ToDecimal(CUtil.removeSepaNumber(row.Cells["CPHI_KHAC"].Value.ToString()));
 
                      TinhThue(sender as IFS2008_DataGridView, e.RowIndex, e.ColumnIndex);
                      if (NHAP_XUAT == 'N')
                      {
-                         tienvon = tienvon + thuenk + tlgtgt + tiecphikhac - tyle_ck;
+                         tienvon = tienvon + thuenk + tienttdb + tiencphikhac - tienck;
                          // Unlike CellEndEdit, this value is written without tinhtongCellReadOnly
                          // formatting.
                          row.Cells["TIEN_VON"].Value = tienvon;
                      }
                      else
                      {
-                         tienban = tienban + thuenk + tlgtgt + tiecphikhac - tyle_ck;
+                         tienban = tienban + thuenk + tienttdb + tiencphikhac - tienck;
                          row.Cells["TIEN_BAN"].Value = tienban;
 
                      }
@@ -601,7 +600,7 @@ namespace VTHH
             {
                 return;
             }
-            decimal ck = 0;
+            decimal dongia = 0;
             if (dgrChiTiet.Columns[e.ColumnIndex].Name == "DON_GIA1")
             {
                 if (!isActive)
@@ -612,10 +611,10 @@ namespace VTHH
                 decimal soluong = ConvertIFS.ToDecimal(CUtil.removeSepaNumber(dgrChiTiet.Rows[e.RowIndex].Cells["SO_LUONG"].Value.ToString()));
                 // The typed price is read from the cell's editing control, because the committed
                 // cell value may not be updated yet when the cell is left.
-                ck = ConvertIFS.ToDecimal(((((dgrChiTiet)["DON_GIA1", e.RowIndex]) as DataGridViewTextboxNumberCell).m_ctr as NumberTextBox).Value);
+                dongia = ConvertIFS.ToDecimal(((((dgrChiTiet)["DON_GIA1", e.RowIndex]) as DataGridViewTextboxNumberCell).m_ctr as NumberTextBox).Value);
                 // Leaving the price with both quantity and price at zero is taken as the end of
                 // entry, and the user is offered a save.
-                if (soluong == 0 && ck== 0)
+                if (soluong == 0 && dongia== 0)
                 {
                     if (alert.showDialog(MESSAGE_CONFIRM_SAVE, alertStyle.CONFIRM_YES_NO) == DialogResult.Yes)
                     {

@@ -225,7 +225,7 @@ namespace VTHH
                 row.Cells[colName1].Value.ToString(), row.Cells[colName2].Value.ToString()));
 
             tbl.Add("DA_DUYET", false);
-            UtilVTHH.AddValueToHashtable(tbl, "CTNX_ID", nextKey, 0, NpgsqlDbType.Integer);
+            UtilVTHH.AddValueToHashtable(tbl, "CTNX_ID", CtuKey, 0, NpgsqlDbType.Integer);
             UtilVTHH.AddValueToHashtable(tbl, "HDNX_ID", intKeyHDON_NX, 0, NpgsqlDbType.Integer);
             // Each call uses up the next intKeySLGOC value. The order of calls therefore decides
             // the PR_KEY each entry gets.
@@ -363,11 +363,11 @@ namespace VTHH
             {
                 // When a table comes back, the code reads row 0 and assumes at least one row
                 // exists. The code and name are normalised together and written back.
-                string str1 = dtbl.Rows[0]["MASO_DV_SDNS"].ToString();
-                string str2 = dtbl.Rows[0]["TEN_DONVI"].ToString();
-                Common.GetDonViMaSo(ref str1, ref str2);
-                dtbl.Rows[0]["MASO_DV_SDNS"] = str1;
-                dtbl.Rows[0]["TEN_DONVI"] = str2;
+                string maso = dtbl.Rows[0]["MASO_DV_SDNS"].ToString();
+                string tendonvi = dtbl.Rows[0]["TEN_DONVI"].ToString();
+                Common.GetDonViMaSo(ref maso, ref tendonvi);
+                dtbl.Rows[0]["MASO_DV_SDNS"] = maso;
+                dtbl.Rows[0]["TEN_DONVI"] = tendonvi;
             }
             return dtbl;
         }
@@ -453,8 +453,8 @@ namespace VTHH
                 {
                     // When no linked code is found, the result is the same list as for an empty
                     // account string.
-                    string sSQLee = @"SELECT ""MA_DTTH"", ""TEN_DTTH"" FROM ""DM_DTTH"" WHERE ""PARENT"" ~'^\.+$' ORDER BY ""MA_DTTH""";
-                    return m_getData.GetDataTableBySql(sSQLee);
+                    string sSQLTatCa = @"SELECT ""MA_DTTH"", ""TEN_DTTH"" FROM ""DM_DTTH"" WHERE ""PARENT"" ~'^\.+$' ORDER BY ""MA_DTTH""";
+                    return m_getData.GetDataTableBySql(sSQLTatCa);
                 }
             }
             else

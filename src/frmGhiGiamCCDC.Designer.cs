@@ -950,8 +950,8 @@ namespace VTHH
             this.MinimumSize = new System.Drawing.Size(900, 550);
             this.Name = "frmGhiGiamCCDC";
             this.Text = "Ghi giảm công cụ dụng cụ";
-            this.Load += new System.EventHandler(this.frmNhapKhac2_Load);
-            this.FormClosing += new System.Windows.Forms.FormClosingEventHandler(this.frmCNCT_HH2_FormClosing);
+            this.Load += new System.EventHandler(this.frmGhiGiamCCDC_Load);
+            this.FormClosing += new System.Windows.Forms.FormClosingEventHandler(this.frmGhiGiamCCDC_FormClosing);
             this.ifS2008_SplitContainer1.Panel1.ResumeLayout(false);
             this.ifS2008_SplitContainer1.Panel1.PerformLayout();
             this.ifS2008_SplitContainer1.Panel2.ResumeLayout(false);

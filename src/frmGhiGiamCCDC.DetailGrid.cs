@@ -133,11 +133,11 @@ namespace VTHH
             AddCboToDataGridView(dgrChiTiet, "MA_NVU", getDataIFS.GetDM_NVU());
             AddCboToDataGridView(dgrChiTiet, "MA_LHHDV", getDataIFS.GetDM_LHHDV());
             AddCboToDataGridView(dgrChiTiet, "MA_PBAN", getDataIFS.GetDM_PBAN());
-            foreach (string dd in new string[] { "TKNO_TVON", "TKCO_TVON", "TKNO_TBAN", "TKCO_TBAN", "TKNO_TNK", "TKCO_TNK", "TKNO_VAT", "TKCO_VAT", "TKNO_TTTDB", "TKCO_TTTDB", "TKNO_CK", "TKCO_CK", "TKNO_GGIA", "TKCO_GGIA", "TKNO_LPHI", "TKCO_LPHI", "TKNO_CPHI", "TKCO_CPHI" })
+            foreach (string strColumn in new string[] { "TKNO_TVON", "TKCO_TVON", "TKNO_TBAN", "TKCO_TBAN", "TKNO_TNK", "TKCO_TNK", "TKNO_VAT", "TKCO_VAT", "TKNO_TTTDB", "TKCO_TTTDB", "TKNO_CK", "TKCO_CK", "TKNO_GGIA", "TKCO_GGIA", "TKNO_LPHI", "TKCO_LPHI", "TKNO_CPHI", "TKCO_CPHI" })
             {
                 // Each account column gets its own copy of the table, so filtering or changing one
                 // list does not affect the others.
-                AddCboToDataGridView(dgrChiTiet, dd, tbComboboxTK.Copy());
+                AddCboToDataGridView(dgrChiTiet, strColumn, tbComboboxTK.Copy());
             }
             //ngăn ko cho sắp xếp
             foreach (DataGridViewColumn colum in dgrChiTiet.Columns)
@@ -303,7 +303,7 @@ namespace VTHH
                 return;
             string columnName = dgrChiTiet.Columns[e.ColumnIndex].Name;
             DataGridViewRow _dr = dgrChiTiet.Rows[e.RowIndex];
-            decimal _thanhtien = 0, _thanhtien_hang = 0, _tygiaht = 0, _thuenk = 0, _tientttdb = 0, _tienck = 0, _ctpk = 0;
+            decimal _thanhtien = 0, _thanhtien_hang = 0, _tygiatt = 0, _thuenk = 0, _tientttdb = 0, _tienck = 0, _chiphikhac = 0;
             object _thue = null;
             decimal _tyle_thue = 0;
             bool _vatinthanhtien = false;
@@ -333,21 +333,21 @@ namespace VTHH
                 _thanhtien_hang = _thanhtien;
             }
 
-            _tygiaht = ConvertIFS.ToDecimal(txtTyGiaTT.TextBoxNumber.Value);
+            _tygiatt = ConvertIFS.ToDecimal(txtTyGiaTT.TextBoxNumber.Value);
             // The exchange rate is applied only after VAT has been taken out, and only to the
             // goods part. The duties, other charges and discount added below are not multiplied by
             // it. For example, 100 at rate 23000 gives 2,300,000 before those are added.
-            if (chkNgoaiTe.Checked) _thanhtien_hang = _thanhtien_hang * _tygiaht;
+            if (chkNgoaiTe.Checked) _thanhtien_hang = _thanhtien_hang * _tygiatt;
 
 
             _thuenk = ConvertIFS.ToDecimal(CUtil.removeSepaNumber(_dr.Cells["TIENTHUENK"].Value.ToString()));
             _tientttdb = ConvertIFS.ToDecimal(CUtil.removeSepaNumber(_dr.Cells["TIEN_TTTDB"].Value.ToString()));
             _tienck = ConvertIFS.ToDecimal(CUtil.removeSepaNumber(_dr.Cells["TIEN_CK"].Value.ToString()));
-            _ctpk = ConvertIFS.ToDecimal(CUtil.removeSepaNumber(_dr.Cells["CPHI_KHAC"].Value.ToString()));
+            _chiphikhac = ConvertIFS.ToDecimal(CUtil.removeSepaNumber(_dr.Cells["CPHI_KHAC"].Value.ToString()));
             // Import duty, excise, other charges and discount are added as they are in their
             // cells. For example, 2,300,000 + 50,000 duty + 20,000 excise + 10,000 charges -
             // 30,000 discount = 2,350,000.
-            _thanhtien_hang = _thanhtien_hang + _thuenk + _tientttdb + _ctpk - _tienck;
+            _thanhtien_hang = _thanhtien_hang + _thuenk + _tientttdb + _chiphikhac - _tienck;
             // The result goes to cost for 'N' and to sale amount for every other value of
             // NHAP_XUAT. The other column is never touched here.
             if (NHAP_XUAT == 'N') _dr.Cells["TIEN_VON"].Value = tinhtongCellReadOnly(_thanhtien_hang);

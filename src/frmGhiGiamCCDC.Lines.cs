@@ -78,10 +78,10 @@ namespace VTHH
                 htbValue.Add("MA_DONVI", frmParent.m_strMaDVthanhvien);
             htbValue.Add("NHAP_XUAT", _NhapXuat);
             // The new header key is the current maximum PR_KEY plus one. It is also kept in
-            // nextKey, because the detail lines use it as their FR_KEY.
-            nextKey = getDataIFS.GetLastID("CTU_NXHH", "PR_KEY") + 1;
+            // CtuKey, because the detail lines use it as their FR_KEY.
+            CtuKey = getDataIFS.GetLastID("CTU_NXHH", "PR_KEY") + 1;
             // int.Parse on the text form of the value fails if the key grows beyond the int range.
-            htbValue.Add("PR_KEY", int.Parse(nextKey.ToString()));
+            htbValue.Add("PR_KEY", int.Parse(CtuKey.ToString()));
             _htbCTU_NXHH = htbValue;
             return htbValue;
         }
@@ -311,9 +311,9 @@ namespace VTHH
             else
             { UtilVTHH.AddValueToHashtable(htbValue, "MA_PBAN", null, null, NpgsqlDbType.Varchar); }
 
-            // Links the detail line to the header. nextKey is set only by the parameterless
+            // Links the detail line to the header. CtuKey is set only by the parameterless
             // GetHtbCTU_NXHH, so the header must be built first in the same save.
-            htbValue.Add("FR_KEY", int.Parse(nextKey.ToString()));
+            htbValue.Add("FR_KEY", int.Parse(CtuKey.ToString()));
             // Each detail line takes the next value of the form-level counter, so the counter must
             // be seeded before the first row is built and is advanced even if the insert later
             // fails. The key is written back to the grid row so later steps can refer to the saved

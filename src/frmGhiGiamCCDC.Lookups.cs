@@ -236,27 +236,27 @@ namespace VTHH
                         if (_sender.Name == "cbbGrid_MA_THUE")
                             if (dgrChiTiet.CurrentRow != null)
                             {
-                                decimal SO_LUONG, DON_GIA, TIEN_HANG, TIEN_QD, TIEN_VON, TIEN_BAN, TIEN_THUE_NK, TIEN_TTTDB, TIEN_CK, CPHI_KHAC, thuesuat, TYGIAlet, TYLE_CK;
-                                SO_LUONG = DON_GIA = TIEN_HANG = TIEN_QD = TIEN_VON = TIEN_BAN = TIEN_THUE_NK = TIEN_TTTDB = TIEN_CK = CPHI_KHAC = thuesuat = TYGIAlet = TYLE_CK = 0;
-                                object lDrDMLMa;
-                                lDrDMLMa = null;
+                                decimal SO_LUONG, DON_GIA, TIEN_HANG, TIEN_QD, TIEN_VON, TIEN_BAN, TIEN_THUE_NK, TIEN_TTTDB, TIEN_CK, CPHI_KHAC, thuesuat, TYGIA, TYLE_CK;
+                                SO_LUONG = DON_GIA = TIEN_HANG = TIEN_QD = TIEN_VON = TIEN_BAN = TIEN_THUE_NK = TIEN_TTTDB = TIEN_CK = CPHI_KHAC = thuesuat = TYGIA = TYLE_CK = 0;
+                                object objMA_THUE;
+                                objMA_THUE = null;
                                 thuesuat = 0;
                                 bool vat_ttiep=false;
-                                DataRow[] lDr_DM_LMa;
-                                lDr_DM_LMa = null;
+                                DataRow[] drThue;
+                                drThue = null;
                                 DataGridViewRow CurrRow = dgrChiTiet.CurrentRow;                                             
-                                lDrDMLMa = CurrRow.Cells["MA_THUE"].Value;
+                                objMA_THUE = CurrRow.Cells["MA_THUE"].Value;
                                 thuesuat = 0;
                                 vat_ttiep=false;
                                 // Single quotes are doubled so that a code containing a quote
                                 // still forms a valid filter expression.
-                                lDr_DM_LMa = _cboDM_THUE.dataTable.Select("MA_THUE = '" + lDrDMLMa.ToString().Replace("'", "''") + "'");
-                                if (lDr_DM_LMa.Length != 0)
+                                drThue = _cboDM_THUE.dataTable.Select("MA_THUE = '" + objMA_THUE.ToString().Replace("'", "''") + "'");
+                                if (drThue.Length != 0)
                                 {
-                                    vat_ttiep=lDr_DM_LMa[0]["VAT_TTIEP"].ToString().ToBoolean();
+                                    vat_ttiep=drThue[0]["VAT_TTIEP"].ToString().ToBoolean();
                                     // This read sits inside the length check above, so a tax code not
                                     // found in the list leaves the rate at zero.
-                                    thuesuat = lDr_DM_LMa[0]["THUE_XUAT"].ToString().ToDecimal();
+                                    thuesuat = drThue[0]["THUE_XUAT"].ToString().ToDecimal();
                                 }
                                 //Kiểm tra xem nếu là ngoại tệ thì convert về số tiền đã nhân theo tỷ giá
 
@@ -288,10 +288,10 @@ namespace VTHH
                                 // converted amount.
                                 if (chkNgoaiTe.Checked)
                                 {
-                                    TYGIAlet = txtTyGiaTT.TextBoxNumber.Value.ToDecimal();
-                                    TIEN_QD = TIEN_QD * TYGIAlet;
-                                    TIEN_VON = TIEN_VON * TYGIAlet;
-                                    TIEN_BAN = TIEN_BAN * TYGIAlet;
+                                    TYGIA = txtTyGiaTT.TextBoxNumber.Value.ToDecimal();
+                                    TIEN_QD = TIEN_QD * TYGIA;
+                                    TIEN_VON = TIEN_VON * TYGIA;
+                                    TIEN_BAN = TIEN_BAN * TYGIA;
                                 }
                                 if (chkXuatNhapKhau.Checked)
                                 {                                    

@@ -82,15 +82,15 @@ namespace VTHH
 
             foreach (DataGridViewRow row in this.dgrChiTiet.Rows)
             {
-                object iLuongThue = row.Cells["MA_THUE"].Value;
+                object maThue = row.Cells["MA_THUE"].Value;
                 decimal tLeThue = 0;
-                bool isVAT_thuongmaiDT = false;
+                bool isVAT_TTIEP = false;
                 // The tax code decides whether the entered price already includes VAT (VAT_TTIEP).
                 // An unknown code leaves the flag false.
-                DataRow[] r = this._cboDM_THUE.dataTable.Select("MA_THUE = '" + iLuongThue.ToString() + "'");
+                DataRow[] r = this._cboDM_THUE.dataTable.Select("MA_THUE = '" + maThue.ToString() + "'");
                 if (r.Length > 0)
                 {
-                    isVAT_thuongmaiDT = ConvertIFS.ToBoolean(r[0]["VAT_TTIEP"].ToString());
+                    isVAT_TTIEP = ConvertIFS.ToBoolean(r[0]["VAT_TTIEP"].ToString());
                 }
 
                 var soluong = row.Cells["SO_LUONG"].Value;
@@ -99,23 +99,23 @@ namespace VTHH
                 // The line value is quantity times unit price. For example, 4 × 25 = 100.
                 tien = SL * DGN; //Thanh tien
                 tt = tien;
-                decimal vonnht_von = tien;
-                decimal vonnht_ban = tien;
+                decimal tien_von = tien;
+                decimal tien_ban = tien;
 
-                if (isVAT_thuongmaiDT)
+                if (isVAT_TTIEP)
                 {
                     tLeThue = ConvertIFS.ToDecimal(r[0]["THUE_XUAT"].ToString());
                     // Takes VAT out of a VAT-inclusive amount. For example, 110 at a 10% rate
                     // gives 110 × 100 / 110 = 100.
                     tien = tien * 100 / (100 + tLeThue);
-                    vonnht_von = tien;
-                    vonnht_ban = tien;
+                    tien_von = tien;
+                    tien_ban = tien;
 
                 }
                 else
                 {
-                    vonnht_von = tien;
-                    vonnht_ban = tien;
+                    tien_von = tien;
+                    tien_ban = tien;
                 }
 
                 // In foreign-currency mode, tt, cost and sale amounts are converted to local
@@ -123,8 +123,8 @@ namespace VTHH
                 if (this.chkNgoaiTe.Checked)
                 {
                     tt = tt * tyGia;
-                    vonnht_von = vonnht_von * tyGia;
-                    vonnht_ban = vonnht_ban * tyGia;
+                    tien_von = tien_von * tyGia;
+                    tien_ban = tien_ban * tyGia;
                 }
                 if (this.chkXuatNhapKhau.Checked)
                 {
@@ -140,9 +140,9 @@ namespace VTHH
                 }
                 // The discount is the TYLE_CK percent of the net amount. For example, 5% of 100
                 // gives 5.
-                decimal dbtheoquydinh = ConvertIFS.ToDecimal(CUtil.removeSepaNumber(row.Cells["TYLE_CK"].Value.ToString())); //TL_CK
-                decimal thanhtienMuenh = vonnht_von * dbtheoquydinh / 100;
-                row.Cells["TIEN_CK"].Value = tinhtongCellReadOnly(vonnht_von * dbtheoquydinh / 100);
+                decimal tyle_ck = ConvertIFS.ToDecimal(CUtil.removeSepaNumber(row.Cells["TYLE_CK"].Value.ToString())); //TL_CK
+                decimal tien_ck = tien_von * tyle_ck / 100;
+                row.Cells["TIEN_CK"].Value = tinhtongCellReadOnly(tien_von * tyle_ck / 100);
 
                 // TIEN_HANG must be written before TinhThue runs, because the tax is computed from
                 // the row's cells.
@@ -155,14 +155,14 @@ namespace VTHH
                 // example, 100 + 10 + 22 + 3 − 5 = 130.
                 if (NHAP_XUAT == 'N')
                 {
-                    vonnht_von = vonnht_von + dblThueXuatNK + dblThueTTDB + cphikhac - thanhtienMuenh;
-                    row.Cells["TIEN_VON"].Value = tinhtongCellReadOnly(vonnht_von);
+                    tien_von = tien_von + dblThueXuatNK + dblThueTTDB + cphikhac - tien_ck;
+                    row.Cells["TIEN_VON"].Value = tinhtongCellReadOnly(tien_von);
 
                 }
                 else
                 {
-                    vonnht_ban = vonnht_ban + dblThueXuatNK + dblThueTTDB + cphikhac - thanhtienMuenh;
-                    row.Cells["TIEN_BAN"].Value = tinhtongCellReadOnly(vonnht_ban);
+                    tien_ban = tien_ban + dblThueXuatNK + dblThueTTDB + cphikhac - tien_ck;
+                    row.Cells["TIEN_BAN"].Value = tinhtongCellReadOnly(tien_ban);
                 }
             }
             TinhTong();
@@ -356,8 +356,8 @@ namespace VTHH
 
                 for (int i = 0; i < numOrderRows; i++)
                 {
-                    DataRow re = dtDataGrid.NewRow();
-                    dtDataGrid.Rows.Add(re);
+                    DataRow emptyRow = dtDataGrid.NewRow();
+                    dtDataGrid.Rows.Add(emptyRow);
                 }
             }
             //get ThongTin don vi nhan hang
@@ -481,7 +481,7 @@ namespace VTHH
         /// </summary>
         private bool IsExits(string tableName, string columnName, object oldKey, object newKey, bool isUpdate)
         {
-            bool isContinue = false;
+            bool exists = false;
             string strSql = "";
 
             // Quotes and backslashes are escaped because both keys are placed directly inside the
@@ -495,10 +495,10 @@ namespace VTHH
             DataSet ds = m_getData.GetDataSetBySql(strSql);
             if ((ds.Tables.Count > 0) && (ds.Tables[0].Rows.Count > 0))
             {
-                isContinue = true;
+                exists = true;
             }
 
-            return isContinue;
+            return exists;
         }
 
         /// <summary>
@@ -526,15 +526,15 @@ namespace VTHH
         private string CreateKEY()
         {
             Random rd = new Random();
-            int maxInt = rd.Next();
-            bool isContinue = IsExits("CTU_NXHH", "PR_KEY", "", maxInt.ToString(), false);
+            int randomKey = rd.Next();
+            bool isContinue = IsExits("CTU_NXHH", "PR_KEY", "", randomKey.ToString(), false);
             while (isContinue)
             {
-                maxInt = rd.Next();
-                isContinue = IsExits("CTU_NXHH", "PR_KEY", "", maxInt.ToString(), false);
+                randomKey = rd.Next();
+                isContinue = IsExits("CTU_NXHH", "PR_KEY", "", randomKey.ToString(), false);
             }
 
-            return maxInt.ToString();
+            return randomKey.ToString();
         }
 
         #region DataGridView

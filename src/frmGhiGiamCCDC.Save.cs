@@ -524,11 +524,11 @@ namespace VTHH
             if (isUpdate)//update data(Có PR_KEY)
             {
                 // The edited voucher's key comes from the selected row of the voucher list.
-                nextKey = dgrLeft.CurrentRow.Cells["PR_KEY"].Value;
+                CtuKey = dgrLeft.CurrentRow.Cells["PR_KEY"].Value;
                 // On update, the header is rewritten, then the old detail rows in both tables are
                 // deleted and all grid rows are inserted again. Deleting before inserting keeps
                 // old and new lines from being stored together.
-                bIsValid = UpdateCTU_NXHH(nextKey);
+                bIsValid = UpdateCTU_NXHH(CtuKey);
                 if (!bIsValid)
                 {
                     transaction.Rollback();
@@ -536,7 +536,7 @@ namespace VTHH
                     return bIsValid;
                 }
 
-                bIsValid = DeleteHDON_NX(nextKey);
+                bIsValid = DeleteHDON_NX(CtuKey);
                 if (!bIsValid)
                 {
                     transaction.Rollback();
@@ -544,7 +544,7 @@ namespace VTHH
                     return bIsValid;
                 }
 
-                bIsValid = DeleteSLGOC(nextKey);
+                bIsValid = DeleteSLGOC(CtuKey);
                 if (!bIsValid)
                 {
                     transaction.Rollback();
@@ -595,7 +595,7 @@ namespace VTHH
                 DataTable dtb = (dgrLeft.DataSource as DataTable);
                 // The list row for the edited key is refreshed from the saved header values, so
                 // the list does not need to be reloaded.
-                DataRow dr = dtb.Select("PR_KEY = '" + nextKey.ToString() + "'")[0];
+                DataRow dr = dtb.Select("PR_KEY = '" + CtuKey.ToString() + "'")[0];
 
                 AddValueToDataRow(dr, _htbCTU_NXHH, "MA_CTU");
                 AddValueToDataRow(dr, _htbCTU_NXHH, "SO_CTU");

@@ -341,7 +341,7 @@ namespace VTHH
         private void btnDelete_Click(object sender, EventArgs e)
         {
             if (dgrChiTiet.CurrentRow == null) return;
-            int soHang = 0;
+            int hangHienTai = 0;
             int cotHienTai = 0;
             // The branches depend on where the current row sits relative to the last grid row.
             // Each branch then puts the cursor on a row that still exists, keeping the same
@@ -349,30 +349,30 @@ namespace VTHH
             if (this.dgrChiTiet.CurrentRow.Index == this.dgrChiTiet.Rows.Count - 2 && this.dgrChiTiet.Rows.Count > 2)
             {
                 #region 1
-                soHang = dgrChiTiet.CurrentCell.RowIndex;
+                hangHienTai = dgrChiTiet.CurrentCell.RowIndex;
                 cotHienTai = dgrChiTiet.CurrentCell.ColumnIndex;
-                dgrChiTiet.Rows.RemoveAt(soHang);
+                dgrChiTiet.Rows.RemoveAt(hangHienTai);
                 // Clearing the current cell first makes the next assignment a real change of row,
                 // so the row events fire again.
                 dgrChiTiet.CurrentCell = null;
-                dgrChiTiet.CurrentCell = dgrChiTiet.Rows[soHang].Cells[cotHienTai];
+                dgrChiTiet.CurrentCell = dgrChiTiet.Rows[hangHienTai].Cells[cotHienTai];
                 #endregion
             }
             else if (this.dgrChiTiet.CurrentRow.Index == this.dgrChiTiet.Rows.Count - 1 && dgrChiTiet.Rows.Count == 2)
             {
-                soHang = dgrChiTiet.CurrentCell.RowIndex;
+                hangHienTai = dgrChiTiet.CurrentCell.RowIndex;
                 cotHienTai = dgrChiTiet.CurrentCell.ColumnIndex;
-                dgrChiTiet.Rows.RemoveAt(soHang);
+                dgrChiTiet.Rows.RemoveAt(hangHienTai);
                 dgrChiTiet.CurrentCell = null;
-                dgrChiTiet.CurrentCell = dgrChiTiet.Rows[soHang - 1].Cells[cotHienTai];
+                dgrChiTiet.CurrentCell = dgrChiTiet.Rows[hangHienTai - 1].Cells[cotHienTai];
             }
             else if (this.dgrChiTiet.CurrentRow.Index == this.dgrChiTiet.Rows.Count - 1 && this.dgrChiTiet.Rows.Count > 2)
             {
-                soHang = dgrChiTiet.CurrentCell.RowIndex;
+                hangHienTai = dgrChiTiet.CurrentCell.RowIndex;
                 cotHienTai = dgrChiTiet.CurrentCell.ColumnIndex;
-                dgrChiTiet.Rows.RemoveAt(soHang);
+                dgrChiTiet.Rows.RemoveAt(hangHienTai);
                 dgrChiTiet.CurrentCell = null;
-                dgrChiTiet.CurrentCell = dgrChiTiet.Rows[(soHang) - 1].Cells[cotHienTai];
+                dgrChiTiet.CurrentCell = dgrChiTiet.Rows[(hangHienTai) - 1].Cells[cotHienTai];
             }
             else
             {
@@ -532,24 +532,24 @@ namespace VTHH
         {
             DataTable dt = GetHDON_NX(prKey);
             // The listed columns are passed to dataBinding along with the table.
-            ArrayList a = new ArrayList();
-            a.Add("SO_LUONG");
-            a.Add("DON_GIA1");
-            a.Add("THANH_TIEN");
-            a.Add("TIEN_VON");
-            a.Add("TIEN_BAN");
-            a.Add("TIEN_HANG");
-            a.Add("DGIA_VON");
-            a.Add("GIA_VON");
-            a.Add("TIEN_THUE");
-            a.Add("CPHI_KHAC");
-            a.Add("TYLE_CK");
-            a.Add("TIEN_CK");
-            a.Add("THUEXUATNK");
-            a.Add("TIENTHUENK");
-            a.Add("THUETTDB");
-            a.Add("TIEN_TTTDB");
-            dgrChiTiet.dataBinding(dt, a);
+            ArrayList numericColumns = new ArrayList();
+            numericColumns.Add("SO_LUONG");
+            numericColumns.Add("DON_GIA1");
+            numericColumns.Add("THANH_TIEN");
+            numericColumns.Add("TIEN_VON");
+            numericColumns.Add("TIEN_BAN");
+            numericColumns.Add("TIEN_HANG");
+            numericColumns.Add("DGIA_VON");
+            numericColumns.Add("GIA_VON");
+            numericColumns.Add("TIEN_THUE");
+            numericColumns.Add("CPHI_KHAC");
+            numericColumns.Add("TYLE_CK");
+            numericColumns.Add("TIEN_CK");
+            numericColumns.Add("THUEXUATNK");
+            numericColumns.Add("TIENTHUENK");
+            numericColumns.Add("THUETTDB");
+            numericColumns.Add("TIEN_TTTDB");
+            dgrChiTiet.dataBinding(dt, numericColumns);
             dgrChiTiet_ThietLapSoThapPhan();
             foreach (DataGridViewRow item in dgrChiTiet.Rows)
             {

@@ -97,22 +97,22 @@ namespace VTHH
         private decimal TinhTongCong()
         {
             decimal tienThue = 0;
-            decimal tongTienCong = 0;
-            decimal ttttdb = 0;
+            decimal tongChiPhi = 0;
+            decimal tongThueTTDB = 0;
             decimal tienthuenk = 0;
             decimal chietKhau = 0;
             if (chkXuatNhapKhau.Checked)
             {
                 tienthuenk = ConvertIFS.ToDecimal(txtTongThueNK.TextBoxNumber.Value);
-                ttttdb = ConvertIFS.ToDecimal(txtTongThueTTDB.TextBoxNumber.Value);    
+                tongThueTTDB = ConvertIFS.ToDecimal(txtTongThueTTDB.TextBoxNumber.Value);    
             }
 
             chietKhau = ConvertIFS.ToDecimal(txtTongChietKhau.TextBoxNumber.Value);
             decimal tongTienHang = ConvertIFS.ToDecimal(txtTongTienHang.TextBoxNumber.Value);
             tienThue = ConvertIFS.ToDecimal(txtTongThue.TextBoxNumber.Value);
-            tongTienCong = ConvertIFS.ToDecimal(txtTongChiPhi.TextBoxNumber.Value);
+            tongChiPhi = ConvertIFS.ToDecimal(txtTongChiPhi.TextBoxNumber.Value);
 
-            return tongTienHang + tienThue + tongTienCong + tienthuenk + ttttdb - chietKhau;
+            return tongTienHang + tienThue + tongChiPhi + tienthuenk + tongThueTTDB - chietKhau;
         }
         /// <summary>
         /// The result array follows the order of the column names, so the two must be kept in step.
@@ -477,11 +477,11 @@ namespace VTHH
             if (dtDM_THUE.Rows.Count > 0)
             {
                 decimal result = 0;
-                decimal tientra = 0;
-                tientra = IFS.ConvertIFS.ToDecimal(CUtil.removeSepaNumber(dgrRow.Cells["TIEN_HANG"].Value.ToString()));
+                decimal tienhang = 0;
+                tienhang = IFS.ConvertIFS.ToDecimal(CUtil.removeSepaNumber(dgrRow.Cells["TIEN_HANG"].Value.ToString()));
                 string congthuc = dtDM_THUE.Rows[0]["CONGTHUC"].ToString();
                 Dictionary<string, decimal> dic = new Dictionary<string, decimal>();
-                dic.Add("TIEN_HANG", tientra);
+                dic.Add("TIEN_HANG", tienhang);
                 dic.Add("TIEN_CK", IFS.ConvertIFS.ToDecimal(CUtil.removeSepaNumber(dgrRow.Cells["TIEN_CK"].Value.ToString())));
                 // TIEN_GGIA may be absent from the grid; it is supplied as 0 so that a formula
                 // referring to it still evaluates.
@@ -494,9 +494,9 @@ namespace VTHH
                 result = UtilVTHH.TinhBieuThuc(congthuc, dic);
                 dgrRow.Cells["TIEN_THUE"].Value = tinhtongCellReadOnly(result);
                 if (IFS.ConvertIFS.ToBoolean(dtDM_THUE.Rows[0]["VAT_TTIEP"].ToString()))
-                    dgrRow.Cells["DSOCHUAVAT"].Value = tientra - result;
+                    dgrRow.Cells["DSOCHUAVAT"].Value = tienhang - result;
                 else
-                    dgrRow.Cells["DSOCHUAVAT"].Value = tientra;
+                    dgrRow.Cells["DSOCHUAVAT"].Value = tienhang;
             }
             else
             {

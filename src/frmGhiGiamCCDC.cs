@@ -310,7 +310,7 @@ namespace VTHH
 
         #endregion
         private ToolbarClick action;
-        private object nextKey;
+        private object CtuKey;
         private char _NhapXuat = ' ';
         /// <summary>
         /// The string "-1" is the same key passed to the list and detail loaders in the Load
@@ -476,7 +476,7 @@ namespace VTHH
             }
         }
 
-        private void frmNhapKhac2_Load(object sender, EventArgs e)
+        private void frmGhiGiamCCDC_Load(object sender, EventArgs e)
         {
             action = ToolbarClick.Default;
             ControlReadOnly(true);
@@ -513,10 +513,10 @@ namespace VTHH
                 // When that panel is hidden, the number and date panels shift right by the gap
                 // between the register panel and the posting-date panel, filling the space it
                 // left.
-                int k = pnlCTGS.Right - pnlNgayHT.Right;
-                pnlSoPhieu.Location = new System.Drawing.Point(pnlSoPhieu.Location.X + k, pnlSoPhieu.Location.Y);
-                pnlNgayNhapXuat.Location = new System.Drawing.Point(pnlNgayNhapXuat.Location.X + k, pnlNgayNhapXuat.Location.Y);
-                pnlNgayHT.Location = new System.Drawing.Point(pnlNgayHT.Location.X + k, pnlNgayHT.Location.Y);
+                int chenhLech = pnlCTGS.Right - pnlNgayHT.Right;
+                pnlSoPhieu.Location = new System.Drawing.Point(pnlSoPhieu.Location.X + chenhLech, pnlSoPhieu.Location.Y);
+                pnlNgayNhapXuat.Location = new System.Drawing.Point(pnlNgayNhapXuat.Location.X + chenhLech, pnlNgayNhapXuat.Location.Y);
+                pnlNgayHT.Location = new System.Drawing.Point(pnlNgayHT.Location.X + chenhLech, pnlNgayHT.Location.Y);
             }
             #endregion
 
@@ -662,7 +662,7 @@ namespace VTHH
 
             }
         }
-        private void frmCNCT_HH2_FormClosing(object sender, FormClosingEventArgs e)
+        private void frmGhiGiamCCDC_FormClosing(object sender, FormClosingEventArgs e)
         {
             // The user is asked about saving only while adding, copying or editing. In any other
             // state the form closes without a prompt.
