@@ -556,7 +556,7 @@ namespace VTHH
                          row.Cells["TIEN_BAN"].Value = tienban;
 
                      }
-                    txtTongThue.TextBoxNumber.Value = TinhTong((DataGridView)dgrChiTiet,"TIEN_THUE");
+                    txtTongThue.TextBoxNumber.Value = TinhTong(dgrChiTiet,"TIEN_THUE");
                     txtTongCong.TextBoxNumber.Value = TinhTongCong();
                     break;
 

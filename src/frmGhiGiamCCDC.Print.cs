@@ -93,9 +93,8 @@ namespace VTHH
                     isVAT_TTIEP = ConvertIFS.ToBoolean(r[0]["VAT_TTIEP"].ToString());
                 }
 
-                var soluong = row.Cells["SO_LUONG"].Value;
                 DGN = ConvertIFS.ToDecimal(CUtil.removeSepaNumber(row.Cells["DON_GIA1"].Value.ToString()));
-                SL = ConvertIFS.ToDecimal(CUtil.removeSepaNumber(soluong.ToString()));
+                SL = ConvertIFS.ToDecimal(CUtil.removeSepaNumber(row.Cells["SO_LUONG"].Value.ToString()));
                 // The line value is quantity times unit price. For example, 4 × 25 = 100.
                 tien = SL * DGN; //Thanh tien
                 tt = tien;

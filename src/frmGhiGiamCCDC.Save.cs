@@ -657,7 +657,7 @@ namespace VTHH
                     connection.Close();
                     return bIsValid;
                 }
-                txtLAST_CTU.Text = strSoCTU.ToString();
+                txtLAST_CTU.Text = strSoCTU;
 
                 //Các Update thành công. Commit dữ liệu.
                 transaction.Commit();
