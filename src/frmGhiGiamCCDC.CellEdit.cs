@@ -680,7 +680,7 @@ namespace VTHH
                 // With a shared costing method, cost price columns are shown only for method 5.
                 if (_ChungPPT)
                 {
-                    if (_PPTinh == 5)
+                    if (_PPTinh == PPTINHGIA_DICH_DANH)
                     {
                         dgrChiTiet.Columns["DGIA_VON"].Visible = true;
                         dgrChiTiet.Columns["GIA_VON"].Visible = true;

@@ -84,7 +84,7 @@ namespace VTHH
                 // when that method is 5. Without a shared method they are always shown.
                 if (_ChungPPT)
                 {
-                    if (_PPTinh == 5)
+                    if (_PPTinh == PPTINHGIA_DICH_DANH)
                     {
                         dgrChiTiet.Columns["DGIA_VON"].Visible = true;
                         dgrChiTiet.Columns["GIA_VON"].Visible = true;

@@ -432,7 +432,7 @@ namespace VTHH
                         // Both the foreign amount and the converted amount must stay at or below
                         // 14 nines. Example: 1,000,000 × 100,000,000 = 10^14, which is over the
                         // limit and is rejected at the price cell.
-                        if (decThanhTien > 99999999999999)
+                        if (decThanhTien > TIEN_HANG_MAX)
                         {
                             alert.showDialog(MESSAGE_NUMBEROVERFLOW, alertStyle.alertOK);
                             dgrChiTiet.CurrentCell = dtrw.Cells["DON_GIA1"];
@@ -440,7 +440,7 @@ namespace VTHH
                             return false;
                         }
 
-                        if (decThanhTienVND > 99999999999999)
+                        if (decThanhTienVND > TIEN_HANG_MAX)
                         {
                             alert.showDialog(MESSAGE_NUMBEROVERFLOW, alertStyle.alertOK);
                             dgrChiTiet.CurrentCell = dtrw.Cells["DON_GIA1"];
