@@ -303,9 +303,9 @@ namespace VTHH
 
 		private void dgrTop_Bind(DataTable dt)
 		{
-			ArrayList arrDateColName = new ArrayList();
-			arrDateColName.Add("SO_TIEN");
-			dgrTop.dataBinding(dgrTop.formatCols_ToString(dt, arrDateColName), arrDateColName);
+			ArrayList arrNumberColName = new ArrayList();
+			arrNumberColName.Add("SO_TIEN");
+			dgrTop.dataBinding(dgrTop.formatCols_ToString(dt, arrNumberColName), arrNumberColName);
 
 			// Format Value
 			var nuSO_TIEN = ((DataGridViewTextboxNumberCell)(dgrTop.Columns["SO_TIEN"].CellTemplate)).m_ctr;
@@ -357,10 +357,10 @@ namespace VTHH
 
 		private void dgrBottom_Bind(DataTable dt)
 		{
-			ArrayList arrDateColName = new ArrayList();
-			arrDateColName.Add("SO_TIEN");
+			ArrayList arrNumberColName = new ArrayList();
+			arrNumberColName.Add("SO_TIEN");
 			dt.PrimaryKey = new DataColumn[] { dt.Columns["PR_KEY"] };
-			dgrBottom.dataBinding(dgrBottom.formatCols_ToString(dt, arrDateColName), arrDateColName);
+			dgrBottom.dataBinding(dgrBottom.formatCols_ToString(dt, arrNumberColName), arrNumberColName);
 
 			// Format Value
 			var nuSO_TIEN = ((DataGridViewTextboxNumberCell)(dgrBottom.Columns["SO_TIEN"].CellTemplate)).m_ctr;
@@ -390,10 +390,10 @@ namespace VTHH
 
 		private void dgrLeft_Bind(String strWhere)
 		{
-			ArrayList arrDateColName = new ArrayList();
-			arrDateColName.Add("SO_TIEN");
+			ArrayList arrNumberColName = new ArrayList();
+			arrNumberColName.Add("SO_TIEN");
 			DataTable dt = GetCTKT(strWhere);
-			dgrLeft.dataBinding(dgrLeft.formatCols_ToString(dt, arrDateColName), arrDateColName);
+			dgrLeft.dataBinding(dgrLeft.formatCols_ToString(dt, arrNumberColName), arrNumberColName);
 
 			// Format Value
 			var nuSO_TIEN = ((DataGridViewTextboxNumberCell)(dgrTop.Columns["SO_TIEN"].CellTemplate)).m_ctr;
@@ -404,9 +404,9 @@ namespace VTHH
 			nuSO_TIEN._isSerpare = true;
 
 			dgrLeft.Columns["NGAY_CTU"].DefaultCellStyle.Format = "dd/MM";
-			DataGridViewCellStyle tmp = new DataGridViewCellStyle();
-			tmp.Alignment = DataGridViewContentAlignment.MiddleRight;
-			dgrLeft.Columns["SO_TIEN"].DefaultCellStyle = tmp;
+			DataGridViewCellStyle soTienStyle = new DataGridViewCellStyle();
+			soTienStyle.Alignment = DataGridViewContentAlignment.MiddleRight;
+			dgrLeft.Columns["SO_TIEN"].DefaultCellStyle = soTienStyle;
 			dgrLeft.Columns["PR_KEY"].Visible = false;
 		}
 		#endregion
@@ -774,17 +774,17 @@ namespace VTHH
 			UtilVTHH.AddValueToHashtable(htb, "CHUONG_CO", row.Cells["CHUONG_NO"].Value, null, NpgsqlDbType.Varchar);
 
 			//LOAIKHOAN
-			string tmp = row.Cells["LOAIKHOAN_NO"].Value.ToString();
-            if (tmp.Trim().Length > 0)
+			string maLoaiKhoan = row.Cells["LOAIKHOAN_NO"].Value.ToString();
+            if (maLoaiKhoan.Trim().Length > 0)
             {
-                tmp = tmp.Substring(tmp.IndexOf('.') + 1);
+                maLoaiKhoan = maLoaiKhoan.Substring(maLoaiKhoan.IndexOf('.') + 1);
             }
             // The loan category is written only when the trimmed code exists in DM_LOAIKHOAN.
             // Otherwise both columns are left out.
-            if (getDataIFS.IsExits("DM_LOAIKHOAN", "MA_LOAIKHOAN", tmp))
+            if (getDataIFS.IsExits("DM_LOAIKHOAN", "MA_LOAIKHOAN", maLoaiKhoan))
             {
-                UtilVTHH.AddValueToHashtable(htb, "LOAIKHOAN_NO", tmp, null, NpgsqlDbType.Varchar);
-                UtilVTHH.AddValueToHashtable(htb, "LOAIKHOAN_CO", tmp, null, NpgsqlDbType.Varchar);
+                UtilVTHH.AddValueToHashtable(htb, "LOAIKHOAN_NO", maLoaiKhoan, null, NpgsqlDbType.Varchar);
+                UtilVTHH.AddValueToHashtable(htb, "LOAIKHOAN_CO", maLoaiKhoan, null, NpgsqlDbType.Varchar);
             }
 
 			//CPXD
@@ -900,24 +900,24 @@ namespace VTHH
 		/// </summary>
 		private decimal TinhTong(DataGridView dgr, string colName)
 		{
-			decimal temp = 0;
-			decimal tmp = 0;
+			decimal giaTri = 0;
+			decimal tong = 0;
 			foreach (DataGridViewRow row in dgr.Rows)
 			{
 				if (ConvertIFS.ToBoolean(row.Cells["Chon"].Value))
 				{
 					try
 					{
-                        temp = ConvertIFS.ToDecimal(CUtil.removeSepaNumber(row.Cells[colName].Value.ToString()));
+                        giaTri = ConvertIFS.ToDecimal(CUtil.removeSepaNumber(row.Cells[colName].Value.ToString()));
 					}
 					catch
 					{
-						temp = 0;
+						giaTri = 0;
 					}
-					tmp += temp;
+					tong += giaTri;
 				}
 			}
-			return tmp;
+			return tong;
 		}
 		#endregion
 
@@ -1046,13 +1046,13 @@ namespace VTHH
 					{
 						IFS2008_cbbListview cbb = (IFS2008_cbbListview)frm.objOpen;
 						DataView dtView = new DataView(dtTable);
-						string fromName = (cbb.FormName.Substring(cbb.FormName.IndexOf('_') + 1));
+						string formName = (cbb.FormName.Substring(cbb.FormName.IndexOf('_') + 1));
 						// The goods form's key column is MA_VTU, not MA_HANGHOA.
-						if (fromName == "HANGHOA")
+						if (formName == "HANGHOA")
 						{
-							fromName = "VTU";
+							formName = "VTU";
 						}
-						dtView.Sort = "MA_" + fromName;
+						dtView.Sort = "MA_" + formName;
 
 						switch (cbb.Name)
 						{
@@ -1176,7 +1176,7 @@ namespace VTHH
 		{
 			string fName ="";
 			string strMA="";
-			string sttTen="";
+			string strTen="";
 			objTemp = sender;
 			DataTable dtSource = new DataTable();
 			if (sender.GetType() == typeof(IFS2008_cbbListview_Label))
@@ -1195,7 +1195,7 @@ namespace VTHH
 				// list.
 				fName = cbb.FormName.Substring(3);
 				strMA = "MA" + fName.Substring(2);
-				sttTen = "TEN" + fName.Substring(2);
+				strTen = "TEN" + fName.Substring(2);
 			}
 
 			if (sender.GetType() == typeof(IFS2008_cbbListview))
@@ -1211,7 +1211,7 @@ namespace VTHH
 				}
 				fName = cbb.FormName.Substring(3);
 				strMA = "MA" + fName.Substring(2);
-				sttTen = "TEN" + fName.Substring(2);
+				strTen = "TEN" + fName.Substring(2);
 			}
 			else if (sender.GetType() == typeof(IFS2008_TextBox))
 			{
@@ -1227,7 +1227,7 @@ namespace VTHH
 						dtSource = getDataIFS.GetDM_TK();
 						fName = "DM_TK";
 						strMA = "MA" + fName.Substring(2);
-						sttTen = "TEN" + fName.Substring(2);
+						strTen = "TEN" + fName.Substring(2);
 					}
 				}
 			}
@@ -1239,36 +1239,36 @@ namespace VTHH
 			{
 				strMA = "MA_LOAIKHOAN";
 			}
-			Hashtable htaColTile = new Hashtable();
+			Hashtable htaColTitle = new Hashtable();
 			// A header caption is used when the Vietnamese header table has one, and otherwise the
 			// column name itself.
 			if (frmParent.m_htHeaderDgr_vi[strMA].ToString() != "")
 			{
-				htaColTile.Add(strMA, frmParent.m_htHeaderDgr_vi[strMA].ToString());
+				htaColTitle.Add(strMA, frmParent.m_htHeaderDgr_vi[strMA].ToString());
 			}
 			else
-				htaColTile.Add(strMA, strMA);
+				htaColTitle.Add(strMA, strMA);
 
-			if (sttTen == "TEN_HANGHOA")
+			if (strTen == "TEN_HANGHOA")
 			{
-				sttTen = "TEN_VTU";
+				strTen = "TEN_VTU";
 			}
-			if (sttTen == "TEN_LOAIKHOAN2")
+			if (strTen == "TEN_LOAIKHOAN2")
 			{
-				sttTen = "TEN_LOAIKHOAN";
+				strTen = "TEN_LOAIKHOAN";
 			}
-			if (frmParent.m_htHeaderDgr_vi[sttTen] != null && frmParent.m_htHeaderDgr_vi[sttTen].ToString() != "")
+			if (frmParent.m_htHeaderDgr_vi[strTen] != null && frmParent.m_htHeaderDgr_vi[strTen].ToString() != "")
 			{
-				htaColTile.Add(sttTen, frmParent.m_htHeaderDgr_vi[sttTen].ToString());
+				htaColTitle.Add(strTen, frmParent.m_htHeaderDgr_vi[strTen].ToString());
 			}
 			else
-				htaColTile.Add(sttTen, sttTen);
+				htaColTitle.Add(strTen, strTen);
 
 			Hashtable htaColSize = new Hashtable();
 			htaColSize.Add(strMA, 100);
-			htaColSize.Add(sttTen, 250);
+			htaColSize.Add(strTen, 250);
 
-			frmSearch2 frm = new frmSearch2(dtSource, htaColTile, htaColSize, strMA, sttTen);
+			frmSearch2 frm = new frmSearch2(dtSource, htaColTitle, htaColSize, strMA, strTen);
 			try
 			{
 
