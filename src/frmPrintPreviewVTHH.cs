@@ -27,7 +27,7 @@ namespace VTHH
             set { dataRPT = value; }
         }
         int numRowAdd = 0;
-        int isodongthua = 20;
+        int iSoDongThua = 20;
         public frmPrintPreviewVTHH.TypeChungTu m_TypeChungTu = frmPrintPreviewVTHH.TypeChungTu.None;
 
 
@@ -126,7 +126,7 @@ namespace VTHH
 
         }
         string msgNotFoundExcelApp = "Bạn phải cài ứng dụng Excel từ phiên bản 2000 trở lên mới thực hiện được chức năng này !";
-        private bool CheckFileExit(string fileName)
+        private bool CheckFileExist(string fileName)
         {
             if (System.IO.File.Exists(fileName))
             {
@@ -140,7 +140,7 @@ namespace VTHH
         /// Any existing file at the destination is replaced. A failure, which usually means the
         /// file is open, is shown as a message and returns false.
         /// </summary>
-        private bool CoppyFile(string fileSource, string destFileName)
+        private bool CopyFile(string fileSource, string destFileName)
         {
             try
             {
@@ -190,18 +190,18 @@ namespace VTHH
             switch (m_TypeChungTu)
             {
                 case frmPrintPreviewVTHH.TypeChungTu.PhieuXuat:
-                    if (CheckFileExit(filePathCTU + @"\PHIEUXUATKHO.xls"))
+                    if (CheckFileExist(filePathCTU + @"\PHIEUXUATKHO.xls"))
                     {
-                        if (CoppyFile(filePathCTU + @"\PHIEUXUATKHO.xls", filePath))
+                        if (CopyFile(filePathCTU + @"\PHIEUXUATKHO.xls", filePath))
                         {
                             ExportXHH(filePath, htbContainAllNewValue);
                         }
                     }
                     break;
                 case frmPrintPreviewVTHH.TypeChungTu.PhieuNhap:
-                    if (CheckFileExit(filePathCTU + @"\PHIEUNHAPKHO.xls"))
+                    if (CheckFileExist(filePathCTU + @"\PHIEUNHAPKHO.xls"))
                     {
-                        if (CoppyFile(filePathCTU + @"\PHIEUNHAPKHO.xls", filePath))
+                        if (CopyFile(filePathCTU + @"\PHIEUNHAPKHO.xls", filePath))
                         {
                             ExportNHH(filePath, htbContainAllNewValue);
                         }
@@ -245,29 +245,29 @@ namespace VTHH
                 int VungTrangDayDu = 10;
                 decimal TONGTIEN = new decimal(0);
                 System.Data.DataTable dataTable1 = XoaBoBanGhiTrang();
-                if (dataTable1.Rows.Count > VungTrangDayDu + isodongthua)
+                if (dataTable1.Rows.Count > VungTrangDayDu + iSoDongThua)
                 {
                     // Example with 35 detail rows: 35 - (10 + 20 + 1) = 4 rows are inserted, then
                     // numRowAdd becomes 4 + 20 = 24, which is how far the total row moves down.
-                    numRowAdd = dataTable1.Rows.Count - (VungTrangDayDu + isodongthua + 1);
+                    numRowAdd = dataTable1.Rows.Count - (VungTrangDayDu + iSoDongThua + 1);
                     // Rows are inserted at row 45 (15 + 10 + 20), the end of the template's item
                     // area; each new row copies the formatting of the row below it.
-                    INSERTROWEXCEL(worksheet, iStartRow + VungTrangDayDu + isodongthua, numRowAdd);
-                    numRowAdd = numRowAdd + isodongthua;
+                    INSERTROWEXCEL(worksheet, iStartRow + VungTrangDayDu + iSoDongThua, numRowAdd);
+                    numRowAdd = numRowAdd + iSoDongThua;
                 }
                 else if (dataTable1.Rows.Count > VungTrangDayDu)
                 {
                     // Example with 15 detail rows: 20 + 10 - 15 = 15, so 16 rows are deleted from
                     // row 30, and numRowAdd ends as 20 - 15 - 1 = 4.
-                    numRowAdd = isodongthua + VungTrangDayDu - dataTable1.Rows.Count;
+                    numRowAdd = iSoDongThua + VungTrangDayDu - dataTable1.Rows.Count;
                     DELETE_ROWEXCEL(worksheet, dataTable1.Rows.Count + iStartRow, numRowAdd + 1);
-                    numRowAdd = isodongthua - numRowAdd - 1;
+                    numRowAdd = iSoDongThua - numRowAdd - 1;
                 }
                 else
                 {
                     // With ten rows or fewer, 20 rows are deleted after the last item and
                     // numRowAdd goes back to 0, so the total stays at the template's own position.
-                    numRowAdd = isodongthua;
+                    numRowAdd = iSoDongThua;
                     DELETE_ROWEXCEL(worksheet, dataTable1.Rows.Count + 1 + iStartRow, numRowAdd);
                     numRowAdd = 0;
                 }
@@ -378,21 +378,21 @@ namespace VTHH
                 int VungTrangDayDu = 10;
                 decimal TONGTIEN = new decimal(0);
                 System.Data.DataTable dataTable1 = XoaBoBanGhiTrang();
-                if (dataTable1.Rows.Count > VungTrangDayDu + isodongthua)
+                if (dataTable1.Rows.Count > VungTrangDayDu + iSoDongThua)
                 {
-                    numRowAdd = dataTable1.Rows.Count - (VungTrangDayDu + isodongthua + 1);
-                    INSERTROWEXCEL(worksheet, iStartRow + VungTrangDayDu + isodongthua, numRowAdd);
-                    numRowAdd = numRowAdd + isodongthua;
+                    numRowAdd = dataTable1.Rows.Count - (VungTrangDayDu + iSoDongThua + 1);
+                    INSERTROWEXCEL(worksheet, iStartRow + VungTrangDayDu + iSoDongThua, numRowAdd);
+                    numRowAdd = numRowAdd + iSoDongThua;
                 }
                 else if (dataTable1.Rows.Count > VungTrangDayDu)
                 {
-                    numRowAdd = isodongthua + VungTrangDayDu - dataTable1.Rows.Count;
+                    numRowAdd = iSoDongThua + VungTrangDayDu - dataTable1.Rows.Count;
                     DELETE_ROWEXCEL(worksheet, dataTable1.Rows.Count + iStartRow, numRowAdd + 1);
-                    numRowAdd = isodongthua - numRowAdd - 1;
+                    numRowAdd = iSoDongThua - numRowAdd - 1;
                 }
                 else
                 {
-                    numRowAdd = isodongthua;
+                    numRowAdd = iSoDongThua;
                     DELETE_ROWEXCEL(worksheet, dataTable1.Rows.Count + 1 + iStartRow, numRowAdd);
                     numRowAdd = 0;
                 }
@@ -416,16 +416,16 @@ namespace VTHH
                         // Receipt rows are filled from TIEN_HANG, where issue rows use GIA_VON.
                         if (dataRow1["TIEN_HANG"] != null && dataRow1["TIEN_HANG"] != System.DBNull.Value && dataRow1["TIEN_HANG"].ToString().Trim() != "" && dataRow1["TIEN_HANG"].ToString().Trim() != "0")
                         { //có số lượng
-                            decimal SoLuongXuat = dataRow1["SO_LUONG"].ToString().ToDecimal(short.Parse(htbContainAllNewValue["DINHDANGSO_SOLUONG"].ToString()));
+                            decimal SoLuongNhap = dataRow1["SO_LUONG"].ToString().ToDecimal(short.Parse(htbContainAllNewValue["DINHDANGSO_SOLUONG"].ToString()));
                             // A zero quantity is shown as 1 on receipt vouchers.
-                            if (SoLuongXuat == 0)
+                            if (SoLuongNhap == 0)
                             {
-                                SoLuongXuat = 1;
+                                SoLuongNhap = 1;
                             }
                             decimal ThanhTien = dataRow1["TIEN_HANG"].ToString().ToDecimal((short.Parse(htbContainAllNewValue["DINHDANGSO_THANHTIEN"].ToString())));
                             decimal DonGiaNte = 0;
 
-                            App.Cells[iStartRow, "G"] = SoLuongXuat;
+                            App.Cells[iStartRow, "G"] = SoLuongNhap;
                             // The unit price is DON_GIA1 multiplied by the exchange rate
                             // TYGIA_NTE, then rounded to the DINHDANGSO_DONGIA places; it is not
                             // taken from TIEN_HANG.
@@ -598,13 +598,13 @@ namespace VTHH
 
             return s;
         }
-        string SETVALUECELLByReplace(Excel._Worksheet worksheet, string columNAME, int rowIndex, string newValue, string FineKiTu)
+        string SETVALUECELLByReplace(Excel._Worksheet worksheet, string columNAME, int rowIndex, string newValue, string FindKiTu)
         {
             string s = "";
             try
             {
                 Excel.Range range = (Excel.Range)worksheet.Cells[rowIndex, columNAME];
-                s = range.Text.ToString().Trim().Replace(FineKiTu, newValue);
+                s = range.Text.ToString().Trim().Replace(FindKiTu, newValue);
             }
             catch (Exception)
             {
@@ -659,10 +659,10 @@ namespace VTHH
                 arrObjectName.Add("txtBANHANH2");
                 arrObjectName.Add("txtNGAYBANHANH");
 
-                ChangLocationObject((((CrystalDecisions.Windows.Forms.CrystalReportViewer)crystalReportViewer1).ReportSource) as CrystalDecisions.CrystalReports.Engine.ReportDocument, "TENDONVI1", htbContainAllValue["TEN_DONVI"].ToString().Trim(), 334, arrObjectName,150);
+                ChangeLocationObject((((CrystalDecisions.Windows.Forms.CrystalReportViewer)crystalReportViewer1).ReportSource) as CrystalDecisions.CrystalReports.Engine.ReportDocument, "TENDONVI1", htbContainAllValue["TEN_DONVI"].ToString().Trim(), 334, arrObjectName,150);
                 arrObjectName.Clear();
                 arrObjectName.Add("masodvsdns");
-                ChangLocationObjectDIACHI_DONVI((((CrystalDecisions.Windows.Forms.CrystalReportViewer)crystalReportViewer1).ReportSource) as CrystalDecisions.CrystalReports.Engine.ReportDocument, "diachidonvi", htbContainAllValue["DIACHI_DONVI"].ToString().Trim(), 334, arrObjectName,150);
+                ChangeLocationObjectDIACHI_DONVI((((CrystalDecisions.Windows.Forms.CrystalReportViewer)crystalReportViewer1).ReportSource) as CrystalDecisions.CrystalReports.Engine.ReportDocument, "diachidonvi", htbContainAllValue["DIACHI_DONVI"].ToString().Trim(), 334, arrObjectName,150);
                 #endregion
             }
         }
@@ -671,7 +671,7 @@ namespace VTHH
         /// every extra line. Example: a width of 700 against 293 is 3 lines (2 remainder, rounded
         /// up), capped at 3, so the objects move 450.
         /// </summary>
-        void ChangLocationObjectDIACHI_DONVI(CrystalDecisions.CrystalReports.Engine.ReportDocument m_doc, string NameOfmainObj, string CurrentValue, int maxlength, System.Collections.ArrayList arrObjectName, int buocnhay)
+        void ChangeLocationObjectDIACHI_DONVI(CrystalDecisions.CrystalReports.Engine.ReportDocument m_doc, string NameOfmainObj, string CurrentValue, int maxlength, System.Collections.ArrayList arrObjectName, int buocnhay)
         {
             bool isSmallMaxLength = false;
             int DongHienTai = 0;
@@ -726,7 +726,7 @@ namespace VTHH
         /// is collapsed and txtNGAYBANHANH is moved to the top; otherwise only txtBANHANH1 is
         /// collapsed.
         /// </summary>
-        void ChangLocationObject(CrystalDecisions.CrystalReports.Engine.ReportDocument m_doc, string NameOfmainObj, string CurrentValue, int maxlength, System.Collections.ArrayList arrObjectName,int buocnhay)
+        void ChangeLocationObject(CrystalDecisions.CrystalReports.Engine.ReportDocument m_doc, string NameOfmainObj, string CurrentValue, int maxlength, System.Collections.ArrayList arrObjectName,int buocnhay)
         {
             bool isSmallMaxLength = false;
             foreach (CrystalDecisions.CrystalReports.Engine.ReportObject rptObj in m_doc.ReportDefinition.ReportObjects)
