@@ -553,7 +553,7 @@ namespace VTHH
             this.Controls.Add(this.grbDTPN);
             this.Name = "frmInBS_NHH";
             this.Text = "In bo sung Nhap hang hoa";
-            this.Load += new System.EventHandler(this.frmInBXN_HH_Load);
+            this.Load += new System.EventHandler(this.frmInBS_NHH_Load);
             this.grbDTPN.ResumeLayout(false);
             this.grbDTPN.PerformLayout();
             this.ResumeLayout(false);

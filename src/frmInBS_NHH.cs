@@ -32,7 +32,7 @@ namespace VTHH
             this.ShowInTaskbar = false;
         }
 
-        private void frmInBXN_HH_Load(object sender, EventArgs e)
+        private void frmInBS_NHH_Load(object sender, EventArgs e)
         {
             //load ngay ky
             
@@ -207,10 +207,10 @@ namespace VTHH
         {
             if (sender.GetType() == typeof(IFS2008_TextBox))
             {
-                IFS2008_TextBox inputCombox = (IFS2008_TextBox)sender;
-                m_txtMAcurrent = inputCombox;
+                IFS2008_TextBox input = (IFS2008_TextBox)sender;
+                m_txtMAcurrent = input;
 
-                string strControlName = inputCombox.Name;
+                string strControlName = input.Name;
 
                 Hashtable htCols = new Hashtable();
                 Hashtable htWidthCols = new Hashtable();
@@ -223,8 +223,8 @@ namespace VTHH
                     {
                         if (ShowMessageOpenDM())
                         {
-                            inputCombox.keyPressActive = false;
-                            OpenFrmDMByTextOpent(sender, inputCombox.FormName);
+                            input.keyPressActive = false;
+                            OpenFrmDMByTextOpent(sender, input.FormName);
                         }
                         return;
                     }
@@ -267,9 +267,9 @@ namespace VTHH
                 string strMa = "";
                 if (sender.GetType() == typeof(IFS2008_TextBox))
                 {
-                    IFS2008_TextBox inputCombox = (IFS2008_TextBox)sender;
-                    strDMType = inputCombox.FormName;
-                    strMa = inputCombox.Text.Trim();
+                    IFS2008_TextBox input = (IFS2008_TextBox)sender;
+                    strDMType = input.FormName;
+                    strMa = input.Text.Trim();
                 }
                 // frmDM_NTE codes are served by the frmDM_TTE list form.
                 if (strDMType == "frmDM_NTE")
@@ -301,22 +301,22 @@ namespace VTHH
 
             if (sender.GetType() == typeof(IFS2008_TextBox))
             {
-                IFS2008_TextBox inputCombox = (IFS2008_TextBox)sender;
-                inputCombox.keyPressActive = true;
+                IFS2008_TextBox input = (IFS2008_TextBox)sender;
+                input.keyPressActive = true;
 
-                string strControlName = inputCombox.Name;
+                string strControlName = input.Name;
 
-                inputCombox.Text = strMa;
+                input.Text = strMa;
 
                 if (strControlName.Contains("DTPN"))
                 {
                     // The list is reloaded before filling because the user may have just added the
                     // partner in the list form.
                     GetDTPN();
-                    m_txtMAcurrent = inputCombox;
-                    FillDTPN(inputCombox.Text);
+                    m_txtMAcurrent = input;
+                    FillDTPN(input.Text);
                 }
-                inputCombox.Focus();
+                input.Focus();
 
             }
 
@@ -382,12 +382,12 @@ namespace VTHH
                 // m_tbDTPN points at the same table as dtDM_DTPN, not a copy.
                 m_tbDTPN = dtDM_DTPN;
                 m_stListDTPN.Clear();
-                foreach (DataRow rowCQT in m_tbDTPN.Rows)
+                foreach (DataRow rowDTPN in m_tbDTPN.Rows)
                 {
                     // Codes are trimmed and upper-cased as keys; a second row with the same key is
                     // skipped so Add never throws, and the first row wins.
-                    if (!m_stListDTPN.Contains(rowCQT["MA_DTPN"].ToString().Trim().ToUpper()))
-                        m_stListDTPN.Add(rowCQT["MA_DTPN"].ToString().Trim().ToUpper(), rowCQT["MA_DTPN"].ToString().Trim());
+                    if (!m_stListDTPN.Contains(rowDTPN["MA_DTPN"].ToString().Trim().ToUpper()))
+                        m_stListDTPN.Add(rowDTPN["MA_DTPN"].ToString().Trim().ToUpper(), rowDTPN["MA_DTPN"].ToString().Trim());
                 }
 
             }
@@ -415,7 +415,7 @@ namespace VTHH
         }
 
         //function get set pram for crystal
-        private void SetParam(string nam, object value)
+        private void SetParam(string name, object value)
         {
             // A null value is stored as an empty string so the report always gets a value for the
             // key.
@@ -425,14 +425,14 @@ namespace VTHH
             }
             // Params is reused across prints, so an existing key is overwritten instead of added
             // twice.
-            if (!_dataRPT.Params.ContainsKey(nam))
+            if (!_dataRPT.Params.ContainsKey(name))
             {
-                _dataRPT.Params.Add(nam, value);
+                _dataRPT.Params.Add(name, value);
 
             }
             else
             {
-                _dataRPT.Params[nam] = value;
+                _dataRPT.Params[name] = value;
             }
         }
 
