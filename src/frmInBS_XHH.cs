@@ -422,11 +422,11 @@ namespace VTHH
         }
         #endregion
 
-        #region InNhapKho
+        #region InXuatKho
         /// <summary>
         /// Gán giá trị cho _dataRPT.Params
         /// </summary>
-        private void SetParam(string nam, object value)
+        private void SetParam(string name, object value)
         {
             // A null value is stored as an empty string, so the report never receives a null
             // parameter.
@@ -437,16 +437,16 @@ namespace VTHH
 
             // SetParam adds the key or overwrites it, so printing twice in one session does not
             // throw a duplicate-key error.
-            if (!_dataRPT.Params.ContainsKey(nam))
+            if (!_dataRPT.Params.ContainsKey(name))
             {
-                _dataRPT.Params.Add(nam, value);
+                _dataRPT.Params.Add(name, value);
             }
             else
             {
-                _dataRPT.Params[nam] = value;
+                _dataRPT.Params[name] = value;
             }
         }
-        private void InNhapKho()
+        private void InXuatKho()
         {
             try
             {
@@ -504,7 +504,7 @@ namespace VTHH
         #region button clock
         private void btnPrivew_Click(object sender, EventArgs e)
         {
-            InNhapKho();   
+            InXuatKho();   
         }
         private void btnClose_Click(object sender, EventArgs e)
         {
