@@ -104,14 +104,14 @@ namespace VTHH
         {
             try
             {
-                string strWhere = @"select ""MA_CTU"",""TEN_CTU"",""NAME"",""LAST_CTU"", ""ENABLED"" from ""DM_CTUKT"" order by ""MA_CTU""";
+                string strSQL = @"select ""MA_CTU"",""TEN_CTU"",""NAME"",""LAST_CTU"", ""ENABLED"" from ""DM_CTUKT"" order by ""MA_CTU""";
                 // For any other unit only code and LAST_CTU are selected, so the column-hiding
                 // branch below is skipped.
                 if (!"1".Equals(frmParent.m_strMaDVthanhvien) && !"".Equals(frmParent.m_strMaDVthanhvien))
                 {
-                    strWhere = @"select ""MA_CTU"",""LAST_CTU"" from ""DM_CTUKT"" order by ""MA_CTU"" where ""MA_DONVI"" = '" + SqlValue(frmParent.m_strMaDVthanhvien) + @"'";
+                    strSQL = @"select ""MA_CTU"",""LAST_CTU"" from ""DM_CTUKT"" order by ""MA_CTU"" where ""MA_DONVI"" = '" + SqlValue(frmParent.m_strMaDVthanhvien) + @"'";
                 }
-                dt = m_getData.GetDataTableBySqlOutDataAdapter(strWhere, out adt).Copy();
+                dt = m_getData.GetDataTableBySqlOutDataAdapter(strSQL, out adt).Copy();
                 dgrDM_CTUKT.DataSource = dt;
                 // With the full query, columns 1 and 2 hold the two name columns, and the one not
                 // matching the UI language is hidden.
@@ -148,18 +148,18 @@ namespace VTHH
         {
             try
             {
-                string strWhere1 = @"select ""DM_SOCTU"".""MA_CTU"", ""DM_CTUKT"".""TEN_CTU"", ""DM_SOCTU"".""LAST_CTU"", ""NAM"", ""MA_DONVI"" " +
+                string strSQL = @"select ""DM_SOCTU"".""MA_CTU"", ""DM_CTUKT"".""TEN_CTU"", ""DM_SOCTU"".""LAST_CTU"", ""NAM"", ""MA_DONVI"" " +
                                     @"FROM ""DM_SOCTU"" LEFT join ""DM_CTUKT"" ON ""DM_SOCTU"".""MA_CTU"" = ""DM_CTUKT"".""MA_CTU"" ";
-                strWhere1 = strWhere1 + @" WHERE ""DM_SOCTU"".""MA_DONVI"" = '" + SqlValue(frmParent.m_strMaDVthanhvien) + @"' ";
+                strSQL = strSQL + @" WHERE ""DM_SOCTU"".""MA_DONVI"" = '" + SqlValue(frmParent.m_strMaDVthanhvien) + @"' ";
                 if (strWhere.Length > 0)
                 {
                     // strWhere is added as raw SQL and must already be valid, quoted SQL for the
                     // joined tables.
-                    strWhere1 = strWhere1 + @" AND " + strWhere;
+                    strSQL = strSQL + @" AND " + strWhere;
                 }
-                strWhere1 = strWhere1 + @" and ""DM_SOCTU"".""NAM"" = '" + SqlValue(frmParent.m_strNamBC) + "'";
-                strWhere1 = strWhere1 + @" order by ""DM_SOCTU"".""MA_CTU""";
-                dt = m_getData.GetDataTableBySqlOutDataAdapter(strWhere1, out adt).Copy();
+                strSQL = strSQL + @" and ""DM_SOCTU"".""NAM"" = '" + SqlValue(frmParent.m_strNamBC) + "'";
+                strSQL = strSQL + @" order by ""DM_SOCTU"".""MA_CTU""";
+                dt = m_getData.GetDataTableBySqlOutDataAdapter(strSQL, out adt).Copy();
                 dgrDM_CTUKT.DataSource = dt;
                 // khong cho sua them 2 truong ma va ten
                 dgrDM_CTUKT.Columns["MA_CTU"].ReadOnly = true;
