@@ -216,16 +216,16 @@ namespace IFS.Data.Report
 
                 // Every reference row is checked against every detail row. When a code appears
                 // more than once in the reference table, the last matching row's name wins.
-                foreach (DataRow drdetail in dt.Rows)
+                foreach (DataRow drThamChieu in dt.Rows)
                 {
                     foreach (DataRow dr in this._dtDetail.Rows)
                     {
                         // Equals compares boxed values, so the code and the compared column must
                         // have the same CLR type. For example, an int 5 never matches a long 5 or
                         // the string "5".
-                        if (drdetail[cotLayDulieu_Ma].Equals(dr[cotSS]))
+                        if (drThamChieu[cotLayDulieu_Ma].Equals(dr[cotSS]))
                         {
-                            dr[CotduocThayDoi] = drdetail[cotLayDulieu_Ten];
+                            dr[CotduocThayDoi] = drThamChieu[cotLayDulieu_Ten];
                         }
                     }
                 }
