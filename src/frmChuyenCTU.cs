@@ -615,16 +615,13 @@ namespace VTHH
 		/// <returns></returns>
 		private bool InsertCTKT()
 		{
-			string table = "CTKT";
-			Hashtable htb = GetHtbCTKT();
-			m_updateData.Insert(table,htb,connection,ref transaction);
+			m_updateData.Insert("CTKT",GetHtbCTKT(),connection,ref transaction);
 			return true;
 		}
 
 		private bool InsertCTKT(Hashtable htb)
 		{
-			string table = "CTKT";
-			return m_updateData.Insert(table, htb, connection, ref transaction);
+			return m_updateData.Insert("CTKT", htb, connection, ref transaction);
 		}
 
 		/// <summary>
@@ -665,10 +662,7 @@ namespace VTHH
 		/// <returns></returns>
 		private bool InsertCTKT_CT(DataGridViewRow row)
 		{
-			string table = "CTKT_CT";
-			Hashtable htb = GetHtbCTKT_CT(row);
-
-			return m_updateData.Insert(table, htb, connection, ref transaction);
+			return m_updateData.Insert("CTKT_CT", GetHtbCTKT_CT(row), connection, ref transaction);
 		}
 
 		/// <summary>
@@ -708,9 +702,7 @@ namespace VTHH
 
 		private bool InsertSLGOC(DataGridViewRow row, Hashtable htbCTKT)
 		{
-			string table = "SLGOC";
-			Hashtable htb = GetHtbSLGOC(row, htbCTKT);
-			return m_updateData.Insert(table, htb, connection, ref transaction);
+			return m_updateData.Insert("SLGOC", GetHtbSLGOC(row, htbCTKT), connection, ref transaction);
 		}
 
 		/// <summary>
