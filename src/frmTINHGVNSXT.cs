@@ -117,9 +117,7 @@ namespace VTHH
         
         private bool InsertHDON_NX(DataGridViewRow row)
         {
-            string tableName = "DMVT1";
-            Hashtable htbHD = GetHtbHDON_NX(row);
-            return m_updateData.Insert(tableName, htbHD, ref  transaction, ref connection);
+            return m_updateData.Insert("DMVT1", GetHtbHDON_NX(row), ref  transaction, ref connection);
         }
         private void AddValueToHashtable(Hashtable htb, string key, Object value, Object defaultValue)
         {
