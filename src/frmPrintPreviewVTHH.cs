@@ -537,8 +537,7 @@ namespace VTHH
 
             #endregion
 
-            string b = " " + date.Day + "/" + date.Month + "/" + date.Year;
-            return b;
+            return " " + date.Day + "/" + date.Month + "/" + date.Year;
         }
         /// <summary>
         /// Trả về 1 chuỗi
@@ -570,8 +569,7 @@ namespace VTHH
 
             #endregion
 
-            string b = ngay + " " + date.Day + " " + thang + " " + date.Month + " " + nam + " " + date.Year;
-            return b;
+            return ngay + " " + date.Day + " " + thang + " " + date.Month + " " + nam + " " + date.Year;
         }
         /// <summary>
         /// replace giá trị
