@@ -130,9 +130,9 @@ namespace VTHH
                 // target year; an unparsable target gives namDich 0, and no row or a NULL result
                 // becomes an empty string, so both fall to the else branch and the carry-over runs
                 // without asking.
-                if ((Convert.ToString(ExecuteScalar("select distinct \"NAM\" from \"TON_HHOA\" where \"NAM\"='" + namDich.ToString() + "'  ", CommandType.Text)) == txttonam.Text.Trim().ToString()))
+                if ((Convert.ToString(ExecuteScalar("select distinct \"NAM\" from \"TON_HHOA\" where \"NAM\"='" + namDich.ToString() + "'  ", CommandType.Text)) == txttonam.Text.Trim()))
                 {
-                    if (alert.showDialog((frmParent.m_strLanguage == "vi" ? "Đã chuyển tồn kho sang năm  " + txttonam.Text.ToString() + " Có chuyển lại không? " : "English?"), alertStyle.YesNo) == DialogResult.Yes)
+                    if (alert.showDialog((frmParent.m_strLanguage == "vi" ? "Đã chuyển tồn kho sang năm  " + txttonam.Text + " Có chuyển lại không? " : "English?"), alertStyle.YesNo) == DialogResult.Yes)
                     {
                         string user = frmParent.m_strUser;
                         string madvtt = frmParent.m_strMaDVthanhvien;
