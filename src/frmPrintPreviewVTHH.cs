@@ -639,7 +639,7 @@ namespace VTHH
             #endregion
 
             // Layout changes are applied only for the two voucher types.
-            if ((int)m_TypeChungTu >= 1 && m_TypeChungTu <= frmPrintPreviewVTHH.TypeChungTu.PhieuNhap)
+            if (m_TypeChungTu >= frmPrintPreviewVTHH.TypeChungTu.PhieuXuat && m_TypeChungTu <= frmPrintPreviewVTHH.TypeChungTu.PhieuNhap)
             {
                 #region ĐỔI VỊ TRÍ BÁO CÁO
 
