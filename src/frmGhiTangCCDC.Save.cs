@@ -275,16 +275,16 @@ namespace VTHH
 					return ret;
 				}
 			}
-			// itamp records why no usable line was found: 1 means a line with no item code, 2 a
+			// iError records why no usable line was found: 1 means a line with no item code, 2 a
 			// line with zero quantity, 3 a line with both faults. It is only read when no valid
 			// line exists.
-			int itamp = 0;
+			int iError = 0;
 			if (dgrChiTiet.Rows.Count > 0)
 			{
 				decimal dSL = 0;
 				decimal dDonGia = 0;
 				decimal dThanhTien = 0;
-				decimal dThanhTien_USD = 0;
+				decimal dThanhTien_VND = 0;
 				decimal dTyGia = 0;
 				// Stops at the first line that has both an item code and a quantity above zero;
 				// one such line is enough to allow the save, and empty lines are dropped after
@@ -294,17 +294,17 @@ namespace VTHH
 					dSL = IFS.ConvertIFS.ToDecimal(IFS2008_Controls.CUtil.removeSepaNumber(dr.Cells["SO_LUONG"].Value.ToString()));
 					if (dr.Cells["MA_VTU"].Value.ToString().Length == 0)
 					{
-						itamp = 1;
+						iError = 1;
 					}
 					if (dSL == 0)
 					{
-						if (itamp == 1)
+						if (iError == 1)
 						{
-							itamp = 3;
+							iError = 3;
 						}
 						else
 						{
-							itamp = 2;
+							iError = 2;
 						}
 					}
 					if (dr.Cells["MA_VTU"].Value.ToString().Length > 0 && dSL > 0)
@@ -327,20 +327,20 @@ namespace VTHH
 						dThanhTien = dSL * dDonGia;
 						if (chkNgoaiTe.Checked == true)
 						{
-							dThanhTien_USD = dThanhTien * dTyGia;
+							dThanhTien_VND = dThanhTien * dTyGia;
 						}
 						else
 						{
-							dThanhTien_USD = dThanhTien;
+							dThanhTien_VND = dThanhTien;
 						}
-						if (dThanhTien > 99999999999999)
+						if (dThanhTien > TIEN_HANG_MAX)
 						{
 							alert.showDialog(MESSAGE_NUMBEROVERFLOW, alertStyle.Alert);
 							dgrChiTiet.CurrentCell = dr.Cells["DON_GIA1"];
 							dgrChiTiet.Focus();
 							return false;
 						}
-						else if (dThanhTien_USD > 99999999999999)
+						else if (dThanhTien_VND > TIEN_HANG_MAX)
 						{
 							alert.showDialog(MESSAGE_NUMBEROVERFLOW, alertStyle.Alert);
 							dgrChiTiet.CurrentCell = dr.Cells["DON_GIA1"];
@@ -359,7 +359,7 @@ namespace VTHH
 			if (ret == false)
 			{
 				string smgs = "";
-				switch (itamp)
+				switch (iError)
 				{
 					case 1:
 						smgs = "Bạn hãy chọn Mã Vật tư hàng hóa.";
@@ -527,7 +527,7 @@ namespace VTHH
 				// Cost pricing runs only for costing method 2 with pricing turned on. Its failure
 				// only shows an alert, because the voucher is already committed. On edit the lines
 				// are reloaded to show the new prices.
-				if (_PPTinh == 2 && _ApGia == true)
+				if (_PPTinh == PPTINHGIA_BINH_QUAN_LIEN_HOAN && _ApGia == true)
 				{
 					try
 					{
@@ -585,11 +585,11 @@ namespace VTHH
 					connection.Close();
 					return ret;
 				}
-				txtLAST_CTU.Text = SO_PHIEU.ToString();
+				txtLAST_CTU.Text = SO_PHIEU;
 				transaction.Commit();
 				connection.Close();
 				CSupportMethod.insertToLOG(this.Text, EventsForLog.INSERT, LoaiCTU, txtSoPhieuXuat.Text, txtNgayNhapXuat.GetValue2(), IFS.ConvertIFS.ToDouble(txtTongTienHang.TextBoxNumber.Value));
-				if (_PPTinh == 2 && _ApGia == true)
+				if (_PPTinh == PPTINHGIA_BINH_QUAN_LIEN_HOAN && _ApGia == true)
 				{
 					try
 					{

@@ -104,9 +104,7 @@ namespace VTHH {
                     // The special consumption tax base includes the import tax: (goods + goods ×
                     // import rate / 100) × special rate / 100. With goods 1,000,000, import 10%
                     // and special 50%, this is 1,100,000 × 50 / 100 = 550,000.
-                    var TienVTNK = (TienHang + TienHang * VatXNK / 100) * TyLeTThuDB / 100;
-
-                    drow.Cells["TIEN_TTTDB"].Value = tinhtongCellReadOnly(TienVTNK);
+                    drow.Cells["TIEN_TTTDB"].Value = tinhtongCellReadOnly((TienHang + TienHang * VatXNK / 100) * TyLeTThuDB / 100);
 
                     TinhThue(sender as IFS2008_DataGridView, e.RowIndex, e.ColumnIndex);
                     dgrChiTiet_TinhTienVonTienBan(sender, e);
@@ -301,7 +299,7 @@ namespace VTHH {
 
                         if (chkNgoaiTe.Checked) {
                             // ThanhTien × TyGiaTT equals TienHang here, because TienHang was
-                            // converted at line 242.
+                            // converted above.
                             TienVATNK = ThanhTien * TyGiaTT * VatXNK / 100;
                             drow.Cells["TIENTHUENK"].Value = tinhtongCellReadOnly(TienVATNK);
 
@@ -376,10 +374,10 @@ namespace VTHH {
         private void dgrChiTiet_CellEnter(object sender, DataGridViewCellEventArgs e) {
             if (e.RowIndex == -1)
                 return;
-            var colname1 = dgrChiTiet.Columns[e.ColumnIndex].Name;
+            var colName = dgrChiTiet.Columns[e.ColumnIndex].Name;
 
             #region
-            if (colname1 == "MA_DVT") {
+            if (colName == "MA_DVT") {
                 var ma_vtu = dgrChiTiet.Rows[e.RowIndex].Cells["MA_VTU"].Value;
 
                 // The lookup runs twice when it returns data. When it returns null, the existing
@@ -391,7 +389,7 @@ namespace VTHH {
 
             }
 
-            if (colname1 == "DGIA_VON") {
+            if (colName == "DGIA_VON") {
                 var ma_vtu = dgrChiTiet.Rows[e.RowIndex].Cells["MA_VTU"].Value;
                 var dt = getDataIFS.DM_HHOA_Get_By_MA_VTU(ma_vtu, new string[] { "PPTINH_GIA" });
                 var pptinh_gia = -1;
@@ -401,7 +399,7 @@ namespace VTHH {
                 // Pricing method 5 loads per-batch cost prices for the chosen warehouse and date
                 // on issue vouchers. With no rows, or with no valid warehouse, the list is cleared
                 // and the unit cost is set to 0.
-                if (NHAP_XUAT != 'N' && pptinh_gia == 5)
+                if (NHAP_XUAT != 'N' && pptinh_gia == PPTINHGIA_DICH_DANH)
                     if (_cboGiaDichDanh != null)
                         if (cbbKho.Text.Length > 0 && cbbKho.IsValidate) {
                             var nam = ConvertIFS.ToInt32(m_strNamBC);
@@ -429,7 +427,7 @@ namespace VTHH {
                 // is 5.
                 if (NHAP_XUAT != 'N') {
                     if (_ChungPPT) {
-                        if (_PPTinh == 5)
+                        if (_PPTinh == PPTINHGIA_DICH_DANH)
                             dgrChiTiet.Columns["DGIA_VON"].ReadOnly = false;
                         else
                             dgrChiTiet.Columns["DGIA_VON"].ReadOnly = true;
@@ -438,7 +436,7 @@ namespace VTHH {
                         dgrChiTiet.Columns["DGIA_VON"].ReadOnly = false;
                     }
 
-                    if (chkSUAGIAVON.Checked||_PPTinh == 5)
+                    if (chkSUAGIAVON.Checked||_PPTinh == PPTINHGIA_DICH_DANH)
                     {
                         dgrChiTiet.Columns["DGIA_VON"].ReadOnly = false;
                         dgrChiTiet.Columns["GIA_VON"].ReadOnly = false;
@@ -590,7 +588,6 @@ namespace VTHH {
                     }
                     // A tax code not found in the list writes a rate of 0.
                     dataRow.Cells["THUE_XUAT"].Value = ThueXuat;
-                    ThueXuat = ConvertIFS.ToDecimal(ThueXuat);
                     SoLuong = ConvertIFS.ToDecimal(CUtil.removeSepaNumber(dataRow.Cells["SO_LUONG"].Value.ToString()));
                     DonGia = ConvertIFS.ToDecimal(CUtil.removeSepaNumber(dataRow.Cells["DON_GIA1"].Value.ToString()));
                     ThanhTien = SoLuong * DonGia;
@@ -651,8 +648,8 @@ namespace VTHH {
                 #region DGIA_VON
                 case "DGIA_VON":
                     SoLuong = 0;
-                    var DonGiaV = ConvertIFS.ToDecimal(0);
-                    var GiaV = ConvertIFS.ToDecimal(0);
+                    decimal DonGiaV = 0;
+                    decimal GiaV = 0;
 
                     SoLuong =
                         ConvertIFS.ToDecimal(CUtil.removeSepaNumber(dataRow.Cells["SO_LUONG1"].Value.ToString()));
@@ -764,7 +761,7 @@ namespace VTHH {
                         // On issue vouchers, the cost columns are shown unless a shared pricing
                         // method other than 5 is in use.
                         if (_ChungPPT) {
-                            if (_PPTinh == 5) {
+                            if (_PPTinh == PPTINHGIA_DICH_DANH) {
                                 dgrChiTiet.Columns["DGIA_VON"].Visible = true;
                                 dgrChiTiet.Columns["GIA_VON"].Visible = true;
                             }

@@ -54,8 +54,7 @@ namespace VTHH {
         }
 
         private void TinhTong() {
-            NumberTextBox txt = this.txtCongGiaVon.TextBoxNumber;
-            txt.Value = TinhTong(dgrChiTiet, "GIA_VON");
+            this.txtCongGiaVon.TextBoxNumber.Value = TinhTong(dgrChiTiet, "GIA_VON");
         }
 
         private void HienSoLuongTon(Label lblSLTon, object maVTU, object maKho, string nam) {
@@ -529,7 +528,7 @@ namespace VTHH {
                 dataRPT.Params.Add("NO", "");
                 dataRPT.Params.Add("CO", "");
 
-                // gán datarpt cho color的report
+                // gán datarpt cho report
                 frm._dataRPT = dataRPT;
                 frm._param = param;
                 // xử lý role
@@ -545,7 +544,7 @@ namespace VTHH {
                 Dictionary<string, System.Collections.ArrayList> distinctItemsInDataTable = UtilVTHH.getDistinctItemInDataTable(dataRPT.DataTableDetail, "TKNO_TVON", "TKCO_TVON");
                 dataRPT.Params.Add("NO", UtilVTHH.GetStringDistinctItem(distinctItemsInDataTable, "TKNO_TVON"));
                 dataRPT.Params.Add("CO", UtilVTHH.GetStringDistinctItem(distinctItemsInDataTable, "TKCO_TVON"));
-                // gán datarpt cho color的report
+                // gán datarpt cho report
                 frm._dataRPT = dataRPT;
                 // Only the issue slip also gets the reason in its form parameters.
                 param.Add("LIDO", this.txtDienGiai.Text);

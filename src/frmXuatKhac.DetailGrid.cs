@@ -23,7 +23,7 @@ namespace VTHH
         /// </summary>
         private void dgrChiTiet_Bind(object prKey)
         {
-            DataTable getHdonNx = GetHDON_NX(prKey);
+            DataTable dtHdonNx = GetHDON_NX(prKey);
             ArrayList alControlKeyPress = new ArrayList();
             alControlKeyPress.Add("SO_LUONG");
             alControlKeyPress.Add("DON_GIA1");
@@ -41,37 +41,37 @@ namespace VTHH
             alControlKeyPress.Add("TIENTHUENK");
             alControlKeyPress.Add("THUETTDB");
             alControlKeyPress.Add("TIEN_TTTDB");
-            dgrChiTiet.dataBinding(getHdonNx, alControlKeyPress);
+            dgrChiTiet.dataBinding(dtHdonNx, alControlKeyPress);
             dgrChiTiet_ThietLapSoThapPhan();
             foreach (DataGridViewRow row in dgrChiTiet.Rows)
                 row.Cells["nutAnHien"].Value = "...";
             // Called with null arguments to re-apply the import/export column state to the freshly
             // bound rows. The handler must therefore not use sender or e.
-            chkXuatNhapKhau_CheckedChanged((object) null, (EventArgs) null);
+            chkXuatNhapKhau_CheckedChanged(null, null);
         }
 
         private void dgrChiTiet_Format()
         {
-            DataGridViewColumn column1 = dgrChiTiet.Columns["MA_LOHANG"];
-            DataGridViewTextBoxCell viewTextBoxCell = new DataGridViewTextBoxCell();
-            viewTextBoxCell.MaxInputLength = 21;
-            column1.CellTemplate = (DataGridViewCell) viewTextBoxCell;
+            DataGridViewColumn colLoHang = dgrChiTiet.Columns["MA_LOHANG"];
+            DataGridViewTextBoxCell cellLoHang = new DataGridViewTextBoxCell();
+            cellLoHang.MaxInputLength = 21;
+            colLoHang.CellTemplate = cellLoHang;
             // Shows the nutAnHien button column in the position CPHI_KHAC currently occupies.
             dgrChiTiet.Columns["nutAnHien"].DisplayIndex = dgrChiTiet.Columns["CPHI_KHAC"].Index;
             // A single style object is shared by these columns, so changing it later changes all
             // of them at once.
-            DataGridViewCellStyle gridViewCellStyle1 = new DataGridViewCellStyle();
-            gridViewCellStyle1.BackColor = Color.LightGray;
-            gridViewCellStyle1.Alignment = DataGridViewContentAlignment.MiddleRight;
-            dgrChiTiet.Columns["THANH_TIEN"].DefaultCellStyle = gridViewCellStyle1;
-            dgrChiTiet.Columns["TIEN_VON"].DefaultCellStyle = gridViewCellStyle1;
-            dgrChiTiet.Columns["TIEN_BAN"].DefaultCellStyle = gridViewCellStyle1;
-            dgrChiTiet.Columns["TIEN_HANG"].DefaultCellStyle = gridViewCellStyle1;
-            dgrChiTiet.Columns["GIA_VON"].DefaultCellStyle = gridViewCellStyle1;
-            dgrChiTiet.Columns["TIEN_THUE"].DefaultCellStyle = gridViewCellStyle1;
-            DataGridViewCellStyle gridViewCellStyle2 = new DataGridViewCellStyle();
-            gridViewCellStyle2.BackColor = Color.LightGray;
-            dgrChiTiet.Columns["TEN_VTU"].DefaultCellStyle = gridViewCellStyle2;
+            DataGridViewCellStyle styleNumber = new DataGridViewCellStyle();
+            styleNumber.BackColor = Color.LightGray;
+            styleNumber.Alignment = DataGridViewContentAlignment.MiddleRight;
+            dgrChiTiet.Columns["THANH_TIEN"].DefaultCellStyle = styleNumber;
+            dgrChiTiet.Columns["TIEN_VON"].DefaultCellStyle = styleNumber;
+            dgrChiTiet.Columns["TIEN_BAN"].DefaultCellStyle = styleNumber;
+            dgrChiTiet.Columns["TIEN_HANG"].DefaultCellStyle = styleNumber;
+            dgrChiTiet.Columns["GIA_VON"].DefaultCellStyle = styleNumber;
+            dgrChiTiet.Columns["TIEN_THUE"].DefaultCellStyle = styleNumber;
+            DataGridViewCellStyle styleString = new DataGridViewCellStyle();
+            styleString.BackColor = Color.LightGray;
+            dgrChiTiet.Columns["TEN_VTU"].DefaultCellStyle = styleString;
             dgrChiTiet.Columns["FR_KEY"].Visible = false;
             dgrChiTiet.Columns["PR_KEY"].Visible = false;
             dgrChiTiet.Columns["THANH_TIEN"].HeaderText = "Ngoại tệ";
@@ -101,7 +101,7 @@ namespace VTHH
             }
             else if (this._ChungPPT)
             {
-                if (this._PPTinh == 5)
+                if (this._PPTinh == PPTINHGIA_DICH_DANH)
                 {
                     dgrChiTiet.Columns["DGIA_VON"].ReadOnly = false;
                     dgrChiTiet.Columns["GIA_VON"].ReadOnly = false;
@@ -122,42 +122,42 @@ namespace VTHH
             this.dgrChiTiet_ThietLapSoThapPhan();
             this.AnHienCotDinhKhoan();
             this.AddCboToDataGridView(this.dgrChiTiet, "MA_VTU",
-                (DataTable)this.getDataIFS.GetDM_HHOA());
+                this.getDataIFS.GetDM_HHOA());
             // The unit list starts empty, with only the columns the unit dropdown expects.
-            DataTable table1 = new DataTable();
-            table1.Columns.Add("MA_DVT");
-            table1.Columns.Add("QUYDOI", typeof(decimal));
+            DataTable dmDvt = new DataTable();
+            dmDvt.Columns.Add("MA_DVT");
+            dmDvt.Columns.Add("QUYDOI", typeof(decimal));
             this.AddCboToDataGridView(this.dgrChiTiet, "MA_DVT", ref this._cboDVT,
-                table1);
+                dmDvt);
             this.AddCboToDataGridView(this.dgrChiTiet, "MA_THUE", ref this._cboDM_THUE,
-                (DataTable)this.getDataIFS.GetDM_THUE(false));
+                this.getDataIFS.GetDM_THUE(false));
             // When _PPTinh is 5, DGIA_VON becomes a dropdown over this table of unit price and
             // quantity on hand. It starts empty.
-            DataTable table2 = new DataTable();
-            table2.Columns.Add("DON_GIA1", typeof(decimal));
-            table2.Columns.Add("SL_TON", typeof(decimal));
-            if (_PPTinh == 5)
+            DataTable giaDichDanh = new DataTable();
+            giaDichDanh.Columns.Add("DON_GIA1", typeof(decimal));
+            giaDichDanh.Columns.Add("SL_TON", typeof(decimal));
+            if (_PPTinh == PPTINHGIA_DICH_DANH)
             {
                 this.AddCboToDataGridView(this.dgrChiTiet, "DGIA_VON",
-                    ref this._cboGiaDichDanh, table2);
+                    ref this._cboGiaDichDanh, giaDichDanh);
             }
 
             this.AddCboToDataGridView(this.dgrChiTiet, "MA_KMCP",
-                (DataTable)this.getDataIFS.GetDM_KMCP());
+                this.getDataIFS.GetDM_KMCP());
             this.AddCboToDataGridView(this.dgrChiTiet, "MA_DTTH", ref this._cboDTTH,
-                (DataTable)this.getDataIFS.GetDM_DTTH());
+                this.getDataIFS.GetDM_DTTH());
             this.AddCboToDataGridView(this.dgrChiTiet, "MA_CHUONG",
-                (DataTable)this.getDataIFS.GetDM_CHUONG());
+                this.getDataIFS.GetDM_CHUONG());
             this.AddCboToDataGridView(this.dgrChiTiet, "MA_LOAIKHOAN",
-                (DataTable)this.getDataIFS.GetDM_LOAIKHOAN());
+                this.getDataIFS.GetDM_LOAIKHOAN());
             this.AddCboToDataGridView(this.dgrChiTiet, "MA_PBAN",
-                (DataTable)this.getDataIFS.GetDM_PBAN());
+                this.getDataIFS.GetDM_PBAN());
             this.AddCboToDataGridView(this.dgrChiTiet, "MA_NVON",
-                (DataTable)this.getDataIFS.GetDM_NVON());
+                this.getDataIFS.GetDM_NVON());
             this.AddCboToDataGridView(this.dgrChiTiet, "MA_CPXD",
-                (DataTable)this.getDataIFS.GetDM_CPXD());
+                this.getDataIFS.GetDM_CPXD());
             this.AddCboToDataGridView(this.dgrChiTiet, "MA_NVU",
-                (DataTable)this.getDataIFS.GetDM_NVU());
+                this.getDataIFS.GetDM_NVU());
             // Each account column gets its own copy of the account list, so the columns do not
             // share one DataTable.
             foreach (string columnName in new string[18]
@@ -168,8 +168,8 @@ namespace VTHH
             })
                 this.AddCboToDataGridView(this.dgrChiTiet, columnName, dmTk.Copy());
             // Sorting is turned off so row order stays as bound.
-            foreach (DataGridViewColumn column2 in this.dgrChiTiet.Columns)
-                column2.SortMode = DataGridViewColumnSortMode.NotSortable;
+            foreach (DataGridViewColumn column in this.dgrChiTiet.Columns)
+                column.SortMode = DataGridViewColumnSortMode.NotSortable;
         }
 
         /// <summary>
@@ -179,8 +179,7 @@ namespace VTHH
         /// </summary>
         private void dgrChiTiet_ThietLapSoThapPhan()
         {
-            IFS2008_Controls.DataGridViewTextBoxNumberEditingControl numberEditingControl =
-                (IFS2008_Controls.DataGridViewTextBoxNumberEditingControl) null;
+            IFS2008_Controls.DataGridViewTextBoxNumberEditingControl numberEditingControl = null;
             // m_ctr belongs to the column's cell template, so settings made here apply to every
             // cell edited in that column.
             numberEditingControl =
@@ -337,7 +336,7 @@ namespace VTHH
         /// </summary>
         private void dgrChiTiet_CellBeginEdit(object sender, DataGridViewCellCancelEventArgs e)
         {
-            this._currentCellValue = ((IFS2008_DataGridView) (sender as IFS2008_DataGridView)).Rows[e.RowIndex].Cells[
+            this._currentCellValue = (sender as IFS2008_DataGridView).Rows[e.RowIndex].Cells[
                 e.ColumnIndex].Value;
             this._intCurrentColumnIndex = e.ColumnIndex;
             this._intCurrentRowIndex = e.RowIndex;
@@ -354,7 +353,7 @@ namespace VTHH
             // very same object it held when editing began. A re-entered equal number boxed again
             // still counts as a change. RowIndex -1 is the header row, which has no cells to read.
             if (e.RowIndex == -1 || this._currentCellValue ==
-                ((IFS2008_DataGridView) (sender as IFS2008_DataGridView)).Rows[e.RowIndex].Cells[e.ColumnIndex]
+                (sender as IFS2008_DataGridView).Rows[e.RowIndex].Cells[e.ColumnIndex]
                 .Value)
                 return;
             DataGridViewRow row = this.dgrChiTiet.Rows[e.RowIndex];
@@ -387,7 +386,7 @@ namespace VTHH
                 else
                     tongTien = thanhTien;
 
-                tyGia = ConvertIFS.ToDecimal((object) this.txtTyGiaTT.TextBoxNumber.Value);
+                tyGia = ConvertIFS.ToDecimal(this.txtTyGiaTT.TextBoxNumber.Value);
                 // Conversion comes after the tax is stripped and before the other charges are
                 // added. So THANH_TIEN is in the foreign currency, while the taxes, charges and
                 // discount below are already in local currency. For example, 100 at a rate of
@@ -402,9 +401,9 @@ namespace VTHH
                 // subtracted. TYLE_CK is not read here, so only TIEN_CK affects the total.
                 tongTien = tongTien + tienThueNk + tienThueTtdb + cphiKhac - tienCk;
                 if (this.NHAP_XUAT == 'N')
-                    row.Cells["TIEN_VON"].Value = (object) this.tinhtongCellReadOnly(tongTien);
+                    row.Cells["TIEN_VON"].Value = this.tinhtongCellReadOnly(tongTien);
                 else
-                    row.Cells["TIEN_BAN"].Value = (object) this.tinhtongCellReadOnly(tongTien);
+                    row.Cells["TIEN_BAN"].Value = this.tinhtongCellReadOnly(tongTien);
             }
         }
     }

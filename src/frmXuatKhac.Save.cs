@@ -127,7 +127,7 @@ namespace VTHH
 				// commit, so a failure here shows a message without undoing the saved voucher.
 				if (applyCostPrice == true)
 				{
-					if (_PPTinh == 2 || _PPTinh == 4 || _PPTinh == 3)
+					if (_PPTinh == PPTINHGIA_BINH_QUAN_LIEN_HOAN || _PPTinh == PPTINHGIA_NSXT || _PPTinh == PPTINHGIA_NTXT)
 					{
 						try
 						{
@@ -193,7 +193,7 @@ namespace VTHH
 					connection.Close();
 					return returnValue;
 				}
-				txtLAST_CTU.Text = soCT.ToString();
+				txtLAST_CTU.Text = soCT;
 
 				transaction.Commit();
 
@@ -204,7 +204,7 @@ namespace VTHH
 
 				if (applyCostPrice == true)
 				{
-					if (_PPTinh == 2 || _PPTinh == 4 || _PPTinh == 3)
+					if (_PPTinh == PPTINHGIA_BINH_QUAN_LIEN_HOAN || _PPTinh == PPTINHGIA_NSXT || _PPTinh == PPTINHGIA_NTXT)
 					{
 						try
 						{
@@ -328,7 +328,7 @@ namespace VTHH
 			UtilVTHH.AddValueToHashtable(htb, "NGAY_VAOSO", txtNgayHT.GetValue2(), DateTime.Now, NpgsqlDbType.TimestampTZ);
 			UtilVTHH.AddValueToHashtable(htb, "SO_CTGS", txtSoCTGS.Text, "", NpgsqlDbType.Varchar);
 			// When no date is entered, NGAY_CTGS is stored as null rather than given a default.
-			UtilVTHH.AddValueToHashtable(htb, "NGAY_CTGS", txtNgayCTGS.isTextNull ? null : (object)txtNgayCTGS.GetValue2(), null, NpgsqlDbType.TimestampTZ);
+			UtilVTHH.AddValueToHashtable(htb, "NGAY_CTGS", txtNgayCTGS.isTextNull ? null : txtNgayCTGS.GetValue2(), null, NpgsqlDbType.TimestampTZ);
 			if (getDataIFS.IsExits("DM_TTE", "MA_NTE", cbbMaNTE.Text))
 			{
 				UtilVTHH.AddValueToHashtable(htb, "MA_NTE", cbbMaNTE.Text, "", NpgsqlDbType.Varchar);
@@ -405,7 +405,7 @@ namespace VTHH
 			UtilVTHH.AddValueToHashtable(htb, "SO_CTU", txtSoPhieuXuat.Text, "", NpgsqlDbType.Varchar);
 			UtilVTHH.AddValueToHashtable(htb, "NGAY_VAOSO", txtNgayHT.GetValue2(), DateTime.Now, NpgsqlDbType.TimestampTZ);
 			UtilVTHH.AddValueToHashtable(htb, "SO_CTGS", txtSoCTGS.Text, "", NpgsqlDbType.Varchar);
-			UtilVTHH.AddValueToHashtable(htb, "NGAY_CTGS", txtNgayCTGS.isTextNull ? null : (object)txtNgayCTGS.GetValue2(), null, NpgsqlDbType.TimestampTZ);
+			UtilVTHH.AddValueToHashtable(htb, "NGAY_CTGS", txtNgayCTGS.isTextNull ? null : txtNgayCTGS.GetValue2(), null, NpgsqlDbType.TimestampTZ);
 			if (getDataIFS.IsExits("DM_TTE", "MA_NTE", cbbMaNTE.Text))
 			{
 				UtilVTHH.AddValueToHashtable(htb, "MA_NTE", cbbMaNTE.Text, "", NpgsqlDbType.Varchar);

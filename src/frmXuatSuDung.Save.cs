@@ -120,7 +120,7 @@ namespace VTHH
                 // not undo the saved voucher.
                 if (_ApGia)
                 {
-                    if (_PPTinh == 2 || _PPTinh == 4 || _PPTinh == 3)
+                    if (_PPTinh == PPTINHGIA_BINH_QUAN_LIEN_HOAN || _PPTinh == PPTINHGIA_NSXT || _PPTinh == PPTINHGIA_NTXT)
                     {
                         try
                         {
@@ -193,7 +193,7 @@ namespace VTHH
 
                 // The hidden last-number box is updated before Commit, so if Commit throws, the
                 // form already shows the new number while the database does not.
-                txtLAST_CTU.Text = sCurrentSoCTU.ToString();
+                txtLAST_CTU.Text = sCurrentSoCTU;
                 transaction.Commit();
                 connection.Close();
 
@@ -202,7 +202,7 @@ namespace VTHH
 
                 if (_ApGia)
                 {
-                    if (_PPTinh == 2 || _PPTinh == 4 || _PPTinh == 3)
+                    if (_PPTinh == PPTINHGIA_BINH_QUAN_LIEN_HOAN || _PPTinh == PPTINHGIA_NSXT || _PPTinh == PPTINHGIA_NTXT)
                     {
                         try
                         {
@@ -278,10 +278,10 @@ namespace VTHH
             string sTableName = "CTU_NXHH";
             // int.Parse makes sure the key is numeric before it is placed in the WHERE text; a
             // non-numeric key throws instead of being sent to the database.
-            string Key = "\"PR_KEY\" = '" + int.Parse(key.ToString()).ToString() + "'";
+            string whereCondition = "\"PR_KEY\" = '" + int.Parse(key.ToString()).ToString() + "'";
             try
             {
-                bResult = m_updateData.Update(sTableName, GetHtbCTU_NXHH(key), Key, connection, ref transaction);
+                bResult = m_updateData.Update(sTableName, GetHtbCTU_NXHH(key), whereCondition, connection, ref transaction);
             }
             catch (Exception ex)
             {
