@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Windows.Forms;
 using Excel = Microsoft.Office.Interop.Excel;
 using Npgsql;
@@ -12,6 +13,26 @@ namespace VTHH
     public class frmCNCT_VTHH_Parent : frmCNCT
     {
         private System.ComponentModel.IContainer components;
+
+        /// <summary>
+        /// Keys of stored detail lines removed while a voucher is edited; they are deleted only
+        /// once the voucher is saved, so Cancel keeps them.
+        /// </summary>
+        protected List<object> _deletedPR_KEYs = new List<object>();
+
+        /// <summary>
+        /// Deletes the stored lines removed while editing, with their SLGOC rows, after the
+        /// voucher has been saved.
+        /// </summary>
+        protected void DeleteRemovedLines()
+        {
+            foreach (object key in _deletedPR_KEYs)
+            {
+                m_updateData.Delete("HDON_NX", " \"PR_KEY\"=" + IFS.ConvertIFS.ToInt32(CUtil.removeSepaNumber(key.ToString())) + " ");
+                m_updateData.Delete("SLGOC", " \"HDNX_ID\"=" + IFS.ConvertIFS.ToInt32(CUtil.removeSepaNumber(key.ToString())) + " ");
+            }
+            _deletedPR_KEYs.Clear();
+        }
 
         public frmCNCT_VTHH_Parent()
         {

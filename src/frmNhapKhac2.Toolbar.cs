@@ -17,8 +17,6 @@ namespace VTHH
 {
     public partial class frmNhapKhac2 : VTHH.frmCNCT_VTHH_Parent
     {
-        private List<object> _deletedPR_KEYs = new List<object>();
-
         #region 2. CONTROL EVENTS
 
         #region 2.1. TOOLBAR
@@ -318,13 +316,7 @@ namespace VTHH
                 isSavingSucceded = SaveData();
                 if (isSavingSucceded)
                 {
-                    // Stored lines removed while editing are deleted once the voucher is saved.
-                    foreach (object key in _deletedPR_KEYs)
-                    {
-                        m_updateData.Delete("HDON_NX", " \"PR_KEY\"=" + ConvertIFS.ToInt32(CUtil.removeSepaNumber(key.ToString())) + " ");
-                        m_updateData.Delete("SLGOC", " \"HDNX_ID\"=" + ConvertIFS.ToInt32(CUtil.removeSepaNumber(key.ToString())) + " ");
-                    }
-                    _deletedPR_KEYs.Clear();
+                    DeleteRemovedLines();
                     this.dgrLeft.Enabled = true;
                     this.btnGoTo.Enabled = true;
                     this.toolbar_click(ToolbarClick.Default);

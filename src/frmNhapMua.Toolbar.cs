@@ -21,8 +21,6 @@ namespace VTHH
 {
     public partial class frmNhapMua : frmCNCT_VTHH_Parent
     {
-        private List<object> _deletedPR_KEYs = new List<object>();
-
         #region "MAKER Event"
 
         #region ToolBar
@@ -372,13 +370,7 @@ namespace VTHH
                 success = SaveData();
                 if (success)
                 {
-                    // Stored lines removed while editing are deleted once the voucher is saved.
-                    foreach (object key in _deletedPR_KEYs)
-                    {
-                        m_updateData.Delete("HDON_NX", " \"PR_KEY\"=" + ConvertIFS.ToInt32(CUtil.removeSepaNumber(key.ToString())) + " ");
-                        m_updateData.Delete("SLGOC", " \"HDNX_ID\"=" + ConvertIFS.ToInt32(CUtil.removeSepaNumber(key.ToString())) + " ");
-                    }
-                    _deletedPR_KEYs.Clear();
+                    DeleteRemovedLines();
                     dgrLeft.Enabled = true;
                     btnGoTo.Enabled = true;
                     //Default

@@ -19,8 +19,6 @@ namespace VTHH
 {
 	public partial class frmXuatBan : frmCNCT_VTHH_Parent
 	{
-		private List<object> _deletedPR_KEYs = new List<object>();
-
 		/// <summary>
 		/// Sets toolbar buttons for the given mode and records it in action. Delete changes neither
 		/// the buttons nor action; any other value not listed (Default included) returns the form
@@ -395,13 +393,7 @@ namespace VTHH
 				bRunTransaction = SaveData();
 				if (bRunTransaction)//SaveData thành công
 				{
-					// Stored lines removed while editing are deleted once the voucher is saved.
-					foreach (object key in _deletedPR_KEYs)
-					{
-						m_updateData.Delete("HDON_NX", " \"PR_KEY\"=" + ConvertIFS.ToInt32(CUtil.removeSepaNumber(key.ToString())) + " ");
-						m_updateData.Delete("SLGOC", " \"HDNX_ID\"=" + ConvertIFS.ToInt32(CUtil.removeSepaNumber(key.ToString())) + " ");
-					}
-					_deletedPR_KEYs.Clear();
+					DeleteRemovedLines();
 					dgrLeft.Enabled = true;
 					btnGoTo.Enabled = true;
 					toolbar_click(ToolbarClick.Default);

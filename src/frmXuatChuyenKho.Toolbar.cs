@@ -16,8 +16,6 @@ namespace VTHH
 {
     public partial class frmXuatChuyenKho : frmCNCT_VTHH_Parent
     {
-        private List<object> _deletedPR_KEYs = new List<object>();
-
         #region Toolbar Click
         private void toolbar_tbbtnDel_Click(object sender, EventArgs e)
         {
@@ -255,13 +253,7 @@ namespace VTHH
                 flag = SaveData();
                 if (flag)
                 {
-                    // Stored lines removed while editing are deleted once the voucher is saved.
-                    foreach (object key in _deletedPR_KEYs)
-                    {
-                        m_updateData.Delete("HDON_NX", " \"PR_KEY\"=" + ConvertIFS.ToInt32(CUtil.removeSepaNumber(key.ToString())) + " ");
-                        m_updateData.Delete("SLGOC", " \"HDNX_ID\"=" + ConvertIFS.ToInt32(CUtil.removeSepaNumber(key.ToString())) + " ");
-                    }
-                    _deletedPR_KEYs.Clear();
+                    DeleteRemovedLines();
                     dgrLeft.Enabled = true;
                     btnGoTo.Enabled = true;
                     toolbar_click(ToolbarClick.Default);

@@ -12,8 +12,6 @@ namespace VTHH
 {
 	public partial class frmXuatKhac : frmCNCT_VTHH_Parent
 	{
-		private List<object> _deletedPR_KEYs = new List<object>();
-
         #region Join Events
 
         private void toolbar_click(ToolbarClick e)
@@ -366,13 +364,7 @@ namespace VTHH
                 b = SaveData();
                 if (b)
                 {
-                	// Stored lines removed while editing are deleted once the voucher is saved.
-                	foreach (object key in _deletedPR_KEYs)
-                	{
-                		m_updateData.Delete("HDON_NX", " \"PR_KEY\"=" + ConvertIFS.ToInt32(CUtil.removeSepaNumber(key.ToString())) + " ");
-                		m_updateData.Delete("SLGOC", " \"HDNX_ID\"=" + ConvertIFS.ToInt32(CUtil.removeSepaNumber(key.ToString())) + " ");
-                	}
-                	_deletedPR_KEYs.Clear();
+                    DeleteRemovedLines();
                     dgrLeft.Enabled = true;
                     btnGoTo.Enabled = true;
                     toolbar_click(ToolbarClick.Default);

@@ -15,8 +15,6 @@ namespace VTHH
 {
     public partial class frmXuatSuDung : frmCNCT_VTHH_Parent
     {
-        private List<object> _deletedPR_KEYs = new List<object>();
-
         #region Method
 
         private void toolbar_click(ToolbarClick e)
@@ -390,13 +388,7 @@ namespace VTHH
 
                 if (status == true)
                 {
-                    // Stored lines removed while editing are deleted once the voucher is saved.
-                    foreach (object key in _deletedPR_KEYs)
-                    {
-                        m_updateData.Delete("HDON_NX", " \"PR_KEY\"=" + ConvertIFS.ToInt32(CUtil.removeSepaNumber(key.ToString())) + " ");
-                        m_updateData.Delete("SLGOC", " \"HDNX_ID\"=" + ConvertIFS.ToInt32(CUtil.removeSepaNumber(key.ToString())) + " ");
-                    }
-                    _deletedPR_KEYs.Clear();
+                    DeleteRemovedLines();
                     dgrLeft.Enabled = true;
                     btnGoTo.Enabled = true;
 
