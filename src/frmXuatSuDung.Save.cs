@@ -144,14 +144,12 @@ namespace VTHH
             else
             {
                 bResult = InsertCTU_NXHH();
+                if (!bResult) { transaction.Rollback(); connection.Close(); return bResult; }
 
                 intKeyHDON_NX = getDataIFS.GetLastID("HDON_NX", "PR_KEY");
                 intKeySLGOC = getDataIFS.GetLastID("SLGOC", "PR_KEY");
                 rowUpdate = false;
 
-                // Unlike the update branch, the insert branch never checks the result of
-                // InsertCTU_NXHH, so a failed header insert still lets the item lines run inside
-                // the same transaction.
                 foreach (DataGridViewRow Row in dgrChiTiet.Rows)
                 {
                         bResult = InsertHDON_NX(Row);
