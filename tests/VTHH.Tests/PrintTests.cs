@@ -80,6 +80,29 @@ namespace VTHH.Tests
             }
         }
 
+        /// <summary>Report data built from a detail table loads, and loads again on the same table;
+        /// a blank quantity or price counts as 0.</summary>
+        [Fact]
+        public void ReportDataFromTableLoadsTwiceWithBlankQuantity()
+        {
+            DataTable detail = new DataTable();
+            detail.Columns.Add("SO_LUONG");
+            detail.Columns.Add("DON_GIA1");
+            detail.Rows.Add("", "100");
+            detail.Rows.Add("3", "");
+            DataRPTIFS rpt = new DataRPTIFS(detail);
+            alert.Answer = DialogResult.OK;
+            alert.LastMessage = null;
+            string file = Bin + "/RPT/VTHH/PhieuNhapKho.rpt";
+            using (IFS2008_CrystalReportViewer viewer = new IFS2008_CrystalReportViewer())
+            {
+                Assert.True(rpt.LoadFile(file, viewer));
+                Assert.True(rpt.LoadFile(file, viewer));
+            }
+            Assert.Null(alert.LastMessage);
+            Assert.Equal(new object[] { 0m, 100m, 3m, 0m }, new[] { detail.Rows[0]["SO_LUONG_VT"], detail.Rows[0]["SO_TIEN_VT"], detail.Rows[1]["SO_LUONG_VT"], detail.Rows[1]["SO_TIEN_VT"] });
+        }
+
         /// <summary>The template's item area holds 30 lines: rows are deleted for fewer and
         /// inserted for more, so a total label put on the template's total row (46) stays on the
         /// total row. The handler

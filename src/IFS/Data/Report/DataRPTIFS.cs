@@ -68,9 +68,8 @@ namespace IFS.Data.Report
         #region Constructor
         private string _fileName = "";
         /// <summary>
-        /// Only this constructor creates _params, _paramsHT and _doc. Objects built with the
-        /// DataTable or DataSet constructors have them null, so LoadFile fails on them unless
-        /// ReportDocument and both parameter dictionaries are set first.
+        /// Creates _params, _paramsHT and _doc; the DataTable and DataSet constructors call it
+        /// first.
         /// </summary>
         public DataRPTIFS()
         {
@@ -80,12 +79,12 @@ namespace IFS.Data.Report
             _doc = new ReportDocument();
         }
 
-        public DataRPTIFS(System.Data.DataTable dt)
+        public DataRPTIFS(System.Data.DataTable dt) : this()
         {
             this._dtDetail = dt;
         }
 
-        public DataRPTIFS(System.Data.DataSet ds)
+        public DataRPTIFS(System.Data.DataSet ds) : this()
         {
             this._ds = ds;
         }
@@ -133,25 +132,26 @@ namespace IFS.Data.Report
 
 
 
-            // Each call adds SO_LUONG_VT and SO_TIEN_VT to the detail table, so calling LoadFile
-            // twice on the same table throws because the columns already exist.
+            // SO_LUONG_VT and SO_TIEN_VT are added to the detail table once; a second LoadFile
+            // on the same table refills them.
             if (_dtDetail != null)
             {
                 //Tạo athêm cột
-                _dtDetail.Columns.Add("SO_LUONG_VT", typeof(decimal));
-                _dtDetail.Columns.Add("SO_TIEN_VT", typeof(decimal));
+                if (!_dtDetail.Columns.Contains("SO_LUONG_VT"))
+                {
+                    _dtDetail.Columns.Add("SO_LUONG_VT", typeof(decimal));
+                    _dtDetail.Columns.Add("SO_TIEN_VT", typeof(decimal));
+                }
 
                 foreach (DataRow row in _dtDetail.Rows)
                 {
                     // Blank rows (those that pad a printed page) stay blank.
                     if (row.IsNull("SO_LUONG")) continue;
-                    // decimal.Parse throws on empty or non-numeric text, and on text that does not
-                    // fit the current culture's number format. Such an exception is not caught
-                    // here and leaves the columns added.
-                    row["SO_LUONG_VT"] = decimal.Parse(row["SO_LUONG"].ToString());
+                    // An empty or non-numeric value counts as 0.
+                    row["SO_LUONG_VT"] = ConvertIFS.ToDecimal(row["SO_LUONG"]);
                     // SO_TIEN_VT copies the unit price column DON_GIA1 as it stands and does not
                     // multiply it by the quantity.
-                    row["SO_TIEN_VT"] = decimal.Parse(row["DON_GIA1"].ToString());
+                    row["SO_TIEN_VT"] = ConvertIFS.ToDecimal(row["DON_GIA1"]);
                 }
                 _doc.SetDataSource(_dtDetail);
             }
