@@ -385,8 +385,7 @@ namespace VTHH
 
 		/// <summary>
 		/// Fills the header controls from the saved voucher. A missing voucher resets the form
-		/// instead. Dates that fail to parse leave the control unchanged, except NGAY_CTGS, which
-		/// is cleared.
+		/// instead. A date that is empty or fails to parse clears its control.
 		/// </summary>
 		private void BindControl(object key)
 		{
